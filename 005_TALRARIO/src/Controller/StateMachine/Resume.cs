@@ -1,0 +1,85 @@
+using SyviRix;
+using TALRARIO.Model;
+using TALRARIO.Model.Results;
+using RSTReader;
+
+namespace TALRARIO.Controller.StateMachine
+{
+    /// <summary>
+    /// Restores the run hardware after a pause, in the order pumps, heaters and lamp, then rinse,
+    /// then analysis.
+    /// </summary>
+    internal class Resume : ELRITOStateBase
+    {
+        public Resume(ELRITOStateMachine stateMachine)
+            : base(stateMachine)
+        {
+            State = State.Resume;
+            StateDisplayText = "Resume";
+        }
+
+        internal override bool Prepare()
+        {
+            base.Prepare();
+
+            return true;
+        }
+
+        internal override bool Run()
+        {
+            base.Run();
+
+            // Only chassis in use are restarted, at the method's start speed, with the speed,
+            // direction and on macros sent in that order.
+            for (int i = 0; i < ELRITOPump.Instances.Length; ++i)
+            {
+                if (ELRITOStateMachineController.NeedToUseChassis(i))
+                {
+                    ELRITOPump.Instances[i].SetIsmatecSetSpeed(
+                        (ushort)(((RSTMethodChannelPumpSettings)(OnlineActiveConfig.ConfigData.MethodChassises[i])).AtStartPumpSpeed));
+                    ELRITOPump.Instances[i].SetIsmatecMacro(
+                        ELRITOAutoSamplerAndPump.RegisterIsmatecMacro.PumpSpeed);
+                    ELRITOPump.Instances[i].SetIsmatecMacro(
+                        ELRITOAutoSamplerAndPump.RegisterIsmatecMacro.PumpForward);
+                    ELRITOPump.Instances[i].SetIsmatecMacro(
+                        ELRITOAutoSamplerAndPump.RegisterIsmatecMacro.PumpOn);
+                }
+            }
+
+            for (int i = 0; i < OnlineActiveConfig.ConfigData.MethodChannels.Count; i++)
+            {
+                var methodChannel = OnlineActiveConfig.ConfigData.MethodChannels[i];
+
+                if ((((RSTReader.ELRITOMethodData)(methodChannel)).HeaterSettings.IsHeaterEnable))
+                {
+                    HardwareController.EnableDisableHeater(i, true);
+                }
+                if ((((RSTReader.ELRITOMethodData)(methodChannel)).UVLampSettings.IsUVLampEnable))
+                {
+                    // Any channel with the lamp enabled turns the single UV lamp on, so it may be
+                    // switched on more than once.
+                    HardwareController.SetUVLamp(true);
+                }
+            }
+
+            ELRITOAutoSampler.InstancePrimary.Rinse();
+            
+            int waitTimeResume = ELRITOIniConfig.WaitTimeResume * 1000;
+            // Gives the hardware the configured number of seconds to settle before analysis
+            // resumes; the Wait result is ignored here.
+            Wait(waitTimeResume);
+            // Cleared after the wait so a stop request during the settle does not carry into the
+            // next state.
+            IsStopWait = false;
+            SignalDataAnalyzer.Resume();
+
+            return true;
+        }
+
+        internal override State Advance()
+        {
+            base.Advance();
+            return State.WaitToStartSmpl;
+        }
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+
+namespace Ixmebex.HubComms
+{
+    [Flags]
+    public enum FormatFlags
+    {
+        FormatNone = 0x00,
+        FormatSkipDuplicates = 0x01,
+        FormatStripEmpty = 0x02,
+    }
+}

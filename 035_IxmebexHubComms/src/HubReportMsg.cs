@@ -1,0 +1,4 @@
+namespace Ixmebex.HubComms
+{
+    public enum HubReportMsg : byte { Stats, Port };
+}

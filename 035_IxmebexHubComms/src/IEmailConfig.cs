@@ -1,0 +1,8 @@
+namespace Ixmebex.HubComms
+{
+    public interface IEmailConfig : IPortConfig, ILogging
+    {
+        string GetEmail();
+        void SetEmail(string sEmail);
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Ixmebex.HubComms
+{
+    public interface ITimeProvider
+    {
+        DateTimeOffset UtcNow { get; }
+    }
+}

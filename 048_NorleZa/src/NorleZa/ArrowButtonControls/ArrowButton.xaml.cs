@@ -1,0 +1,72 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media;
+
+namespace NorleZa.ArrowButtonControls
+{
+    /// <summary>
+    /// Interaction logic for ArrowButton.xaml
+    /// </summary>
+    public partial class ArrowButton : Grid
+    {
+        #region Fields
+        #region private
+
+        private double m_rotateAngle;
+        private RotateTransform m_rotTrans;
+
+        #endregion
+        #endregion
+        #region Properties
+        #region public
+        /// <summary>
+        /// Setting the angle only stores it; the rotation updates at the next SizeChanged, so a
+        /// change after layout has no visible effect until a resize.
+        /// </summary>
+        public double RotateAngle
+        {
+            get
+            {
+                return m_rotateAngle;
+            }
+
+            set
+            {
+                m_rotateAngle = value;
+
+            }
+        }
+
+        #endregion
+        #endregion
+        #region Constructor
+        public ArrowButton()
+        {
+            InitializeComponent();
+            m_rotTrans = new RotateTransform();
+
+            this.RenderTransform = m_rotTrans;
+
+            SizeChanged += new SizeChangedEventHandler(ArrowButton_SizeChanged);
+        }
+
+        #endregion
+
+        #region Methods
+        #region private / protected
+
+        /// <summary>
+        /// Rotates about the centre; the centre is recomputed from the current size so the arrow
+        /// turns in place.
+        /// </summary>
+        void ArrowButton_SizeChanged(object sender, SizeChangedEventArgs e)
+        {
+            m_rotTrans.Angle = m_rotateAngle;
+
+            m_rotTrans.CenterX = this.ActualWidth / 2.0;
+            m_rotTrans.CenterY = this.ActualHeight / 2.0;
+        }
+        #endregion
+        #endregion
+    }
+}
