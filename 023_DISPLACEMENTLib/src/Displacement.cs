@@ -30,7 +30,7 @@ public sealed class _DDisplacementEvents_SinkHelper : _DDisplacementEvents
 	}
 }
 
-internal sealed class _DDisplacementEvents_EventProvider : _DDisplacementEvents_Event, IDisposable
+internal sealed partial class _DDisplacementEvents_EventProvider : _DDisplacementEvents_Event, IDisposable
 {
 	private IConnectionPointContainer m_ConnectionPointContainer;
 
@@ -139,12 +139,11 @@ internal sealed class _DDisplacementEvents_EventProvider : _DDisplacementEvents_
 
 	public void Dispose()
 	{
-		Finalize();
 		GC.SuppressFinalize(this);
 	}
 }
     [ComImport, Guid("C61C17D0-C58A-4C90-A25E-1747A128819A"), TypeLibType(TypeLibTypeFlags.FCanCreate | TypeLibTypeFlags.FLicensed | TypeLibTypeFlags.FControl), ClassInterface(ClassInterfaceType.None), ComSourceInterfaces("DISPLACEMENTLib._DDisplacementEvents\0\0")]
-    public class DisplacementClass : _DDisplacement, Displacement, _DDisplacementEvents_Event
+    public partial class DisplacementClass : _DDisplacement, Displacement, _DDisplacementEvents_Event
     {
         /// <summary>
         /// DispIds 3 and 4 must match those in _DDisplacement, because calls are dispatched by id.
@@ -156,7 +155,7 @@ internal sealed class _DDisplacementEvents_EventProvider : _DDisplacementEvents_
     }
 
     [Guid("2EA4520D-01CE-4FEF-941F-B5741A3F39AE"), ComImport, InterfaceType(ComInterfaceType.InterfaceIsIDispatch), TypeLibType(TypeLibTypeFlags.FHidden | TypeLibTypeFlags.FDispatchable)]
-    public interface _DDisplacement
+    public partial interface _DDisplacement
     {
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall), DispId(3)]
         void Reset();

@@ -51,7 +51,6 @@ namespace REALATTITUDELib {
         }
         
         public void Dispose() {
-            this.Finalize();
             // The finalizer is suppressed after cleanup so it doesn't run a second time.
             System.GC.SuppressFinalize(this);
         }
@@ -66,7 +65,7 @@ namespace REALATTITUDELib {
     [System.Runtime.InteropServices.TypeLibTypeAttribute(((short)(38)))]
     [System.Runtime.InteropServices.ClassInterfaceAttribute(((short)(0)))]
     [System.Runtime.InteropServices.ComSourceInterfacesAttribute("REALATTITUDELib._DRealAttitudeEvents\0\0")]
-    public class RealAttitudeClass : _DRealAttitude, RealAttitude, _DRealAttitudeEvents_Event {
+    public partial class RealAttitudeClass : _DRealAttitude, RealAttitude, _DRealAttitudeEvents_Event {
         
         /// <summary>
         /// These DispIds must stay equal to those on _DRealAttitude. The extern bodies come from
@@ -114,7 +113,7 @@ namespace REALATTITUDELib {
     [System.Runtime.InteropServices.TypeLibTypeAttribute(((short)(4112)))]
     [System.Runtime.InteropServices.InterfaceTypeAttribute(((short)(2)))]
     [System.Runtime.InteropServices.GuidAttribute("79B36786-0925-4393-B0FD-0E6223EAFDDD")]
-    public interface _DRealAttitude {
+    public partial interface _DRealAttitude {
         
         [System.Runtime.InteropServices.DispIdAttribute(2)]
         [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]

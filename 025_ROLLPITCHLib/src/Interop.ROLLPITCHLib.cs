@@ -12,7 +12,7 @@ namespace ROLLPITCHLib
     /// </summary>
     [ComImport, ClassInterface(ClassInterfaceType.None), TypeLibType(TypeLibTypeFlags.FCanCreate | TypeLibTypeFlags.FControl), ComSourceInterfaces("ROLLPITCHLib._DRollPitchEvents\0\0")]
     [Guid("6A793680-31D2-46E7-A14D-95D6F1804186")]
-    public class RollPitchClass : _DRollPitch, RollPitch, _DRollPitchEvents_Event
+    public partial class RollPitchClass : _DRollPitch, RollPitch, _DRollPitchEvents_Event
     {
         /// <summary>
         /// These dispatch ids must match the ones the control exposes. The interface below repeats
@@ -30,7 +30,7 @@ namespace ROLLPITCHLib
     }
 
     [ComImport, TypeLibType(TypeLibTypeFlags.FHidden | TypeLibTypeFlags.FDispatchable), InterfaceType(ComInterfaceType.InterfaceIsIDispatch), Guid("2FB17D09-E794-4EBE-98EB-D9DE1B7F587D")]
-    public interface _DRollPitch
+    public partial interface _DRollPitch
     {
         [DispId(3)]
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
@@ -195,7 +195,6 @@ namespace ROLLPITCHLib
 
         public void Dispose()
         {
-            this.Finalize();
             GC.SuppressFinalize(this);
             return;
         }

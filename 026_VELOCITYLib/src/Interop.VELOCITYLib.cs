@@ -38,9 +38,6 @@ namespace VELOCITYLib
 
         public void Dispose()
         {
-            Finalize();
-            // Finalize has already done the teardown here, so finalization is suppressed to keep
-            // it from running a second time.
             GC.SuppressFinalize(this);
         }
 

@@ -1674,12 +1674,7 @@ namespace NAVCHARTAXLib {
                 ((System.Runtime.InteropServices.ComTypes.IConnectionPointContainer)(a));
         }
 
-        /// <summary>
-        /// Calls Finalize directly. SuppressFinalize then stops the finalizer thread from calling
-        /// it again for this object.
-        /// </summary>
         public void Dispose() {
-            Finalize();
             System.GC.SuppressFinalize(this);
         }
     }
