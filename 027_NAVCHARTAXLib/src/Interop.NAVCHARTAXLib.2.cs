@@ -12,7 +12,7 @@ namespace NAVCHARTAXLib
     [Guid("CD997A0C-5997-4372-9D1C-2038594E3BB3")]
     [TypeLibType(TypeLibTypeFlags.FDispatchable | TypeLibTypeFlags.FHidden)]
     [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
-    public interface _DNavChartAX
+    public partial interface _DNavChartAX
     {
         /// <summary>
         /// PreserveSig keeps the control's own bool result as the return value, so a false result

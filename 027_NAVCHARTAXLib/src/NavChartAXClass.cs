@@ -14,7 +14,7 @@ namespace NAVCHARTAXLib
     [System.Runtime.InteropServices.TypeLibType(System.Runtime.InteropServices.TypeLibTypeFlags.FCanCreate | System.Runtime.InteropServices.TypeLibTypeFlags.FLicensed | System.Runtime.InteropServices.TypeLibTypeFlags.FControl)]
     [System.Runtime.InteropServices.ClassInterface(System.Runtime.InteropServices.ClassInterfaceType.None)]
     [System.Runtime.InteropServices.ComSourceInterfaces("NAVCHARTAXLib._DNavChartAXEvents\0\0")]
-    public class NavChartAXClass : _DNavChartAX, NavChartAX, _DNavChartAXEvents_Event
+    public partial class NavChartAXClass : _DNavChartAX, NavChartAX, _DNavChartAXEvents_Event
     {
         /// <summary>
         /// Every member here is a runtime-routed call into the COM object with no managed body.
