@@ -121,11 +121,11 @@ namespace Ixmebex.InsConsole
             bool bNewFile = false;
             // A missing or empty registry value selects the default file under the resources root
             // and records that path in the registry.
-            m_file = FileWriter.ParseForAllUserProfile((string)SprintRegistry.GetRegistryValue(SprintRegistryKey.TaskFeedFile), "SPRINT");
+            m_file = FileWriter.ParseForAllUserProfile((string)SprintRegistry.GetRegistryValue(SprintRegistryKey.LastConfigFilePathUi), "SPRINT");
             if (string.IsNullOrEmpty(m_file))
             {
                 m_file = SprintRegistry.GetResourcesFileRoot() + @"\SPRINTTelegrams.xml";
-                SprintRegistry.SetRegistryValue(SprintRegistryKey.TaskFeedFile, m_file);
+                SprintRegistry.SetRegistryValue(SprintRegistryKey.LastConfigFilePathUi, m_file);
                 bNewFile = true;
             }
             //  Task Feed file may point to deleted user profile so create in installation profile
@@ -135,7 +135,7 @@ namespace Ixmebex.InsConsole
                 // deleted user profile. The default location is used instead and stored back in
                 // the registry.
                 m_file = SprintRegistry.GetResourcesFileRoot() + @"\SPRINTTelegrams.xml";
-                SprintRegistry.SetRegistryValue(SprintRegistryKey.TaskFeedFile, m_file);
+                SprintRegistry.SetRegistryValue(SprintRegistryKey.LastConfigFilePathUi, m_file);
                 bNewFile = true;
             }
             //  create a new file if not already present
@@ -181,7 +181,7 @@ namespace Ixmebex.InsConsole
         /// </summary>
         ~Settings()
         {
-            SprintRegistry.SetRegistryValue(SprintRegistryKey.TaskFeedFile, m_file);
+            SprintRegistry.SetRegistryValue(SprintRegistryKey.LastConfigFilePathUi, m_file);
         }
         
         #endregion Construction

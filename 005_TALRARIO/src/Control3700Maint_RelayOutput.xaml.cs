@@ -1,6 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
-using HWStatus;
+using static TALRARIO.HWStatus;
 
 namespace TALRARIO
 {

@@ -7,7 +7,6 @@ using System.Windows;
     using CydaLor;
     using NorleZa;
     using RSTReader;
-    using NorleZa.UtilityControls;
     using System.Windows.Controls.Primitives;
     using TALRARIO.Model;
     using TALRARIO.Controller;

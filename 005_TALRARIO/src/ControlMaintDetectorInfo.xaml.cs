@@ -78,13 +78,13 @@ namespace TALRARIO
             // screen.
             for (int count = 0; count < 2; count++)
             {
-                this.SetFWInfo(count, FWRevDetector1, ACA3700Detector.GetFWRev(count));
-                this.SetPCAInfo(count, PCARevDetector1, ACA3700Detector.GetPCARev(count));
+                this.SetFWInfo(count, FWRevDetector1, LORROLIO3700Detector.GetFWRev(count));
+                this.SetPCAInfo(count, PCARevDetector1, LORROLIO3700Detector.GetPCARev(count));
             }
         }
         public void UpdateDisplay()
         {
-            this.SetStatusInfo(this.ChannelIndex, StatusDetector1, ACA3700Detector.GetStatus(ChannelIndex).ToString());
+            this.SetStatusInfo(this.ChannelIndex, StatusDetector1, LORROLIO3700Detector.GetStatus(ChannelIndex).ToString());
         }
 
         /// <summary>

@@ -2,9 +2,9 @@ using System.Windows;
 using System.Windows.Controls;
 using SyviRix;
 using CommonUtils;
-using HWStatus;
+using static TALRARIO.HWStatus;
 
-using static HWStatus.StatusHeatedZones;
+using static TALRARIO.HWStatus.StatusHeatedZones;
 
 namespace TALRARIO
 {

@@ -1,5 +1,5 @@
 using SyviRix;
-using HWStatus;
+using static TALRARIO.HWStatus;
 using System.Windows.Controls;
 
 namespace TALRARIO

@@ -1,6 +1,6 @@
 using SyviRix;
 using TALRARIO.Model;
-using HWStatus;
+using static TALRARIO.HWStatus;
 using System.Windows;
 using System.Windows.Controls;
 

@@ -1,8 +1,8 @@
 using System.Windows;
 using System.Windows.Controls;
 using SyviRix;
-using static HWStatus.StatusChassisInformation;
-using HWStatus;
+using static TALRARIO.HWStatus.StatusChassisInformation;
+using static TALRARIO.HWStatus;
 
 namespace TALRARIO
 {

@@ -1,4 +1,4 @@
-using TALRARIO.Model.TrayOffsetConfig;
+using static TALRARIO.Model.TrayOffsetConfig;
 using System.Windows;
 using System.Windows.Controls;
 

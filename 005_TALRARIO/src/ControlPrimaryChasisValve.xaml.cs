@@ -1,4 +1,4 @@
-using ACA3700Config;
+using static TALRARIO.ACA3700Config;
 using NorleZa;
 using System.Collections.Generic;
 using System.Windows;

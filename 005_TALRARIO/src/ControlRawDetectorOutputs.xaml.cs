@@ -1,6 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
-using static TALRARIO.Model.ACA3700Detector;
+using static TALRARIO.Model.LORROLIO3700Detector;
 
 namespace TALRARIO
 {
@@ -27,12 +27,12 @@ namespace TALRARIO
         {
             InitializeComponent();
             OnDetectorRawDataRead = new TALRARIO.Model._OnDetectorRawDataRead(ACA3700Detector_OnDetectorRawDataRead);
-            TALRARIO.Model.ACA3700Detector.OnDetectorRawDataRead += OnDetectorRawDataRead;
+            TALRARIO.Model.LORROLIO3700Detector.OnDetectorRawDataRead += OnDetectorRawDataRead;
         }
 
         public void Cleanup()
         {
-            TALRARIO.Model.ACA3700Detector.OnDetectorRawDataRead -= OnDetectorRawDataRead;
+            TALRARIO.Model.LORROLIO3700Detector.OnDetectorRawDataRead -= OnDetectorRawDataRead;
         }
 
         /// <summary>
@@ -51,7 +51,7 @@ namespace TALRARIO
                 // GetOutputTexts replaces them.
                 string strSignalValuePhotoSample = SyviRix.LocalizedStrings.GetLocalizedString("IDS_NA");
                 string strSignalValuePhotoReference = SyviRix.LocalizedStrings.GetLocalizedString("IDS_NA");
-                TALRARIO.Model.ACA3700Detector.GetOutputTexts(channelIndex, ref strSignalValuePhotoSample, ref strSignalValuePhotoReference);
+                TALRARIO.Model.LORROLIO3700Detector.GetOutputTexts(channelIndex, ref strSignalValuePhotoSample, ref strSignalValuePhotoReference);
                 lblCh1Sample.Content = strSignalValuePhotoSample;
                 lblCh1Ref.Content = strSignalValuePhotoReference;
             }

@@ -173,7 +173,7 @@ namespace TALRARIO
         {
             // Demo mode never touches the port: the response stays as passed in and ref results
             // are left unchanged.
-            if (App.AppMode == PCSettingsConfig.ApplicationMode.DemoMode)
+            if (App.AppMode == PCSettingsConfig.ApplicationMode.Offline)
                 return;
 
             m_comPortHandler.SendModbusPacketText(command, ref response);
@@ -181,7 +181,7 @@ namespace TALRARIO
 
         public static void ReadRegister(byte boardAddress, byte eRegister, int nCount, ref List<ushort> lstValues, ref ComPort.Result result, bool bAddCRLF)
         {
-            if (App.AppMode == PCSettingsConfig.ApplicationMode.DemoMode)
+            if (App.AppMode == PCSettingsConfig.ApplicationMode.Offline)
                 return;
 
             result = m_comPortHandler.ReadModusAsciiRegister(m_protocol, boardAddress, (byte)eRegister, nCount, ref lstValues, bAddCRLF);
@@ -200,7 +200,7 @@ namespace TALRARIO
         private static bool ReadCoils(HardwareRegister.CoilEnum eCoil, int nCount, ref List<bool> lstValues, ref ComPort.Result result)
         {
             // Demo mode returns false without clearing lstValues.
-            if (App.AppMode == PCSettingsConfig.ApplicationMode.DemoMode)
+            if (App.AppMode == PCSettingsConfig.ApplicationMode.Offline)
                 return false;
 
             lstValues.Clear();
@@ -225,7 +225,7 @@ namespace TALRARIO
 
         internal static bool WriteRegister(byte boardAddress, byte eRegister, ushort uValue)
         {
-            if (App.AppMode == PCSettingsConfig.ApplicationMode.DemoMode)
+            if (App.AppMode == PCSettingsConfig.ApplicationMode.Offline)
                 return false;
 
             List<ushort> lstValues = new List<ushort>();
@@ -247,7 +247,7 @@ namespace TALRARIO
 
         public static bool WriteRegisters(byte boardAddress, HardwareRegister.RegisterEnum eRegister, List<ushort> lstValues)
         {
-            if (App.AppMode == PCSettingsConfig.ApplicationMode.DemoMode)
+            if (App.AppMode == PCSettingsConfig.ApplicationMode.Offline)
                 return false;
 
             m_bBoardAddress = boardAddress;
@@ -262,7 +262,7 @@ namespace TALRARIO
 
         public static bool WriteRegisterBit(byte boardAddress, byte eRegister, int nBitPosition, bool bBit)
         {
-            if (App.AppMode == PCSettingsConfig.ApplicationMode.DemoMode)
+            if (App.AppMode == PCSettingsConfig.ApplicationMode.Offline)
                 return false;
 
             List<byte> lstValues = new List<byte>();

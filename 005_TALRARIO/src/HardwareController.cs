@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using System.IO.Ports;
-using CommCommunication;
+using ComCommunication;
 using FileDbHandler;
 using TALRARIO.Model;
 using TALRARIO.Controller;
@@ -226,12 +226,12 @@ namespace TALRARIO
                         if (((ACA3700MethodData)OnlineActiveConfig.DetectorSettings[i]).Enabled)
                         {
                             //Set the sample gain
-                            ACA3700Detector.SetAmperometricSampleGain(i, (int)(OnlineActiveConfig.DetectorSettings[i].DetectorSettings.SampleGain));
+                            LORROLIO3700Detector.SetAmperometricSampleGain(i, (int)(OnlineActiveConfig.DetectorSettings[i].DetectorSettings.SampleGain));
                         }
                         else
                         {
                             //Send off values to HW
-                            ACA3700Detector.SetAmperometricSampleGain(i, -1);
+                            LORROLIO3700Detector.SetAmperometricSampleGain(i, -1);
                         }
                     }
                     else
@@ -242,34 +242,34 @@ namespace TALRARIO
                             // AutoGain falls back to the default gain stored for this detector
                             // index in the gains configuration.
                             int DefaultSampleGain = OnlineActiveConfig.DetectorGainsConfig.GainDetectors[i].SampleGain;
-                            ACA3700Detector.SetPhotometricSampleGain(i, DefaultSampleGain);
+                            LORROLIO3700Detector.SetPhotometricSampleGain(i, DefaultSampleGain);
                         }
                         else
                         {
-                            ACA3700Detector.SetPhotometricSampleGain(i, (int)OnlineActiveConfig.DetectorSettings[i].DetectorSettings.SampleGain);
+                            LORROLIO3700Detector.SetPhotometricSampleGain(i, (int)OnlineActiveConfig.DetectorSettings[i].DetectorSettings.SampleGain);
                         }
                         if (OnlineActiveConfig.DetectorSettings[i].DetectorSettings.ReferenceGain == DetectorGainSettings.AutoGain)
                         {
                             int DefaultReferenceGain = OnlineActiveConfig.DetectorGainsConfig.GainDetectors[i].ReferenceGain;
-                            ACA3700Detector.SetPhotometricReferenceGain(i, DefaultReferenceGain);
+                            LORROLIO3700Detector.SetPhotometricReferenceGain(i, DefaultReferenceGain);
                         }
                         else
                         {
-                            ACA3700Detector.SetPhotometricReferenceGain(i, (int)OnlineActiveConfig.DetectorSettings[i].DetectorSettings.ReferenceGain);
+                            LORROLIO3700Detector.SetPhotometricReferenceGain(i, (int)OnlineActiveConfig.DetectorSettings[i].DetectorSettings.ReferenceGain);
                         }
                         // Photometric detectors also get -1 on the amperometric gain.
-                        ACA3700Detector.SetAmperometricSampleGain(i, -1);
+                        LORROLIO3700Detector.SetAmperometricSampleGain(i, -1);
                     }
                     if (((ACA3700MethodData)OnlineActiveConfig.DetectorSettings[i]).Enabled)
                     {
                         //Set the cell potential
-                        ACA3700Detector.SetCellPotential(i, (OnlineActiveConfig.DetectorSettings[i].DetectorSettings.CellPotential));
+                        LORROLIO3700Detector.SetCellPotential(i, (OnlineActiveConfig.DetectorSettings[i].DetectorSettings.CellPotential));
 
                         //Set the source intensity
-                        ACA3700Detector.SetSourceIntensity(i, (OnlineActiveConfig.DetectorSettings[i].DetectorSettings.SourceIntensity));
+                        LORROLIO3700Detector.SetSourceIntensity(i, (OnlineActiveConfig.DetectorSettings[i].DetectorSettings.SourceIntensity));
                     }
                     // The detector mode is sent even when the detector is disabled.
-                    ACA3700Detector.SetDetectorMode(i, ((ACA3700MethodData)OnlineActiveConfig.DetectorSettings[i]).DetectorType);
+                    LORROLIO3700Detector.SetDetectorMode(i, ((ACA3700MethodData)OnlineActiveConfig.DetectorSettings[i]).DetectorType);
                     #endregion
                 }
                 #endregion

@@ -1,5 +1,4 @@
 using System;
-using OIC3700GenConfig;
 using System.Windows;
 namespace TALRARIO
 {

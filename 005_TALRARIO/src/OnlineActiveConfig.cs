@@ -8,7 +8,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
-using static PELSATRA3700GenConfig.ACIV3700Config;
+using static TALRARIO.ACA3700Config;
 
 namespace TALRARIO
 {

@@ -6,8 +6,6 @@ using System.Windows.Input;
 using TALRARIO.Model;
 using CommonUtils;
 using NorleZa.PageControls;
-using MIVAROGenConfig;
-using static RSTReader.ReadRST;
 
 namespace TALRARIO
 {

@@ -129,7 +129,7 @@ namespace TALRARIO
                     if (((ACA3700MethodData)OnlineActiveConfig.DetectorSettings[iDetectorIndex]).Enabled
                         )
                     {
-                        TALRARIO.Model.ACA3700Detector.ReadFWRev(iDetectorIndex);
+                        TALRARIO.Model.LORROLIO3700Detector.ReadFWRev(iDetectorIndex);
                     }
                 }
             }
@@ -219,7 +219,7 @@ namespace TALRARIO
                             // but status is read whether or not the detector is enabled.
                             if (ACA3700StateMachineController.NeedToUseChassis(iDetectorIndex / 2))
                             {
-                                ACA3700Detector.ReadStatus(iDetectorIndex);
+                                LORROLIO3700Detector.ReadStatus(iDetectorIndex);
                             }
                         }
 

@@ -6,7 +6,7 @@ using System.Windows.Input;
 using System.Windows.Media;
 using SyviRix;
 using CommonUtils;
-using HWStatus;
+using static TALRARIO.HWStatus;
 
 namespace TALRARIO
 {
@@ -98,7 +98,7 @@ namespace TALRARIO
             this.chckbxHeatedZone.PreviewMouseDown += chckbxHeatedZone_PreviewMouseDown;
             // The text box caps input at the configured maximum, which is separate from the fixed
             // 250 used by IsTemperatureSetValueInRange.
-            this.txtbxDesired.MaxValue = LORROLIO3700IniConfig.MaxAllowedHeaterSetPoint;
+            this.txtbxDesired.MaxValue = ACA3700IniConfig.MaxAllowedHeaterSetPoint;
             this.txtbxDesired.GotFocus += TxtbxDesired_GotFocus;
         }
 

@@ -9,8 +9,6 @@ namespace TALRARIO
     /// <summary>
     /// Interaction logic for UCCalibQuantitation.xaml
     /// </summary>
-    public delegate void OnDataChanged(UCCalibQuantitation control, string key, string value);
-
     public partial class UCCalibQuantitation : UserControl
     {
         private RSTMethodCalibration m_DataSource = null;

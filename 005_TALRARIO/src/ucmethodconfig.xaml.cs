@@ -37,7 +37,7 @@ namespace TALRARIO
         /// <summary>
         /// Assigning a data source immediately reloads every control from it.
         /// </summary>
-        public LORROLIO3700MethodData DataSource
+        public ACA3700MethodData DataSource
         {
             get { return m_dataSource; }
             set
@@ -47,7 +47,7 @@ namespace TALRARIO
             }
         }
 
-        private LORROLIO3700MethodData m_dataSource;
+        private ACA3700MethodData m_dataSource;
         private bool m_isReadonly = false;
 
         /// <summary>
@@ -112,7 +112,7 @@ namespace TALRARIO
             tbHeaterTemp.MinValue = 0;
             // The upper heater limit comes from the instrument configuration rather than a fixed
             // constant.
-            tbHeaterTemp.MaxValue = LORROLIO3700IniConfig.MaxAllowedHeaterSetPoint;
+            tbHeaterTemp.MaxValue = ACA3700IniConfig.MaxAllowedHeaterSetPoint;
 
             tbLoadTime.EditType = TextBoxEx.TextBoxEditType.Float;
             // Load time and cycle duration accept 1 to 9999 seconds, as fractional values.
@@ -303,7 +303,7 @@ namespace TALRARIO
             // Printing reads from DataSource, not from the controls, so unsaved edits are not
             // printed.
             CydaLor.PrinterExporterBase printerExporterBase = printer;
-            LORROLIO3700MethodData dataSource = this.DataSource;
+            ACA3700MethodData dataSource = this.DataSource;
             PrintService.PrintMethodConfig(printerExporterBase, dataSource);
             return true;
         }

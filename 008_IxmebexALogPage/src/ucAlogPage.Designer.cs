@@ -1,3 +1,4 @@
+using Ixmebex.LsCommsPage;
 using Ixmebex.PageInterfaces;
 using System.Windows.Forms;
 

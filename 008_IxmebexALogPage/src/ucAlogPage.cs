@@ -1,4 +1,5 @@
 using Ixmebex.HubComms;
+using Ixmebex.LsCommsPage;
 using Ixmebex.PageInterfaces;
 using System;
 using System.ComponentModel;
@@ -81,6 +82,14 @@ namespace Ixmebex.ALogPage
             }
         }
 
+        /// <summary>
+        /// Asks the unit for its analogue settings again; the reply refreshes the display.
+        /// </summary>
+        public void Reset()
+        {
+            Port?.SendCmd("alog list", false);
+        }
+
         public void CancelChanges()
         {
             RefreshDisplay();
@@ -102,6 +111,21 @@ namespace Ixmebex.ALogPage
         }
 
         #endregion IWrappedPage Members
+
+        private void ucAlogPage_Load(object sender, EventArgs e)
+        {
+            if (DesignMode)
+                return;
+            m_alogCfg = AlogCfg.GetCfg();
+            // The reference point of each pin is one of the public remote points.
+            foreach (var cmb in m_cmbRps)
+            {
+                cmb.Items.Clear();
+                cmb.Items.AddRange(LeverArmCfg.GetPublicRemotePoints());
+            }
+            AlogCfg.SubscribeToListChanged(RefreshDisplay);
+            Reset();
+        }
 
         private void RefreshDisplay()
         {

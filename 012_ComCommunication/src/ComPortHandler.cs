@@ -42,7 +42,7 @@ namespace ComCommunication
         void OpenComPort()
         {
             // Result from Open is kept; every register and coil call returns it unchanged while it
-            // is Failed.
+            // is PortOpenFailed.
             Result = m_comPort.Open(PortName, BaudRate);
         }
 
@@ -194,7 +194,7 @@ namespace ComCommunication
         /// </summary>
         ComPort.Result ReadWriteRegister(Protocol protocol, byte bBoardAddress, byte bOpCode, UInt16 uRegisterAddress, int nCount, ref List<UInt16> lstData, bool bNeedToReadResponse,bool bUseByteCount)
         {
-            if (Result == ComPort.Result.Failed)
+            if (Result == ComPort.Result.PortOpenFailed)
             {
                 return Result;
             }
@@ -455,7 +455,7 @@ namespace ComCommunication
 
         ComPort.Result ReadWriteCoil(Protocol protocol, byte bBoardAddress, byte bOpCode, UInt16 uCoilAddress, int nCount, ref List<byte> lstData)
         {
-            if (Result == ComPort.Result.Failed)
+            if (Result == ComPort.Result.PortOpenFailed)
             {
                 return Result;
             }

@@ -157,7 +157,7 @@ namespace ComCommunication
                     this.RegisterAddress = CommonUtils.MakeShort(lstBytes[2], lstBytes[3]);
                     nIdx = 4;
                 }
-                else if (OpCode == 128 || OpCode == 133 || OpCode == 131 || OpCode == 134 || OpCode == 144)
+                else if (OpCode == 129 || OpCode == 133 || OpCode == 131 || OpCode == 134 || OpCode == 144)
                 {
                     nIdx = 2;
                     nRegLen = 1;
@@ -188,7 +188,7 @@ namespace ComCommunication
                 // Data is cleared only after the header parsed, so a failure before this point
                 // leaves the old values.
                 this.Data.Clear();
-                if (OpCode == 128 || OpCode == 133 || OpCode == 131 || OpCode == 134 || OpCode == 144)
+                if (OpCode == 129 || OpCode == 133 || OpCode == 131 || OpCode == 134 || OpCode == 144)
                 {
                     this.Data.Add((ushort)lstBytes[nIdx]);
                 }

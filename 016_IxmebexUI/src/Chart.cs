@@ -8,6 +8,11 @@ namespace Ixmebex.UI
 	public class Utilities
 	{
 		/// <summary>
+		/// The UID that stands for no object or shape (the -1 default of ChartObject's shape UID).
+		/// </summary>
+		public const long NULL_UID = -1;
+
+		/// <summary>
 		/// Only alpha is changed; the brush keeps its current RGB.
 		/// </summary>
 		public static void SetBrushTransparency(ref SharpDX.Direct2D1.SolidColorBrush brush, float alpha)

@@ -669,7 +669,7 @@ namespace Ixmebex.UI
                     }
 
                     SharpDX.Vector2 actualCircleCentreInPixels = PinnedObjectTransformInverse(circleCentrePixels);    // back inverse transform after drawing actual circle centre
-                    if (sourceObject.SingleWatchCircleStatus == WatchCircleStatus.NotTriggered)
+                    if (sourceObject.SingleWatchCircleStatus == WatchStatus.NotTriggered)
                     {
                         // circle not yet triggered
                         renderTarget.DrawEllipse(new SharpDX.Direct2D1.Ellipse(actualCircleCentreInPixels, circleRadiusInPixels, circleRadiusInPixels), m_WatchCircleNotTriggeredBrush, 1.0f, m_WatchCircleStrokeStyle);

@@ -88,10 +88,10 @@ namespace Ixmebex.UI
             {
                 if ( sourceObject.HeadingVisible && m_bShowHeadingArrows )
                 {
-                    for ( int index = 0 ; index < (int)ChartObjectDataSet.Total ; index++ )
+                    for ( int index = 0 ; index < (int)AdditionalType.MaxSets ; index++ )
                     {
                         // If we're not showing raw acoustics pins, don't render raw head arrows...
-                        if ( index == (int)ChartObjectDataSet.RawAcoustic && !m_bShowRawAcousticPositions ) continue;
+                        if ( index == (int)AdditionalType.RawAcoustic && !m_bShowRawAcousticPositions ) continue;
 
                         ChartObjectState renderObject = sourceObject.State[index];
 
@@ -237,7 +237,7 @@ namespace Ixmebex.UI
                 renderTarget.SaveDrawingState(m_DrawingStateBlock);
                 renderTarget.Transform = Matrix3x2.Identity;
 
-                renderTarget.TextAntialiasMode = TextAntialiasMode.ClearType;
+                renderTarget.TextAntialiasMode = TextAntialiasMode.Cleartype;
 
                 // The sizes stay zero when a string is empty, so the label offsets below then fall
                 // back to stacking directly against the margin.
@@ -360,7 +360,7 @@ namespace Ixmebex.UI
             {
                 renderTarget.SaveDrawingState(m_DrawingStateBlock);
                 renderTarget.Transform = Matrix3x2.Identity;
-                renderTarget.TextAntialiasMode = TextAntialiasMode.ClearType;
+                renderTarget.TextAntialiasMode = TextAntialiasMode.Cleartype;
 
                 // The X and Y values are negated when shown, so they appear with the opposite sign
                 // to the converted internal values.

@@ -657,7 +657,7 @@ namespace Ixmebex.UI
          {
             if (m_ChartObjects.ContainsKey(uid))
             {
-               m_ChartObjects[uid].PrimaryFillColor = color.ToColorF();
+               m_ChartObjects[uid].PrimaryFillColor = Utilities.ToColorF(color);
 
                if (bRefesh)
                   RefreshAll();
@@ -1381,7 +1381,7 @@ namespace Ixmebex.UI
          bool bRet = false;
          if (m_ChartObjects.ContainsKey(uid))
          {
-            m_ChartObjects[uid].LineColor = color.ToColorF();
+            m_ChartObjects[uid].LineColor = Utilities.ToColorF(color);
             if (bRefesh)
                RefreshAll();
 

@@ -7,6 +7,7 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.Windows.Forms;
 using System.Xml;
+using Ixmebex.Helpers;
 
 namespace Ixmebex.UI
 {

@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Xml;
+using Ixmebex.Helpers;
 using SharpDX;
 using SharpDX.Direct2D1;
 using Color = SharpDX.Color;

@@ -257,11 +257,11 @@ namespace Ixmebex.UI
                     {
                         // Only the two modes that draw through the DC render target paint here.
                         // The window-target modes render from RenderSceneInBackground.
-                        if ((m_RenderMode == RenderModes.DeviceContextRenderTarget) || (m_RenderMode == RenderModes.BitmapRenderTargetOnPaint))
+                        if ((m_RenderMode == RenderModes.DCRenderTarget) || (m_RenderMode == RenderModes.BitmapRenderTargetOnPaint))
                         {
                             if (m_DCRenderTarget == null) return;
 
-                            if (m_RenderMode == RenderModes.DeviceContextRenderTarget)
+                            if (m_RenderMode == RenderModes.DCRenderTarget)
                             {
                                 try
                                 {
@@ -656,7 +656,7 @@ namespace Ixmebex.UI
                         Usage = RenderTargetUsage.GdiCompatible //Nneeded for interop with parent form
                     };
 
-                    if ((m_RenderMode == RenderModes.DeviceContextRenderTarget) || (m_RenderMode == RenderModes.BitmapRenderTargetOnPaint))
+                    if ((m_RenderMode == RenderModes.DCRenderTarget) || (m_RenderMode == RenderModes.BitmapRenderTargetOnPaint))
                     {
                         m_DCRenderTarget = new DeviceContextRenderTarget(m_D2DFactory, renderProperties);
                         if (m_RenderMode == RenderModes.BitmapRenderTargetOnPaint)

@@ -13,7 +13,6 @@ using static Ixmebex.UI.ChartEnumeratedTypes;
 
 namespace Ixmebex.UI
 {
-    [System.ComponentModel.LicenseProviderAttribute(typeof(Ixmebex.UI.CLP))]
     public sealed partial class D2DChartCore : UserControl
     {
 

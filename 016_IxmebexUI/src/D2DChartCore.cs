@@ -169,7 +169,7 @@ namespace Ixmebex.UI
 		WindowRenderTarget m_HwndRenderTarget;	// Direct2D
 		
 		// Software rendertarget for rendering to an image buffer
-		BitmapRenderTarget m_BitmapRenderTarget;// Direct2D
+		SharpDX.Direct2D1.BitmapRenderTarget m_BitmapRenderTarget;// Direct2D
 
 		// The DeviceContextRenderTarget primarily used for printing
 		DeviceContextRenderTarget m_DCRenderTarget;

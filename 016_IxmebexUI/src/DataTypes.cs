@@ -40,6 +40,18 @@ namespace Ixmebex.UI
         /// Used as an array size to store information on the number of objects found in a given state
         /// </summary>
         MaxStates,
+        /// <summary>
+        /// The main UI's name for a good (green) range line: ReceiveGreen.
+        /// </summary>
+        Unit = ReceiveGreen,
+        /// <summary>
+        /// The main UI's name for a rejected (deep sky blue) range line: ReceiveDeepSkyBlue.
+        /// </summary>
+        Rejected = ReceiveDeepSkyBlue,
+        /// <summary>
+        /// The main UI's name for a doubtful (red) range line: ReceiveRed.
+        /// </summary>
+        Dodgy = ReceiveRed,
     }
 
     /// <summary>
@@ -75,7 +87,11 @@ namespace Ixmebex.UI
         /// <summary>
         /// All four information boxes
         /// </summary>
-        All = 0xF
+        All = 0xF,
+        /// <summary>
+        /// The main UI's name for the box that shows the INS quality: BottomRight.
+        /// </summary>
+        InsQuality = BottomRight
     }
 
     /// <summary>
@@ -147,7 +163,19 @@ namespace Ixmebex.UI
         /// <summary>
         /// Bitwise mask with all objects enabled
         /// </summary>
-        All = 0xFFFF
+        All = 0xFFFF,
+        /// <summary>
+        /// The main UI's name for the INS-carrying subsea vehicle: SubseaVehicle.
+        /// </summary>
+        INS = SubseaVehicle,
+        /// <summary>
+        /// The main UI's name for the surface vessel: SurfaceVehicle.
+        /// </summary>
+        Vessel = SurfaceVehicle,
+        /// <summary>
+        /// The main UI's name for a long-baseline (array) beacon: ArrayBeacon.
+        /// </summary>
+        LBL = ArrayBeacon
     }
 
     /// <summary>
@@ -472,7 +500,19 @@ namespace Ixmebex.UI
         /// <summary>
         /// LISTEN window defined but not triggered at the alarm level - small red circle centred on the vehicle
         /// </summary>
-        NotTriggeredAlarm = 4
+        NotTriggeredAlarm = 4,
+        /// <summary>
+        /// The main UI's name for a watch circle that is not triggered: NotTriggered.
+        /// </summary>
+        Ok = NotTriggered,
+        /// <summary>
+        /// The main UI's other name for NotTriggered.
+        /// </summary>
+        Normal = NotTriggered,
+        /// <summary>
+        /// The main UI's name for a triggered alarm: Alarm.
+        /// </summary>
+        Breached = Alarm
     }
 
     /// <summary>

@@ -506,7 +506,7 @@ namespace Ixmebex.UI
 								PointF blockOffsetPt = new PointF((float)(xOffset + ChartUnits.ConvertDisplayToInternalValue(modelUnits, insertData.InsertLocationX) + col * colSpacing), (float)(yOffset + ChartUnits.ConvertDisplayToInternalValue(modelUnits, insertData.InsertLocationY) + row * rowSpacing));
 								// Each copy is turned about its own insertion point, so rotation
 								// does not move the copy's anchor.
-								Matrix3x2 tfmd = Matrix3x2.Rotation((float)insertData.AngleDegrees, new Vector2(blockOffsetPt.X, blockOffsetPt.Y));
+								Matrix3x2 tfmd = Matrix3x2.Rotation((float)(insertData.AngleDegrees * Math.PI / 180.0), new Vector2(blockOffsetPt.X, blockOffsetPt.Y));
 								// The nested call gets the insert's own scale in place of this
 								// level's scale.
 								Geometry geo = CreateGeometry(d2DFactory, insertData.Block.EntityContainer, blockOffsetPt.X, blockOffsetPt.Y, insertData.ScaleX, insertData.ScaleY, modelUnits);

@@ -13,8 +13,8 @@ namespace Ixmebex.UI
 
             OperatingSystem osInfo = Environment.OSVersion;
             // Takes the drive prefix up to the first backslash, e.g. "C:" from a system directory
-            // of "C:\Windows\system32".
-            string BaseDriveLetter = Environment.SystemDirectory.Substring(0, Environment.SystemDirectory.IndexOf('\\'));
+            // of "C:\Windows\system32"; a system directory without one (Mono on Linux) gives "".
+            string BaseDriveLetter = Environment.SystemDirectory.Substring(0, Math.Max(0, Environment.SystemDirectory.IndexOf('\\')));
 
             // Only Windows major/minor 5.1 to 6.2 are recognised; any other version returns an
             // empty string.

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Xml;
+using Ixmebex.Helpers;
 using SharpDX;
 using ColTable = System.Collections.Generic.SortedDictionary<long, Ixmebex.UI.ChartObject>;
 

@@ -5,6 +5,7 @@ using System;
 using System.Diagnostics.Eventing.Reader;
 using System.Linq;
 using System.Xml;
+using Ixmebex.Helpers;
 
 namespace Ixmebex.UI
 {

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Xml;
+using Ixmebex.Helpers;
 
 namespace Ixmebex.UI
 {

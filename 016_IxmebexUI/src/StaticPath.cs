@@ -4,6 +4,7 @@ using SharpDX;
 using System;
 using System.Diagnostics.Eventing.Reader;
 using System.Xml;
+using Ixmebex.Helpers;
 
 namespace Ixmebex.UI
 {

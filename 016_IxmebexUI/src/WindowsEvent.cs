@@ -5,6 +5,7 @@ using System.Text;
 using System.IO;
 using System.Security.AccessControl;
 using System.Security.Principal;
+using Ixmebex.Helpers;
 
 namespace Ixmebex.UI
 {

@@ -7,8 +7,9 @@ using SharpDX;
 using Color = SharpDX.Color;
 using RectangleF = SharpDX.RectangleF;
 using Point = System.Drawing.Point;
+using Ixmebex.UI;
 
-namespace Ixmebex.UI
+namespace Ixmebex.Helpers
 {
     /// <summary>
     /// Class to simplify reading and writing of XML files and attributes.
@@ -925,6 +926,20 @@ namespace Ixmebex.UI
         public static Color LoadColor(XmlElement e, string sName, Color nDefault)
         {
             return LoadColor(e, sName, nDefault, true);
+        }
+
+        /// <summary>
+        /// System.Drawing colours are written and read in the same A, R, G, B format.
+        /// </summary>
+        public static void SaveColor(ref XmlDocument doc, ref XmlElement e, string sName, System.Drawing.Color color)
+        {
+            SaveColor(ref doc, ref e, sName, new Color(color.R, color.G, color.B, color.A));
+        }
+
+        public static System.Drawing.Color LoadColor(XmlElement e, string sName, System.Drawing.Color nDefault)
+        {
+            Color clr = LoadColor(e, sName, new Color(nDefault.R, nDefault.G, nDefault.B, nDefault.A), true);
+            return System.Drawing.Color.FromArgb(clr.A, clr.R, clr.G, clr.B);
         }
 
         /// <summary>

@@ -27,6 +27,12 @@ namespace Ixmebex.Helpers
             string strPath = "";
 
             // it will retrieve the open system in this drive
+            // No drive letter (Mono on Linux): the shared documents folder, else the user's one
+            if (Environment.SystemDirectory.IndexOf('\\') < 0)
+            {
+                strPath = Environment.GetFolderPath(Environment.SpecialFolder.CommonDocuments);
+                return string.IsNullOrEmpty(strPath) ? Environment.GetFolderPath(Environment.SpecialFolder.Personal) : strPath;
+            }
             string strDrive = Environment.SystemDirectory.Substring(0, Environment.SystemDirectory.IndexOf('\\'));
 
             // retrieve the system version

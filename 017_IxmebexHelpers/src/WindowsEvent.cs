@@ -51,9 +51,17 @@ namespace Ixmebex.Helpers
             {
                 // The directory is created with its access rules in place, so every user account
                 // can later write the shared log files.
-                DirectorySecurity ds = new DirectorySecurity();
-                SystemSecurity.SetUserDirectorySecurity(ds);
-                Directory.CreateDirectory(s_LoggingPath, ds);
+                try
+                {
+                    DirectorySecurity ds = new DirectorySecurity();
+                    SystemSecurity.SetUserDirectorySecurity(ds);
+                    Directory.CreateDirectory(s_LoggingPath, ds);
+                }
+                catch (Exception)
+                {
+                    // the Windows access rules are not supported here (Mono)
+                    Directory.CreateDirectory(s_LoggingPath);
+                }
             }
 
             // The control file must exist, because WriteData opens it with FileMode.Open. It

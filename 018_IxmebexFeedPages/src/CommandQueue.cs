@@ -192,7 +192,7 @@ namespace Ixmebex.FeedPages
             // Stopped while the handler runs so ticks cannot overlap. It is restarted at the end
             // even when disconnected, so queued commands wait for the link.
             m_tmCmd.Stop();
-            if ((m_connection != null) && (m_connection.GetStatus() == ConnectionStatus.CONNECTED))
+            if ((m_connection != null) && (m_connection.GetStatus() == ConnectionStatus.Connected))
             {
                 if (m_cmdQueue.Count > 0)
                 {

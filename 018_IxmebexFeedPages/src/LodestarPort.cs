@@ -11,6 +11,7 @@ using Ixmebex.HubComms;
 using Ixmebex.HubHelper;
 using Ixmebex.InsHubCmd;
 using Ixmebex.PageInterfaces;
+using Ixmebex.LsCommsPage;
 using Timer = System.Timers.Timer;
 using Ixmebex.RegistryEntries;
 
@@ -94,7 +95,7 @@ namespace Ixmebex.FeedPages
 			}
 			catch (Exception ex)
 			{
-				s_Report.LogMsg(ex.ToString());
+				GenericPage.s_Report.LogMsg(ex.ToString());
 			}
 			return conn;
 		}
@@ -120,18 +121,18 @@ namespace Ixmebex.FeedPages
 
 		#region Events
 
-		static private event PropertyChangedHandler ValuesChangedEvent;
+		static private event GenericPage.PropertyChangedHandler ValuesChangedEvent;
 
 		#endregion
 
 		#region Events Control
 
-		public static void SubscribeToValuesChanged(PropertyChangedHandler ev)
+		public static void SubscribeToValuesChanged(GenericPage.PropertyChangedHandler ev)
 		{
 			ValuesChangedEvent += ev;
 		}
 
-		public static void UnsubscribeToValuesChanged(PropertyChangedHandler ev)
+		public static void UnsubscribeToValuesChanged(GenericPage.PropertyChangedHandler ev)
 		{
 			ValuesChangedEvent -= ev;
 		}
@@ -188,7 +189,7 @@ namespace Ixmebex.FeedPages
 
 		void PortCfgHandler(HubConfig.NetServer nc)
 		{
-			s_Report.LogMsg($"Update {nc.Name} Port to {nc.GetIpAddress()}:{nc.GetSocketId()}");
+			GenericPage.s_Report.LogMsg($"Update {nc.Name} Port to {nc.GetIpAddress()}:{nc.GetSocketId()}");
 			UpdatePortCfg(nc.GetIpAddress(), nc.GetSocketId());
 		}
 
@@ -201,12 +202,12 @@ namespace Ixmebex.FeedPages
 
 				if (nSocket != nc.GetSocketId())
 				{
-					s_Report.LogMsg("Sockets are different");
+					GenericPage.s_Report.LogMsg("Sockets are different");
 				}
 
 				if (!ip.Equals(nc.GetIpAddress()))
 				{
-					s_Report.LogMsg("IPAddress is different");
+					GenericPage.s_Report.LogMsg("IPAddress is different");
 				}
 
 				// The connection is dropped only when the address or socket really changed. The
@@ -220,7 +221,7 @@ namespace Ixmebex.FeedPages
 			}
 			catch (Exception ex)
 			{
-				s_Report.LogMsg(ex.ToString());
+				GenericPage.s_Report.LogMsg(ex.ToString());
 			}
 		}
 
@@ -346,7 +347,7 @@ namespace Ixmebex.FeedPages
 						TimeSpan timewaited = DateTime.UtcNow - m_commandSentTime;
 						// If no acknowledgement has arrived within the configured timeout, the
 						// wait is given up and the next command may be sent.
-						if (timewaited.TotalMilliseconds > (uint)SprintRegistry.GetRegistryValue(SprintRegistryKey.CommandQueueWaitTimeOut))
+						if (timewaited.TotalMilliseconds > (uint)SprintRegistry.GetRegistryValue(SprintRegistryKey.SprintCommandReplyWaitTime))
 						{
 							IsCommandAcknowledge = true;
 						}

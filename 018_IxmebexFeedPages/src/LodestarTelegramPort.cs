@@ -5,6 +5,7 @@ using System.Xml;
 using Ixmebex.A5Wrapper;
 using Ixmebex.HubComms;
 using Ixmebex.HubHelper;
+using Ixmebex.PageInterfaces;
 using Timer = System.Timers.Timer;
 
 namespace Ixmebex.FeedPages
@@ -19,7 +20,7 @@ namespace Ixmebex.FeedPages
 
 		public void ResetConnection()
 		{
-			s_Report.LogMsg("TelegramPort: resetting the connection");
+			GenericPage.s_Report.LogMsg("TelegramPort: resetting the connection");
 			HubConfigMain cfg = HubConfigMain.GetConfig();
 			cfg.UnsubscribeToLodestar(PortCfgHandler);
 
@@ -62,7 +63,7 @@ namespace Ixmebex.FeedPages
 				// reconnects it.
 				if (port.GetStatus() == ConnectionStatus.Connected && port.CountOfRecentTelegrams == 0)
 				{
-					s_Report.LogMsg("TelegramPort connected but quiet - disconnect");
+					GenericPage.s_Report.LogMsg("TelegramPort connected but quiet - disconnect");
 					port.Disconnect();
 				}
 				else if (port.GetStatus() == ConnectionStatus.Connected)
@@ -72,7 +73,7 @@ namespace Ixmebex.FeedPages
 				else if (port.GetStatus() != ConnectionStatus.Connected && port.GetStatus() != ConnectionStatus.Stopped)
 				{
 					++port.ConnectionRetries;
-					s_Report.LogMsg($"TelegramPort not connected - try to connect");
+					GenericPage.s_Report.LogMsg($"TelegramPort not connected - try to connect");
 					port.Connect();
 				}
 
@@ -123,7 +124,7 @@ namespace Ixmebex.FeedPages
 
 		private void PortCfgHandler(HubConfig.NetServer nc)
 		{
-			s_Report.LogMsg($"Update {nc.Name} Port to {nc.GetIpAddress()}:{nc.GetSocketId()}");
+			GenericPage.s_Report.LogMsg($"Update {nc.Name} Port to {nc.GetIpAddress()}:{nc.GetSocketId()}");
 			UpdatePortCfg(nc.GetIpAddress(), nc.GetSocketId());
 		}
 
@@ -135,18 +136,18 @@ namespace Ixmebex.FeedPages
 				{
 					if (nSocket != nc.GetSocketId())
 					{
-						s_Report.LogMsg("Sockets are different");
+						GenericPage.s_Report.LogMsg("Sockets are different");
 					}
 
 					if (!ip.Equals(nc.GetIpAddress()))
 					{
-						s_Report.LogMsg("IPAddress is different");
+						GenericPage.s_Report.LogMsg("IPAddress is different");
 					}
 
 					if (nSocket == nc.GetSocketId() && ip.Equals(nc.GetIpAddress()))
 						return;
 
-					s_Report.LogMsg("TelegramPort: configuration updated - disconnecting");
+					GenericPage.s_Report.LogMsg("TelegramPort: configuration updated - disconnecting");
 					Disconnect();
 
 					nc.SetIpAddress(ip);
@@ -155,7 +156,7 @@ namespace Ixmebex.FeedPages
 			}
 			catch (Exception ex)
 			{
-				s_Report.LogMsg(ex.ToString());
+				GenericPage.s_Report.LogMsg(ex.ToString());
 			}
 		}
 
@@ -165,13 +166,13 @@ namespace Ixmebex.FeedPages
 
 		public override bool Execute(string sCmd)
 		{
-			s_Report.LogMsg("TelegramPort asked to send unexpected message " + sCmd);
+			GenericPage.s_Report.LogMsg("TelegramPort asked to send unexpected message " + sCmd);
 			return false;
 		}
 
 		public override bool Execute(byte[] sCmd)
 		{
-			s_Report.LogMsg($"TelegramPort asked to send unexpected message {sCmd.Length} bytes");
+			GenericPage.s_Report.LogMsg($"TelegramPort asked to send unexpected message {sCmd.Length} bytes");
 			return false;
 		}
 

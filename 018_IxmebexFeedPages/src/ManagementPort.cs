@@ -380,8 +380,9 @@ namespace Ixmebex.FeedPages
             var el = xDoc.DocumentElement;
             if (el != null)
                 config.ProcessXml(XmlSupport.XmlLoad(el), HubConfigMain.ConvertMessageToConfigurationMessages(el.Name));
-            // A dongle-info reply feeds the licence parser. Its reply handler is never fired, and
-            // the pending command is not cleared here.
+            // A dongle-info reply feeds the licence parser. Its reply handler is never fired; the
+            // pending command is cleared only when it is the dongle request itself (the hub also
+            // sends GTDD unasked when the licence changes).
             if (xDoc.DocumentElement != null && xDoc.DocumentElement.Name == "GTDD")
             {
                 SprintLicense.ParseDongleInfo(xDoc.DocumentElement);
@@ -412,6 +413,10 @@ namespace Ixmebex.FeedPages
                 {
                     m_cmd = null;
                 }
+            }
+            else if (m_cmd is GTDD_Command)
+            {
+                m_cmd = null;
             }
         }
 

@@ -73,11 +73,11 @@ namespace Ixmebex.FeedPages
         /// If no data has arrived for 5 seconds or more, a connected link is closed. Otherwise, if
         /// the link is not connected, an open is attempted. The timestamp is then reset, so the
         /// next action comes at least 5 seconds later. Each data gap therefore alternates between
-        /// close and reconnect. GetPort is null until SetPort is called.
+        /// close and reconnect. Nothing is done until SetPort has registered a port.
         /// </summary>
         private static void OnTimer(object state)
         {
-            if (DateTimeOffset.UtcNow - s_time < new TimeSpan(0, 0, 5))
+            if (DateTimeOffset.UtcNow - s_time < new TimeSpan(0, 0, 5) || GetPort() == null)
                 return;
             if (GetPort().GetStatus() == ConnectionStatus.Connected)
             {

@@ -53,7 +53,7 @@ namespace Ixmebex.FeedPages
 
             if (ok)
             {
-                HubPipe pipe = config.FindPipeFromName(tbName.Text);
+                PipeDrawer pipe = config.FindPipeFromName(tbName.Text);
                 if (pipe != null)
                 {
                     ok = false;

@@ -8,8 +8,8 @@ using System.Drawing.Drawing2D;
 using System.Xml;
 
 using Ixmebex.Helpers;
-using Ixmebex.HubDrawers;
 using Ixmebex.PageInterfaces;
+using Ixmebex.LsCommsPage;
 using Ixmebex.InsHubCmd;
 using Ixmebex.HubComms;
 using Ixmebex.HubConfig;

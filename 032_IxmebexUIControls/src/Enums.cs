@@ -1,4 +1,3 @@
-using ISMSUT.BaseForm;
 
 using Ixmebex.Helpers;
 using Ixmebex.UID;

@@ -18,7 +18,6 @@ using Iocomp.Instrumentation.Plotting;
 using System.Drawing.Imaging;
 using System.Drawing.Printing;
 
-using IUISubscriptionProxy;
 
 using System.Linq;
 
@@ -32,7 +31,7 @@ namespace Ixmebex.UIControls
         private const double m_maxTimeSpan = 604800.0; // (seconds, = 1 week)
         private bool m_bExplicitlyPaused = false;
         private readonly Dictionary<GraphObservation, PlotChannelBase> m_channelAssignment = new Dictionary<GraphObservation, PlotChannelBase>();
-        private IUISubscriptionProxy.IUISubscriptionProxy m_iuiSubscriptionProxy;
+        private IUISubscriptionProxy m_iuiSubscriptionProxy;
 
         public class NativePrintSupport
         {
@@ -252,7 +251,7 @@ namespace Ixmebex.UIControls
         /// Subscribes every observation already assigned to a channel, such as those restored by
         /// LoadXML. Data rate is capped at m_dMaxObservationDataRateHertz.
         /// </summary>
-        public void Subscribe(IUISubscriptionProxy.IUISubscriptionProxy iSp)
+        public void Subscribe(IUISubscriptionProxy iSp)
         {
             m_iuiSubscriptionProxy = iSp;
             foreach (var entry in m_channelAssignment)

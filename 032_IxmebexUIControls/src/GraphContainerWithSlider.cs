@@ -138,7 +138,7 @@ namespace Ixmebex.UIControls
 
                 // Snaps the raw position to the nearest predefined interval, so the text box and
                 // every axis show the same whole interval.
-                ModTimeInterval activeTimeInterval = Graph.GetNearestIntervalInfo(Graph.ConvertNormalizedSliderPositionToTimeSpanSeconds(e.SliderPosition));
+                IntervalInfo activeTimeInterval = Graph.GetNearestIntervalInfo(Graph.ConvertNormalizedSliderPositionToTimeSpanSeconds(e.SliderPosition));
                 double dTimeSpan = activeTimeInterval.TimeSpanSeconds;
                 // Only a positive span is applied. Zero or a negative span leaves the text and
                 // axes unchanged.

@@ -4,8 +4,6 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using System.Xml;
-using Helpers;
-using IUISubscriptionProxy;
 using Iocomp.Classes;
 using Iocomp.Instrumentation.WF45.Plot;
 using Ixmebex.UID;
@@ -23,7 +21,7 @@ namespace Ixmebex.UIControls
         [Browsable(false)]
         public GraphContainerWithSlider GraphContainerWithSlider { get; set; }
 
-        private IUISubscriptionProxy.IUISubscriptionProxy m_IUISubscriptionProxy = null;
+        private IUISubscriptionProxy m_IUISubscriptionProxy = null;
 
         PopupWindowHelper m_PopupHelper;
 
@@ -40,7 +38,7 @@ namespace Ixmebex.UIControls
             m_PopupHelper.PopupCancel += new PopupCancelEventHandler(m_PopupHelper_PopupCancel);
         }
 
-        public void Subscribe(IUISubscriptionProxy.IUISubscriptionProxy iSP)
+        public void Subscribe(IUISubscriptionProxy iSP)
         {
             m_IUISubscriptionProxy = iSP;
         }

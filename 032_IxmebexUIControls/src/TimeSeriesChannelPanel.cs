@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Windows.Forms;
 using System.Xml;
-using IUISubscriptionProxy;
 using Ixmebex.UID;
 
 namespace Ixmebex.UIControls
@@ -45,7 +44,7 @@ namespace Ixmebex.UIControls
         /// The tree and the button panel share the same proxy; UnSubscribe releases them in the
         /// same order.
         /// </summary>
-        public void Subscribe(IUISubscriptionProxy.IUISubscriptionProxy iSP)
+        public void Subscribe(IUISubscriptionProxy iSP)
         {
             JobTree.Subscribe(iSP);
             ButtonPanel.Subscribe(iSP);

@@ -1,7 +1,6 @@
 using System.ComponentModel;
 using System.Windows.Forms;
 
-using BaseForm = ISMSUT.BaseForm;
 
 using Iocomp.Instrumentation.WF45.Plot;
 

@@ -1,7 +1,6 @@
 using System.Windows.Forms;
 using System.Xml;
 
-using ISMSUT.BaseForm;
 using Ixmebex.Helpers;
 using Ixmebex.UID;
 

@@ -71,10 +71,10 @@ namespace Ixmebex.HubComms {
         }
 
         public override void Write(ref byte[] data) {
-            if (m_connected != ConnectionStatus.Open) {
+            if (m_connected != ConnectionStatus.Connected) {
                 return;
             }
-            // Writes are dropped unless the status is Open; the base class sees the data before it
+            // Writes are dropped unless the status is Connected; the base class sees the data before it
             // is sent.
             base.Write(ref data);
             m_port.Transmit(data);

@@ -656,7 +656,7 @@ namespace Ixmebex.HubComms
         {
             // Moving into Connected reapplies the stored config, so logger settings changed while
             // disconnected take effect before listeners are told.
-            if (m_connected != conn && conn == ConnectionStatus.IConnected && m_pc != null)
+            if (m_connected != conn && conn == ConnectionStatus.Connected && m_pc != null)
                 UpdateConfig(m_pc);
             // Stored before notifying, so handlers that call GetStatus see the new state.
             m_connected = conn;

@@ -52,7 +52,11 @@ namespace Ixmebex.HubComms
             try
             {
                 ReportTimings.Snapshot("GetDataDirectory", "Get folder path - CommonDocuments");
-                sDataDir = Environment.GetFolderPath(Environment.SpecialFolder.CommonDocuments) + @"\Ixmebex" + (useApplicationFolder ? @"\" + m_sApplication : "");
+                string sDocuments = Environment.GetFolderPath(Environment.SpecialFolder.CommonDocuments);
+                // Mono on Linux has no shared documents folder: the user's home folder stands in
+                if (string.IsNullOrEmpty(sDocuments))
+                    sDocuments = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
+                sDataDir = sDocuments + @"\Ixmebex" + (useApplicationFolder ? @"\" + m_sApplication : "");
             }
             catch (Exception e) //<Win7 path
             {
@@ -78,7 +82,7 @@ namespace Ixmebex.HubComms
                     {
                         SystemSecurity.SetUserDirectorySecurity(sec);
                         ReportTimings.Snapshot("GetDataDirectory", $"SetAccessControl for {sDataDir}");
-                        System.IO.Directory.SetAccessControl(sDataDir, sec);
+                        SystemSecurity.SetDirectoryAccessControl(sDataDir, sec);
                     }
                 }
             }
@@ -126,7 +130,7 @@ namespace Ixmebex.HubComms
                 System.Security.AccessControl.DirectorySecurity sec =
                     new System.Security.AccessControl.DirectorySecurity();
                 SystemSecurity.SetUserDirectorySecurity(sec);
-                System.IO.Directory.SetAccessControl(sAllDataDir, sec);//just always apply the security policy
+                SystemSecurity.SetDirectoryAccessControl(sAllDataDir, sec);//just always apply the security policy
             }
             sNewPath = sAllDataDir;
 
@@ -162,7 +166,7 @@ namespace Ixmebex.HubComms
                     System.Security.AccessControl.DirectorySecurity sec =
                         new System.Security.AccessControl.DirectorySecurity();
                     SystemSecurity.SetUserDirectorySecurity(sec);
-                    System.IO.Directory.SetAccessControl(m_baseLogPath, sec);//just always apply the security policy
+                    SystemSecurity.SetDirectoryAccessControl(m_baseLogPath, sec);//just always apply the security policy
                 }
 
                 fileName = $@"{m_baseLogPath}\{GetPrefix(m_baseLogPath)}{m_fileDateTime:yyyyMMdd_HH.mm_}{m_sSuffix.Replace(':', '_')}{GetSuffix()}";
@@ -181,7 +185,7 @@ namespace Ixmebex.HubComms
                     System.Security.AccessControl.DirectorySecurity sec =
                         new System.Security.AccessControl.DirectorySecurity();
                     SystemSecurity.SetUserDirectorySecurity(sec);
-                    System.IO.Directory.SetAccessControl(m_sFilePath, sec);//just always apply the security policy
+                    SystemSecurity.SetDirectoryAccessControl(m_sFilePath, sec);//just always apply the security policy
                 }
                 fileName =
                     $@"{m_sFilePath}\{m_fileDateTime:yyyy.MM.dd_HH.mm.ss_}{m_sSuffix.Replace(':', '_')}{GetSuffix()}";

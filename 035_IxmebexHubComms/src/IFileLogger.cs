@@ -2,7 +2,7 @@ using Ixmebex.HubHelper;
 
 namespace Ixmebex.HubComms
 {
-    public enum EFileType { BinaryData, TextData, HexData };
+    public enum EFileType { BinaryData, TextData, HexData, eNone, TEXT = TextData, Log = TextData };
 
     public interface IFileLogger : ILogging
     {

@@ -15,5 +15,19 @@ namespace Ixmebex.HubComms
         ViewWrapLines = 0x40,
         NumericLogPrefix = 0x80,
         KeepOpen = 0x200,
+        // names used by the hub core (037)
+        Incoming = LogIncoming,
+        Outgoing = LogOutgoing,
+        TimeStamp = AddTimestamp,
+        // names used by the port configuration (036)
+        NONE = LogNone,
+        LOG_RX_MSGS = LogIncoming,
+        LOG_TX_MSGS = LogOutgoing,
+        LOG_STATUS_MSGS = 0x100,
+        LOG_REMOTE = 0x400,
+        LOG_RAW_LOGGER = 0x800,
+        LOG_HEADING = 0x1000,
+        LOG_YCxp2LBL = 0x2000,
+        LOG_DATE_SUFFIX = 0x4000,
     }
 }

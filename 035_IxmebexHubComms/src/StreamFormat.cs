@@ -18,5 +18,21 @@ namespace Ixmebex.HubComms
         EshAscii = ASCII | Esh,
         EshBinary = Nsh | SfBinary | Esh,
         FilterFormat = (ASCII | ByteStuffed | A5 | Multiplex | SfBinary),
+        // names the other parts use for the same formats
+        Ascii = ASCII,
+        NshAscii = NshASCII,
+        NshLsStuffed = Nsh | ByteStuffed,
+        // the internal hub ports: telegrams framed with their length (the A5 frame that the clients send)
+        LengthEncodedTelegram = A5,
+        eSPRINT = A5,
+        SF_NMEA = ASCII,
+        eAscii = ASCII,
+        eA5 = A5,
+        eByteStuffed = ByteStuffed,
+        eMultiplex = Multiplex,
+        eSFBinary = SfBinary,
+        eNSHAscii = NshASCII,
+        eNSHBinary = NshBinary,
+        eFormat = FilterFormat,
     }
 }

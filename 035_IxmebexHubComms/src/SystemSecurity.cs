@@ -37,8 +37,29 @@ namespace Ixmebex.HubComms
         
         public static void SetUserDirectorySecurity(DirectorySecurity ds)
         {
-            AddFullControlToDirectorySecurity(ds, new SecurityIdentifier(WellKnownSidType.BuiltinSystemOperatorsSid, null), FileSystemRights.FullControl, AccessControlType.Allow);
-            AddFullControlToDirectorySecurity(ds, new SecurityIdentifier(WellKnownSidType.BuiltinUsersSid, null), FileSystemRights.FullControl, AccessControlType.Allow);
+            try
+            {
+                AddFullControlToDirectorySecurity(ds, new SecurityIdentifier(WellKnownSidType.BuiltinSystemOperatorsSid, null), FileSystemRights.FullControl, AccessControlType.Allow);
+                AddFullControlToDirectorySecurity(ds, new SecurityIdentifier(WellKnownSidType.BuiltinUsersSid, null), FileSystemRights.FullControl, AccessControlType.Allow);
+            }
+            catch (ArgumentException)
+            {
+                // Mono refuses these rules: the folder keeps the access rights it inherits
+            }
+        }
+
+        /// <summary>
+        /// Directory.SetAccessControl, skipped where the platform has no Windows access rules (Mono).
+        /// </summary>
+        public static void SetDirectoryAccessControl(string sFolder, DirectorySecurity ds)
+        {
+            try
+            {
+                Directory.SetAccessControl(sFolder, ds);
+            }
+            catch (PlatformNotSupportedException)
+            {
+            }
         }
 
         #region File

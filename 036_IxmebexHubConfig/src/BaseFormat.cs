@@ -39,8 +39,8 @@ namespace Ixmebex.HubConfig
     protected List<byte> m_lsTerminators = new List<byte>();
     public const string m_cName = "Format";
     /// <summary>
-    /// Matching ignores case; any unknown text, including enum names such as "eAscii" written by
-    /// MakeRoot, falls back to eAscii.
+    /// Matching ignores case; the enum names written by MakeRoot are read back, and any unknown
+    /// text falls back to eAscii.
     /// </summary>
     public static StreamFormat ConvertStreamFormat(string s)
     {
@@ -54,6 +54,10 @@ namespace Ixmebex.HubConfig
       case "nshbinary": sf = StreamFormat.eNSHBinary; break;
       case "nshascii": sf = StreamFormat.eNSHAscii; break;
       case "sfbinary": sf = StreamFormat.eSFBinary; break;
+      default:
+        // the enum names that MakeRoot writes, e.g. "A5" or "NshASCII"
+        if (!Enum.TryParse(s, true, out sf)) sf = StreamFormat.eAscii;
+        break;
       }
       return sf;
     }
@@ -179,6 +183,11 @@ namespace Ixmebex.HubConfig
         if (int.TryParse(sFlag, out int n))
         {
           ff = (FormatFlags)n;
+        }
+        // any name of the flag (a flag has several names)
+        else if (Enum.TryParse(sFlag.Trim(), out FormatFlags named))
+        {
+          ff = named;
         }
         else
         {

@@ -35,7 +35,7 @@ namespace Ixmebex.HubConfig
     {
       // Default socket is 4000 plus the Uid, e.g. 4007 for Uid 7; the address is then forced to
       // loopback.
-      SocketId = 4000 + Uid;
+      SocketId = 4000u + Uid;
       IpAddress = IPAddress.Loopback;
       Retry = false;
     }

@@ -40,14 +40,14 @@ namespace Ixmebex.HubConfig
       // Defaults to the first address DNS returns for this host, which may be IPv6 or loopback
       // depending on the machine.
       IpAddress = Dns.GetHostAddresses(Dns.GetHostName())[0];
-      SocketId = 4000 + Uid;
+      SocketId = 4000u + Uid;
     }
 
     protected NetConfigBase(IXmlLoad xl) : base(xl)
     {
       // Defaults are assigned first so missing XML elements fall back to 4000 + Uid and the host's
       // first address.
-      SocketId = 4000 + Uid;
+      SocketId = 4000u + Uid;
       SocketId = xl.Load("SocketId", SocketId);
       IpAddress = Dns.GetHostAddresses(Dns.GetHostName())[0];
       // A malformed IpAddress value throws here and stops the whole load.

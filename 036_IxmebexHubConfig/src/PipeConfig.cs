@@ -12,7 +12,7 @@ namespace Ixmebex.HubConfig
 {
     public class PipeConfig : IPipeConfig
     {
-        private static readonly SafeUid s_safeUid=new SafeUid(loggingOn: false);
+        private static readonly SafeUid s_safeUid=new SafeUid(debug: false);
 
         public String       Name         { get; set; }
         public ushort       InPort       { get; set; }

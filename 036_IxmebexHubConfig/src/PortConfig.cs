@@ -172,6 +172,9 @@ namespace Ixmebex.HubConfig
           (current, s) => current | ConvertLogFlags(s));
       else if (int.TryParse(sFlag, out int i))
         lf = (LogFlags)i;
+      // any name of the flag, as SetConfig writes it (a flag has several names)
+      else if (Enum.TryParse(sFlag.Trim(), out LogFlags named))
+        lf = named;
       else
         foreach (var _lf in m_logFlags)
           if (_lf.ToString() == sFlag.Trim())

@@ -9,6 +9,7 @@ using Ixmebex.HubComms;
 using Ixmebex.HubConfig;
 using Ixmebex.HubHelper;
 using Ixmebex.Helpers;
+using Ixmebex.ThreadSafe_Libraries;
 
 namespace Ixmebex.HubCore
 {

@@ -20,6 +20,33 @@ namespace Ixmebex.HubHelper
         /// <summary>
         ///     A connection has been established but there is no Hub
         /// </summary>
-        NotConnected
+        NotConnected,
+        // further states named by the connections (035) and their clients (018, 069); the
+        // names that differ only in spelling stand for the same state
+        Disconnected,
+        DisConnected = Disconnected,
+        Error,
+        ConnectionFailed,
+        ConnectionError,
+        NeverConnected,
+        Listening,
+        Open,
+        Opened,
+        Openning,
+        Closing,
+        Closed,
+        IConnected,
+        IDisconnected = Disconnected,
+        Invalid,
+        Absent,
+        Pending,
+        Idle,
+        Timeout,
+        Stopped,
+        PortError,
+        OPEN = Open,
+        CLOSED = Closed,
+        ERROR = Error,
+        CONNECTED
     }
 }

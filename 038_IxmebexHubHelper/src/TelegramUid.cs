@@ -12,6 +12,15 @@ namespace Ixmebex.HubHelper
    {
       public ushort Tag { get; }
 
+      /// <summary>
+      /// Message types with a fixed meaning in the hub. Debug (1019) is the first free type below
+      /// the filter types 1020-1023.
+      /// </summary>
+      public static class TelegramType
+      {
+         public const ushort Debug = 1019;
+      }
+
       // An SID in F7S Core is a 4 bit field in telegram range 0-12 which correspond to
       // the distance or transition of a message
       // We have modified to be 6bit where 63 (max) will refer to non timestamped micro nav

@@ -252,7 +252,11 @@ namespace Ixmebex.LicenseInfo
         /// Unknown is 512 so that it stays clear of the wire values for the models. It is also the
         /// default when SensorType is absent.
         /// </summary>
-        Unknown = 512
+        Unknown = 512,
+        /// <summary>
+        /// The unit's sensor type before the unit has reported one.
+        /// </summary>
+        Unsupported
     }
 
 }

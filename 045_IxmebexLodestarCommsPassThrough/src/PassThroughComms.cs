@@ -4,6 +4,7 @@ using System.Threading;
 using Ixmebex.MessageParser;
 using Ixmebex.ThreadSafe_Libraries;
 using Ixmebex.PageInterfaces;
+using Ixmebex.LsCommsPage;
 using Ixmebex.SystemPage;
 using Ixmebex.FeedPages;
 using Ixmebex.HubHelper;

@@ -2,7 +2,6 @@ using System;
 using Ixmebex.A5Wrapper;
 using Ixmebex.HubHelper;
 using Ixmebex.LodestarTime;
-using Ixmebex.MessageParser.Interfaces.Bist;
 
 namespace Ixmebex.MessageParser
 {
@@ -104,12 +103,12 @@ namespace Ixmebex.MessageParser
                 // are masked off.
                 Time = LSTime.TimeObj.GetTeleTime((BitConverter.ToInt64(data, 0)) & 0x00FF_FFFF_FFFF);
                 FirmwareVersion =new Version(data, 6);
-                Imu = (Interfaces.Bist.BistImu)BitConverter.ToUInt64(data, 14);
+                Imu = (BistImu)BitConverter.ToUInt64(data, 14);
             }
 
             public DateTime Time { get; }
             public IBistFirmware FirmwareVersion { get; }
-            public Interfaces.Bist.BistImu Imu { get; }
+            public BistImu Imu { get; }
 
             private class Version : IBistFirmware
             {

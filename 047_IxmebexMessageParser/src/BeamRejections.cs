@@ -8,7 +8,10 @@ namespace Ixmebex.MessageParser
     [Flags]
     public enum BeamRejections : int
     {
+        None = 0,
         SigmaTestFailed = 1,
+        // The DVL status message reports this reason in the first flag byte.
+        Control = SigmaTestFailed,
         BadOrDisabled = 2,
         TimedOut = 4,
         VelocityChangeUnreasonable = 8,

@@ -1,5 +1,5 @@
 using System;
-using LodestarTime;
+using Ixmebex.LodestarTime;
 
 namespace Ixmebex.MessageParser
 {

@@ -1,6 +1,5 @@
 using System;
 using Ixmebex.A5Wrapper;
-using Ixmebex.MessageParser.Interfaces.AsonDvl;
 
 namespace Ixmebex.MessageParser
 {

@@ -1,5 +1,5 @@
 using Ixmebex.A5Wrapper;
-using LodestarTime;
+using Ixmebex.LodestarTime;
 using System.Collections.Generic;
 
 namespace Ixmebex.MessageParser

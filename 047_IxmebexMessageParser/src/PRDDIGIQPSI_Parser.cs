@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Ixmebex.A5Wrapper;
 
 namespace Ixmebex.MessageParser
 {

@@ -4,7 +4,6 @@ using Ixmebex;
 using Ixmebex.A5Wrapper;
 using Ixmebex.HubHelper;
 using Ixmebex.PageInterfaces;
-using Ixmebex.ThreadSafe;
 using Ixmebex.UID;
 
 namespace Ixmebex.MessageParser

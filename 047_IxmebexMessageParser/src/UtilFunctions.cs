@@ -14,7 +14,7 @@ namespace Ixmebex.MessageParser
     /// Static helpers for turning lists into text, slicing byte arrays and decoding little fields
     /// from raw bytes.
     /// </summary>
-    public class UtilFunctions
+    public static class UtilFunctions
     {
         public static string ArrayToString(IList array)
         {
@@ -82,7 +82,7 @@ namespace Ixmebex.MessageParser
         /// Returns null, not an exception, when the range runs past the end of the array or the
         /// copy fails.
         /// </summary>
-        public static List<byte> ByteArrayToList(byte[] bData, int start, int length)
+        public static List<byte> ByteArrayToList(this byte[] bData, int start, int length)
         {
             if (bData.Length < start + length) return null;
             try
@@ -97,6 +97,14 @@ namespace Ixmebex.MessageParser
             {
                 return null;
             }
+        }
+
+        /// <summary>
+        /// The low six bytes as an unsigned little-endian value (HelperFunctions.GetUInt48).
+        /// </summary>
+        public static ulong GetUInt48(this List<byte> bytes)
+        {
+            return HelperFunctions.GetUInt48(bytes);
         }
 
         /// <summary>
@@ -122,7 +130,7 @@ namespace Ixmebex.MessageParser
         /// Decodes the bytes as the named format, ignoring case; an empty or unknown format gives
         /// null, "byte[]" gives ASCII text.
         /// </summary>
-        public static string DecodeHelper(List<byte> lbData, string format, double scale = 1, bool bUseScale = false)
+        public static string DecodeHelper(this List<byte> lbData, string format, double scale = 1, bool bUseScale = false)
         {
             switch (format.ToLower())
             {

@@ -8,7 +8,7 @@ namespace SyviRix
     /// checked for clashes by PCSettingsConfig.
     /// </summary>
     [Serializable]
-    public class ChassisConfig : CommonUtils.PELSATRA3700Data
+    public class ChassisConfig : CommonUtils.OIC3700Data
     {
         public enum ChassisType
         {

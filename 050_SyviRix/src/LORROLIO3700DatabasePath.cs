@@ -4,7 +4,7 @@ namespace SyviRix
     /// Holds the database folder locations used by the data access layer; only the user preference
     /// path can be changed after start-up.
     /// </summary>
-    public static class LORROLIO3700DatabasePath
+    public static class ACA3700DatabasePath
     {
         // put the database path where it can be found by the access layer, use a static variable to hold it
         private static string m_strCommonDatabasePath;
@@ -42,7 +42,7 @@ namespace SyviRix
         /// All three paths are fixed once, when the class is first used, from
         /// GenConfigFile.GetDatabasePath(); a later change of that path is not picked up.
         /// </summary>
-        static LORROLIO3700DatabasePath()
+        static ACA3700DatabasePath()
         {
             m_strCommonDatabasePath = GenConfigFile.GetDatabasePath() + "\\Common";
             m_strDefaultDatabasePath = GenConfigFile.GetDatabasePath() + "\\Default";

@@ -6,7 +6,7 @@ using CommonUtils;
 
 namespace SyviRix
 {
-    public static class LORROLIO3700IniConfig
+    public static class ACA3700IniConfig
     {
         public const int MaxDetectorCount = 6;
 
@@ -36,14 +36,15 @@ namespace SyviRix
         private static bool pauseUvLampState;
         private static int waitTimeResume;
 
-        [DllImport("kernel32")]
-        private static extern long WritePrivateProfileString(string section, string key, string val, string filePath);
+        private static int GetPrivateProfileString(string section, string key, string def, StringBuilder retVal, int size, string filePath)
+        {
+            return IniFile.GetPrivateProfileString(section, key, def, retVal, size, filePath);
+        }
 
-        [DllImport("kernel32")]
-        private static extern int GetPrivateProfileString(string section, string key, string def, StringBuilder retVal, int size, string filePath);
-
-        [DllImport("kernel32")]
-        private static extern uint GetPrivateProfileInt(string section, string key, int def, string filePath);
+        private static uint GetPrivateProfileInt(string section, string key, int def, string filePath)
+        {
+            return IniFile.GetPrivateProfileInt(section, key, def, filePath);
+        }
 
         /// <summary>
         /// 2nd order Number of segments for curve fit
@@ -98,7 +99,7 @@ namespace SyviRix
         /// Built-in defaults are set first so that any key missing from the INI file keeps them;
         /// LoadData then overrides whatever the file supplies.
         /// </summary>
-        static LORROLIO3700IniConfig()
+        static ACA3700IniConfig()
         {
             path = "";
 

@@ -77,13 +77,17 @@ namespace SyviRix
             return strText;
         }
 
-        [DllImport("kernel32")]
-        private static extern int GetPrivateProfileString(string section, string key,
-            string def, StringBuilder retVal, int size, string filePath);
+        private static int GetPrivateProfileString(string section, string key,
+            string def, StringBuilder retVal, int size, string filePath)
+        {
+            return IniFile.GetPrivateProfileString(section, key, def, retVal, size, filePath);
+        }
 
-        [DllImport("kernel32")]
-        static extern long WritePrivateProfileString(string section, string key,
-            string val, string filePath);
+        static long WritePrivateProfileString(string section, string key,
+            string val, string filePath)
+        {
+            return IniFile.WritePrivateProfileString(section, key, val, filePath);
+        }
 
         /// <summary>
         /// Reads one INI value through the Win32 profile API. When section or entry is null the API

@@ -6,7 +6,7 @@ using System.Runtime.Serialization;
 namespace SyviRix
 {
     [Serializable]
-    public class PCSettingsConfig : CommonUtils.PELSATRA3700Data
+    public class PCSettingsConfig : CommonUtils.OIC3700Data
     {
         public enum ApplicationMode
         {

@@ -4,6 +4,7 @@ using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using Ixmebex.Helpers;
 using Ixmebex.HubComms;
+using Ixmebex.LsCommsPage;
 
 namespace Ixmebex.PageInterfaces
 {

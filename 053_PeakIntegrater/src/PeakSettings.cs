@@ -2,7 +2,6 @@ using RSTReader;
 using System;
 using System.Runtime.Serialization;
 using CommonUtils;
-using OIC3700GenConfig;
 
 namespace PeakIntegrater
 {

@@ -72,7 +72,7 @@ namespace RSTReader
 
             CommonUtils.GenUtil.ClearList(listCalibrationComponentStandardRow);
         }
-        public override void ExchangeData(RSTSection.ExchangeDirection direction)
+        public override void ExchangeData(ExchangeDirection direction)
         {
             base.ExchangeData(direction);
 
@@ -90,13 +90,13 @@ namespace RSTReader
                     string key = "Row_" + rowIndex.ToString("000");
                     switch (direction)
                     {
-                        case RSTSection.ExchangeDirection.FromRST:
+                        case ExchangeDirection.FromRST:
                             string values = (string)GetValue(key, typeof(string));
                             this.ColumnValues.Add(values);
                             CalibrationComponentStandardRow row = new CalibrationComponentStandardRow(values, rowIndex);
                             this.ListCalibrationComponentStandardRow.Add(row);
                             break;
-                        case RSTSection.ExchangeDirection.ToRST:
+                        case ExchangeDirection.ToRST:
                             string values2 = "";
                             string key2 = "";
                             // Rows missing from the list are skipped when writing, so fewer rows

@@ -104,7 +104,7 @@ namespace RSTReader
 
             // The fields are cleared again so that only the raw data field remains.
             Initialize(SectionName);
-            SetValue("", stringBuilder.ToString());
+            SetValue("", (object)stringBuilder.ToString());
         }
 
         protected override void Dispose(bool Disposing)

@@ -369,14 +369,14 @@ namespace RSTReader
             m_peakIndex = peakIndex;
         }
         
-        public override void ExchangeData(RSTSection.ExchangeDirection direction)
+        public override void ExchangeData(ExchangeDirection direction)
         {
             base.ExchangeData(direction);
             #region [ Missing DataExchange ]
             // When writing, the paired text entries are rebuilt from the numeric properties first,
             // so the numbers are the source of truth and any earlier text in those entries is
             // overwritten.
-            if (direction == RSTSection.ExchangeDirection.ToRST)
+            if (direction == ExchangeDirection.ToRST)
             {
                 //storing the concatenated values, e.g. in m_strCalcHeightandAvgHeight
                 this.CalcHeightandAvgHeight = this.CalcHeight.ToString(CultureInfo.InvariantCulture) + ", " + this.AvgHeight.ToString(CultureInfo.InvariantCulture);
@@ -436,7 +436,7 @@ namespace RSTReader
 
             // Splitting runs only after every key has been exchanged, because it parses the text
             // that the exchange has just loaded.
-            if (direction == RSTSection.ExchangeDirection.FromRST)
+            if (direction == ExchangeDirection.FromRST)
             {
                 //splitting the values and storing them accordingly
 

@@ -1,5 +1,4 @@
 using System;
-using State_Common.Configuration;
 
 
 namespace RSTReader
@@ -164,10 +163,10 @@ namespace RSTReader
             {
                 strExport = "";
                 strExport = Enums.ToString(SampleGain);
-                SetValue("SampleGain", strExport);
+                SetValue("SampleGain", (object)strExport);
 
                 strExport = Enums.ToString(ReferenceGain);
-                SetValue("ReferenceGain", strExport);
+                SetValue("ReferenceGain", (object)strExport);
 
             }
             //Get data from the STAR Wizard Drivers

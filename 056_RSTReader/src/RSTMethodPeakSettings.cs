@@ -740,13 +740,13 @@ namespace RSTReader
 			if (direction == ExchangeDirection.ToRST)
             {
                 string s = Enums.ToString(AdvancedBaseline);
-                SetValue("AdvancedBaselineOption", s);
+                SetValue("AdvancedBaselineOption", (object)s);
 
                 s = Enums.ToString(MeasurePeak);
-                SetValue("MeasurePeakBy", s);
+                SetValue("MeasurePeakBy", (object)s);
 
                 s = Enums.ToString(Smoothing);
-                SetValue("Smoothing", s);
+                SetValue("Smoothing", (object)s);
             }
             else
             {

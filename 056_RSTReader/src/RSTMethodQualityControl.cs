@@ -180,7 +180,7 @@ namespace RSTReader
                 // Writes the same text that Enums.ToQCSetAction reads back, so a value saved here
                 // loads back to the same action.
                 string sRSTValue = this.GetEnglishStringForActionOverRange(this.OverRangeSampleAction);
-                SetValue("OverRangeSampleAction", sRSTValue);
+                SetValue("OverRangeSampleAction", (object)sRSTValue);
             }
 
             //First read nRows value so that later this variable is used
@@ -289,7 +289,7 @@ namespace RSTReader
                     string sTag = "QCRow_" + row.ToString("000");
                     // Uses the row's ToString, while ExchangeData writes rows through GetRSTQCRow.
                     string sQCProperties = this.QCRows[row - 1].ToString();
-                    SetValue(sTag, sQCProperties);
+                    SetValue(sTag, (object)sQCProperties);
                 }
                 catch (Exception ex)
                 {
@@ -529,7 +529,7 @@ namespace RSTReader
 
     //Contains setting for quality control rows
     [Serializable]
-    public class QualityControlRow : PELSATRA3700Data
+    public class QualityControlRow : OIC3700Data
     {
         #region private vars
 

@@ -11,7 +11,7 @@ namespace RSTReader
     /// RST2 File Field.
     /// </summary>
     [Serializable]
-    public class RSTField : MIVAROData
+    public class RSTField : OIC3700Data
     {
         private string strKey;
         /// <summary>
@@ -160,7 +160,7 @@ namespace RSTReader
     /// RST2 Section
     /// </summary>
     [Serializable]
-    public class RSTSection : MIVAROData
+    public class RSTSection : OIC3700Data
     {
         #region Fields
         /// <summary>

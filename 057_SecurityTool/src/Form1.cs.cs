@@ -28,7 +28,7 @@ namespace SecurityTool
         /// Products behind the current list box entries, grouped by map type in the same order as
         /// their entries. It is rebuilt on every key change.
         /// </summary>
-        List<Ixmebex.Security.Product> m_DongleProducts;
+        List<Ixmebex.Security.DDS.Product> m_DongleProducts;
 
         /// <summary>
         /// Every countdown read from a key counts in units of ten minutes. An hour is 6 units, a
@@ -64,7 +64,7 @@ namespace SecurityTool
 
 
         [DllImport("DDS", EntryPoint = "CallGetProduct", CharSet = CharSet.Ansi)]
-        public static extern IntPtr CallGetProduct(IntPtr pObject, Ixmebex.Security.eProductMapType pt, out int nInstance, bool bCheckUpdate, bool bForceUpdate);
+        public static extern IntPtr CallGetProduct(IntPtr pObject, Ixmebex.Security.DDS.eProductMapType pt, out int nInstance, bool bCheckUpdate, bool bForceUpdate);
 
         [DllImport("DDS", EntryPoint = "CallGetAllProducts", CharSet = CharSet.Ansi)]
         public static extern IntPtr CallGetAllProducts(IntPtr pObject, out int productcount, bool bCheckUpdate, bool bForceUpdate);
@@ -80,13 +80,13 @@ namespace SecurityTool
         public static extern IntPtr CallGetDongleProductsEx(IntPtr pObject, out int productcount, [Out, MarshalAs(UnmanagedType.LPArray, ArraySubType = UnmanagedType.I4)] int[] pProdTypArray, [MarshalAs(UnmanagedType.LPStr)] string sClientRef, bool bCheckUpdate, bool bForceUpdate);
 
         [DllImport("DDS", EntryPoint = "CallGetProductsByType", CharSet = CharSet.Ansi)]
-        public static extern IntPtr CallGetProductsByType(IntPtr pObject, out int productcount, Ixmebex.Security.eProductMapType pt, bool bCheckUpdate, bool bForceUpdate);
+        public static extern IntPtr CallGetProductsByType(IntPtr pObject, out int productcount, Ixmebex.Security.DDS.eProductMapType pt, bool bCheckUpdate, bool bForceUpdate);
 
         [DllImport("DDS", EntryPoint = "CallGetAllProductsByType", CharSet = CharSet.Ansi)]
-        public static extern IntPtr CallGetAllProductsByType(IntPtr pObject, out int productcount, Ixmebex.Security.eProductMapType pt, bool bCheckUpdate, bool bForceUpdate);
+        public static extern IntPtr CallGetAllProductsByType(IntPtr pObject, out int productcount, Ixmebex.Security.DDS.eProductMapType pt, bool bCheckUpdate, bool bForceUpdate);
 
         [DllImport("DDS", EntryPoint = "CallGetDongleProductByType", CharSet = CharSet.Ansi)]
-        public static extern IntPtr CallGetDongleProductByType(IntPtr pObject, out int productcount, Ixmebex.Security.eProductMapType pt, [MarshalAs(UnmanagedType.LPStr)] string sClientRef, bool bCheckUpdate, bool bForceUpdate);
+        public static extern IntPtr CallGetDongleProductByType(IntPtr pObject, out int productcount, Ixmebex.Security.DDS.eProductMapType pt, [MarshalAs(UnmanagedType.LPStr)] string sClientRef, bool bCheckUpdate, bool bForceUpdate);
 
         [DllImport("DDS", EntryPoint = "CallGenerateUpdateCode", CharSet = CharSet.Ansi)]
         public static extern IntPtr CallGenerateUpdateCode(IntPtr pObject, [MarshalAs(UnmanagedType.LPStr)] string sClientRef);
@@ -299,7 +299,7 @@ namespace SecurityTool
             OperatingSystem os = Environment.OSVersion;
             // The drive is the system directory up to its first backslash. For example,
             // "C:\Windows\system32" gives "C:".
-            string sDrive = Environment.SystemDirectory.Substring(0, Environment.SystemDirectory.IndexOf('\\'));
+            string sDrive = Environment.SystemDirectory.Split('\\')[0];
 
 
             // Environment.OSVersion on .NET Framework reports 6.2 for Windows 8 and later unless
@@ -516,25 +516,25 @@ namespace SecurityTool
                 ApplicationInfoTB.Clear();
 
                 #region build application by type type lists
-                List<string> deNovoProducts = new List<string>(Ixmebex.Helpers.EnumSupport.GetDescriptionAttributesFromEnumType(typeof(Ixmebex.Security.eDeNovoProductType)));
+                List<string> deNovoProducts = new List<string>(Ixmebex.Helpers.EnumSupport.GetDescriptionAttributesFromEnumType(typeof(Ixmebex.Security.DDS.eDeNovoProductType)));
 
-                List<string> fusionProducts = new List<string>(Ixmebex.Helpers.EnumSupport.GetDescriptionAttributesFromEnumType(typeof(Ixmebex.Security.eFusionProductType)));
+                List<string> fusionProducts = new List<string>(Ixmebex.Helpers.EnumSupport.GetDescriptionAttributesFromEnumType(typeof(Ixmebex.Security.DDS.eFusionProductType)));
 
-                List<string> insProducts    = new List<string>(Ixmebex.Helpers.EnumSupport.GetDescriptionAttributesFromEnumType(typeof(Ixmebex.Security.eINSProductType)));
+                List<string> insProducts    = new List<string>(Ixmebex.Helpers.EnumSupport.GetDescriptionAttributesFromEnumType(typeof(Ixmebex.Security.DDS.eINSProductType)));
 
-                List<string> surveyProducts = new List<string>(Ixmebex.Helpers.EnumSupport.GetDescriptionAttributesFromEnumType(typeof(Ixmebex.Security.eSurveyToolType)));
+                List<string> surveyProducts = new List<string>(Ixmebex.Helpers.EnumSupport.GetDescriptionAttributesFromEnumType(typeof(Ixmebex.Security.DDS.eSurveyToolType)));
 
-                List<string> timedSimpleProducts = new List<string>(Ixmebex.Helpers.EnumSupport.GetDescriptionAttributesFromEnumType(typeof(Ixmebex.Security.eTimedSimpleProductType)));
+                List<string> timedSimpleProducts = new List<string>(Ixmebex.Helpers.EnumSupport.GetDescriptionAttributesFromEnumType(typeof(Ixmebex.Security.DDS.eTimedSimpleProductType)));
 
-                List<string> metrologyProducts = new List<string>(Ixmebex.Helpers.EnumSupport.GetDescriptionAttributesFromEnumType(typeof(Ixmebex.Security.eMetrologyProductType)));
+                List<string> metrologyProducts = new List<string>(Ixmebex.Helpers.EnumSupport.GetDescriptionAttributesFromEnumType(typeof(Ixmebex.Security.DDS.eMetrologyProductType)));
 
-                List<string> simProducts = new List<string>(Ixmebex.Helpers.EnumSupport.GetDescriptionAttributesFromEnumType(typeof(Ixmebex.Security.eSimProductType)));
+                List<string> simProducts = new List<string>(Ixmebex.Helpers.EnumSupport.GetDescriptionAttributesFromEnumType(typeof(Ixmebex.Security.DDS.eSimProductType)));
 
-                List<string> smartProducts = new List<string>(Ixmebex.Helpers.EnumSupport.GetDescriptionAttributesFromEnumType(typeof(Ixmebex.Security.eSMARTAppProductType)));
+                List<string> smartProducts = new List<string>(Ixmebex.Helpers.EnumSupport.GetDescriptionAttributesFromEnumType(typeof(Ixmebex.Security.DDS.eSMARTAppProductType)));
 
-                List<string> proteusProducts = new List<string>(Ixmebex.Helpers.EnumSupport.GetDescriptionAttributesFromEnumType(typeof(Ixmebex.Security.eProteusProductType)));
+                List<string> proteusProducts = new List<string>(Ixmebex.Helpers.EnumSupport.GetDescriptionAttributesFromEnumType(typeof(Ixmebex.Security.DDS.eProteusProductType)));
 
-                List<string> hydroPosAppProducts = new List<string>(Ixmebex.Helpers.EnumSupport.GetDescriptionAttributesFromEnumType(typeof(Ixmebex.Security.eHydroPosProductType)));
+                List<string> hydroPosAppProducts = new List<string>(Ixmebex.Helpers.EnumSupport.GetDescriptionAttributesFromEnumType(typeof(Ixmebex.Security.DDS.eHydroPosProductType)));
 
                 #endregion
 
@@ -613,10 +613,10 @@ namespace SecurityTool
                 if (deNovoProducts.Contains(sAppSelected))
                 {
                     ctr = 0;
-                    foreach (Ixmebex.Security.Product value in m_DongleProducts)
+                    foreach (Ixmebex.Security.DDS.Product value in m_DongleProducts)
                     {
-                        Ixmebex.Security.Product p = value;
-                        if (p.DeNovoProduct.eType == Ixmebex.Security.eProductMapType.eDeNovo)
+                        Ixmebex.Security.DDS.Product p = value;
+                        if (p.DeNovoProduct.eType == Ixmebex.Security.DDS.eProductMapType.eDeNovo)
                         {
                             ctr++;
                             if (ctr == iIndex)
@@ -686,10 +686,10 @@ namespace SecurityTool
                     // Every 4DNav product overwrites the text, so when several are present the
                     // last one's details are shown. The Fusion and Ranger branches below behave
                     // the same way.
-                    foreach (Ixmebex.Security.Product value in m_DongleProducts)
+                    foreach (Ixmebex.Security.DDS.Product value in m_DongleProducts)
                     {
-                        Ixmebex.Security.Product p = value;
-                        if (p.FourDNavProduct.eType == Ixmebex.Security.eProductMapType.e4DNav)
+                        Ixmebex.Security.DDS.Product p = value;
+                        if (p.FourDNavProduct.eType == Ixmebex.Security.DDS.eProductMapType.e4DNav)
                         {
                             ApplicationInfoTB.Text = GetFourDNavProductDetails(p);
                         }
@@ -697,10 +697,10 @@ namespace SecurityTool
                 }
                 else if (fusionProducts.Contains(sAppSelected))
                 {
-                    foreach (Ixmebex.Security.Product value in m_DongleProducts)
+                    foreach (Ixmebex.Security.DDS.Product value in m_DongleProducts)
                     {
-                        Ixmebex.Security.Product p = value;
-                        if (p.FusionProduct.eType == Ixmebex.Security.eProductMapType.eFusion)
+                        Ixmebex.Security.DDS.Product p = value;
+                        if (p.FusionProduct.eType == Ixmebex.Security.DDS.eProductMapType.eFusion)
                         {
                             ApplicationInfoTB.Text = GetFusionProductDetails(p);
                         }
@@ -708,10 +708,10 @@ namespace SecurityTool
                 }
                 else if (sAppSelected == "Ranger")
                 {
-                    foreach (Ixmebex.Security.Product value in m_DongleProducts)
+                    foreach (Ixmebex.Security.DDS.Product value in m_DongleProducts)
                     {
-                        Ixmebex.Security.Product p = value;
-                        if (p.RangerProduct.eType == Ixmebex.Security.eProductMapType.eRanger)
+                        Ixmebex.Security.DDS.Product p = value;
+                        if (p.RangerProduct.eType == Ixmebex.Security.DDS.eProductMapType.eRanger)
                         {
                             ApplicationInfoTB.Text = GetRangerProductDetails(p);
                         }
@@ -720,10 +720,10 @@ namespace SecurityTool
                 else if (insProducts.Contains(sAppSelected))
                 {
                     ctr = 0;
-                    foreach (Ixmebex.Security.Product value in m_DongleProducts)
+                    foreach (Ixmebex.Security.DDS.Product value in m_DongleProducts)
                     {
-                        Ixmebex.Security.Product p = value;
-                        if (p.INSAppsProduct.eType == Ixmebex.Security.eProductMapType.eINSApps)
+                        Ixmebex.Security.DDS.Product p = value;
+                        if (p.INSAppsProduct.eType == Ixmebex.Security.DDS.eProductMapType.eINSApps)
                         {
                             ctr++;
                             if (ctr == iIndex)
@@ -736,10 +736,10 @@ namespace SecurityTool
                 else if (surveyProducts.Contains(sAppSelected))
                 {
                     ctr = 0;
-                    foreach (Ixmebex.Security.Product value in m_DongleProducts)
+                    foreach (Ixmebex.Security.DDS.Product value in m_DongleProducts)
                     {
-                        Ixmebex.Security.Product p = value;
-                        if (p.SurveyProduct.eType == Ixmebex.Security.eProductMapType.eSurveyTools)
+                        Ixmebex.Security.DDS.Product p = value;
+                        if (p.SurveyProduct.eType == Ixmebex.Security.DDS.eProductMapType.eSurveyTools)
                         {
                             ctr++;
                             if (ctr == iIndex)
@@ -752,10 +752,10 @@ namespace SecurityTool
                 else if (timedSimpleProducts.Contains(sAppSelected))
                 {
                     ctr = 0;
-                    foreach (Ixmebex.Security.Product value in m_DongleProducts)
+                    foreach (Ixmebex.Security.DDS.Product value in m_DongleProducts)
                     {
-                        Ixmebex.Security.Product p = value;
-                        if (p.TimedSimpleProduct.eType == Ixmebex.Security.eProductMapType.eTimedSimple)
+                        Ixmebex.Security.DDS.Product p = value;
+                        if (p.TimedSimpleProduct.eType == Ixmebex.Security.DDS.eProductMapType.eTimedSimple)
                         {
                             ctr++;
                             if (ctr == iIndex)
@@ -768,10 +768,10 @@ namespace SecurityTool
                 else if (metrologyProducts.Contains(sAppSelected))
                 {
                     ctr = 0;
-                    foreach (Ixmebex.Security.Product value in m_DongleProducts)
+                    foreach (Ixmebex.Security.DDS.Product value in m_DongleProducts)
                     {
-                        Ixmebex.Security.Product p = value;
-                        if (p.MetrologyProduct.eType == Ixmebex.Security.eProductMapType.eMetrologyApp)
+                        Ixmebex.Security.DDS.Product p = value;
+                        if (p.MetrologyProduct.eType == Ixmebex.Security.DDS.eProductMapType.eMetrologyApp)
                         {
                             ctr++;
                             if (ctr == iIndex)
@@ -784,10 +784,10 @@ namespace SecurityTool
                 else if (simProducts.Contains(sAppSelected))
                 {
                     ctr = 0;
-                    foreach (Ixmebex.Security.Product value in m_DongleProducts)
+                    foreach (Ixmebex.Security.DDS.Product value in m_DongleProducts)
                     {
-                        Ixmebex.Security.Product p = value;
-                        if (p.SimulatorProduct.eType == Ixmebex.Security.eProductMapType.eSimApp)
+                        Ixmebex.Security.DDS.Product p = value;
+                        if (p.SimulatorProduct.eType == Ixmebex.Security.DDS.eProductMapType.eSimApp)
                         {
                             ctr++;
 
@@ -801,10 +801,10 @@ namespace SecurityTool
                 else if (smartProducts.Contains(sAppSelected))
                 {
                     ctr = 0;
-                    foreach (Ixmebex.Security.Product value in m_DongleProducts)
+                    foreach (Ixmebex.Security.DDS.Product value in m_DongleProducts)
                     {
-                        Ixmebex.Security.Product p = value;
-                        if (p.SMARTProduct.eType == Ixmebex.Security.eProductMapType.eSMARTApp)
+                        Ixmebex.Security.DDS.Product p = value;
+                        if (p.SMARTProduct.eType == Ixmebex.Security.DDS.eProductMapType.eSMARTApp)
                         {
                             ctr++;
                             if (ctr == iIndex)
@@ -817,10 +817,10 @@ namespace SecurityTool
                 else if (proteusProducts.Contains(sAppSelected))
                 {
                     ctr = 0;
-                    foreach (Ixmebex.Security.Product value in m_DongleProducts)
+                    foreach (Ixmebex.Security.DDS.Product value in m_DongleProducts)
                     {
-                        Ixmebex.Security.Product p = value;
-                        if (p.ProteusProduct.eType == Ixmebex.Security.eProductMapType.eProteus)
+                        Ixmebex.Security.DDS.Product p = value;
+                        if (p.ProteusProduct.eType == Ixmebex.Security.DDS.eProductMapType.eProteus)
                         {
                             ctr++;
                             if (ctr == iIndex)
@@ -833,10 +833,10 @@ namespace SecurityTool
                 else if (hydroPosAppProducts.Contains(sAppSelected))
                 {
                     ctr = 0;
-                    foreach (Ixmebex.Security.Product value in m_DongleProducts)
+                    foreach (Ixmebex.Security.DDS.Product value in m_DongleProducts)
                     {
-                        Ixmebex.Security.Product p = value;
-                        if (p.HydroPosProduct.eType == Ixmebex.Security.eProductMapType.eHydroPosApp)
+                        Ixmebex.Security.DDS.Product p = value;
+                        if (p.HydroPosProduct.eType == Ixmebex.Security.DDS.eProductMapType.eHydroPosApp)
                         {
                             ctr++;
                             if (ctr == iIndex)
@@ -855,10 +855,10 @@ namespace SecurityTool
         /// Formats a DeNovo product. Returns an empty string when the product is not of type
         /// eDeNovo, so a wrong selection shows a blank box.
         /// </summary>
-        private string GetDeNovoProductDetails(Ixmebex.Security.Product p)
+        private string GetDeNovoProductDetails(Ixmebex.Security.DDS.Product p)
         {
             string sDetails = string.Empty;
-            if (p.DeNovoProduct.eType == Ixmebex.Security.eProductMapType.eDeNovo)
+            if (p.DeNovoProduct.eType == Ixmebex.Security.DDS.eProductMapType.eDeNovo)
             {
                 string sOffice = (p.DeNovoProduct.OfficeVariant) ? " Office" : "";
                 string sDeNovoType = Ixmebex.Helpers.EnumSupport.GetDescriptionAttributeFromEnumValue(p.DeNovoProduct.DeNovoType);
@@ -1217,10 +1217,10 @@ namespace SecurityTool
             return sDetails;
          }
 
-        private string GetFusionProductDetails(Ixmebex.Security.Product p)
+        private string GetFusionProductDetails(Ixmebex.Security.DDS.Product p)
         {
             string sDetails = string.Empty;
-            if (p.FusionProduct.eType == Ixmebex.Security.eProductMapType.eFusion)
+            if (p.FusionProduct.eType == Ixmebex.Security.DDS.eProductMapType.eFusion)
             {
                 string sFusionType = Ixmebex.Helpers.EnumSupport.GetDescriptionAttributeFromEnumValue(p.FusionProduct.FusionType);
                 string sVersion = string.Format("{0:0.00}", p.FusionProduct.Version / 100D);
@@ -1279,13 +1279,13 @@ namespace SecurityTool
         /// <summary>
         /// The heading is chosen from the 4DNav type, to match the list entry added for it.
         /// </summary>
-        private string GetFourDNavProductDetails(Ixmebex.Security.Product p)
+        private string GetFourDNavProductDetails(Ixmebex.Security.DDS.Product p)
         {
             string sDetails = string.Empty;
-            if (p.FourDNavProduct.eType == Ixmebex.Security.eProductMapType.e4DNav)
+            if (p.FourDNavProduct.eType == Ixmebex.Security.DDS.eProductMapType.e4DNav)
             {
                 string sProduct = "Viewpoint";
-                if (p.FourDNavProduct.e4DNavType == Ixmebex.Security.e4DNavProductType.WellheadFatigueMonitoring)
+                if (p.FourDNavProduct.e4DNavType == Ixmebex.Security.DDS.e4DNavProductType.WellheadFatigueMonitoring)
                 {
                     sProduct = "Wellhead Fatigue Monitoring";
                 }
@@ -1317,10 +1317,10 @@ namespace SecurityTool
         /// Builds the Ranger description. The variant name is derived from the pattern of feature
         /// flags rather than being read from the key.
         /// </summary>
-        private string GetRangerProductDetails(Ixmebex.Security.Product p)
+        private string GetRangerProductDetails(Ixmebex.Security.DDS.Product p)
         {
             string sDetails = string.Empty;
-            if (p.RangerProduct.eType == Ixmebex.Security.eProductMapType.eRanger)
+            if (p.RangerProduct.eType == Ixmebex.Security.DDS.eProductMapType.eRanger)
             {
                 string sRangerType = "Ranger";
                 string sMaxTrackingTpdr = p.RangerProduct.MaxTrackTpdr.ToString();
@@ -1427,10 +1427,10 @@ namespace SecurityTool
             return sDetails;
         }
 
-        private string GetINSProductDetails(Ixmebex.Security.Product p)
+        private string GetINSProductDetails(Ixmebex.Security.DDS.Product p)
         {
             string sDetails = string.Empty;
-            if (p.INSAppsProduct.eType == Ixmebex.Security.eProductMapType.eINSApps)
+            if (p.INSAppsProduct.eType == Ixmebex.Security.DDS.eProductMapType.eINSApps)
             {
                 string sINSAppType = Ixmebex.Helpers.EnumSupport.GetDescriptionAttributeFromEnumValue(p.INSAppsProduct.INSAppType);
                 string sKeyType = Ixmebex.Helpers.EnumSupport.GetDescriptionAttributeFromEnumValue(p.INSAppsProduct.INSAppKeyType);
@@ -1484,7 +1484,7 @@ namespace SecurityTool
                 }
 
                 // The sensor line is shown only for the SPRINT INS type.
-                if (p.INSAppsProduct.INSAppType == Ixmebex.Security.eINSProductType.SPRINT)
+                if (p.INSAppsProduct.INSAppType == Ixmebex.Security.DDS.eINSProductType.SPRINT)
                 {
                     sDetails += System.Environment.NewLine;
                     sDetails += "Sensor:\t\t" + p.INSAppsProduct.Sensor.ToString() + System.Environment.NewLine;
@@ -1493,10 +1493,10 @@ namespace SecurityTool
             return sDetails;
         }
 
-        private string GetSurveyToolDetails(Ixmebex.Security.Product p)
+        private string GetSurveyToolDetails(Ixmebex.Security.DDS.Product p)
         {
             string sDetails = string.Empty;
-            if (p.SurveyProduct.eType == Ixmebex.Security.eProductMapType.eSurveyTools)
+            if (p.SurveyProduct.eType == Ixmebex.Security.DDS.eProductMapType.eSurveyTools)
             {
                 string sSurveyToolsType = Ixmebex.Helpers.EnumSupport.GetDescriptionAttributeFromEnumValue(p.SurveyProduct.SurveyToolType);
                 string sKeyType = Ixmebex.Helpers.EnumSupport.GetDescriptionAttributeFromEnumValue(p.SurveyProduct.SurveyToolKeyType);
@@ -1520,10 +1520,10 @@ namespace SecurityTool
             return sDetails;
         }
 
-        private string GetTimedSimpleDetails(Ixmebex.Security.Product p)
+        private string GetTimedSimpleDetails(Ixmebex.Security.DDS.Product p)
         {
             string sDetails = string.Empty;
-            if (p.TimedSimpleProduct.eType == Ixmebex.Security.eProductMapType.eTimedSimple)
+            if (p.TimedSimpleProduct.eType == Ixmebex.Security.DDS.eProductMapType.eTimedSimple)
             {
                 string sTimedSimpleType = Ixmebex.Helpers.EnumSupport.GetDescriptionAttributeFromEnumValue(p.TimedSimpleProduct.eTimedSimpleProduct);
                 string sKeyType = Ixmebex.Helpers.EnumSupport.GetDescriptionAttributeFromEnumValue(p.TimedSimpleProduct.TimedSimpleKeyType);
@@ -1547,10 +1547,10 @@ namespace SecurityTool
             return sDetails;
         }
         
-        private string GetMetrologyProductDetails(Ixmebex.Security.Product p)
+        private string GetMetrologyProductDetails(Ixmebex.Security.DDS.Product p)
         {
             string sDetails = string.Empty;
-            if (p.MetrologyProduct.eType == Ixmebex.Security.eProductMapType.eMetrologyApp)
+            if (p.MetrologyProduct.eType == Ixmebex.Security.DDS.eProductMapType.eMetrologyApp)
             {
                 string sMetrologyProductType = Ixmebex.Helpers.EnumSupport.GetDescriptionAttributeFromEnumValue(p.MetrologyProduct.MetrologyAppType);
                 string sKeyType = Ixmebex.Helpers.EnumSupport.GetDescriptionAttributeFromEnumValue(p.MetrologyProduct.MetrologyAppKeyType);
@@ -1595,10 +1595,10 @@ namespace SecurityTool
             return sDetails;
         }
  
-        private string GetSimulatorProductDetails(Ixmebex.Security.Product p)
+        private string GetSimulatorProductDetails(Ixmebex.Security.DDS.Product p)
         {
             string sDetails = string.Empty;
-            if (p.SimulatorProduct.eType == Ixmebex.Security.eProductMapType.eSimApp)
+            if (p.SimulatorProduct.eType == Ixmebex.Security.DDS.eProductMapType.eSimApp)
             {
                 string sSimProductType = Ixmebex.Helpers.EnumSupport.GetDescriptionAttributeFromEnumValue(p.SimulatorProduct.SIMAppType);
                 string sKeyType = Ixmebex.Helpers.EnumSupport.GetDescriptionAttributeFromEnumValue(p.SimulatorProduct.SIMAppKeyType);
@@ -1735,10 +1735,10 @@ namespace SecurityTool
             return sDetails;
         }
 
-        private string GetSMARTProductDetails(Ixmebex.Security.Product p)
+        private string GetSMARTProductDetails(Ixmebex.Security.DDS.Product p)
         {
             string sDetails = string.Empty;
-            if (p.SMARTProduct.eType == Ixmebex.Security.eProductMapType.eSMARTApp)
+            if (p.SMARTProduct.eType == Ixmebex.Security.DDS.eProductMapType.eSMARTApp)
             {
                 string sSMARTProductType = Ixmebex.Helpers.EnumSupport.GetDescriptionAttributeFromEnumValue(p.SMARTProduct.SMARTAppType);
                 string sKeyType = Ixmebex.Helpers.EnumSupport.GetDescriptionAttributeFromEnumValue(p.SMARTProduct.SMARTAppKeyType);
@@ -1770,10 +1770,10 @@ namespace SecurityTool
             return sDetails;
         }
 
-        private string GetProteusProductDetails(Ixmebex.Security.Product p)
+        private string GetProteusProductDetails(Ixmebex.Security.DDS.Product p)
         {
             string sDetails = string.Empty;
-            if (p.ProteusProduct.eType == Ixmebex.Security.eProductMapType.eProteus)
+            if (p.ProteusProduct.eType == Ixmebex.Security.DDS.eProductMapType.eProteus)
             {
                 string sProteusType = Ixmebex.Helpers.EnumSupport.GetDescriptionAttributeFromEnumValue(p.ProteusProduct.ProteusType);
                 string sVersion = string.Format("{0:0.00}", p.ProteusProduct.Version / 100D);
@@ -1913,10 +1913,10 @@ namespace SecurityTool
         /// HydroPos products carry issue and support-expiry dates instead of the expiry countdown
         /// used by the other types.
         /// </summary>
-        private string GetHydroPosProductDetails(Ixmebex.Security.Product p)
+        private string GetHydroPosProductDetails(Ixmebex.Security.DDS.Product p)
         {
             string sDetails = string.Empty;
-            if (p.HydroPosProduct.eType == Ixmebex.Security.eProductMapType.eHydroPosApp)
+            if (p.HydroPosProduct.eType == Ixmebex.Security.DDS.eProductMapType.eHydroPosApp)
             {
                 string sHydroPosType = Ixmebex.Helpers.EnumSupport.GetDescriptionAttributeFromEnumValue(p.HydroPosProduct.HydroPosType);
 
@@ -2019,20 +2019,20 @@ namespace SecurityTool
         /// Expires" / "Time unlimited" / "n/a" texts. Any expiry type not matched below, and a
         /// countdown whose ExpiryInfo is 0, leave those presets in place.
         /// </summary>
-        private void GetExpiryDetails(Ixmebex.Security.eExpiryType eExpiryType, 
+        private void GetExpiryDetails(Ixmebex.Security.DDS.eExpiryType eExpiryType, 
                                         uint ExpiryCountDown, 
                                         int ExpiryInfo, 
                                         ref string sExpires, 
                                         ref string sExpiresType, 
                                         ref string sExpiresInfo)
         {
-            if (eExpiryType == Ixmebex.Security.eExpiryType.eTimeUnlimited)
+            if (eExpiryType == Ixmebex.Security.DDS.eExpiryType.eTimeUnlimited)
             {
                 sExpires = "Time unlimited";
                 sExpiresInfo = "n/a";
                 sExpiresType = "Never Expires";
             }
-            else if (eExpiryType == Ixmebex.Security.eExpiryType.eCountdownExpires)
+            else if (eExpiryType == Ixmebex.Security.DDS.eExpiryType.eCountdownExpires)
             {
                 // With ExpiryInfo at 0 no countdown texts are produced, so the caller's "Never
                 // Expires" defaults are what the user sees.
@@ -2074,7 +2074,7 @@ namespace SecurityTool
                 }
             }
 
-            else if(eExpiryType == Ixmebex.Security.eExpiryType.eDateFromActivationExpires)
+            else if(eExpiryType == Ixmebex.Security.DDS.eExpiryType.eDateFromActivationExpires)
             {
                 // The date-from-activation type uses the same two 16-bit halves as the countdown,
                 // with the same 0xFFFF marker for a key that has not yet been activated.
@@ -2103,7 +2103,7 @@ namespace SecurityTool
                 }
             
              }
-            else if (eExpiryType == Ixmebex.Security.eExpiryType.eFixedDateExpires)
+            else if (eExpiryType == Ixmebex.Security.DDS.eExpiryType.eFixedDateExpires)
             {
                 // Fixed-date keys hold the expiry day in the low 16 bits. Setting sExpiresInfo to
                 // "" stops callers from printing the "set:" line.
@@ -2112,7 +2112,7 @@ namespace SecurityTool
                 sExpires = DetermineFixedDateWhenDongleExpires(usLowPart);
                 sExpiresInfo = "";
             }
-            else if (eExpiryType == Ixmebex.Security.eExpiryType.e10yrsFixedDateExpires)
+            else if (eExpiryType == Ixmebex.Security.DDS.eExpiryType.e10yrsFixedDateExpires)
             {
                 sExpiresType = "10yrs Fixed Date";
                 ushort usLowPart = (ushort)(ExpiryCountDown & 0x0000FFFF);
@@ -2252,7 +2252,7 @@ namespace SecurityTool
         {
             if (string.IsNullOrEmpty(sClientRef))
             {
-                Ixmebex.Security.DK2InfoStruct dk2inf;
+                Ixmebex.Security.DDS.DK2InfoStruct dk2inf;
                 byte bMinVersion = 0xFF;
                 byte bMaxVersion = 0;
 
@@ -2283,7 +2283,7 @@ namespace SecurityTool
             }
             else
             {
-                Ixmebex.Security.DK2InfoStruct dk2inf;
+                Ixmebex.Security.DDS.DK2InfoStruct dk2inf;
                 GetDongleInfo(sClientRef, out dk2inf);
                 if (dk2inf.Version != 0)
                 {
@@ -2300,18 +2300,18 @@ namespace SecurityTool
         /// Reads the info block of one key without asking the key for an update. On any failure the
         /// structure is zeroed, so Version 0 signals "unknown" to callers.
         /// </summary>
-        private bool GetDongleInfo(string sClientRef, out Ixmebex.Security.DK2InfoStruct dk2inf)
+        private bool GetDongleInfo(string sClientRef, out Ixmebex.Security.DDS.DK2InfoStruct dk2inf)
         {
             bool bSuccess = false;
 
-            dk2inf = new Ixmebex.Security.DK2InfoStruct();
+            dk2inf = new Ixmebex.Security.DDS.DK2InfoStruct();
 
             try
             {
                 IntPtr pDongleInfo = CallGetDk2Info(D, sClientRef, false, false);
                 if (pDongleInfo != IntPtr.Zero)
                 {
-                    dk2inf = (Ixmebex.Security.DK2InfoStruct)Marshal.PtrToStructure(pDongleInfo, typeof(Ixmebex.Security.DK2InfoStruct));
+                    dk2inf = (Ixmebex.Security.DDS.DK2InfoStruct)Marshal.PtrToStructure(pDongleInfo, typeof(Ixmebex.Security.DDS.DK2InfoStruct));
                     bSuccess = true;
                 }
             }
@@ -2348,7 +2348,7 @@ namespace SecurityTool
             {
                 if (m_DongleProducts == null)
                 {
-                    m_DongleProducts = new List<Ixmebex.Security.Product>();
+                    m_DongleProducts = new List<Ixmebex.Security.DDS.Product>();
                 }
                 m_DongleProducts.Clear();
             
@@ -2383,15 +2383,15 @@ namespace SecurityTool
                     {
                         // The type read from the parallel buffer decides which structure layout is
                         // used to marshal pointer i.
-                        Ixmebex.Security.eProductMapType eProdtype = (Ixmebex.Security.eProductMapType)dk2ProdTypes[i];
+                        Ixmebex.Security.DDS.eProductMapType eProdtype = (Ixmebex.Security.DDS.eProductMapType)dk2ProdTypes[i];
 
-                        if (eProdtype == Ixmebex.Security.eProductMapType.eDeNovo)
+                        if (eProdtype == Ixmebex.Security.DDS.eProductMapType.eDeNovo)
                         {
                             pProduct = MarshalReadIntPtr(pProducts, i);
                             if (pProduct != IntPtr.Zero)
                             {
-                                Ixmebex.Security.DeNovo dn = (Ixmebex.Security.DeNovo)Marshal.PtrToStructure(pProduct, typeof(Ixmebex.Security.DeNovo));
-                                Ixmebex.Security.Product p = new Ixmebex.Security.Product();
+                                Ixmebex.Security.DDS.DeNovo dn = (Ixmebex.Security.DDS.DeNovo)Marshal.PtrToStructure(pProduct, typeof(Ixmebex.Security.DDS.DeNovo));
+                                Ixmebex.Security.DDS.Product p = new Ixmebex.Security.DDS.Product();
                                 p.DeNovoProduct = dn;
                                 m_DongleProducts.Add(p);
 
@@ -2400,13 +2400,13 @@ namespace SecurityTool
                                 ++count;
                             }
                         }
-                        else if (eProdtype == Ixmebex.Security.eProductMapType.eSimple)
+                        else if (eProdtype == Ixmebex.Security.DDS.eProductMapType.eSimple)
                         {
                             pProduct = MarshalReadIntPtr(pProducts, i);
                             if (pProduct != IntPtr.Zero)
                             {
-                                Ixmebex.Security.Simple sp = (Ixmebex.Security.Simple)Marshal.PtrToStructure(pProduct, typeof(Ixmebex.Security.Simple));
-                                Ixmebex.Security.Product p = new Ixmebex.Security.Product();
+                                Ixmebex.Security.DDS.Simple sp = (Ixmebex.Security.DDS.Simple)Marshal.PtrToStructure(pProduct, typeof(Ixmebex.Security.DDS.Simple));
+                                Ixmebex.Security.DDS.Product p = new Ixmebex.Security.DDS.Product();
                                 p.SimpleProduct = sp;
                                 m_DongleProducts.Add(p);
 
@@ -2480,17 +2480,17 @@ namespace SecurityTool
                                 }
                             }
                         }
-                        else if (eProdtype == Ixmebex.Security.eProductMapType.e4DNav)
+                        else if (eProdtype == Ixmebex.Security.DDS.eProductMapType.e4DNav)
                         {
                             pProduct = MarshalReadIntPtr(pProducts, i);
                             if (pProduct != IntPtr.Zero)
                             {
-                                Ixmebex.Security.FourDNav dnav = (Ixmebex.Security.FourDNav)Marshal.PtrToStructure(pProduct, typeof(Ixmebex.Security.FourDNav));
-                                Ixmebex.Security.Product p = new Ixmebex.Security.Product();
+                                Ixmebex.Security.DDS.FourDNav dnav = (Ixmebex.Security.DDS.FourDNav)Marshal.PtrToStructure(pProduct, typeof(Ixmebex.Security.DDS.FourDNav));
+                                Ixmebex.Security.DDS.Product p = new Ixmebex.Security.DDS.Product();
                                 p.FourDNavProduct = dnav;
                                 m_DongleProducts.Add(p);
 
-                                if (dnav.e4DNavType == Ixmebex.Security.e4DNavProductType.WellheadFatigueMonitoring)
+                                if (dnav.e4DNavType == Ixmebex.Security.DDS.e4DNavProductType.WellheadFatigueMonitoring)
                                 {
                                     ApplicationListBox.Items.Add("Wellhead Fatigue Monitoring");
                                     ++count;
@@ -2502,13 +2502,13 @@ namespace SecurityTool
                                 }
                             }
                         }
-                        else if (eProdtype == Ixmebex.Security.eProductMapType.eFusion)
+                        else if (eProdtype == Ixmebex.Security.DDS.eProductMapType.eFusion)
                         {
                             pProduct = MarshalReadIntPtr(pProducts, i);
                             if (pProduct != IntPtr.Zero)
                             {
-                                Ixmebex.Security.Fusion fn = (Ixmebex.Security.Fusion)Marshal.PtrToStructure(pProduct, typeof(Ixmebex.Security.Fusion));
-                                Ixmebex.Security.Product p = new Ixmebex.Security.Product();
+                                Ixmebex.Security.DDS.Fusion fn = (Ixmebex.Security.DDS.Fusion)Marshal.PtrToStructure(pProduct, typeof(Ixmebex.Security.DDS.Fusion));
+                                Ixmebex.Security.DDS.Product p = new Ixmebex.Security.DDS.Product();
                                 p.FusionProduct = fn;
                                 m_DongleProducts.Add(p);
 
@@ -2517,13 +2517,13 @@ namespace SecurityTool
                                 ++count;
                             }
                         }
-                        else if (eProdtype == Ixmebex.Security.eProductMapType.eRanger)
+                        else if (eProdtype == Ixmebex.Security.DDS.eProductMapType.eRanger)
                         {
                             pProduct = MarshalReadIntPtr(pProducts, i);
                             if (pProduct != IntPtr.Zero)
                             {
-                                Ixmebex.Security.Ranger rgr = (Ixmebex.Security.Ranger)Marshal.PtrToStructure(pProduct, typeof(Ixmebex.Security.Ranger));
-                                Ixmebex.Security.Product p = new Ixmebex.Security.Product();
+                                Ixmebex.Security.DDS.Ranger rgr = (Ixmebex.Security.DDS.Ranger)Marshal.PtrToStructure(pProduct, typeof(Ixmebex.Security.DDS.Ranger));
+                                Ixmebex.Security.DDS.Product p = new Ixmebex.Security.DDS.Product();
                                 p.RangerProduct = rgr;
                                 m_DongleProducts.Add(p);
 
@@ -2531,13 +2531,13 @@ namespace SecurityTool
                                 ++count;
                             }
                         }
-                        else if (eProdtype == Ixmebex.Security.eProductMapType.eINSApps)
+                        else if (eProdtype == Ixmebex.Security.DDS.eProductMapType.eINSApps)
                         {
                             pProduct = MarshalReadIntPtr(pProducts, i);
                             if (pProduct != IntPtr.Zero)
                             {
-                                Ixmebex.Security.INSApp ins = (Ixmebex.Security.INSApp)Marshal.PtrToStructure(pProduct, typeof(Ixmebex.Security.INSApp));
-                                Ixmebex.Security.Product p = new Ixmebex.Security.Product();
+                                Ixmebex.Security.DDS.INSApp ins = (Ixmebex.Security.DDS.INSApp)Marshal.PtrToStructure(pProduct, typeof(Ixmebex.Security.DDS.INSApp));
+                                Ixmebex.Security.DDS.Product p = new Ixmebex.Security.DDS.Product();
                                 p.INSAppsProduct = ins;
                                 m_DongleProducts.Add(p);
 
@@ -2546,13 +2546,13 @@ namespace SecurityTool
                                 ++count;
                             }
                         }
-                        else if (eProdtype == Ixmebex.Security.eProductMapType.eSurveyTools)
+                        else if (eProdtype == Ixmebex.Security.DDS.eProductMapType.eSurveyTools)
                         {
                             pProduct = MarshalReadIntPtr(pProducts, i);
                             if (pProduct != IntPtr.Zero)
                             {
-                                Ixmebex.Security.SurveyTool sv = (Ixmebex.Security.SurveyTool)Marshal.PtrToStructure(pProduct, typeof(Ixmebex.Security.SurveyTool));
-                                Ixmebex.Security.Product p = new Ixmebex.Security.Product();
+                                Ixmebex.Security.DDS.SurveyTool sv = (Ixmebex.Security.DDS.SurveyTool)Marshal.PtrToStructure(pProduct, typeof(Ixmebex.Security.DDS.SurveyTool));
+                                Ixmebex.Security.DDS.Product p = new Ixmebex.Security.DDS.Product();
                                 p.SurveyProduct = sv;
                                 m_DongleProducts.Add(p);
 
@@ -2561,13 +2561,13 @@ namespace SecurityTool
                                 ++count;
                             }
                         }
-                        else if (eProdtype == Ixmebex.Security.eProductMapType.eTimedSimple)
+                        else if (eProdtype == Ixmebex.Security.DDS.eProductMapType.eTimedSimple)
                         {
                             pProduct = MarshalReadIntPtr(pProducts, i);
                             if (pProduct != IntPtr.Zero)
                             {
-                                Ixmebex.Security.TimedSimple ts = (Ixmebex.Security.TimedSimple)Marshal.PtrToStructure(pProduct, typeof(Ixmebex.Security.TimedSimple));
-                                Ixmebex.Security.Product p = new Ixmebex.Security.Product();
+                                Ixmebex.Security.DDS.TimedSimple ts = (Ixmebex.Security.DDS.TimedSimple)Marshal.PtrToStructure(pProduct, typeof(Ixmebex.Security.DDS.TimedSimple));
+                                Ixmebex.Security.DDS.Product p = new Ixmebex.Security.DDS.Product();
                                 p.TimedSimpleProduct = ts;
                                 m_DongleProducts.Add(p);
 
@@ -2576,13 +2576,13 @@ namespace SecurityTool
                                 ++count;
                             }
                         }
-                        else if (eProdtype == Ixmebex.Security.eProductMapType.eMetrologyApp)
+                        else if (eProdtype == Ixmebex.Security.DDS.eProductMapType.eMetrologyApp)
                         {
                             pProduct = MarshalReadIntPtr(pProducts, i);
                             if (pProduct != IntPtr.Zero)
                             {
-                                Ixmebex.Security.MetrologyApp mt = (Ixmebex.Security.MetrologyApp)Marshal.PtrToStructure(pProduct, typeof(Ixmebex.Security.MetrologyApp));
-                                Ixmebex.Security.Product p = new Ixmebex.Security.Product();
+                                Ixmebex.Security.DDS.MetrologyApp mt = (Ixmebex.Security.DDS.MetrologyApp)Marshal.PtrToStructure(pProduct, typeof(Ixmebex.Security.DDS.MetrologyApp));
+                                Ixmebex.Security.DDS.Product p = new Ixmebex.Security.DDS.Product();
                                 p.MetrologyProduct = mt;
                                 m_DongleProducts.Add(p);
 
@@ -2591,13 +2591,13 @@ namespace SecurityTool
                                 ++count;
                             }
                         }
-                        else if (eProdtype == Ixmebex.Security.eProductMapType.eSimApp)
+                        else if (eProdtype == Ixmebex.Security.DDS.eProductMapType.eSimApp)
                         {
                             pProduct = MarshalReadIntPtr(pProducts, i);
                             if (pProduct != IntPtr.Zero)
                             {
-                                Ixmebex.Security.SimulatorApps sim = (Ixmebex.Security.SimulatorApps)Marshal.PtrToStructure(pProduct, typeof(Ixmebex.Security.SimulatorApps));
-                                Ixmebex.Security.Product p = new Ixmebex.Security.Product();
+                                Ixmebex.Security.DDS.SimulatorApps sim = (Ixmebex.Security.DDS.SimulatorApps)Marshal.PtrToStructure(pProduct, typeof(Ixmebex.Security.DDS.SimulatorApps));
+                                Ixmebex.Security.DDS.Product p = new Ixmebex.Security.DDS.Product();
                                 p.SimulatorProduct = sim;
                                 m_DongleProducts.Add(p);
 
@@ -2606,13 +2606,13 @@ namespace SecurityTool
                                 ++count;
                             }
                         }
-                        else if (eProdtype == Ixmebex.Security.eProductMapType.eSMARTApp)
+                        else if (eProdtype == Ixmebex.Security.DDS.eProductMapType.eSMARTApp)
                         {
                             pProduct = MarshalReadIntPtr(pProducts, i);
                             if (pProduct != IntPtr.Zero)
                             {
-                                Ixmebex.Security.SMARTApps sma = (Ixmebex.Security.SMARTApps)Marshal.PtrToStructure(pProduct, typeof(Ixmebex.Security.SMARTApps));
-                                Ixmebex.Security.Product p = new Ixmebex.Security.Product();
+                                Ixmebex.Security.DDS.SMARTApps sma = (Ixmebex.Security.DDS.SMARTApps)Marshal.PtrToStructure(pProduct, typeof(Ixmebex.Security.DDS.SMARTApps));
+                                Ixmebex.Security.DDS.Product p = new Ixmebex.Security.DDS.Product();
                                 p.SMARTProduct = sma;
                                 m_DongleProducts.Add(p);
 
@@ -2621,13 +2621,13 @@ namespace SecurityTool
                                 ++count;
                             }
                         }
-                        else if (eProdtype == Ixmebex.Security.eProductMapType.eProteus)
+                        else if (eProdtype == Ixmebex.Security.DDS.eProductMapType.eProteus)
                         {
                             pProduct = MarshalReadIntPtr(pProducts, i);
                             if (pProduct != IntPtr.Zero)
                             {
-                                Ixmebex.Security.Proteus pro = (Ixmebex.Security.Proteus)Marshal.PtrToStructure(pProduct, typeof(Ixmebex.Security.Proteus));
-                                Ixmebex.Security.Product p = new Ixmebex.Security.Product();
+                                Ixmebex.Security.DDS.Proteus pro = (Ixmebex.Security.DDS.Proteus)Marshal.PtrToStructure(pProduct, typeof(Ixmebex.Security.DDS.Proteus));
+                                Ixmebex.Security.DDS.Product p = new Ixmebex.Security.DDS.Product();
                                 p.ProteusProduct = pro;
                                 m_DongleProducts.Add(p);
 
@@ -2636,13 +2636,13 @@ namespace SecurityTool
                                 ++count;
                             }
                         }
-                        else if (eProdtype == Ixmebex.Security.eProductMapType.eHydroPosApp)
+                        else if (eProdtype == Ixmebex.Security.DDS.eProductMapType.eHydroPosApp)
                         {
                             pProduct = MarshalReadIntPtr(pProducts, i);
                             if (pProduct != IntPtr.Zero)
                             {
-                                Ixmebex.Security.HydroPosApp hpa = (Ixmebex.Security.HydroPosApp)Marshal.PtrToStructure(pProduct, typeof(Ixmebex.Security.HydroPosApp));
-                                Ixmebex.Security.Product p = new Ixmebex.Security.Product();
+                                Ixmebex.Security.DDS.HydroPosApp hpa = (Ixmebex.Security.DDS.HydroPosApp)Marshal.PtrToStructure(pProduct, typeof(Ixmebex.Security.DDS.HydroPosApp));
+                                Ixmebex.Security.DDS.Product p = new Ixmebex.Security.DDS.Product();
                                 p.HydroPosProduct = hpa;
                                 m_DongleProducts.Add(p);
 
@@ -2673,10 +2673,10 @@ namespace SecurityTool
         /// the length of the native array.
         /// </summary>
         private void MarshallUnManagedToManagedArray(IntPtr unManagedProdTypArray, int nSize, 
-                                                    out Ixmebex.Security.eProductMapType[] managedProdTypArray)
+                                                    out Ixmebex.Security.DDS.eProductMapType[] managedProdTypArray)
         {
 
-            managedProdTypArray = new Ixmebex.Security.eProductMapType[nSize];
+            managedProdTypArray = new Ixmebex.Security.DDS.eProductMapType[nSize];
 
             int[] intManagedProdTypArray = new int[nSize];
 
@@ -2684,7 +2684,7 @@ namespace SecurityTool
 
             for (int i = 0; i < nSize; ++i)
             {
-                managedProdTypArray[i] = (Ixmebex.Security.eProductMapType)intManagedProdTypArray[i];
+                managedProdTypArray[i] = (Ixmebex.Security.DDS.eProductMapType)intManagedProdTypArray[i];
             }
 
         }
@@ -2722,7 +2722,7 @@ namespace SecurityTool
             {
                 if (m_DongleProducts == null)
                 {
-                    m_DongleProducts = new List<Ixmebex.Security.Product>();
+                    m_DongleProducts = new List<Ixmebex.Security.DDS.Product>();
                 }
                 m_DongleProducts.Clear();
 
@@ -2758,11 +2758,11 @@ namespace SecurityTool
         /// </summary>
         private void CheckForDeNovoProductAndAddToList(ref ListBox AppListBox)
         {
-            Ixmebex.Security.Product p;
+            Ixmebex.Security.DDS.Product p;
             IntPtr pptrProduct = IntPtr.Zero;
             IntPtr pptrProducts = System.IntPtr.Zero;
             int iProdCount = 0;
-            Ixmebex.Security.eProductMapType prodType = Ixmebex.Security.eProductMapType.eDeNovo;
+            Ixmebex.Security.DDS.eProductMapType prodType = Ixmebex.Security.DDS.eProductMapType.eDeNovo;
             pptrProducts = CallGetProductsByType(D, out iProdCount, prodType, true, false);
 
             if ((pptrProducts != IntPtr.Zero) && (iProdCount > 0))
@@ -2772,8 +2772,8 @@ namespace SecurityTool
                     pptrProduct = MarshalReadIntPtr(pptrProducts, i);
                     if (pptrProduct != IntPtr.Zero)
                     {
-                        p = (Ixmebex.Security.Product)Marshal.PtrToStructure(pptrProduct, typeof(Ixmebex.Security.Product));
-                        if (p.DeNovoProduct.eType == Ixmebex.Security.eProductMapType.eDeNovo)
+                        p = (Ixmebex.Security.DDS.Product)Marshal.PtrToStructure(pptrProduct, typeof(Ixmebex.Security.DDS.Product));
+                        if (p.DeNovoProduct.eType == Ixmebex.Security.DDS.eProductMapType.eDeNovo)
                         {
                             string sProduct = Ixmebex.Helpers.EnumSupport.GetDescriptionAttributeFromEnumValue(p.DeNovoProduct.DeNovoType);
                             if (string.IsNullOrEmpty(sProduct))
@@ -2802,16 +2802,16 @@ namespace SecurityTool
         /// </summary>
         private void CheckForSimpleProductAndAddToList(ref ListBox AppListBox)
         {
-            Ixmebex.Security.Product p;
+            Ixmebex.Security.DDS.Product p;
             IntPtr pptrProduct = IntPtr.Zero;
-            Ixmebex.Security.eProductMapType prodType = Ixmebex.Security.eProductMapType.eSimple;
+            Ixmebex.Security.DDS.eProductMapType prodType = Ixmebex.Security.DDS.eProductMapType.eSimple;
             int iInstanceNum = 0;
             pptrProduct = CallGetProduct(D, prodType, out iInstanceNum, true, false);
 
             if (pptrProduct != IntPtr.Zero)
             {
-                p = (Ixmebex.Security.Product)Marshal.PtrToStructure(pptrProduct, typeof(Ixmebex.Security.Product));
-                if (p.SimpleProduct.eType == Ixmebex.Security.eProductMapType.eSimple)
+                p = (Ixmebex.Security.DDS.Product)Marshal.PtrToStructure(pptrProduct, typeof(Ixmebex.Security.DDS.Product));
+                if (p.SimpleProduct.eType == Ixmebex.Security.DDS.eProductMapType.eSimple)
                 {
                     if (p.SimpleProduct.RayTrace == true)
                     {
@@ -2877,18 +2877,18 @@ namespace SecurityTool
 
         private void CheckFor4DNavProductAndAddToList(ref ListBox AppListBox)
         {
-            Ixmebex.Security.Product p;
+            Ixmebex.Security.DDS.Product p;
             IntPtr pptrProduct = IntPtr.Zero;
-            Ixmebex.Security.eProductMapType prodType = Ixmebex.Security.eProductMapType.e4DNav;
+            Ixmebex.Security.DDS.eProductMapType prodType = Ixmebex.Security.DDS.eProductMapType.e4DNav;
             int iInstanceNum = 0;
             pptrProduct = CallGetProduct(D, prodType, out iInstanceNum, true, false);
 
             if (pptrProduct != IntPtr.Zero)
             {
-                p = (Ixmebex.Security.Product)Marshal.PtrToStructure(pptrProduct, typeof(Ixmebex.Security.Product));
-                if (p.DeNovoProduct.eType == Ixmebex.Security.eProductMapType.e4DNav)
+                p = (Ixmebex.Security.DDS.Product)Marshal.PtrToStructure(pptrProduct, typeof(Ixmebex.Security.DDS.Product));
+                if (p.DeNovoProduct.eType == Ixmebex.Security.DDS.eProductMapType.e4DNav)
                 {
-                    if (p.FourDNavProduct.e4DNavType == Ixmebex.Security.e4DNavProductType.WellheadFatigueMonitoring)
+                    if (p.FourDNavProduct.e4DNavType == Ixmebex.Security.DDS.e4DNavProductType.WellheadFatigueMonitoring)
                     {
                         string sProduct = "Wellhead Fatigue Monitoring";
                         AppListBox.Items.Add(sProduct);
@@ -2911,16 +2911,16 @@ namespace SecurityTool
 
         private void CheckForFusionProductAndAddToList(ref ListBox AppListBox)
         {
-            Ixmebex.Security.Product p;
+            Ixmebex.Security.DDS.Product p;
             IntPtr pptrProduct = IntPtr.Zero;
-            Ixmebex.Security.eProductMapType prodType = Ixmebex.Security.eProductMapType.eFusion;
+            Ixmebex.Security.DDS.eProductMapType prodType = Ixmebex.Security.DDS.eProductMapType.eFusion;
             int iInstanceNum = 0;
             pptrProduct = CallGetProduct(D, prodType, out iInstanceNum, true, false);
 
             if (pptrProduct != IntPtr.Zero)
             {
-                p = (Ixmebex.Security.Product)Marshal.PtrToStructure(pptrProduct, typeof(Ixmebex.Security.Product));
-                if (p.FusionProduct.eType == Ixmebex.Security.eProductMapType.eFusion)
+                p = (Ixmebex.Security.DDS.Product)Marshal.PtrToStructure(pptrProduct, typeof(Ixmebex.Security.DDS.Product));
+                if (p.FusionProduct.eType == Ixmebex.Security.DDS.eProductMapType.eFusion)
                 {
                     string sProduct = Ixmebex.Helpers.EnumSupport.GetDescriptionAttributeFromEnumValue(p.FusionProduct.FusionType);
                     if (string.IsNullOrEmpty(sProduct))
@@ -2940,16 +2940,16 @@ namespace SecurityTool
 
         private void CheckForRangerProductAndAddToList(ref ListBox AppListBox)
         {
-            Ixmebex.Security.Product p;
+            Ixmebex.Security.DDS.Product p;
             IntPtr pptrProduct = IntPtr.Zero;
-            Ixmebex.Security.eProductMapType prodType = Ixmebex.Security.eProductMapType.eRanger;
+            Ixmebex.Security.DDS.eProductMapType prodType = Ixmebex.Security.DDS.eProductMapType.eRanger;
             int iInstanceNum = 0;
             pptrProduct = CallGetProduct(D, prodType, out iInstanceNum, true, false);
 
             if (pptrProduct != IntPtr.Zero)
             {
-                p = (Ixmebex.Security.Product)Marshal.PtrToStructure(pptrProduct, typeof(Ixmebex.Security.Product));
-                if (p.RangerProduct.eType == Ixmebex.Security.eProductMapType.eRanger)
+                p = (Ixmebex.Security.DDS.Product)Marshal.PtrToStructure(pptrProduct, typeof(Ixmebex.Security.DDS.Product));
+                if (p.RangerProduct.eType == Ixmebex.Security.DDS.eProductMapType.eRanger)
                 {
                     AppListBox.Items.Add("Ranger");
                 }
@@ -2964,11 +2964,11 @@ namespace SecurityTool
 
         private void CheckForINSProductAndAddToList(ref ListBox AppListBox)
         {
-            Ixmebex.Security.Product p;
+            Ixmebex.Security.DDS.Product p;
             IntPtr pptrProduct = IntPtr.Zero;
             IntPtr pptrProducts = System.IntPtr.Zero;
             int iProdCount = 0;
-            Ixmebex.Security.eProductMapType prodType = Ixmebex.Security.eProductMapType.eINSApps;
+            Ixmebex.Security.DDS.eProductMapType prodType = Ixmebex.Security.DDS.eProductMapType.eINSApps;
             pptrProducts = CallGetProductsByType(D, out iProdCount, prodType, true, false);
 
             if ((pptrProducts != IntPtr.Zero) && (iProdCount > 0))
@@ -2978,8 +2978,8 @@ namespace SecurityTool
                     pptrProduct = MarshalReadIntPtr(pptrProducts, i);
                     if (pptrProduct != IntPtr.Zero)
                     {
-                        p = (Ixmebex.Security.Product)Marshal.PtrToStructure(pptrProduct, typeof(Ixmebex.Security.Product));
-                        if (p.INSAppsProduct.eType == Ixmebex.Security.eProductMapType.eINSApps)
+                        p = (Ixmebex.Security.DDS.Product)Marshal.PtrToStructure(pptrProduct, typeof(Ixmebex.Security.DDS.Product));
+                        if (p.INSAppsProduct.eType == Ixmebex.Security.DDS.eProductMapType.eINSApps)
                         {
                             string sProduct = Ixmebex.Helpers.EnumSupport.GetDescriptionAttributeFromEnumValue(p.INSAppsProduct.INSAppType);
                             if (string.IsNullOrEmpty(sProduct))
@@ -3001,11 +3001,11 @@ namespace SecurityTool
 
         private void CheckForSurveyToolsAndAddToList(ref ListBox AppListBox)
         {
-            Ixmebex.Security.Product p;
+            Ixmebex.Security.DDS.Product p;
             IntPtr pptrProduct = IntPtr.Zero;
             IntPtr pptrProducts = System.IntPtr.Zero;
             int iProdCount = 0;
-            Ixmebex.Security.eProductMapType prodType = Ixmebex.Security.eProductMapType.eSurveyTools;
+            Ixmebex.Security.DDS.eProductMapType prodType = Ixmebex.Security.DDS.eProductMapType.eSurveyTools;
             pptrProducts = CallGetProductsByType(D, out iProdCount, prodType, true, false);
 
             if ((pptrProducts != IntPtr.Zero) && (iProdCount > 0))
@@ -3015,8 +3015,8 @@ namespace SecurityTool
                     pptrProduct = MarshalReadIntPtr(pptrProducts, i);
                     if (pptrProduct != IntPtr.Zero)
                     {
-                        p = (Ixmebex.Security.Product)Marshal.PtrToStructure(pptrProduct, typeof(Ixmebex.Security.Product));
-                        if (p.SurveyProduct.eType == Ixmebex.Security.eProductMapType.eSurveyTools)
+                        p = (Ixmebex.Security.DDS.Product)Marshal.PtrToStructure(pptrProduct, typeof(Ixmebex.Security.DDS.Product));
+                        if (p.SurveyProduct.eType == Ixmebex.Security.DDS.eProductMapType.eSurveyTools)
                         {
                             string sProduct = Ixmebex.Helpers.EnumSupport.GetDescriptionAttributeFromEnumValue(p.SurveyProduct.SurveyToolType);
                             if (string.IsNullOrEmpty(sProduct))
@@ -3039,11 +3039,11 @@ namespace SecurityTool
 
         private void CheckForMetrologyProductAndAddToList(ref ListBox AppListBox)
         {
-            Ixmebex.Security.Product p;
+            Ixmebex.Security.DDS.Product p;
             IntPtr pptrProduct = IntPtr.Zero;
             IntPtr pptrProducts = System.IntPtr.Zero;
             int iProdCount = 0;
-            Ixmebex.Security.eProductMapType prodType = Ixmebex.Security.eProductMapType.eMetrologyApp;
+            Ixmebex.Security.DDS.eProductMapType prodType = Ixmebex.Security.DDS.eProductMapType.eMetrologyApp;
             pptrProducts = CallGetProductsByType(D, out iProdCount, prodType, true, false);
 
             if ((pptrProducts != IntPtr.Zero) && (iProdCount > 0))
@@ -3053,8 +3053,8 @@ namespace SecurityTool
                     pptrProduct = MarshalReadIntPtr(pptrProducts, i);
                     if (pptrProduct != IntPtr.Zero)
                     {
-                        p = (Ixmebex.Security.Product)Marshal.PtrToStructure(pptrProduct, typeof(Ixmebex.Security.Product));
-                        if (p.MetrologyProduct.eType == Ixmebex.Security.eProductMapType.eMetrologyApp)
+                        p = (Ixmebex.Security.DDS.Product)Marshal.PtrToStructure(pptrProduct, typeof(Ixmebex.Security.DDS.Product));
+                        if (p.MetrologyProduct.eType == Ixmebex.Security.DDS.eProductMapType.eMetrologyApp)
                         {
                             string sProduct = Ixmebex.Helpers.EnumSupport.GetDescriptionAttributeFromEnumValue(p.MetrologyProduct.MetrologyAppType);
                             if (string.IsNullOrEmpty(sProduct))
@@ -3077,11 +3077,11 @@ namespace SecurityTool
 
         private void CheckForSimulatorProductAndAddToList(ref ListBox AppListBox)
         {
-            Ixmebex.Security.Product p;
+            Ixmebex.Security.DDS.Product p;
             IntPtr pptrProduct = IntPtr.Zero;
             IntPtr pptrProducts = System.IntPtr.Zero;
             int iProdCount = 0;
-            Ixmebex.Security.eProductMapType prodType = Ixmebex.Security.eProductMapType.eSimApp;
+            Ixmebex.Security.DDS.eProductMapType prodType = Ixmebex.Security.DDS.eProductMapType.eSimApp;
             pptrProducts = CallGetProductsByType(D, out iProdCount, prodType, true, false);
 
             if ((pptrProducts != IntPtr.Zero) && (iProdCount > 0))
@@ -3091,8 +3091,8 @@ namespace SecurityTool
                     pptrProduct = MarshalReadIntPtr(pptrProducts, i);
                     if (pptrProduct != IntPtr.Zero)
                     {
-                        p = (Ixmebex.Security.Product)Marshal.PtrToStructure(pptrProduct, typeof(Ixmebex.Security.Product));
-                        if (p.SimulatorProduct.eType == Ixmebex.Security.eProductMapType.eSimApp)
+                        p = (Ixmebex.Security.DDS.Product)Marshal.PtrToStructure(pptrProduct, typeof(Ixmebex.Security.DDS.Product));
+                        if (p.SimulatorProduct.eType == Ixmebex.Security.DDS.eProductMapType.eSimApp)
                         {
                             string sProduct = Ixmebex.Helpers.EnumSupport.GetDescriptionAttributeFromEnumValue(p.SimulatorProduct.SIMAppType);
                             if (string.IsNullOrEmpty(sProduct))
@@ -3115,11 +3115,11 @@ namespace SecurityTool
 
         private void CheckForSMARTProductAndAddToList(ref ListBox AppListBox)
         {
-            Ixmebex.Security.Product p;
+            Ixmebex.Security.DDS.Product p;
             IntPtr pptrProduct = IntPtr.Zero;
             IntPtr pptrProducts = System.IntPtr.Zero;
             int iProdCount = 0;
-            Ixmebex.Security.eProductMapType prodType = Ixmebex.Security.eProductMapType.eSMARTApp;
+            Ixmebex.Security.DDS.eProductMapType prodType = Ixmebex.Security.DDS.eProductMapType.eSMARTApp;
             pptrProducts = CallGetProductsByType(D, out iProdCount, prodType, true, false);
 
             if ((pptrProducts != IntPtr.Zero) && (iProdCount > 0))
@@ -3129,8 +3129,8 @@ namespace SecurityTool
                     pptrProduct = MarshalReadIntPtr(pptrProducts, i);
                     if (pptrProduct != IntPtr.Zero)
                     {
-                        p = (Ixmebex.Security.Product)Marshal.PtrToStructure(pptrProduct, typeof(Ixmebex.Security.Product));
-                        if (p.SMARTProduct.eType == Ixmebex.Security.eProductMapType.eSMARTApp)
+                        p = (Ixmebex.Security.DDS.Product)Marshal.PtrToStructure(pptrProduct, typeof(Ixmebex.Security.DDS.Product));
+                        if (p.SMARTProduct.eType == Ixmebex.Security.DDS.eProductMapType.eSMARTApp)
                         {
                             string sProduct = Ixmebex.Helpers.EnumSupport.GetDescriptionAttributeFromEnumValue(p.SMARTProduct.SMARTAppType);
                             if (string.IsNullOrEmpty(sProduct))
@@ -3152,11 +3152,11 @@ namespace SecurityTool
 
         private void CheckForTimedSimpleProductAndAddToList(ref ListBox AppListBox)
         {
-            Ixmebex.Security.Product p;
+            Ixmebex.Security.DDS.Product p;
             IntPtr pptrProduct = IntPtr.Zero;
             IntPtr pptrProducts = System.IntPtr.Zero;
             int iProdCount = 0;
-            Ixmebex.Security.eProductMapType prodType = Ixmebex.Security.eProductMapType.eTimedSimple;
+            Ixmebex.Security.DDS.eProductMapType prodType = Ixmebex.Security.DDS.eProductMapType.eTimedSimple;
             pptrProducts = CallGetProductsByType(D, out iProdCount, prodType, true, false);
 
             if ((pptrProducts != IntPtr.Zero) && (iProdCount > 0))
@@ -3166,8 +3166,8 @@ namespace SecurityTool
                     pptrProduct = MarshalReadIntPtr(pptrProducts, i);
                     if (pptrProduct != IntPtr.Zero)
                     {
-                        p = (Ixmebex.Security.Product)Marshal.PtrToStructure(pptrProduct, typeof(Ixmebex.Security.Product));
-                        if (p.TimedSimpleProduct.eType == Ixmebex.Security.eProductMapType.eTimedSimple)
+                        p = (Ixmebex.Security.DDS.Product)Marshal.PtrToStructure(pptrProduct, typeof(Ixmebex.Security.DDS.Product));
+                        if (p.TimedSimpleProduct.eType == Ixmebex.Security.DDS.eProductMapType.eTimedSimple)
                         {
                             string sProduct = Ixmebex.Helpers.EnumSupport.GetDescriptionAttributeFromEnumValue(p.TimedSimpleProduct.eTimedSimpleProduct);
                             if (string.IsNullOrEmpty(sProduct))
@@ -3189,11 +3189,11 @@ namespace SecurityTool
 
         private void CheckForProteusProductAndAddToList(ref ListBox AppListBox)
         {
-            Ixmebex.Security.Product p;
+            Ixmebex.Security.DDS.Product p;
             IntPtr pptrProduct = IntPtr.Zero;
             IntPtr pptrProducts = System.IntPtr.Zero;
             int iProdCount = 0;
-            Ixmebex.Security.eProductMapType prodType = Ixmebex.Security.eProductMapType.eProteus;
+            Ixmebex.Security.DDS.eProductMapType prodType = Ixmebex.Security.DDS.eProductMapType.eProteus;
             pptrProducts = CallGetProductsByType(D, out iProdCount, prodType, true, false);
 
             if ((pptrProducts != IntPtr.Zero) && (iProdCount > 0))
@@ -3203,8 +3203,8 @@ namespace SecurityTool
                     pptrProduct = MarshalReadIntPtr(pptrProducts, i);
                     if (pptrProduct != IntPtr.Zero)
                     {
-                        p = (Ixmebex.Security.Product)Marshal.PtrToStructure(pptrProduct, typeof(Ixmebex.Security.Product));
-                        if (p.ProteusProduct.eType == Ixmebex.Security.eProductMapType.eProteus)
+                        p = (Ixmebex.Security.DDS.Product)Marshal.PtrToStructure(pptrProduct, typeof(Ixmebex.Security.DDS.Product));
+                        if (p.ProteusProduct.eType == Ixmebex.Security.DDS.eProductMapType.eProteus)
                         {
                             string sProduct = Ixmebex.Helpers.EnumSupport.GetDescriptionAttributeFromEnumValue(p.ProteusProduct.ProteusType);
                             if (string.IsNullOrEmpty(sProduct))
@@ -3226,11 +3226,11 @@ namespace SecurityTool
 
         private void CheckForHydroPosProductAndAddToList(ref ListBox AppListBox)
         {
-            Ixmebex.Security.Product p;
+            Ixmebex.Security.DDS.Product p;
             IntPtr pptrProduct = IntPtr.Zero;
             IntPtr ppProducts = System.IntPtr.Zero;
             int iProdCount = 0;
-            Ixmebex.Security.eProductMapType prodType = Ixmebex.Security.eProductMapType.eHydroPosApp;
+            Ixmebex.Security.DDS.eProductMapType prodType = Ixmebex.Security.DDS.eProductMapType.eHydroPosApp;
             ppProducts = CallGetProductsByType(D, out iProdCount, prodType, true, false);
 
             if ((ppProducts != IntPtr.Zero) && (iProdCount > 0))
@@ -3238,8 +3238,8 @@ namespace SecurityTool
                 for (int i = 0; i < iProdCount; ++i)
                 {
                     pptrProduct = MarshalReadIntPtr(ppProducts, i);
-                    p = (Ixmebex.Security.Product)Marshal.PtrToStructure(pptrProduct, typeof(Ixmebex.Security.Product));
-                    if (p.HydroPosProduct.eType == Ixmebex.Security.eProductMapType.eHydroPosApp)
+                    p = (Ixmebex.Security.DDS.Product)Marshal.PtrToStructure(pptrProduct, typeof(Ixmebex.Security.DDS.Product));
+                    if (p.HydroPosProduct.eType == Ixmebex.Security.DDS.eProductMapType.eHydroPosApp)
                     {
                         string sProduct = Ixmebex.Helpers.EnumSupport.GetDescriptionAttributeFromEnumValue(p.HydroPosProduct.HydroPosType);
                         if (string.IsNullOrEmpty(sProduct))
@@ -3334,6 +3334,24 @@ namespace SecurityTool
 
             try
             {
+                // Mono has no WMI: there the vendor ids of the USB devices are read from sysfs.
+                if (Environment.OSVersion.Platform == PlatformID.Unix)
+                {
+                    if (Directory.Exists("/sys/bus/usb/devices"))
+                    {
+                        foreach (string sDevice in Directory.GetDirectories("/sys/bus/usb/devices"))
+                        {
+                            string sVendorFile = Path.Combine(sDevice, "idVendor");
+                            string sVendor = File.Exists(sVendorFile) ? File.ReadAllText(sVendorFile).Trim().ToUpperInvariant() : "";
+                            if ((sVendor == "0ADA") || (sVendor == "064F"))
+                            {
+                                count++;
+                            }
+                        }
+                    }
+                    return count;
+                }
+
                 using (ManagementObjectSearcher Dk2DeviceSearcher = 
                 new ManagementObjectSearcher("SELECT * FROM Win32_PNPEntity WHERE PNPDeviceID LIKE '%VID_0ADA%' OR PNPDeviceID LIKE '%VID_064F%'"))
                 {

@@ -411,7 +411,7 @@ namespace Ixmebex.SystemPage
     {
       // Only hardware reported as V2 uses the V2 list. V3 hardware, and anything not yet reported,
       // use the V3 list.
-      return (LodestarHardwareVersionType == LodestarHardwareVersionType.V2)
+      return (HardwareVersionType == LodestarHardwareVersionType.V2)
         ? PortSettings.LodestarBaudRates
         : PortSettings.LodestarBaudRatesV3;
     }

@@ -482,6 +482,15 @@ namespace Ixmebex.TimePage
                 ApplyChanges();
         }
 
+        /// <summary>
+        /// Asks the unit for its time settings again; the replies refresh the display.
+        /// </summary>
+        public void Reset()
+        {
+            if (Port != null && m_timeCfg != null)
+                m_timeCfg.SendCommands(Port.SendCmd);
+        }
+
         public void CancelChanges()
         {
             RefreshDisplay();
@@ -504,6 +513,18 @@ namespace Ixmebex.TimePage
             return false;
         }
 
+
+        private void Initialise()
+        {
+            m_timeCfg = TimeCfg.GetCfg();
+            TimeCfg.SubscribeToListChanged(RefreshDisplay);
+            m_timeCfg.SubscribeToTimeChanged(RefreshTime);
+            m_timeCfg.SubscribeToZdaTimeChanged(RefreshZdaTime);
+            // A new PPS port asks the unit for its PPS mode.
+            m_timeCfg.SubscribeToPpsChanged(RefreshPps);
+            RefreshDisplay();
+            Reset();
+        }
 
         private void ucTime_Load(object sender, EventArgs e)
         {

@@ -5,11 +5,6 @@ using System.Xml;
 
 namespace Ixmebex.UISprintConfiguration
 {
-    public interface IDetailsBundle
-    {
-        string GetDetail(string pDetailName);
-    }
-
     public interface IStatusManager
     {
         IDetailsBundle GetStatusDetails(string name);

@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
-namespace Ixmebex.UISubseaINS
+namespace Ixmebex.UIControls
 {
   public class AnimatedImage : UserControl
   {

@@ -34,7 +34,7 @@ namespace Ixmebex.UISubseaINS
 
         readonly LSTime m_lsTime = LSTime.TimeObj;
 
-        readonly string m_hubPath = (string)SprintRegistry.GetRegistryValue(SprintRegistryKey.SprintServerLocation);
+        readonly string m_hubPath = (string)SprintRegistry.GetRegistryValue(SprintRegistryKey.HubPath);
 
         readonly UiSprintDefaults m_uiSprintDefaults = UiSprintDefaults.GetSoftwareConstSingleton();
 
@@ -441,7 +441,7 @@ namespace Ixmebex.UISubseaINS
                 };
 
                 // The path just checked is written back to the registry.
-                SprintRegistry.SetRegistryValue(SprintRegistryKey.SprintServerLocation, m_hubPath);
+                SprintRegistry.SetRegistryValue(SprintRegistryKey.HubPath, m_hubPath);
 
                 handler.Start();
 

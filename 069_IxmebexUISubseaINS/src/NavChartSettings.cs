@@ -17,7 +17,7 @@ namespace Ixmebex.UISubseaINS
 	public class NavChartSettings : Form
 	{
 		private readonly string m_sResourcespath = SprintRegistry.GetResourcesFileRoot();
-		private readonly string m_sUipath = SprintRegistry.GetRegistryValue(SprintRegistryKey.UIPath) as string;
+		private readonly string m_sUipath = SprintRegistry.GetRegistryValue(SprintRegistryKey.UiPath) as string;
 		private readonly RegistryKey m_rkWinStartup =
 			Registry.CurrentUser.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Run", true);
 		private static NavChartSettings s_sNavChartSettings;

@@ -69,7 +69,7 @@ namespace Ixmebex.UISubseaINS
         ~Settings()
         {
             // Runs on the finaliser thread, at a time the garbage collector chooses.
-            SprintRegistry.SetRegistryValue(SprintRegistryKey.Settings, GetFileName());
+            SprintRegistry.SetRegistryValue(SprintRegistryKey.LastConfigFilePathUi, GetFileName());
         }
 
         /// <summary>

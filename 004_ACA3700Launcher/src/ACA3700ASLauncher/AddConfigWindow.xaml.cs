@@ -329,11 +329,11 @@ namespace ACA3700ASLauncher
             // value, including a real port name, switches the analyzer to Live mode.
             if (PCSettingsConfig.PortName == "Offline")
             {
-                PCSettingsConfig.AppMode = PCSettingsConfig.ApplicationMode.Simulate;
+                PCSettingsConfig.AppMode = PCSettingsConfig.ApplicationMode.Offline;
             }
             else
             {
-                PCSettingsConfig.AppMode = PCSettingsConfig.ApplicationMode.Live;
+                PCSettingsConfig.AppMode = PCSettingsConfig.ApplicationMode.Online;
             }
 
             // Save this data to the config file

@@ -7,7 +7,6 @@ using System.Windows.Input;  // for the KeyDown events
 using System.Windows.Media.Animation; // transitioning effects
 using CommonUtils;
 using SyviRix;
-using OIC3700GenConfig;
 using FileDbHandler;
 
 namespace ACA3700Launcher

@@ -40,19 +40,19 @@ namespace ACA3700Launcher
         }
         private void SetTextBoxRange(int minValue, int maxValue)
         {
-            txtBoxExMainPIC.EditType = TextBoxEx.TextBoxEditType.HEXDOUBLE;
+            txtBoxExMainPIC.EditType = TextBoxEx.TextBoxEditType.Hexadecimal;
             txtBoxExMainPIC.MaxValue = maxValue;
             txtBoxExMainPIC.MinValue = minValue;
 
-            txtBoxExComms.EditType = TextBoxEx.TextBoxEditType.HEXDOUBLE;
+            txtBoxExComms.EditType = TextBoxEx.TextBoxEditType.Hexadecimal;
             txtBoxExComms.MaxValue = maxValue;
             txtBoxExComms.MinValue = minValue;
 
-            txtBoxExDet1.EditType = TextBoxEx.TextBoxEditType.HEXDOUBLE;
+            txtBoxExDet1.EditType = TextBoxEx.TextBoxEditType.Hexadecimal;
             txtBoxExDet1.MaxValue = maxValue;
             txtBoxExDet1.MinValue = minValue;
 
-            txtBoxExDet2.EditType = TextBoxEx.TextBoxEditType.HEXDOUBLE;
+            txtBoxExDet2.EditType = TextBoxEx.TextBoxEditType.Hexadecimal;
             txtBoxExDet2.MaxValue = maxValue;
             txtBoxExDet2.MinValue = minValue;
         }
@@ -79,8 +79,8 @@ namespace ACA3700Launcher
             txtBoxExDet1.Text = ChassisConfig.DetectorAddresses[0].ToString("X");
             txtBoxExDet2.Text = ChassisConfig.DetectorAddresses[1].ToString("X");
 
-            // The environment chassis cannot be enabled or disabled from this panel.
-            if (ChassisConfig.ChassisName == ChassisConfig.ChassisType.EnvironmentChassis)
+            // The primary chassis cannot be enabled or disabled from this panel.
+            if (ChassisConfig.ChassisName == ChassisConfig.ChassisType.Primary)
                 HideEnabledButton();
         }
 

@@ -122,6 +122,7 @@ namespace ACA3700Launcher
             catch { }
 
             this.Closing+= new System.ComponentModel.CancelEventHandler(Window2_Closing);
+            GenUtil.OnMessageShow += GenUtil_OnMessageShow;
             //Button click
             btnAdd.OnMouseLDown += new BlockButton._OnMouseDown(OnButton_Click);
             btnDel.OnMouseLDown += new BlockButton._OnMouseDown(OnButton_Click);

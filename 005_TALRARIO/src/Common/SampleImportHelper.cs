@@ -9,7 +9,6 @@ using System.Linq;
 using System.Windows.Forms;
 using TALRARIO.Model;
 using System.Runtime.CompilerServices;
-using TALRARIO.View.SampleTable;
 using TALRARIO.Model.Sequence;
 using RSTReader;
 using FileDbHandler;

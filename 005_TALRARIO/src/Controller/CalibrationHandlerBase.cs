@@ -43,7 +43,7 @@ namespace TALRARIO.Controller
             set { m_activeCalibration = value; }
         }
 
-        public LORROLIO3700Config ActiveConfig
+        public ACA3700Config ActiveConfig
         {
             get { return m_activeConfig.ConfigData; }
         }
@@ -55,7 +55,7 @@ namespace TALRARIO.Controller
             m_autoNotifyCalChange = autoNotifyCalChange;
             // Log files go in a Logs folder under the instrument database path. The folder is not
             // created here.
-            var debugLogPath = LORROLIO3700DatabasePath.GetInstrumentDatabasePath(App.InstrumentId) + "\\Logs\\" + logFileName;
+            var debugLogPath = ACA3700DatabasePath.GetInstrumentDatabasePath(App.InstrumentId) + "\\Logs\\" + logFileName;
             m_calibrationLogFile = new TextFile(debugLogPath);
             // Initialize is virtual, so a derived override runs here before the derived
             // constructor body.
@@ -145,7 +145,7 @@ namespace TALRARIO.Controller
         }
         public string GetCalibDirectory()
         {
-            string strMethodPath = LORROLIO3700DatabasePath.GetInstrumentDatabasePath(App.InstrumentId) + "\\Calibrations";
+            string strMethodPath = ACA3700DatabasePath.GetInstrumentDatabasePath(App.InstrumentId) + "\\Calibrations";
             return strMethodPath;
         }
 
@@ -273,9 +273,9 @@ namespace TALRARIO.Controller
                     }
                 }
             }
-            // The cast assumes MethodChannels holds LORROLIO3700MethodData at this channel index.
+            // The cast assumes MethodChannels holds ACA3700MethodData at this channel index.
             if (!zeroStdExists 
-                && ((LORROLIO3700MethodData)ActiveConfig.MethodChannels[channelIndex]).MethodCalibration.IncludeOriginCalibrationPoint)
+                && ((ACA3700MethodData)ActiveConfig.MethodChannels[channelIndex]).MethodCalibration.IncludeOriginCalibrationPoint)
             {
                 if (ActiveConfig.PCSettings.EnableDebugLog)
                 {
@@ -291,7 +291,7 @@ namespace TALRARIO.Controller
                 DebugLog.Add("Calib Statistics not found while computing calibration");
                 return;
             }
-            if (((LORROLIO3700MethodData)ActiveConfig.MethodChannels[channelIndex]).MethodCalibration.CurveFittingMethod == CurveFitting.Linear)
+            if (((ACA3700MethodData)ActiveConfig.MethodChannels[channelIndex]).MethodCalibration.CurveFittingMethod == CurveFitting.Linear)
             {
                 // The fit models response = Coeffs[0] + Coeffs[1] * conc, so RF and Offset invert
                 // it to conc = RF * response + Offset. Example: Coeffs {2, 4} give RF 0.25 and
@@ -668,7 +668,7 @@ namespace TALRARIO.Controller
                 var mthdCh = channelMethods[channelIndex];
                 if (mthdCh == null)
                     continue; // Do nothing if the channel method is not valid
-                if (((LORROLIO3700MethodData)mthdCh).MethodCalibration.IncludeOriginCalibrationPoint)
+                if (((ACA3700MethodData)mthdCh).MethodCalibration.IncludeOriginCalibrationPoint)
                 {
                     // Adds replicates numbered 1 to 3. A repeat call overwrites them instead of
                     // adding more, because replicates are matched by RepNo.
@@ -743,7 +743,7 @@ namespace TALRARIO.Controller
             ValidateFolder();
         }
 
-        private void Instance_OnActiveMethodChanged(object sender, LORROLIO3700MethodData newMethodData)
+        private void Instance_OnActiveMethodChanged(object sender, ACA3700MethodData newMethodData)
         {
             Initialize();
         }

@@ -4,7 +4,6 @@ using TALRARIO.Controller.StateMachine;
 using TALRARIO.Model.Calibration;
 using TALRARIO.Model.Results;
 using TALRARIO.Model.Sequence;
-using TALRARIO.View.ExtPanItems;
 using CommonUtils;
 using FileDbHandler;
 using PeakIntegrater;

@@ -212,9 +212,9 @@ namespace TALRARIO.Model
 
                 // Enabled state, type and polarity are overwritten straight afterwards by
                 // LoadDetectorSettings, so the value set here only lasts until that call.
-                m_bBoardInfo[i].IsEnabled = ((LORROLIO3700MethodData)OnlineActiveConfig.ConfigData.MethodChannels[i]).Enabled;
+                m_bBoardInfo[i].IsEnabled = ((ACA3700MethodData)OnlineActiveConfig.ConfigData.MethodChannels[i]).Enabled;
 
-                m_bBoardInfo[i].ScaleFactor = LORROLIO3700IniConfig.ScaleFactor[i];
+                m_bBoardInfo[i].ScaleFactor = ACA3700IniConfig.ScaleFactor[i];
 
                 DebugLog.Add(String.Format("Detector {0}({1}) - Scale Factor = {2}", i, m_bBoardInfo[i].BoardAddress, m_bBoardInfo[i].ScaleFactor));
             }
@@ -236,11 +236,11 @@ namespace TALRARIO.Model
             {
                 if (i < lstChannels.Count)
                 {
-                    m_bBoardInfo[i].IsEnabled = ((LORROLIO3700MethodData)lstChannels[i]).Enabled;
+                    m_bBoardInfo[i].IsEnabled = ((ACA3700MethodData)lstChannels[i]).Enabled;
 
-                    m_bBoardInfo[i].DetectorType = ((LORROLIO3700MethodData)lstChannels[i]).DetectorType;
+                    m_bBoardInfo[i].DetectorType = ((ACA3700MethodData)lstChannels[i]).DetectorType;
 
-                    m_bBoardInfo[i].Polarity = ((LORROLIO3700MethodData)lstChannels[i]).SignalPolarity;
+                    m_bBoardInfo[i].Polarity = ((ACA3700MethodData)lstChannels[i]).SignalPolarity;
                 }
                 else
                 {
@@ -698,7 +698,7 @@ namespace TALRARIO.Model
             {
                 //added file open mode to create file if it does not exist
                 FileMode fileMode = m_isLogHeaderRequired[detectorIndex] ? FileMode.OpenOrCreate : FileMode.Append;
-                fileStr = File.Open(LORROLIO3700DatabasePath.GetInstrumentDatabasePath(App.InstrumentId) + "\\Logs\\DetectorSignalLogs_" + detectorIndex.ToString() + ".csv", fileMode);
+                fileStr = File.Open(ACA3700DatabasePath.GetInstrumentDatabasePath(App.InstrumentId) + "\\Logs\\DetectorSignalLogs_" + detectorIndex.ToString() + ".csv", fileMode);
 
                 //write the header if required
                 if (m_isLogHeaderRequired[detectorIndex] == true)

@@ -13,7 +13,7 @@ namespace TALRARIO.Model
     /// 
     /// </summary>
     [Serializable]
-    public class LORROLIO3700RSTFile : PELSATRA3700Data
+    public class LORROLIO3700RSTFile : OIC3700Data
     {
         int m_nNumChannels;
 
@@ -201,7 +201,7 @@ namespace TALRARIO.Model
     }
 
     [Serializable]
-    public class RawSignalData : PELSATRA3700Data
+    public class RawSignalData : OIC3700Data
     {
         List<RawChannelSignalData> m_signalDataList = new List<RawChannelSignalData>();
 

@@ -7,7 +7,7 @@ using System.Windows.Media;
 using System.Windows.Data;
 using System.Windows;
 
-using UserPreference;
+using static TALRARIO.View.UserPreference;
 using TALRARIO.Controller;
 using TALRARIO.Controller.Results;
 using TALRARIO.Model;
@@ -224,7 +224,7 @@ namespace TALRARIO.View
             failedStyle.Triggers.Add(trigger_fail_result);
 
             dgTable.RowStyle = failedStyle;
-            plot.DisplayMode = GraphControl.GraphControlDisplayMode.COUNTS_PER_SECOND;
+            plot.DisplayMode = GalmeTro.GraphControl.GraphControlDisplayMode.COUNTS_PER_SECOND;
             // Thread starts are created once and reused for every manual baseline add or remove.
             tsAddMRB = new ParameterizedThreadStart(AddManualRB);
             tsRemoveMRB = new ParameterizedThreadStart(RemoveManualRB);
@@ -567,7 +567,7 @@ namespace TALRARIO.View
 
         #endregion
 
-        GraphControl.GraphControlDisplayMode m_lastDispMode;
+        GalmeTro.GraphControl.GraphControlDisplayMode m_lastDispMode;
         public void Clear()
         {
             plot.Clear();

@@ -34,7 +34,7 @@ namespace TALRARIO.View
 
         ViewConstants viewCons;
 
-        StateMachine._OnSMStatusChanged OnSMStatusChanged;
+        Controller.StateMachine._OnSMStatusChanged OnSMStatusChanged;
 
         #endregion
 
@@ -221,7 +221,7 @@ namespace TALRARIO.View
 
             OnlineActiveConfig.Instance.OnActiveConfigChanged += new OnlineActiveConfig._OnActiveConfigChanged(Instance_OnActiveConfigChanged);
 
-            OnSMStatusChanged = new StateMachine._OnSMStatusChanged(ACA3700StateMachineController_OnSMStatusChanged);
+            OnSMStatusChanged = new Controller.StateMachine._OnSMStatusChanged(ACA3700StateMachineController_OnSMStatusChanged);
             ACA3700StateMachineController.OnSMStatusChanged += OnSMStatusChanged;
 
             // LoadActiveMethod loads with isLastLoadedMethod = true, which skips this registration

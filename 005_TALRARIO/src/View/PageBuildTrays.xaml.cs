@@ -12,11 +12,9 @@ using NorleZa.PageControls;
 
 //// TALRARIO
 using SyviRix;
-using TALRARIO.Commands;
 using TALRARIO.Controller.StateMachine;
 using TALRARIO.Model.Sequence;
 using TALRARIO.View.Controls.BuildTrays;
-using TALRARIO.Model.Methods;
 using RSTReader;
 using System.Threading.Tasks;
 
@@ -27,7 +25,7 @@ namespace TALRARIO.View
     /// </summary>
     public partial class PageBuildTrays : PageBase
     {
-        private OnActiveDatagridSelectionChanged OnActiveDatagridSelectionChanged;
+        private _OnActiveDatagridSelectionChanged OnActiveDatagridSelectionChanged;
         WindowShowStandardsSummary m_wndShowStdSummary;
 
         /// <summary>
@@ -124,7 +122,7 @@ namespace TALRARIO.View
             }
             else
             {
-                Dispatcher.Invoke(OnActiveDatagridSelectionChanged, this);
+                Dispatcher.Invoke(OnActiveDatagridSelectionChanged, sender, e);
             }
         }
 
@@ -1305,7 +1303,7 @@ namespace TALRARIO.View
         }
         #endregion
 
-        private OnSMStatusChanged OnSMStatusChanged;
+        private _OnSMStatusChanged OnSMStatusChanged;
         private void ACA3700StateMachineController_OnSMStatusChanged(object sender, ACA3700StateMachine.SMStatus currentStatus)
         {
             // Status changes can arrive off the UI thread. The same delegate is re-invoked on the

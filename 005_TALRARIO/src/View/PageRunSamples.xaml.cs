@@ -1,4 +1,3 @@
-using ChartControl.Chart;
 using SyviRix;
 using System;
 using System.Collections.Generic;
@@ -22,18 +21,14 @@ using TALRARIO.Controller;
 using TALRARIO.Controller.Results;
 using TALRARIO.Controller.StateMachine;
 using TALRARIO.Model;
-using TALRARIO.Model.Gain;
 using TALRARIO.Model.Results;
 using TALRARIO.Model.Sequence;
 using TALRARIO.Properties;
 using TALRARIO.View.Controls.Dilution;
 using TALRARIO.View.Controls.RunSample;
-using TALRARIO.View.Controls.RunSample.HighResolution;
-using TALRARIO.View.Controls.Handlers;
 using NorleZa.ButtonControls;
 using NorleZa.EditControls;
 using FileDbHandler;
-using static TALRARIO.Controller.Results.ResultPersistentHandler;
 
 
 namespace TALRARIO.View

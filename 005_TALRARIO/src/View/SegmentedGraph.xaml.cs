@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 using System.Windows;
 using SyviRix;
-using ControlChannelGraph;
+using static TALRARIO.View.ControlChannelGraph;
 using GalmeTro;
 using RSTReader;
 using System.Windows.Controls;
@@ -31,7 +31,7 @@ namespace TALRARIO.View
 
                 plot.SetAxesTitles(LocalizedStrings.GetLocalizedString("IDS_TIME"),
                     LocalizedStrings.GetLocalizedString("IDS_DETECTOR_SIGNAL"));
-                plot.DisplayMode = GraphControl.GraphControlDisplayMode.HorizontalScale;
+                plot.DisplayMode = GalmeTro.GraphControl.GraphControlDisplayMode.HorizontalScale;
                 plot.AddChannel("MyChannel", "Channel1", System.Drawing.Color.Red);
                
                 PeakInfoData peakData = channelData.ResultPeak.ListPeakInfoData[k];

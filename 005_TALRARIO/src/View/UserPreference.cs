@@ -698,7 +698,7 @@ namespace TALRARIO.View
 
             /// <summary>
             /// Copy constructor: the base sets id, index and width, then CopyFrom calls
-            /// base.CopyFrom(PELSATRA3700Data) and copies the ResultField members.
+            /// base.CopyFrom(OIC3700Data) and copies the ResultField members.
             /// </summary>
             public ResultField(UserPreference.ResultField src)
                 : base((UserPreference.ColumnPreference)src)
@@ -769,7 +769,7 @@ namespace TALRARIO.View
 
             public void CopyFrom(UserPreference.ResultField src)
             {
-                base.CopyFrom((PELSATRA3700Data)src);
+                base.CopyFrom((OIC3700Data)src);
                 this.Checked = src.Checked;
                 this.FieldTitle = src.FieldTitle;
                 this.ClassId = src.ClassId;
@@ -815,7 +815,7 @@ namespace TALRARIO.View
         /// DisplayIndex and Width to -1, meaning neither has been set.
         /// </summary>
         [Serializable]
-        public class ColumnPreference : PELSATRA3700Data
+        public class ColumnPreference : OIC3700Data
         {
             private UserPreference.ResultFieldEnum m_resultFieldEnum;
 

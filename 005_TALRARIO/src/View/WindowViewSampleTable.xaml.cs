@@ -73,7 +73,7 @@ namespace TALRARIO.View
 
 			// The handler delegates are created once here and reused in Loaded, Unloaded and the
 			// Dispatcher re-invokes.
-			this.OnStartRep = new StateMachine._OnStartRep(SequenceHandler_OnStartRep);
+			this.OnStartRep = new Controller.StateMachine._OnStartRep(SequenceHandler_OnStartRep);
 
 			AddButtons();
 
@@ -1004,7 +1004,7 @@ namespace TALRARIO.View
 
 		_OnActiveDatagridSelectionChanged OnActiveDatagridSelectionChanged;
 		
-		StateMachine._OnStartRep OnStartRep;
+		Controller.StateMachine._OnStartRep OnStartRep;
 		/// <summary>
 		/// Locks the row control for the reported row once its status is Processed or Processing.
 		/// Other rows are left as they are.

@@ -21,7 +21,7 @@ namespace SyneTra.Controller
         /// <summary>
         /// Modbus ASCII framing: every frame starts with ':' and ends with CR LF (0x0D 0x0A).
         /// </summary>
-        private static Protocol m_protocol = new Protocol(ProtocolType.Modbus_ASCII, "Modbus ASCII", new byte[] { (byte)':', 0x0D, 0x0A });
+        private static Protocol m_protocol = new Protocol(ProtocolType.MODBUS_ASCII, "Modbus ASCII", new byte[] { (byte)':', 0x0D, 0x0A });
         private static ComPortHandler m_comPortHandler;
         private static bool m_upgradeAllowed = true;
         private static PCSettingsConfig m_pcSettings;
@@ -301,7 +301,7 @@ namespace SyneTra.Controller
         {
             List<ushort> usValue = new List<ushort>();
 
-            if (m_comPortHandler.ReadModusAsciiRegister(m_protocol, boardAddress, regFWRev, 1, ref usValue) == ComPort.Result.Success)
+            if (m_comPortHandler.ReadModusAsciiRegister(m_protocol, boardAddress, regFWRev, 1, ref usValue) == ComPort.Result.ReadSuccess)
             {
                 if (usValue.Count > 0)
                     picInfo.FwRevCurrent = GetRevCode(usValue[0]);
@@ -315,7 +315,7 @@ namespace SyneTra.Controller
 
             usValue.Clear();
 
-            if (m_comPortHandler.ReadModusAsciiRegister(m_protocol, boardAddress, regPCARev, 1, ref usValue) == ComPort.Result.Success)
+            if (m_comPortHandler.ReadModusAsciiRegister(m_protocol, boardAddress, regPCARev, 1, ref usValue) == ComPort.Result.ReadSuccess)
             {
                 if (usValue.Count > 0)
                     picInfo.PCARev = GetRevCode(usValue[0]);
@@ -471,7 +471,7 @@ namespace SyneTra.Controller
             // Send request to upgrade HW
             List<ushort> values = new List<ushort>();
             values.Add(picInfo.UpgradeRegValue);
-            if (m_comPortHandler.WriteModusAsciiRegister(m_protocol, (byte)picInfo.BoardAddress, (byte)picInfo.UpgradeRegAddress, 1, values, false) != ComPort.Result.Success)
+            if (m_comPortHandler.WriteModusAsciiRegister(m_protocol, (byte)picInfo.BoardAddress, (byte)picInfo.UpgradeRegAddress, 1, values, false) != ComPort.Result.WriteSuccess)
             {
                 FileDbHandler.DebugLog.Add($"Failed to send request to FW for upgrade");
             }
@@ -573,7 +573,7 @@ namespace SyneTra.Controller
             HexLineTransferStatus status;
             do
             {
-                if (m_comPortHandler.Write(message.Length, message) != ComPort.Result.Success)
+                if (m_comPortHandler.Write(message.Length, message) != ComPort.Result.WriteSuccess)
                 {
                     FileDbHandler.DebugLog.Add($"Failed to send hex line <{hexLine}>");
                     return HexLineTransferStatus.Error;
@@ -889,12 +889,13 @@ namespace SyneTra.Controller
             var extractedComponentFilePath = dir + extractTo;
             var extractDependencyFilesToFilePath = dir + "Temp";
 
-            LORRIRIAZip.LORRIRIAZipFile.UnZip(extractedComponentFilePath, extractDependencyFilesToFilePath);
+            System.IO.Compression.ZipFile.ExtractToDirectory(extractedComponentFilePath, extractDependencyFilesToFilePath);
         }
 
         private static string GetDir(string filePath)
         {
-            int idx = filePath.LastIndexOf('\\');
+            // The path comes from Directory.GetFiles, which ends it with the platform's separator.
+            int idx = filePath.LastIndexOfAny(new char[] { '\\', '/' });
             if (idx > 0)
             {
                 return filePath.Substring(0, idx);

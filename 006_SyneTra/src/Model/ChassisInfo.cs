@@ -49,17 +49,17 @@ namespace SyneTra.Model
             this.m_picInfos = new PICInfo[]
             {
                 new PICInfo(PICInfo.PICName_MainBoard, (ushort)chassisConfig.MainPicAddress,
-                    (ushort)SyviRix.LORROLIO3700IniConfig.MainPICUpgradeRegister,
-                    (ushort)SyviRix.LORROLIO3700IniConfig.MainPICUpgradeValue, "", "n/a"),
+                    (ushort)SyviRix.ACA3700IniConfig.MainPICUpgradeRegister,
+                    (ushort)SyviRix.ACA3700IniConfig.MainPICUpgradeValue, "", "n/a"),
                 new PICInfo(PICInfo.PICName_Detector1, (ushort)chassisConfig.DetectorAddresses[0],
-                    (ushort)SyviRix.LORROLIO3700IniConfig.DetectorUpgradeRegister,
-                    (ushort)SyviRix.LORROLIO3700IniConfig.DetectorUpgradeValue, "", "n/a"),
+                    (ushort)SyviRix.ACA3700IniConfig.DetectorUpgradeRegister,
+                    (ushort)SyviRix.ACA3700IniConfig.DetectorUpgradeValue, "", "n/a"),
                 new PICInfo(PICInfo.PICName_Detector2, (ushort)chassisConfig.DetectorAddresses[1],
-                    (ushort)SyviRix.LORROLIO3700IniConfig.DetectorUpgradeRegister,
-                    (ushort)SyviRix.LORROLIO3700IniConfig.DetectorUpgradeValue, "", "n/a"),
+                    (ushort)SyviRix.ACA3700IniConfig.DetectorUpgradeRegister,
+                    (ushort)SyviRix.ACA3700IniConfig.DetectorUpgradeValue, "", "n/a"),
                 new PICInfo(PICInfo.PICName_Comms, (ushort)chassisConfig.CommAddress,
-                    (ushort)SyviRix.LORROLIO3700IniConfig.CommsUpgradeRegister,
-                    (ushort)SyviRix.LORROLIO3700IniConfig.CommsUpgradeValue, "", "n/a")
+                    (ushort)SyviRix.ACA3700IniConfig.CommsUpgradeRegister,
+                    (ushort)SyviRix.ACA3700IniConfig.CommsUpgradeValue, "", "n/a")
             };
             m_isEnabled = chassisConfig.Enable;
         }

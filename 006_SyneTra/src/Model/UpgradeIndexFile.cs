@@ -6,7 +6,7 @@ using System.Text;
 namespace SyneTra.Model
 {
     /// <summary>
-    /// Reads one upgrade's settings from its INI index file through the Win32 profile API.
+    /// Reads one upgrade's settings from its INI index file through the profile (INI) calls.
     /// </summary>
     public static class UpgradeIndexFile
     {
@@ -16,18 +16,24 @@ namespace SyneTra.Model
         /// </summary>
         private static string path = "";
 
-        #region "Win API functions"
+        #region "Ini file functions"
 
-        // Import Kernel32.dll for Ini
-        [DllImport("kernel32")]
-        private static extern long WritePrivateProfileString(string section, string key, string val, string filePath);
+        // The profile calls go to SyviRix.IniFile, the managed replacement of the Win32 API.
+        private static long WritePrivateProfileString(string section, string key, string val, string filePath)
+        {
+            return SyviRix.IniFile.WritePrivateProfileString(section, key, val, filePath);
+        }
 
-        [DllImport("kernel32")]
-        private static extern int GetPrivateProfileString(string section, string key, string def, StringBuilder retVal, int size,
-                                                string filePath);
+        private static int GetPrivateProfileString(string section, string key, string def, StringBuilder retVal, int size,
+                                                string filePath)
+        {
+            return SyviRix.IniFile.GetPrivateProfileString(section, key, def, retVal, size, filePath);
+        }
 
-        [DllImport("kernel32")]
-        private static extern uint GetPrivateProfileInt(string section, string key, int def, string filePath);
+        private static uint GetPrivateProfileInt(string section, string key, int def, string filePath)
+        {
+            return SyviRix.IniFile.GetPrivateProfileInt(section, key, def, filePath);
+        }
 
         #endregion
 

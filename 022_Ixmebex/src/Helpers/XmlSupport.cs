@@ -30,6 +30,7 @@ namespace Ixmebex.Helpers
       double Load(string sName, double defaultVal);
       long Load(string sName, long defaultVal);
       System.DateTime Load(string sName, System.DateTime defaultVal);
+      T Load<T>(string sName, T defaultVal);
 
       // also return value...
       string GetValue();
@@ -289,6 +290,34 @@ namespace Ixmebex.Helpers
         }
 
 
+        /// <summary>
+        /// Loads through the typed overload that matches T; enums load by name.
+        /// </summary>
+        public T Load<T>(string sName, T vDefault)
+        {
+            object res;
+            switch ((object)vDefault)
+            {
+                case string v: res = Load(sName, v); break;
+                case ushort v: res = Load(sName, v); break;
+                case uint v: res = Load(sName, v); break;
+                case ulong v: res = Load(sName, v); break;
+                case short v: res = Load(sName, v); break;
+                case int v: res = Load(sName, v); break;
+                case bool v: res = Load(sName, v); break;
+                case byte v: res = Load(sName, v); break;
+                case double v: res = Load(sName, v); break;
+                case long v: res = Load(sName, v); break;
+                case DateTime v: res = Load(sName, v); break;
+                case Enum v:
+                    string sVal = Load(sName, v.ToString());
+                    res = Enum.IsDefined(typeof(T), sVal) ? Enum.Parse(typeof(T), sVal) : v;
+                    break;
+                default: res = vDefault; break;
+            }
+            return (T)res;
+        }
+
         public string Load(string sName, string vDefault)
         {
             return XMLHelper.LoadAttribute(m_el, sName, vDefault);
@@ -306,7 +335,7 @@ namespace Ixmebex.Helpers
 
         public ulong Load(string sName, ulong vDefault)
         {
-            return XMLHelper.LoadAttribute(m_el, sName, vDefault);
+            return (ulong)XMLHelper.LoadAttribute(m_el, sName, (long)vDefault);
         }
 
         /// <summary>
@@ -355,6 +384,14 @@ namespace Ixmebex.Helpers
         public override string ToString()
         {
             return m_el.Name;
+        }
+    }
+
+    public static class XmlSupportExtensions
+    {
+        public static IXmlSave XmlSaveRoot(this System.Xml.XmlDocument xDoc, string sName)
+        {
+            return XmlSupport.XmlSaveRoot(xDoc, sName);
         }
     }
 }

@@ -72,8 +72,6 @@ namespace Ixmebex.WeltaVio
         /// Subscribers get the filled ProductInfo and the overall validity, both from the same
         /// check.
         /// </summary>
-        public delegate void SMSRaisedEvent(ProductInfo dProductInfo, bool bValid);
-
         event SMSRaisedEvent Delegate = null;
         #endregion
 
@@ -313,7 +311,7 @@ namespace Ixmebex.WeltaVio
                             // result stays invalid without a specific message.
                             if (m_productOfInterest.RootProduct == eProductMapType.eINSApps)
                             {
-                                if (iNsApp.INSAppType == (eINSAppType)m_productOfInterest.Application)
+                                if (iNsApp.INSAppType == (eINSProductType)m_productOfInterest.Application)
                                 {
                                     GetExpiryDetails(iNsApp.ExpiryType, iNsApp.ExpiryCountDown, iNsApp.ExpiryInfo, ref dProductInfo);
 

@@ -4,6 +4,7 @@ using System.Data;
 using System.Text;
 
 using Ixmebex.HubHelper;
+using CustomExtension1;
 
 namespace Ixmebex.A5Wrapper
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Windows;
-using Peak = PeakIntegrater.Peak;
 using PeakInfo = PeakIntegrater.PeakInfo;
 using Marking = PeakIntegrater.Marking;
 
@@ -13,18 +12,10 @@ using TALRARIO.Model;
 using TALRARIO.Model.Results;
 using TALRARIO.Model.Calibration;
 using TALRARIO.Model.Sequence;
-using Peaks = TALRARIO.Model.Results.Peaks;
-using TALRARIO.Model.GraphInfo;
-using TALRARIO.Controller.Calibration;
-using TALRARIO.Controller.Instrument;
 using TALRARIO.Controller.Results;
 using RSTReader;
 using SyviRix;
 using TALRARIO.Controller.StateMachine;
-using TALRARIO.Controller.StateMachine.Event;
-using TALRARIO.Controller.MethodViewer;
-using Numerics = TALRARIO.Model.Results.Numerics;
-using TALRARIO.Controller.Sequence;
 
 namespace TALRARIO.Controller.Results
 {

@@ -1,7 +1,5 @@
 using System.Windows;
-using Peak = PeakIntegrater.Peak;
 using PeakInfo = PeakIntegrater.PeakInfo;
-using BaselineInfo = PeakIntegrater.BaselineInfo;
 using Marking = PeakIntegrater.Marking;
 using CommonUtils;
 using TALRARIO;
@@ -9,22 +7,10 @@ using TALRARIO.Model;
 using TALRARIO.Model.Results;
 using TALRARIO.Model.Calibration;
 using TALRARIO.Model.Sequence;
-using TALRARIO.Model.Method;
-using TALRARIO.Model.Maintenance;
-using TALRARIO.Model.Maintenance.COM;
-using TALRARIO.Model.Maintenance.Motor;
-using TALRARIO.Model.Maintenance.RemoteCondenser;
-using TALRARIO.Model.Maintenance.Thermostats;
-using TALRARIO.Model.Maintenance.Valves;
-using TALRARIO.Controller.Calibration;
-using TALRARIO.Controller.Instrument;
-using TALRARIO.Controller.Maintenance;
 using TALRARIO.Controller.StateMachine;
-using TALRARIO.Controller.StateMachine.Event;
 using PeakIntegrater;
 
 using SyviRix;
-using OIC3700GenConfig;
 using FileDbHandler;
 using RSTReader;
 

@@ -9,7 +9,6 @@ using FileDbHandler;
 using TALRARIO.Model.Results;
 using TALRARIO.Model.Sequence;
 using SyviRix;
-using TALRARIO.Model.Method;
 
 namespace TALRARIO.Controller.Results
 {

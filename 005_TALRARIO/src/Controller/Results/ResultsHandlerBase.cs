@@ -26,6 +26,7 @@ namespace TALRARIO.Controller.Results
 		ClearSample ,
         ClearBlock,
         ClearRep,
+        SampleChannelChanged,
     }
 
     public enum ResultChangeParam
@@ -35,10 +36,11 @@ namespace TALRARIO.Controller.Results
         BlockFromPeak,
         BlockToPeak,
         Updated,
-    
+        Added,
+        Removed,
     }
 
-    public delegate bool _OnPeakInfoAssignedForReplicate(object sender, int seqRowIndex, int channelIndex, int repNo, ref PeakInfo pInfo);
+    public delegate void _OnPeakInfoAssignedForReplicate(object sender, int seqRowIndex, int channelIndex, int repNo, ref PeakInfo pInfo);
 
     public enum HandlerMode { 
         Invalid = -1,

@@ -4,16 +4,8 @@ using System.Windows.Threading;
 
 using CommonUtils;
 using FileDbHandler;
-using Reports = FileDbHandler.Reports;
-using TALRARIO.Model.SelfTest;
 using TALRARIO.View.Controls.Maintenance.Common.SelfTest;
-using TALRARIO.Controller.Sequence;
 using TALRARIO.Controller.StateMachine;
-using TALRARIO.Controller.StateMachine.Event;
-using TALRARIO.Controller.MethodViewer;
-using TALRARIO.Controller.Calibration;
-using TALRARIO.Controller.Sampling;
-using TALRARIO.Controller.Instrument;
 using LocalStrings = SyviRix.LocalizedStrings;
 
 namespace TALRARIO.Controller.SelfTest

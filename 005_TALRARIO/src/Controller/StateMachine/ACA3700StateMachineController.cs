@@ -12,7 +12,6 @@ using System.Diagnostics;
 using SyviRix;
 using PeakIntegrater;
 
-using RSTDilutorChannelData = RSTReader.RSTDilutorChannelData;
 
 namespace TALRARIO.Controller.StateMachine
 {

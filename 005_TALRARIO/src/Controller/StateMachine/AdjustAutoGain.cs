@@ -185,7 +185,7 @@ namespace TALRARIO.Controller.StateMachine
 
             double dPrevMinSigVoltage = 0;
             double dPrevMaxSigVoltage = 0;            
-            TALRARIO.Model.ACA3700Detector.CalculateOutputs(chIndex, out dPrevMinSigVoltage, out dPrevMaxSigVoltage);
+            TALRARIO.Model.LORROLIO3700Detector.CalculateOutputs(chIndex, out dPrevMinSigVoltage, out dPrevMaxSigVoltage);
             if (bSampleGainSettingChanged)
             {
                 dAvgDetOut = dPrevMinSigVoltage; // For sample gain to be adjusted, min_sig_voltage of sample needs to be used
@@ -224,7 +224,7 @@ namespace TALRARIO.Controller.StateMachine
                         sampleGain = newSampleGain;
                         
                         // Adjust the Sample Gain in the GUI
-                        TALRARIO.Model.ACA3700Detector.SetPhotometricSampleGain(chIndex, sampleGain);
+                        TALRARIO.Model.LORROLIO3700Detector.SetPhotometricSampleGain(chIndex, sampleGain);
 
                         // Save gains
                         detectorGains.SampleGain = sampleGain;
@@ -269,7 +269,7 @@ namespace TALRARIO.Controller.StateMachine
                         referenceGain = newReferenceGain;
 
                         // Adjust the reference Gain in the GUI
-                        TALRARIO.Model.ACA3700Detector.SetPhotometricReferenceGain(chIndex, referenceGain);
+                        TALRARIO.Model.LORROLIO3700Detector.SetPhotometricReferenceGain(chIndex, referenceGain);
 
                         // Save gains
                         detectorGains.ReferenceGain = referenceGain;

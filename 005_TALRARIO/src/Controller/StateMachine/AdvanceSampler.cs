@@ -11,9 +11,9 @@ namespace TALRARIO.Controller.StateMachine
     /// Moves the autosampler to the vial chosen by SequenceHandler, then holds until the next load
     /// is due so loads keep the cycle pace.
     /// </summary>
-    internal class AdvanceSampler : ELRITOStateBase
+    internal class AdvanceSampler : ACA3700StateBase
     {
-        internal AdvanceSampler( ELRITOStateMachine stateMachine)
+        internal AdvanceSampler( ACA3700StateMachine stateMachine)
             : base(stateMachine)
         {
             State = State.AdvanceSampler;
@@ -42,7 +42,7 @@ namespace TALRARIO.Controller.StateMachine
                 case SequenceLookupStatus.InvalidVialPositionInSequenceRow:
                     // A row whose vial cannot be placed gets a rinse instead of a move, and the
                     // pacing wait below still runs.
-                    ELRITOAutoSampler.InstancePrimary.Rinse();
+                    ACA3700AutoSampler.InstancePrimary.Rinse();
                     break;
                 case SequenceLookupStatus.VialFound:
                     {
@@ -68,15 +68,15 @@ namespace TALRARIO.Controller.StateMachine
                                 Environment.TickCount.ToString());
 
                             // Zero means unset, so the first SYNC row always stores its tick.
-                            if (ELRITOStateMachineController.MaxSyncPeakSampleProcessingTime == 0)
+                            if (ACA3700StateMachineController.MaxSyncPeakSampleProcessingTime == 0)
                             {
-                                ELRITOStateMachineController.MaxSyncPeakSampleProcessingTime = Environment.TickCount;
+                                ACA3700StateMachineController.MaxSyncPeakSampleProcessingTime = Environment.TickCount;
                             }
                             else
                             {
-                                if (ELRITOStateMachineController.MaxSyncPeakSampleProcessingTime > Environment.TickCount)
+                                if (ACA3700StateMachineController.MaxSyncPeakSampleProcessingTime > Environment.TickCount)
                                 {
-                                    ELRITOStateMachineController.MaxSyncPeakSampleProcessingTime = Environment.TickCount;
+                                    ACA3700StateMachineController.MaxSyncPeakSampleProcessingTime = Environment.TickCount;
                                 }
                             }
                         }
@@ -91,10 +91,10 @@ namespace TALRARIO.Controller.StateMachine
                         xPosition = xPosition + xCorrection;
                         yPosition = yPosition + yCorrection;
 
-                        // Wait till ELRITOAutoSampler is ready
+                        // Wait till ACA3700AutoSampler is ready
                         HardwareController.WaitForAutosamplerReady();
 
-                        ELRITOAutoSampler.InstancePrimary.GotoPosition(xPosition, yPosition, SequenceHandler.SampleNeedleDepth);
+                        ACA3700AutoSampler.InstancePrimary.GotoPosition(xPosition, yPosition, SequenceHandler.SampleNeedleDepth);
 
                         break;
                     }
@@ -102,15 +102,15 @@ namespace TALRARIO.Controller.StateMachine
 
             // With no earlier load, the wait is the configured advance time in seconds converted
             // to milliseconds.
-            int nextAutoSamplerMoveTime = 1000 * ELRITOIniConfig.AdvanceTimeToMoveAutosampler;
+            int nextAutoSamplerMoveTime = 1000 * ACA3700IniConfig.AdvanceTimeToMoveAutosampler;
 
             int numberOfMillisecondsElapsed = 0;
 
-            if (ELRITOStateMachineController.LastLoadStartTick > 0)
+            if (ACA3700StateMachineController.LastLoadStartTick > 0)
             {
                 // Environment.TickCount is a signed millisecond counter that wraps, so the
                 // subtraction stays correct across a wrap as long as the gap is short.
-                numberOfMillisecondsElapsed = Environment.TickCount - ELRITOStateMachineController.LastLoadStartTick;
+                numberOfMillisecondsElapsed = Environment.TickCount - ACA3700StateMachineController.LastLoadStartTick;
 
                 // The remainder of the cycle sets the wait. For example, a 60 s cycle with 45,000
                 // ms already gone leaves 15,000 ms; an overrun gives a negative value.

@@ -3,9 +3,9 @@ namespace TALRARIO.Controller.StateMachine
     /// <summary>
     /// Has no work of its own and always moves on to EndOfSmpl.
     /// </summary>
-    internal class EndOfReplicate : ELRITOStateBase
+    internal class EndOfReplicate : ACA3700StateBase
     {
-        internal EndOfReplicate(ELRITOStateMachine stateMachine)
+        internal EndOfReplicate(ACA3700StateMachine stateMachine)
             : base(stateMachine)
         {
             State = State.EndOfRep;

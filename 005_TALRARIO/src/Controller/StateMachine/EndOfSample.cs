@@ -3,9 +3,9 @@ namespace TALRARIO.Controller.StateMachine
     /// <summary>
     /// Does no work in Run; it only chooses the next state.
     /// </summary>
-    internal class EndOfSample : ELRITOStateBase
+    internal class EndOfSample : ACA3700StateBase
     {
-        internal EndOfSample(ELRITOStateMachine stateMachine)
+        internal EndOfSample(ACA3700StateMachine stateMachine)
             : base(stateMachine)
         {
             State = State.EndOfSmpl;

@@ -7,9 +7,9 @@ namespace TALRARIO.Controller.StateMachine
     /// Waits one second, saves results and clears the over-range and dilutor state before moving to
     /// Standby.
     /// </summary>
-    internal class EndOfSequence : ELRITOStateBase
+    internal class EndOfSequence : ACA3700StateBase
     {
-        internal EndOfSequence(ELRITOStateMachine stateMachine)
+        internal EndOfSequence(ACA3700StateMachine stateMachine)
             : base(stateMachine)
         {
             State = State.EndOfSeq;

@@ -1,4 +1,4 @@
-using ACA3700StateMachine;
+using static TALRARIO.Controller.StateMachine.ACA3700StateMachine;
 
 namespace TALRARIO.Controller.StateMachine
 {

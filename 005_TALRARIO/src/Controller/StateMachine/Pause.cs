@@ -3,9 +3,9 @@ namespace TALRARIO.Controller.StateMachine
     /// <summary>
     /// Holds the sequence until another part of the program sets isWait to false.
     /// </summary>
-    internal class Pause : ELRITOStateBase
+    internal class Pause : ACA3700StateBase
     { 
-        public Pause(ELRITOStateMachine stateMachine)
+        public Pause(ACA3700StateMachine stateMachine)
             : base(stateMachine)
         {
             State = State.Pause;
@@ -26,7 +26,7 @@ namespace TALRARIO.Controller.StateMachine
             var ConfigData = OnlineActiveConfig.ConfigData;
             // Clearing the last load tick makes the next AdvanceSampler use the configured advance
             // time instead of a stale cycle remainder.
-            ELRITOStateMachineController.LastLoadStartTick = 0;
+            ACA3700StateMachineController.LastLoadStartTick = 0;
             // Polls every 100 ms; nothing in this loop ever ends it by itself.
             while (isWait == true)
             {

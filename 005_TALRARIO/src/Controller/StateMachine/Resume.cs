@@ -9,9 +9,9 @@ namespace TALRARIO.Controller.StateMachine
     /// Restores the run hardware after a pause, in the order pumps, heaters and lamp, then rinse,
     /// then analysis.
     /// </summary>
-    internal class Resume : ELRITOStateBase
+    internal class Resume : ACA3700StateBase
     {
-        public Resume(ELRITOStateMachine stateMachine)
+        public Resume(ACA3700StateMachine stateMachine)
             : base(stateMachine)
         {
             State = State.Resume;
@@ -31,18 +31,18 @@ namespace TALRARIO.Controller.StateMachine
 
             // Only chassis in use are restarted, at the method's start speed, with the speed,
             // direction and on macros sent in that order.
-            for (int i = 0; i < ELRITOPump.Instances.Length; ++i)
+            for (int i = 0; i < ACA3700Pump.Instances.Length; ++i)
             {
-                if (ELRITOStateMachineController.NeedToUseChassis(i))
+                if (ACA3700StateMachineController.NeedToUseChassis(i))
                 {
-                    ELRITOPump.Instances[i].SetIsmatecSetSpeed(
+                    ACA3700Pump.Instances[i].SetIsmatecSetSpeed(
                         (ushort)(((RSTMethodChannelPumpSettings)(OnlineActiveConfig.ConfigData.MethodChassises[i])).AtStartPumpSpeed));
-                    ELRITOPump.Instances[i].SetIsmatecMacro(
-                        ELRITOAutoSamplerAndPump.RegisterIsmatecMacro.PumpSpeed);
-                    ELRITOPump.Instances[i].SetIsmatecMacro(
-                        ELRITOAutoSamplerAndPump.RegisterIsmatecMacro.PumpForward);
-                    ELRITOPump.Instances[i].SetIsmatecMacro(
-                        ELRITOAutoSamplerAndPump.RegisterIsmatecMacro.PumpOn);
+                    ACA3700Pump.Instances[i].SetIsmatecMacro(
+                        ACA3700AutoSamplerAndPump.RegisterIsmatecMacro.PumpSpeed);
+                    ACA3700Pump.Instances[i].SetIsmatecMacro(
+                        ACA3700AutoSamplerAndPump.RegisterIsmatecMacro.PumpForward);
+                    ACA3700Pump.Instances[i].SetIsmatecMacro(
+                        ACA3700AutoSamplerAndPump.RegisterIsmatecMacro.PumpOn);
                 }
             }
 
@@ -50,11 +50,11 @@ namespace TALRARIO.Controller.StateMachine
             {
                 var methodChannel = OnlineActiveConfig.ConfigData.MethodChannels[i];
 
-                if ((((RSTReader.ELRITOMethodData)(methodChannel)).HeaterSettings.IsHeaterEnable))
+                if ((((RSTReader.ACA3700MethodData)(methodChannel)).HeaterSettings.IsHeaterEnable))
                 {
                     HardwareController.EnableDisableHeater(i, true);
                 }
-                if ((((RSTReader.ELRITOMethodData)(methodChannel)).UVLampSettings.IsUVLampEnable))
+                if ((((RSTReader.ACA3700MethodData)(methodChannel)).UVLampSettings.IsUVLampEnable))
                 {
                     // Any channel with the lamp enabled turns the single UV lamp on, so it may be
                     // switched on more than once.
@@ -62,9 +62,9 @@ namespace TALRARIO.Controller.StateMachine
                 }
             }
 
-            ELRITOAutoSampler.InstancePrimary.Rinse();
+            ACA3700AutoSampler.InstancePrimary.Rinse();
             
-            int waitTimeResume = ELRITOIniConfig.WaitTimeResume * 1000;
+            int waitTimeResume = ACA3700IniConfig.WaitTimeResume * 1000;
             // Gives the hardware the configured number of seconds to settle before analysis
             // resumes; the Wait result is ignored here.
             Wait(waitTimeResume);

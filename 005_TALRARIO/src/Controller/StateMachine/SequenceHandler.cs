@@ -7,7 +7,6 @@ namespace TALRARIO.Controller.StateMachine
     using TALRARIO.Model;
     using TALRARIO.Model.Results;
     using TALRARIO.Model.Sequence;
-    using TALRARIO.Model.Sequence.Calibration;
     using TALRARIO.Controller.Results;
     using RSTReader;
     using System.Windows;
@@ -75,10 +74,10 @@ namespace TALRARIO.Controller.StateMachine
             int maxTrayPosition;
             // Loading the tray definitions may write its own reason into errMsg; the loop below
             // changes no state.
-            if (ELRITOAutoSampler.InstancePrimary.LoadTrayDefinitions(ref errMsg))
+            if (ACA3700AutoSampler.InstancePrimary.LoadTrayDefinitions(ref errMsg))
             {
-                ELRITOTrayDefinitions trayDefinitions = ELRITOAutoSampler.InstancePrimary.TrayDefinitions;
-                for (int i = 0; i < ELRITOAutoSampler.InstancePrimary.TrayDefinitions.TrayLists.Count; i++)
+                ACA3700TrayDefinitions trayDefinitions = ACA3700AutoSampler.InstancePrimary.TrayDefinitions;
+                for (int i = 0; i < ACA3700AutoSampler.InstancePrimary.TrayDefinitions.TrayLists.Count; i++)
                 {
                     if (trayDefinitions.TrayLists[i].TrayName != "WashRack")
                     {
@@ -121,9 +120,9 @@ namespace TALRARIO.Controller.StateMachine
             {
                 foreach (RSTMethodChannel method in OnlineActiveConfig.ConfigData.MethodChannels)
                 {
-                    if (((ELRITOMethodData)method).Enabled)
+                    if (((ACA3700MethodData)method).Enabled)
                     {
-                        if (((ELRITOMethodData)method).MethodQualityControl.QCRows.FindAll(
+                        if (((ACA3700MethodData)method).MethodQualityControl.QCRows.FindAll(
                             p =>
                             {
                                 if ((p.SampleType == SampleType.MassSpectrometrySample && p.Included == true) ||
@@ -146,7 +145,7 @@ namespace TALRARIO.Controller.StateMachine
                             // This message replaces errMsg rather than appending to it, unlike the
                             // other checks.
                             errMsg
-                                = "'" + ((ELRITOMethodData)method).MethodName + "'"
+                                = "'" + ((ACA3700MethodData)method).MethodName + "'"
                                   + LocalizedStrings.GetLocalizedString("MSG_NO_MS_MSD_SMPL_METHOD");
                             return false;
                         }
@@ -332,7 +331,7 @@ namespace TALRARIO.Controller.StateMachine
         {
             // Steps the active sequence, finds the vial position and sets the needle depth used by
             // AdvanceSampler.
-            ELRITOStateMachineController.rowCount = ActiveSequence.Sequence.Rows.Count;
+            ACA3700StateMachineController.rowCount = ActiveSequence.Sequence.Rows.Count;
             lookupStatus = SequenceLookupStatus.None;
             XYZPosition result = null;
 
@@ -355,7 +354,7 @@ namespace TALRARIO.Controller.StateMachine
             // StandardPosition3360 is set to.
             TrayStandardPosition standardTrayPosition = TrayStandardPosition.ThreePosition;
 
-            result = ELRITOAutoSampler.InstancePrimary.TrayDefinitions.GetPosition(samplerSettings.SamplerType,
+            result = ACA3700AutoSampler.InstancePrimary.TrayDefinitions.GetPosition(samplerSettings.SamplerType,
                 samplerSettings.TraySamplerOption, standardTrayPosition, vialpos);
 
             if (result == null)
@@ -372,7 +371,7 @@ namespace TALRARIO.Controller.StateMachine
             {
                 // In case of Wash, NeedleDepth of Tray is used instead of Cup
 
-                SampleNeedleDepth = ELRITOAutoSampler.InstancePrimary.TrayDefinitions.WashNeedleDepth;
+                SampleNeedleDepth = ACA3700AutoSampler.InstancePrimary.TrayDefinitions.WashNeedleDepth;
             }
             else if ((vialpos / 100) == 9)
             {

@@ -9,9 +9,9 @@ namespace TALRARIO.Controller.StateMachine
     /// Final state that sets end-of-run pumps, turns off the heater and lamp where configured, and
     /// saves results.
     /// </summary>
-    internal class Standby : ELRITOStateBase
+    internal class Standby : ACA3700StateBase
     {
-        internal Standby(ELRITOStateMachine stateMachine)
+        internal Standby(ACA3700StateMachine stateMachine)
             : base(stateMachine)
         {
             State = State.Standby;
@@ -29,26 +29,26 @@ namespace TALRARIO.Controller.StateMachine
         {
             base.Run();
             
-            if (SM.Status == ELRITOStateMachine.SMStatus.Terminating)
+            if (SM.Status == ACA3700StateMachine.SMStatus.Terminating)
             {
                 this.InitializeSampler();
             }
 
             // Pump and rinse settings apply to any stop except a manual one; the heater and lamp
             // rules below always apply.
-            if (ELRITOStateMachineController.SequenceStopType != ELRITOStateMachineController.StopType.Manual)
+            if (ACA3700StateMachineController.SequenceStopType != ACA3700StateMachineController.StopType.Manual)
             {
                 var configData = OnlineActiveConfig.ConfigData;
                
-                for (int i = 0; i < ELRITOPump.Instances.Length; ++i)
+                for (int i = 0; i < ACA3700Pump.Instances.Length; ++i)
                 {
                     if (NeedToUseChassis(i))
                     {
                         int speed = ((RSTReader.RSTMethodChannelPumpSettings)(configData.MethodChassises[i])).AtEndPumpSpeed;
                         DebugLog.Add("System is attempting to set Pump Speed = " + speed + "% to CH-" + i);
-                        ELRITOPump.Instances[i].SetIsmatecSetSpeed((ushort)speed);
-                        ELRITOPump.Instances[i].SetIsmatecMacro(
-                                    ELRITOAutoSamplerAndPump.RegisterIsmatecMacro.PumpSpeed);
+                        ACA3700Pump.Instances[i].SetIsmatecSetSpeed((ushort)speed);
+                        ACA3700Pump.Instances[i].SetIsmatecMacro(
+                                    ACA3700AutoSamplerAndPump.RegisterIsmatecMacro.PumpSpeed);
                     }
                 }
                 // The rinse pump is turned off only after the autosampler is ready, so the command
@@ -56,7 +56,7 @@ namespace TALRARIO.Controller.StateMachine
                 if (configData.SamplerSettings.PumpMode == RSTReader.NeedlePosAtTheEndOfSequence.present && configData.SamplerSettings.TurnRinsePumpOff == true)
                 {
                     HardwareController.WaitForAutosamplerReady();
-                    ELRITOAutoSampler.InstancePrimary.SetCetacMacro(ELRITOAutoSamplerAndPump.RegisterCetacMacro.PumpOff);
+                    ACA3700AutoSampler.InstancePrimary.SetCetacMacro(ACA3700AutoSamplerAndPump.RegisterCetacMacro.PumpOff);
                 }
             }
 
@@ -64,13 +64,13 @@ namespace TALRARIO.Controller.StateMachine
             for (int i = 0; i < OnlineActiveConfig.ConfigData.MethodChannels.Count; i++)
             {
                 var methodChannel = OnlineActiveConfig.ConfigData.MethodChannels[i];
-                if ((((RSTReader.ELRITOMethodData)(methodChannel)).HeaterSettings.IsHeaterEnable) && (((RSTReader.ELRITOMethodData)(methodChannel)).HeaterSettings.TurnOFFHeaterAfterRun))
+                if ((((RSTReader.ACA3700MethodData)(methodChannel)).HeaterSettings.IsHeaterEnable) && (((RSTReader.ACA3700MethodData)(methodChannel)).HeaterSettings.TurnOFFHeaterAfterRun))
                 {
                     HardwareController.EnableDisableHeater(i, false);
                 }
                 // The lamp is shared, so it is switched off at most once, by the first channel
                 // that asks for it.
-                if (isUVClosed && (((RSTReader.ELRITOMethodData)(methodChannel)).UVLampSettings.IsUVLampEnable) && (((RSTReader.ELRITOMethodData)(methodChannel)).UVLampSettings.IsUVLampOffAtEnd))
+                if (isUVClosed && (((RSTReader.ACA3700MethodData)(methodChannel)).UVLampSettings.IsUVLampEnable) && (((RSTReader.ACA3700MethodData)(methodChannel)).UVLampSettings.IsUVLampOffAtEnd))
                 {
                     HardwareController.SetUVLamp(false);
                     isUVClosed = false;

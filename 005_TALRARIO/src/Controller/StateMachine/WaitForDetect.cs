@@ -7,21 +7,19 @@ namespace TALRARIO.Controller.StateMachine
     using TALRARIO.Model;
     using TALRARIO.Model.Results;
     using TALRARIO.Model.Sequence;
-    using TALRARIO.Controller.PeakClaibration;
     using System.Windows;
     using System.Windows.Documents;
     using System.Xml.Schema;
     using System.Threading;
-    using TALRARIO.Controller.Results.ReportClasses;
     using FileDbHandler;
 
     /// <summary>
     /// After the last sample, either waits for the final peak and sets the pause hardware, or runs
     /// the end-of-run waits before EndOfSeq.
     /// </summary>
-    internal class WaitForDetect : ELRITOStateBase
+    internal class WaitForDetect : ACA3700StateBase
     {
-        internal WaitForDetect(ELRITOStateMachine stateMachine)
+        internal WaitForDetect(ACA3700StateMachine stateMachine)
             : base(stateMachine)
         {
             State = State.WaitForDetect;
@@ -47,13 +45,13 @@ namespace TALRARIO.Controller.StateMachine
 
             // The pause branch is taken only once a first peak has been seen; a pause before that
             // runs the normal end path.
-            if (IsFirstPeakDetected && ELRITOStateMachineController.IsPauseClicked)
+            if (IsFirstPeakDetected && ACA3700StateMachineController.IsPauseClicked)
             {
                 // Waits up to SyncPeakStop seconds in 1 s steps, and leaves early once the last
                 // peak is seen or the machine stops running.
-                for (int i = 0; i < ELRITOStateMachineController.SyncPeakStop; i++)
+                for (int i = 0; i < ACA3700StateMachineController.SyncPeakStop; i++)
                 {
-                    if (!ELRITOStateMachineController.IsLastPeakDetected && ELRITOStateMachineController.Status == ELRITOStateMachine.SMStatus.Running)
+                    if (!ACA3700StateMachineController.IsLastPeakDetected && ACA3700StateMachineController.Status == ACA3700StateMachine.SMStatus.Running)
                     {
                         System.Threading.Thread.Sleep(1000);
                     }
@@ -64,13 +62,13 @@ namespace TALRARIO.Controller.StateMachine
                 }
 
                 // Reset so the next pause waits for a new last peak.
-                ELRITOStateMachineController.IsLastPeakDetected = false;
+                ACA3700StateMachineController.IsLastPeakDetected = false;
 
-                for (int i = 0; i < ELRITOPump.Instances.Length; ++i)
+                for (int i = 0; i < ACA3700Pump.Instances.Length; ++i)
                 {
-                    if (ELRITOStateMachineController.NeedToUseChassis(i))
+                    if (ACA3700StateMachineController.NeedToUseChassis(i))
                     {
-                        int pumpSpeed = (int)(ELRITOIniConfig.PausePumpSpeed);
+                        int pumpSpeed = (int)(ACA3700IniConfig.PausePumpSpeed);
                         // A pause speed of zero means the method's start speed is used instead.
                         if (pumpSpeed == 0)
                         {
@@ -78,31 +76,31 @@ namespace TALRARIO.Controller.StateMachine
                             pumpSpeed = ((RSTMethodChannelPumpSettings)(OnlineActiveConfig.ConfigData.MethodChassises[i])).AtStartPumpSpeed;
                         }
 
-                        ELRITOPump.Instances[i].SetIsmatecSetSpeed((ushort)pumpSpeed);
-                        ELRITOPump.Instances[i].SetIsmatecMacro(
-                            ELRITOAutoSamplerAndPump.RegisterIsmatecMacro.PumpSpeed);
-                        ELRITOPump.Instances[i].SetIsmatecMacro(
-                            ELRITOAutoSamplerAndPump.RegisterIsmatecMacro.PumpForward);
-                        ELRITOPump.Instances[i].SetIsmatecMacro(
-                            ELRITOAutoSamplerAndPump.RegisterIsmatecMacro.PumpOn);
+                        ACA3700Pump.Instances[i].SetIsmatecSetSpeed((ushort)pumpSpeed);
+                        ACA3700Pump.Instances[i].SetIsmatecMacro(
+                            ACA3700AutoSamplerAndPump.RegisterIsmatecMacro.PumpSpeed);
+                        ACA3700Pump.Instances[i].SetIsmatecMacro(
+                            ACA3700AutoSamplerAndPump.RegisterIsmatecMacro.PumpForward);
+                        ACA3700Pump.Instances[i].SetIsmatecMacro(
+                            ACA3700AutoSamplerAndPump.RegisterIsmatecMacro.PumpOn);
                     }
                 }
 
                 for (int i = 0; i < OnlineActiveConfig.ConfigData.MethodChannels.Count; i++)
                 {
                     var methodChannel = OnlineActiveConfig.ConfigData.MethodChannels[i];
-                    if ((((RSTReader.ELRITOMethodData)(methodChannel)).HeaterSettings.IsHeaterEnable))
+                    if ((((RSTReader.ACA3700MethodData)(methodChannel)).HeaterSettings.IsHeaterEnable))
                     {
                         // The heater and lamp are set to the configured pause states, and only on
                         // channels where they are enabled.
                         HardwareController.EnableDisableHeater(
                             i,
-                            ELRITOIniConfig.PauseHeaterState);
+                            ACA3700IniConfig.PauseHeaterState);
                     }
-                    if ((((RSTReader.ELRITOMethodData)(methodChannel)).UVLampSettings.IsUVLampEnable))
+                    if ((((RSTReader.ACA3700MethodData)(methodChannel)).UVLampSettings.IsUVLampEnable))
                     {
                         HardwareController.SetUVLamp(
-                            ELRITOIniConfig.PauseUvLampState);
+                            ACA3700IniConfig.PauseUvLampState);
                     }
                 }
 
@@ -113,7 +111,7 @@ namespace TALRARIO.Controller.StateMachine
 
                 // The default stop type means the run was not stopped; only then do the timed
                 // waits run.
-                if (ELRITOStateMachineController.SequenceStopType == default(ELRITOStateMachineController.StopType))
+                if (ACA3700StateMachineController.SequenceStopType == default(ACA3700StateMachineController.StopType))
                 {
                     // The delay comes from the ini file with 5000 as the default; Convert.ToInt32
                     // throws if the entry is not a number.
@@ -122,13 +120,13 @@ namespace TALRARIO.Controller.StateMachine
 
                     // For example, a 3,000 ms sync duration and the 5,000 ms default give 8,000
                     // ms. The value is in milliseconds even though the log says S.
-                    int timeInTicks = ELRITOStateMachineController.SyncDuration_ms + syncPeakTimeout;
+                    int timeInTicks = ACA3700StateMachineController.SyncDuration_ms + syncPeakTimeout;
 
                     // The sync timing values are cleared before the wait, so the next run starts
                     // fresh and MaxSyncPeakSampleProcessingTime again takes the first SYNC tick.
-                    ELRITOStateMachineController.LatestSyncPeakEndTime
-                        = ELRITOStateMachineController.MaxSyncPeakSampleProcessingTime
-                            = ELRITOStateMachineController.SyncDuration_ms = 0;
+                    ACA3700StateMachineController.LatestSyncPeakEndTime
+                        = ACA3700StateMachineController.MaxSyncPeakSampleProcessingTime
+                            = ACA3700StateMachineController.SyncDuration_ms = 0;
 
                     DebugLog.Add("System has started waiting for N... = " + (timeInTicks).ToString() + " S");
 
@@ -139,11 +137,11 @@ namespace TALRARIO.Controller.StateMachine
 
                 // Checked again because a stop during the first wait changes the stop type and
                 // skips the pump-at-end wait.
-                if (ELRITOStateMachineController.SequenceStopType == default(ELRITOStateMachineController.StopType))
+                if (ACA3700StateMachineController.SequenceStopType == default(ACA3700StateMachineController.StopType))
                 {
                     // Run pump at End...
 
-                    int timeInTicks = ELRITOStateMachineController.GetAtEndPumpTimeMS();
+                    int timeInTicks = ACA3700StateMachineController.GetAtEndPumpTimeMS();
 
                     DebugLog.Add("System has started waiting for RunPumpAtEnd... = " + (timeInTicks).ToString() + " MS");
 
@@ -160,7 +158,7 @@ namespace TALRARIO.Controller.StateMachine
         {
             base.Advance();
             // Uses the same test as Run so the next state matches the branch that was taken.
-            if (IsFirstPeakDetected && ELRITOStateMachineController.IsPauseClicked)
+            if (IsFirstPeakDetected && ACA3700StateMachineController.IsPauseClicked)
             {
                 return State.Pause;
             }

@@ -9,9 +9,9 @@ namespace TALRARIO.Controller.StateMachine
     /// Starts the signal analysis and zeroes the detector baseline over the configured time plus
     /// one second.
     /// </summary>
-    internal class ZeroBaseline : ELRITOStateBase
+    internal class ZeroBaseline : ACA3700StateBase
     {
-        internal ZeroBaseline(ELRITOStateMachine stateMachine)
+        internal ZeroBaseline(ACA3700StateMachine stateMachine)
             : base(stateMachine)
         {
             State = State.ZeroBaseline;
@@ -33,7 +33,7 @@ namespace TALRARIO.Controller.StateMachine
             SignalDataAnalyzer.StartAnalysis();
             // One extra second is added. For example, a setting of 10 gives an 11 s zeroing
             // window, or 11,000 ms.
-            int zeroTimeInSeconds = ELRITOIniConfig.ZeroBaselineTime + 1;
+            int zeroTimeInSeconds = ACA3700IniConfig.ZeroBaselineTime + 1;
             int start = Environment.TickCount;
             // start is read just before this line, so elapsed is about zero and the wait is close
             // to the full window.

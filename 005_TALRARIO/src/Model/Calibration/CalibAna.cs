@@ -14,7 +14,7 @@ namespace TALRARIO.Model.Calibration
 	[Serializable]
 	//A variation of Result.SampleResult, meant for calibration analysis results
 	//Stands for CalibrationAnalysis-Sample Channel Results or CAnaSCR
-	public class CalibAna : MIVAROData
+	public class CalibAna : OIC3700Data
 	{
 		private int m_nChannelIndex = -1;
 

@@ -6,13 +6,12 @@ using CommonUtils;
 using RSTReader;
 
 using TALRARIO.Model.Results;
-using TALRARIO.Model.Util;
 
 
 namespace TALRARIO.Model.Calibration
 {
 	[Serializable]
-	public class Calibration : MIVAROData
+	public class Calibration : OIC3700Data
 	{
 		private string m_strMethodName = "ActiveMethod";
 

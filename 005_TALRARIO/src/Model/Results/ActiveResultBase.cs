@@ -12,8 +12,6 @@ using SyviRix;
 
 using TALRARIO.Model.Calibration;
 using TALRARIO.Model.Sequence;
-using TALRARIO.ViewModel.Methods;
-using TALRARIO.CustomControl;
 using TALRARIO.Controller;
 
 namespace TALRARIO.Model.Results

@@ -20,7 +20,7 @@ namespace TALRARIO.Model.Results
         /// Created in every constructor except the copy constructor, where it is copied or left
         /// null.
         /// </summary>
-        ACA3700RSTFile    m_rstData;
+        LORROLIO3700RSTFile    m_rstData;
 
         /// <summary>
         /// Sequence Name Retriever / Modifier
@@ -96,7 +96,7 @@ namespace TALRARIO.Model.Results
         /// <summary>
         /// RST Data Retriever / Modifier
         /// </summary>
-        public ACA3700RSTFile RstData
+        public LORROLIO3700RSTFile RstData
         {
             get
             {
@@ -117,7 +117,7 @@ namespace TALRARIO.Model.Results
             // Initialize already sets NumChannels to 1. The RST file is created after Initialize,
             // so Initialize's ClearData is skipped on this first pass.
             NumChannels = 1;
-            m_rstData = new ACA3700RSTFile(1);
+            m_rstData = new LORROLIO3700RSTFile(1);
         }
         /// <summary>
         /// Parameterized Run Level Result Constructor
@@ -129,7 +129,7 @@ namespace TALRARIO.Model.Results
             NumChannels = numChannels;
             // The RST file is sized to the channel count given here. Changing NumChannels later
             // does not resize it.
-            this.m_rstData = new ACA3700RSTFile(numChannels);
+            this.m_rstData = new LORROLIO3700RSTFile(numChannels);
         }
         /// <summary>
         /// Run Level Result Copy Constructor
@@ -171,7 +171,7 @@ namespace TALRARIO.Model.Results
             {
                 // Deep copy when there is a source file, otherwise null. Callers of RstData must
                 // handle null.
-                this.m_rstData = new ACA3700RSTFile(src.RstData);
+                this.m_rstData = new LORROLIO3700RSTFile(src.RstData);
             }
             else
             {
@@ -193,7 +193,7 @@ namespace TALRARIO.Model.Results
             AnalysisEndTime     = (DateTime)info.GetValue("AnalysisEndTime", typeof(DateTime));
             this.SampleResults  = (List<SampleResult>)info.GetValue("SampleResults", typeof(List<SampleResult>));
             // May come back null when the run was saved with no RST data, as CopyFrom allows.
-            this.RstData        = (ACA3700RSTFile)info.GetValue("RstData", typeof(ACA3700RSTFile));
+            this.RstData        = (LORROLIO3700RSTFile)info.GetValue("RstData", typeof(LORROLIO3700RSTFile));
         }
         /// <summary>
         /// Serialize Object

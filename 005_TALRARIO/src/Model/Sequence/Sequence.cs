@@ -4,7 +4,7 @@ using SyviRix;
 using RSTReader;
 using FileDbHandler;
 using CommonUtils;
-using TALRARIO.View.UserPreference;
+using static TALRARIO.View.UserPreference;
 using System.Windows;
 using System.Windows.Threading;
 using System.Linq;
@@ -16,7 +16,7 @@ using System.Globalization;
 namespace TALRARIO.Model.Sequence
 {
     [Serializable]
-    public class Sequence : PELSATRA3700Data
+    public class Sequence : OIC3700Data
     {
         #region fields
         private List<SequenceRow> sequenceTobeCopied = new List<SequenceRow>();

@@ -2,10 +2,8 @@ using System;
 using System.Linq;
 using System.Data;
 using RSTReader;
-using OIC3700GenConfig;
 using System.Runtime.Serialization;
 using CommonUtils;
-using CalibrationCalculator.Model;
 
 namespace TALRARIO.Model.Sequence
 {

@@ -171,12 +171,12 @@ namespace TALRARIO.View.Controls
         }
 
         /// <summary>
-        /// Relies on the data source also being a MIVAROData; otherwise the cast throws
+        /// Relies on the data source also being a OIC3700Data; otherwise the cast throws
         /// InvalidCastException.
         /// </summary>
         public void Reset()
         {
-            ((MIVAROData)m_DataSource).Initialize();
+            ((OIC3700Data)m_DataSource).Initialize();
             // Re-binds so the sections show the reinitialized values.
             SetDataSource();
         }

@@ -17,7 +17,7 @@ namespace NorleZa.GridControl
 		static List<RowDefinition> m_unusedRowDefinitions = null;
 
 		static List<ColumnControl> m_unusedColumnControls = null;
-		static List<CellControl> m_unusedCellControls = null;
+		static List<Cell> m_unusedCellControls = null;
 		static List<HeaderCell> m_unusedHeaderCells = null;
 		static List<HeaderColumn> m_unusedHeaderColumn = null;
 		static List<Cell> m_unusedCells = null;
@@ -41,7 +41,7 @@ namespace NorleZa.GridControl
 			get { return m_unusedColumnControls; }
 			set { m_unusedColumnControls = value;}
 		}
-		public static List<CellControl> UnusedCellControls
+		public static List<Cell> UnusedCellControls
 		{
 			get { return m_unusedCellControls; }
 			set { m_unusedCellControls = value;}
@@ -68,7 +68,7 @@ namespace NorleZa.GridControl
 			m_unusedRowDefinitions = new List<RowDefinition>();
 
 			m_unusedColumnControls = new List<ColumnControl>();
-			m_unusedCellControls = new List<CellControl>();
+			m_unusedCellControls = new List<Cell>();
 			m_unusedHeaderCells = new List<HeaderCell>();
 			m_unusedHeaderColumn = new List<HeaderColumn>();
 			m_unusedCells = new List<Cell>();
@@ -134,9 +134,9 @@ namespace NorleZa.GridControl
 			return temp;
 		}
 
-		internal static CellControl GetCellControl()
+		internal static Cell GetCellControl()
 		{
-			CellControl temp = null;
+			Cell temp = null;
 			if (m_unusedCellControls.Count > 0)
 			{
 				temp = m_unusedCellControls[0];
@@ -144,7 +144,7 @@ namespace NorleZa.GridControl
 			}
 			else
 			{
-				temp = new CellControl();
+				temp = new Cell();
 			}
 
 			return temp;

@@ -3,6 +3,8 @@ using System.Runtime.InteropServices;
 
 namespace Ixmebex.Security.DDS
 {
+    // The enums and SimulatorApps below stand again, fuller, in their own files (eKeyType.cs, eProductMapType.cs, SimulatorApps.cs, ...), which every caller uses; this older layout stays out of the build.
+#if DDS_OLDER_LAYOUT
     /// <summary>
     /// Members are numbered implicitly from zero and stored as I4 inside the records, so new key
     /// types must only be appended at the end or existing records will decode to the wrong type.
@@ -74,6 +76,7 @@ namespace Ixmebex.Security.DDS
         public int Status;
 
     }
+#endif
 
     /// <summary>
     /// Unlike the smaller records, this one fills offsets up to 276 of its 512 bytes, so new flags
@@ -298,8 +301,65 @@ namespace Ixmebex.Security.DDS
         // changes for D06N-144179 and D06N-144192
         [FieldOffset( 272), MarshalAs(UnmanagedType.Bool)] 
         public bool DPFixedFlag;
+
+        // Flags read by the security tool, after the last used offset (272)
+        [FieldOffset(276), MarshalAs(UnmanagedType.Bool)]
+        public bool RemoteControl;
+
+        [FieldOffset(280), MarshalAs(UnmanagedType.Bool)]
+        public bool ExtendedRangePack;
+
+        [FieldOffset(284), MarshalAs(UnmanagedType.Bool)]
+        public bool RoboticsPack;
+
+        [FieldOffset(288), MarshalAs(UnmanagedType.Bool)]
+        public bool PanPort;
+
+        [FieldOffset(292), MarshalAs(UnmanagedType.Bool)]
+        public bool RemoteMonitoring;
+
+        [FieldOffset(296), MarshalAs(UnmanagedType.Bool)]
+        public bool UDP;
+
+        [FieldOffset(300), MarshalAs(UnmanagedType.Bool)]
+        public bool DeploymentMachine;
+
+        [FieldOffset(304), MarshalAs(UnmanagedType.Bool)]
+        public bool AverageFixTool;
+
+        [FieldOffset(308), MarshalAs(UnmanagedType.Bool)]
+        public bool VehicleRefPoints;
+
+        [FieldOffset(312), MarshalAs(UnmanagedType.Bool)]
+        public bool CIS;
+
+        [FieldOffset(316), MarshalAs(UnmanagedType.Bool)]
+        public bool SST6Beacon;
+
+        [FieldOffset(320), MarshalAs(UnmanagedType.Bool)]
+        public bool LRTBeacon;
+
+        [FieldOffset(324), MarshalAs(UnmanagedType.Bool)]
+        public bool Avtrack6NanoBeacon;
+
+        [FieldOffset(328), MarshalAs(UnmanagedType.Bool)]
+        public bool DMBeacon;
+
+        [FieldOffset(332), MarshalAs(UnmanagedType.Bool)]
+        public bool Release6Beacon;
+
+        [FieldOffset(336), MarshalAs(UnmanagedType.Bool)]
+        public bool SixGOemModem;
+
+        [FieldOffset(340), MarshalAs(UnmanagedType.Bool)]
+        public bool Nano6Beacon;
+
+        [FieldOffset(344), MarshalAs(UnmanagedType.Bool)]
+        public bool OfficeVariant;
     }
 
+    // TimedSimple, Simple and SurveyTool stand again, fuller, in their own files; this older layout stays out of the build.
+#if DDS_OLDER_LAYOUT
     /// <summary>
     /// The field order here differs from SimulatorApps: ExpiryType sits at 16 rather than 8, so the
     /// same offset holds different fields depending on the product view.
@@ -388,6 +448,7 @@ namespace Ixmebex.Security.DDS
         [FieldOffset(28), MarshalAs(UnmanagedType.I4)]
         public int Status;
     }
+#endif
 
 
     [StructLayout(LayoutKind.Explicit, Size = 512)]
@@ -664,5 +725,8 @@ namespace Ixmebex.Security.DDS
         [FieldOffset(0)] public MetrologyApp MetrologyProduct;
         [FieldOffset(0)] public TimedSimple TimedSimpleProduct;
         [FieldOffset(0)] public DeNovo DeNovoProduct;
+        [FieldOffset(0)] public SMARTApps SMARTProduct;
+        [FieldOffset(0)] public Proteus ProteusProduct;
+        [FieldOffset(0)] public HydroPosApp HydroPosProduct;
     }
 }

@@ -17,6 +17,9 @@ namespace Ixmebex.Security.DDS
         Master4DNav,
 
         [Description("Remote")]
-        Remote4DNav
+        Remote4DNav,
+
+        [Description("Wellhead Fatigue Monitoring")]
+        WellheadFatigueMonitoring
     }
 }

@@ -18,7 +18,15 @@ namespace Ixmebex.Security.DDS
         eDateFromActivationExpires,
 
         [Description("Fixed Date")]
-        eFixedDateExpires
+        eFixedDateExpires,
+
+        [Description("10yrs Fixed Date")]
+        e10yrsFixedDateExpires,
+
+        /// <summary>
+        /// The name the security tool reads for a key that never expires.
+        /// </summary>
+        eTimeUnlimited = eNeverExpires
 
     }
 }

@@ -43,5 +43,19 @@ namespace Ixmebex.Security.DDS
 
         [Description("Simulator Application")]
         eSimApp = 9,
+
+        [Description("SMART Application")]
+        eSMARTApp = 10,
+
+        [Description("Proteus")]
+        eProteus = 11,
+
+        [Description("HydroPos Application")]
+        eHydroPosApp = 12,
+
+        /// <summary>
+        /// SPRINT licences are INS application records (eINSProductType.SPRINT).
+        /// </summary>
+        Sprint = eINSApps,
     }
 }

@@ -1,8 +1,6 @@
 using SyviRix;
 using TALRARIO.Model;
 using TALRARIO.Model.Sequence;
-using TALRARIO.View.Controls.Trays;
-using TALRARIO.View.Pages;
 using CommonUtils;
 using NorleZa.GridControl;
 using PeakIntegrater;

@@ -17,7 +17,7 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Xml;
 using System.Xml.Linq;
-using UserPreference;
+using static TALRARIO.View.UserPreference;
 using DataGridViewComboBoxColumn = System.Windows.Forms.DataGridViewComboBoxColumn;
 using DataGridViewComboBoxDisplayStyle = System.Windows.Forms.DataGridViewComboBoxDisplayStyle;
 using DataGridViewTextBoxCell = System.Windows.Forms.DataGridViewTextBoxCell;

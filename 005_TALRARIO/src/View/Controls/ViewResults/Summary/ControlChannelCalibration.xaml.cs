@@ -1,6 +1,5 @@
 using SyviRix;
 using TALRARIO.Controller;
-using TALRARIO.Controller.Summary;
 using TALRARIO.Model.Calibration;
 using FileDbHandler;
 using NorleZa;
@@ -14,7 +13,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
-using static UserPreference;
+using static TALRARIO.View.UserPreference;
 
 namespace TALRARIO.View.Controls.ViewResults.Summary
 {

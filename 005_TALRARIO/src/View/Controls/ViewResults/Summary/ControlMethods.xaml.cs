@@ -2,11 +2,9 @@ using System;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using MTIUtils;
 using SyviRix;
 using RSTReader;
 using TALRARIO.Model.Results;
-using PrismEvents;
 using Prism.Events;
 using Prism;
 

@@ -1,4 +1,4 @@
-using ACA3700Config;
+using static TALRARIO.ACA3700Config;
 using RSTReader;
 using System.Windows.Controls;
 

@@ -1,0 +1,16 @@
+namespace Ixmebex.UID
+{
+    /// <summary>
+    /// The attitude and motion values a telegram can carry (ParseBytes.GetVal, TelegramCfg.m_subTypes).
+    /// </summary>
+    public enum EObservationSubType
+    {
+        Unknown = 0,
+        Heading,
+        Heave,
+        Pitch,
+        Roll,
+        Surge,
+        Sway
+    }
+}

@@ -1,0 +1,58 @@
+// Stand-in for the Iocomp plotting library (outside code that no registry serves): the enums,
+// value types and delegates that 031 (GraphControl) and 032 (Graph) name.
+using System;
+
+namespace Iocomp
+{
+    internal class NamespaceMarker { }
+}
+
+namespace Iocomp.Instrumentation.WF45.Plot
+{
+    internal class NamespaceMarker { }
+}
+
+namespace Iocomp.Types
+{
+    public enum PlotDataViewMouseMode { Pointer, Navigation, Zoom }
+    public enum PlotToolBarCommandStyle
+    {
+        Separator, TrackingResumeAll, TrackingPause, TrackingZoomIn, TrackingZoomOut, AxesScroll, AxesZoom,
+        ZoomOut, ZoomIn, ZoomAxesSelection, Select, ZoomBox, DataCursor, DataCursorPointer, DataCursorTool,
+        Edit, Copy, Save, Print, PrintPreview, PrinterSetup,
+    }
+    public enum PlotDataViewAxesControlStyle { None, WidthHeight }
+    public enum PlotPenStyle { Solid, Dash, Dot, DashDot, DashDotDot }
+    public enum PlotBrushStyle { Solid, Hatch, Gradient }
+    public enum PlotMarkerStyle { Circle, Square, Diamond, Cross, Plus, Star, Star5 }
+    public enum PlotTrackingStyle { ShowMinimum, ShowRight, ShowLeft, ScrollSmooth }
+    public enum PlotTrackingAlignFirstStyle { None, RightFixed, LeftFixed }
+    public enum PrecisionStyle { FixedDecimalPoints, SignificantDigits, Precision, Precision2Digits }
+    public enum TextFormatDoubleStyle { Number, Scientific, DateTimeFormat }
+    public enum ScaleGeneratorStyle { Auto, Fixed }
+    public enum TextRotation { X000, X090, X180, X270, AzimuthVerticalCenter }
+    public enum PlotDataCursorMultipleStyle { SingleChannel, EveryChannel }
+    public enum BorderStyleControl { None, Raised, Sunken, Flat }
+    public enum AlignmentQuadSide { Top, Bottom, Left, Right }
+    public enum PlotUnitType { Pixel, Percent, Value }
+    public enum PlotAutoRotation { None, RotateLeft, RotateRight }
+    public enum PlotDockStyleAll { Top, Bottom, Left, Right }
+
+    /// <summary>A point of double coordinates, in axis units.</summary>
+    public struct PointDouble
+    {
+        public PointDouble(double x, double y)
+        {
+            X = x;
+            Y = y;
+        }
+
+        public double X { get; set; }
+        public double Y { get; set; }
+    }
+}
+
+namespace Iocomp.Delegates
+{
+    public delegate void BoundsChangeEventHandler(object sender, Iocomp.Classes.BoundsEventArgs e);
+}

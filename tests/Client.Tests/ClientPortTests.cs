@@ -1,0 +1,161 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Xml;
+using Ixmebex.A5Wrapper;
+using Ixmebex.FeedPages;
+using Ixmebex.HubHelper;
+using Ixmebex.InsHubCmd;
+using Ixmebex.LicenseInfo;
+using Ixmebex.LsCommsPage;
+using Xunit;
+
+namespace Client.Tests
+{
+    /// <summary>
+    /// The client side of the hub against the real hub and the INS unit stand-in on loopback.
+    /// </summary>
+    [Collection("Hub")]
+    public class ClientPortTests
+    {
+        private readonly HubFixture m_hub;
+        private readonly HubConfigMain m_config = HubConfigMain.GetConfig();
+
+        public ClientPortTests(HubFixture hub)
+        {
+            m_hub = hub;
+        }
+
+        [Fact]
+        public void GetConfig_FillsPortAndPipeLists()
+        {
+            XmlElement reply = null;
+            m_hub.Manager.GetConfig((cmd, o) => reply = o as XmlElement);
+
+            Assert.True(HubFixture.Wait(() => reply != null, 10000));
+            Assert.Equal("InsHub", reply.Name);
+            Assert.NotNull(m_config.FindPortFromName("_Manager"));
+            Assert.NotNull(m_config.FindPortFromName("_SprintCommands"));
+            Assert.Contains(m_config.m_pipeList, p => p.Name == "_SprintCmds" && p.OutPort == m_hub.SprintUid);
+        }
+
+        [Fact]
+        public void NewPort_ConfigPort_ConnectPort_NewPipe_EnablePipe()
+        {
+            int socket = HubFixture.FreePort();
+            m_hub.Manager.NewPort(new NewPortCmdParams { m_sName = "TestServer", m_sFormat = "A5", m_sType = "Server" }, null);
+            Assert.True(HubFixture.Wait(() => m_config.FindPortFromName("TestServer") != null, 10000));
+            ushort uid = m_config.FindPortFromName("TestServer").Uid;
+
+            m_hub.Manager.ConfigPort(new SocketCfg(uid, socket), null);
+            m_hub.Manager.ConnectPort(uid, null);
+            Assert.True(HubFixture.Wait(() => HubFixture.CanConnect(socket), 10000));
+
+            m_hub.Manager.NewPipe(new NewPipeCmdParams { m_sName = "TestPipe", m_nInPort = m_hub.SprintUid, m_nOutPort = uid, m_tag = "0C05" }, null);
+            Assert.True(HubFixture.Wait(() => m_config.FindPipeFromName("TestPipe") != null, 10000));
+            m_hub.Manager.EnablePipe(m_config.FindPipeFromName("TestPipe").Uid, null);
+            Assert.True(HubFixture.Wait(() => m_config.FindPipeFromName("TestPipe").Enabled, 10000));
+            Assert.Equal(uid, m_config.FindPipeFromName("TestPipe").OutPort);
+        }
+
+        [Fact]
+        public void GetDongleInfo_ReachesLicenceParser_NoKey()
+        {
+            LicenseDetails details = null;
+            SprintLicense.SubscribeToLicenseDetails(d => details = d);
+
+            m_hub.Manager.GetDongleInfo();
+
+            Assert.True(HubFixture.Wait(() => details != null, 10000));
+            Assert.False(details.m_bValid);
+        }
+
+        [Fact]
+        public void UnansweredCommand_IsDroppedAfterRetries()
+        {
+            bool answered = false;
+            // The hub gives no reply for logging settings of a port it doesn't have.
+            m_hub.Manager.CfgPortLogging(new PortLoggingCfg { m_nId = 999, m_sPeriod = "5" }, (c, o) => answered = true);
+
+            Assert.True(HubFixture.Wait(() => m_hub.Manager.GetStatus() != ConnectionStatus.Connected, 8000));
+            Assert.False(answered);
+
+            // The queue goes on once the link is back.
+            m_hub.Manager.Connect();
+            XmlElement reply = null;
+            m_hub.Manager.GetConfig((cmd, o) => reply = o as XmlElement);
+            Assert.True(HubFixture.Wait(() => reply != null, 10000));
+        }
+
+        [Fact]
+        public void LodestarPort_MatchesOkNotOkAndPrompt()
+        {
+            LodestarPort.m_portConfig = new LodestarPortCfg();
+            ILodestar port = LodestarPort.GetPort();
+            var lines = new List<string>();
+            port.SubscribeToCommandResponse(s => { lock (lines) lines.Add(s); });
+            port.Connect();
+            Assert.True(HubFixture.Wait(() => port.GetStatus() == ConnectionStatus.Connected, 10000));
+
+            port.SendCmd("ver");
+            port.SendCmd("bad command");
+            port.SetEscape(false);
+            port.SendCmd("enter cmd");
+
+            Assert.True(HubFixture.Wait(() => { lock (lines) return lines.Any(l => l.Contains("% SAINTS Command Line")); }, 15000));
+            lock (lines)
+            {
+                Assert.Contains(lines, l => l.Contains("SPRINT VERSION 9.9.9"));
+                Assert.Contains(lines, l => l.Contains("not ok"));
+            }
+            Assert.True(port.IsCommandMode);
+            Assert.Contains(m_hub.UnitLines, l => l == "cmd: bad command");
+        }
+
+        [Fact]
+        public void LodestarTelegramPort_ReceivesUnitTelegrams()
+        {
+            m_hub.Manager.NewPort(new NewPortCmdParams { m_sName = "_SprintTelegrams", m_sFormat = "A5", m_sType = "Server" }, null);
+            Assert.True(HubFixture.Wait(() => m_config.FindPortFromName("_SprintTelegrams") != null, 10000));
+            ushort uid = m_config.FindPortFromName("_SprintTelegrams").Uid;
+            m_hub.Manager.ConfigPort(new SocketCfg(uid, 4005), null);
+            m_hub.Manager.ConnectPort(uid, null);
+            m_hub.Manager.NewPipe(new NewPipeCmdParams { m_sName = "TelegramPipe", m_nInPort = m_hub.SprintUid, m_nOutPort = uid, m_tag = "0C05" }, null);
+            Assert.True(HubFixture.Wait(() => m_config.FindPipeFromName("TelegramPipe") != null, 10000));
+            m_hub.Manager.EnablePipe(m_config.FindPipeFromName("TelegramPipe").Uid, null);
+
+            TelegramWrapper received = null;
+            ILodestarTelegramPort telegrams = LodestarTelegramPort.NewPort(new LodestarTelegramPortCfg());
+            telegrams.SetPort();
+            telegrams.SubscribeToTelegrams(tw => received = received ?? tw);
+            telegrams.Connect();
+
+            Assert.True(HubFixture.Wait(() => received != null, 15000));
+            Assert.Equal(0x0C05, received.m_tuid.Tag);
+            Assert.Equal(new byte[] { 1, 2, 3, 4, 5, 6, 7, 8 }, received.m_data);
+        }
+
+        [Fact]
+        public void AlarmPort_DeliversAlarmLines()
+        {
+            var port = new AlarmPort(new AlarmPortCfg());
+            port.SetPort();
+            var lines = new List<string>();
+            AlarmPort.GetPort().SubscribeToCommandResponse(s => { lock (lines) lines.Add(s); });
+            port.Connect();
+
+            Assert.True(HubFixture.Wait(() => { lock (lines) return lines.Contains("ALARM 12 Test alarm"); }, 15000));
+        }
+
+        [Fact]
+        public void MonitorPort_DeliversRawBytes()
+        {
+            var port = new MonitorPort(new MonitorPortCfg(), true);
+            port.SetPort();
+            int count = 0;
+            MonitorPort.GetPort().SubscribeToData((ref byte[] data) => { count += data.Length; return false; });
+            port.Connect();
+
+            Assert.True(HubFixture.Wait(() => count > 0, 10000));
+        }
+    }
+}

@@ -1,0 +1,280 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using System.Xml;
+using GalmeTro;
+using Iocomp.Classes;
+using Ixmebex.UID;
+using Ixmebex.UIControls;
+using XPTable.Models;
+using Xunit;
+
+namespace UIControls.Tests
+{
+    public class UIControlsTests
+    {
+        private static Form Host(Control control, Size size)
+        {
+            Form form = new Form { ClientSize = size, StartPosition = FormStartPosition.Manual, Location = new Point(0, 0) };
+            control.Dock = DockStyle.Fill;
+            form.Controls.Add(control);
+            form.Show();
+            Application.DoEvents();
+            return form;
+        }
+
+        static UIControlsTests()
+        {
+            // as a host program does at start; the controls log failures through it
+            Ixmebex.Helpers.WindowsEvent.Initialise("UIControls.Tests");
+        }
+
+        /// <summary>Runs the message loop (timers included) until the condition holds or 5 s pass.</summary>
+        private static void Pump(Func<bool> until)
+        {
+            DateTime end = DateTime.Now.AddSeconds(5);
+            while (!until() && DateTime.Now < end)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(10);
+            }
+        }
+
+        private static void Mouse(Control control, string what, int x, int y)
+        {
+            Reflect.Call(control, what, new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
+        }
+
+        [Fact]
+        public void GraphTool_PlotsSubscribedChannels_RemovesThem_AndRestoresItsLayoutFromXml()
+        {
+            TestProxy proxy = new TestProxy();
+            GraphTool tool = new GraphTool();
+            using (Form form = Host(tool, new Size(1150, 800)))
+            {
+                tool.Subscribe(proxy);
+                GraphControlPanel panel = Reflect.Field<GraphControlPanel>(tool, "m_GraphControlPanel");
+                Reflect.Call(panel, "CreateGraph", null, GraphType.StackedTimeSeries, "Depth", 1000);
+                Graph graph = panel.GraphContainerWithSlider.ActiveGraph;
+                Assert.Equal("Depth", graph.GraphName);
+
+                ObservationSubscriptionSource source = new ObservationSubscriptionSource(new DeviceUID(7), EObservationType.DepthObservation, EObservationSubType.Heave, null);
+                graph.AddTimeChannelToNewStackingYAxis(source);
+                Assert.Single(proxy.Observations);
+
+                DateTime t0 = new DateTime(2024, 5, 1, 12, 0, 0, DateTimeKind.Utc);
+                proxy.Fire(source, t0, 12.5);
+                proxy.Fire(source, t0.AddSeconds(1), 13.5);
+                Application.DoEvents();
+                PlotChannelBase channel = graph.Plot.Channels[0];
+                Assert.Equal(2, channel.Count);
+                Assert.Equal(t0.AddSeconds(1).ToOADate(), channel.GetX(1), 6);
+                Assert.Equal(13.5, channel.GetY(1));
+
+                XmlDocument doc = new XmlDocument();
+                XmlElement root = doc.CreateElement("GraphToolForm");
+                doc.AppendChild(root);
+                tool.SaveXML(ref doc, ref root);
+
+                TestProxy proxy2 = new TestProxy();
+                GraphTool tool2 = new GraphTool();
+                using (Form form2 = Host(tool2, new Size(1150, 800)))
+                {
+                    tool2.Subscribe(proxy2);
+                    tool2.LoadXML(root);
+                    Graph loaded = Reflect.Field<GraphControlPanel>(tool2, "m_GraphControlPanel").GraphContainerWithSlider.ActiveGraph;
+                    Assert.Equal("Depth", loaded.GraphName);
+                    Assert.Equal(graph.UID, loaded.UID);
+                    Assert.Equal(1, loaded.Plot.Channels.Count);
+                    Assert.Equal(source, Assert.Single(proxy2.Observations).Key);
+                }
+
+                string yAxisName = graph.Plot.Channels[0].YAxisName;
+                Assert.True(graph.RemoveChannel(graph.GetGraphObservationsForYAxis(yAxisName).Single()));
+                Assert.Empty(proxy.Observations);
+                Assert.Equal(0, graph.Plot.Channels.Count);
+            }
+        }
+
+        [Fact]
+        public void JobTreeView_ShowsTheJobUidTree_AndFollowsItsChanges()
+        {
+            TestProxy proxy = new TestProxy();
+            BaseUIDTree tree = proxy.Tree;
+            BaseUID root = new ReferenceFrameUID(1), mobiles = new ReferenceFrameUID(2), ship = new ShipReferenceFrameUID(10), beacon = new BeaconDeviceUID(11);
+            tree.AddNode(typeof(RootUIDNode), root, null, "Root");
+            tree.AddNode(typeof(MobilesRootUIDNode), mobiles, root, "Mobiles");
+            tree.AddNode(typeof(ReferenceFrameUIDNode), ship, mobiles, "Vessel A");
+            tree.AddNode(typeof(ReferenceFrameUIDNode), beacon, ship, "Beacon 1");
+
+            JobTreeView view = new JobTreeView();
+            using (Form form = Host(view, new Size(300, 400)))
+            {
+                JobTreeNode selected = null;
+                view.NodeSelectedEvent += node => selected = node;
+                view.Subscribe(proxy);
+                TreeView treeView = Reflect.Field<TreeView>(view, "m_TreeView");
+                TreeNode mobilesNode = treeView.Nodes.Cast<TreeNode>().Single();
+                Assert.Equal("Mobiles", mobilesNode.Text);
+                Assert.True(mobilesNode.IsExpanded);
+                Assert.Equal("Beacon 1", mobilesNode.Nodes[0].Nodes[0].Text);
+
+                view.SetSelectedNode(new BeaconDeviceUID(11));
+                Assert.Equal("Beacon 1", selected?.Label);
+                Assert.Same(beacon, view.GetSelectedNode());
+
+                BaseUIDTree changed = tree.DeepCopy();
+                changed.AddNode(typeof(ReferenceFrameUIDNode), new BeaconDeviceUID(12), ship, "Beacon 0");
+                proxy.FireTreeChanged(changed);
+                Application.DoEvents();
+                TreeNode vessel = treeView.Nodes[0].Nodes[0];
+                Assert.Equal(new[] { "Beacon 0", "Beacon 1" }, vessel.Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray());
+                Assert.Equal("Beacon 1", view.SelectedJobTreeNode?.Label);
+            }
+        }
+
+        [Fact]
+        public void FileOpenBrowseForm_ListsTheFolderNewestFirst_AndReturnsTheChosenFile()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "uictl-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            try
+            {
+                string[] names = { "alpha", "beta", "gamma" };
+                for (int i = 0; i < names.Length; i++)
+                {
+                    string path = Path.Combine(folder, names[i] + ".jef");
+                    File.WriteAllText(path, names[i]);
+                    File.SetLastWriteTime(path, new DateTime(2024, 1, 1).AddDays(i));
+                }
+                FileOpenBrowseForm dialog = new FileOpenBrowseForm();
+                dialog.FileDetailsList = new DirectoryInfo(folder).GetFiles("*.jef")
+                    .Select(f => new FileOpenSaveDetails(Path.GetFileNameWithoutExtension(f.Name), f.LastWriteTime, string.Empty)).ToList();
+                dialog.Show();
+                Application.DoEvents();
+
+                Table table = Reflect.Field<Table>(dialog, "m_FileTable");
+                Assert.Equal(new[] { "gamma", "beta", "alpha" }, table.TableModel.Rows.Select(r => r.Cells[0].Text).ToArray());
+
+                StandardButton open = Reflect.Field<StandardButton>(dialog, "m_OpenButton");
+                Assert.False(open.Enabled);
+                int rowY = table.ColumnModel.HeaderHeight + table.TableModel.RowHeight * 2 + 5;
+                Mouse(table, "OnMouseDown", 10, rowY);
+                Assert.True(open.Enabled);
+
+                open.PerformClick();
+                Assert.Equal(DialogResult.OK, dialog.DialogResult);
+                Assert.Equal("alpha", dialog.NameText);
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
+        public void UIControls030_DrawAndBehaveAsTheirCodeSays()
+        {
+            HemispherePlotCtrl hemisphere = new HemispherePlotCtrl { Size = new Size(200, 200) };
+            using (Form form = Host(hemisphere, new Size(200, 200)))
+            {
+                Bitmap empty = new Bitmap(200, 200);
+                hemisphere.DrawToBitmap(empty, new Rectangle(0, 0, 200, 200));
+                hemisphere.PutSample(0, 0.3, -0.2, true);
+                hemisphere.PutMeanSample(0.3, -0.2, true);
+                Bitmap plotted = new Bitmap(200, 200);
+                hemisphere.DrawToBitmap(plotted, new Rectangle(0, 0, 200, 200));
+                Assert.True(Differs(empty, plotted));
+            }
+
+            MenuCombo combo = new MenuCombo();
+            using (Form form = Host(combo, new Size(200, 40)))
+            {
+                ReferenceFrameUID chosen = null;
+                combo.Click += uid => chosen = uid;
+                combo.AddItem(new ShipReferenceFrameUID(5), "Ship", null);
+                combo.AddItem(new ROVReferenceFrameUID(6), "ROV", null);
+                combo.SelectedItemUID = new ReferenceFrameUID(6);
+                Assert.Equal(new ReferenceFrameUID(6), chosen);
+                Assert.Equal("ROV", Reflect.Field<ToolStripMenuItem>(combo, "m_TopLevelMenuItem").Text);
+            }
+
+            ExpandCollapsePanelEx panel = new ExpandCollapsePanelEx { Width = 300 };
+            using (Form form = Host(panel, new Size(300, 300)))
+            {
+                int requestedWidth = -1;
+                panel.ExpandCollapsePanelEvent += (offset, width) => requestedWidth = width;
+                Control bar = Reflect.Field<Control>(panel, "m_ExpandCollapseBarEx");
+                panel.CollapsePanel();
+                Assert.False(panel.IsExpanded());
+                Pump(() => requestedWidth == bar.Width && bar.Enabled);
+                Assert.Equal(bar.Width, requestedWidth);
+                panel.ExpandPanel();
+                Assert.True(panel.IsExpanded());
+                Pump(() => requestedWidth == 300);
+                Assert.Equal(300, requestedWidth);
+            }
+        }
+
+        private static bool Differs(Bitmap a, Bitmap b)
+        {
+            for (int x = 0; x < a.Width; x += 2)
+                for (int y = 0; y < a.Height; y += 2)
+                    if (a.GetPixel(x, y) != b.GetPixel(x, y)) return true;
+            return false;
+        }
+
+        [Fact]
+        public void GraphControl_HoldsChannelsPeaksAndAxes_ReportsAPeakDrag_AndSavesItsImage()
+        {
+            GalmeTro.GraphControl graph = new GalmeTro.GraphControl();
+            using (Form form = Host(graph, new Size(840, 420)))
+            {
+                int channel = graph.AddChannel("Signal", "Signal", Color.Blue);
+                double[] x = Enumerable.Range(0, 101).Select(i => i * 0.1).ToArray();
+                double[] y = x.Select(v => 100 * Math.Exp(-(v - 5) * (v - 5))).ToArray();
+                graph.AddDataArray(channel, x, y);
+                Assert.Equal(101, graph.GetChannel(channel).Count);
+
+                graph.SetXAxisSpan(0.0, 10.0);
+                graph.SetYAxisSpan(0.0, 120.0);
+                double xMin, xMax;
+                graph.GetXAxisSpan(out xMin, out xMax);
+                Assert.Equal(new[] { 0.0, 10.0 }, new[] { xMin, xMax });
+
+                graph.AddAnnotation("P1", "P1", 5.0, 110.0, 0.0, Color.Red);
+                graph.EnablePeakEdit = true;
+                graph.DisplayMode = GalmeTro.GraphControl.GraphControlDisplayMode.Select;
+                string movedPeak = null;
+                double movedTo = double.NaN;
+                graph.OnPeakPositionChanged += (sender, peakId, position) => { movedPeak = peakId; movedTo = position; return true; };
+
+                Iocomp.Instrumentation.Plotting.Plot plot = graph.PlotControl;
+                PlotAnnotationRectangle marker = plot.Annotations.OfType<PlotAnnotationRectangle>().Single();
+                Point start = Point.Round(plot.ToPixel(marker, marker.X, marker.Y));
+                int newX = (int)plot.XAxes[0].PixelOf(6.0);
+                Mouse(plot, "OnMouseDown", start.X, start.Y);
+                plot.DragAnnotationTo(marker, new Point(newX, start.Y));
+                Assert.Equal("P1", movedPeak);
+                Assert.Equal(6.0, movedTo, 1);
+                Assert.Equal(movedTo, plot.Annotations.OfType<PlotAnnotationLine>().Single().Point1X);
+
+                string file = Path.Combine(Path.GetTempPath(), "graph-" + Guid.NewGuid().ToString("N") + ".png");
+                try
+                {
+                    graph.SaveImageToFile(file);
+                    using (Image image = Image.FromFile(file))
+                    {
+                        Assert.Equal(plot.Size, image.Size);
+                    }
+                }
+                finally
+                {
+                    File.Delete(file);
+                }
+            }
+        }
+    }
+}
