@@ -112,7 +112,7 @@ namespace TALRARIO
                     || FieldInfo.FieldType == MthFieldEnum.TextEditField)
             {
                 TextBoxEx tb = new TextBoxEx();
-                TextBoxEx.TextBoxEditType et = TextBoxEx.TextBoxEditType.Text;
+                TextBoxEx.TextBoxEditType et = TextBoxEx.TextBoxEditType.Default;
                 if (FieldInfo.FieldType == MthFieldEnum.DoubleEditField) et = TextBoxEx.TextBoxEditType.Double;
                 else if (FieldInfo.FieldType == MthFieldEnum.IntegerEditField) et = TextBoxEx.TextBoxEditType.Integer;
                 tb.EditType = et;

@@ -80,7 +80,7 @@ namespace TALRARIO
             ctrlHeater.IsHeaterEnabled = heaterInfo.Enabled;
             ctrlHeater.TemperatureActualValue = heaterInfo.ActualTemperature;
             ctrlHeater.TemperatureSetValue = heaterInfo.DesiredTemperature;
-            ctrlHeater.LEDState = (heaterInfo.Error) ? ControlMaintHeatedZoneLED.e_stateLED.yellow : ControlMaintHeatedZoneLED.e_stateLED.green;
+            ctrlHeater.LEDState = (heaterInfo.Error) ? ControlMaintHeatedZoneLED.e_stateLED.ON : ControlMaintHeatedZoneLED.e_stateLED.OFF;
         }
 
         #region Events

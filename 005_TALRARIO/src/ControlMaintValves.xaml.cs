@@ -56,7 +56,7 @@ namespace TALRARIO
             HWStatus.FIAValves valves = CurrentHWStatus.HWStatus.SystemInformationMainPic.ChassisInfo[iChasisId].Valves.FIAValve[channelId];
             // Both LEDs follow the one six-port valve flag in opposite senses: true shows fill off
             // and transfer on, false the reverse.
-            ledFill.LEDState = (valves.SixPortValves ? ControlLED1.e_stateLED.yellowOff : ControlLED1.e_stateLED.yellowOn);
+            ledFill.LEDState = (valves.SixPortValves ? ControlLED1.e_stateLED.OFF : ControlLED1.e_stateLED.ON);
             ledTransfer.LEDState = (valves.SixPortValves ? ControlLEDWithButton.e_btnLEDState.ON : ControlLEDWithButton.e_btnLEDState.OFF);
         }
 

@@ -115,8 +115,8 @@ namespace TALRARIO
         {
             // The ChassisType value cast to int is the position in ChassisConfigs, so the enum
             // values must match the array order.
-            tabItemAux1.IsEnabled = App.PCSettings.ChassisConfigs[Convert.ToInt32(ChassisConfig.ChassisType.OINET1)].Enable;
-            tabItemAux2.IsEnabled = App.PCSettings.ChassisConfigs[Convert.ToInt32(ChassisConfig.ChassisType.OINET2)].Enable;
+            tabItemAux1.IsEnabled = App.PCSettings.ChassisConfigs[Convert.ToInt32(ChassisConfig.ChassisType.Auxiliary1)].Enable;
+            tabItemAux2.IsEnabled = App.PCSettings.ChassisConfigs[Convert.ToInt32(ChassisConfig.ChassisType.Auxiliary2)].Enable;
         }
 
 

@@ -16,7 +16,7 @@ namespace TALRARIO
     /// </summary>
     public partial class ControlPrimaryChasisPump : Grid
     {
-        RSTMethodChassis m_datSource;
+        RSTMethodChannelPumpSettings m_datSource;
         bool m_bReadOnly;
 
         /// <summary>
@@ -36,7 +36,7 @@ namespace TALRARIO
         /// <summary>
         /// Assigning a source redraws the controls immediately, and null leaves them unchanged.
         /// </summary>
-        public RSTMethodChassis DataSource
+        public RSTMethodChannelPumpSettings DataSource
         {
             set
             {

@@ -188,7 +188,7 @@ namespace TALRARIO
                     }
                     catch { }
                     break;
-                case SamplerTypes.OI3090:
+                case SamplerTypes.Sampler3090:
                     // Checking a radio button raises its Checked handler only if it was unchecked.
                     // That handler reloads the image and sets which trays are enabled.
                     rb3090Smplr.IsChecked = true;
@@ -198,7 +198,7 @@ namespace TALRARIO
                     }
                     catch { }
                     break;
-                case SamplerTypes.OIAS3360:
+                case SamplerTypes.Sampler3360:
                     rb3360Smplr.IsChecked = true;
                     try
                     {
@@ -206,7 +206,7 @@ namespace TALRARIO
                     }
                     catch { }
                     break;
-                case SamplerTypes.OIAS3180:
+                case SamplerTypes.Sampler3180:
                     rb3180Smplr.IsChecked = true;
                     try
                     {
@@ -214,7 +214,7 @@ namespace TALRARIO
                     }
                     catch { }
                     break;
-                case SamplerTypes.OIAS3360Plus:
+                case SamplerTypes.Sampler3360Plus:
                     rb3360PlusSmplr.IsChecked = true;
                     try
                     {
@@ -244,7 +244,7 @@ namespace TALRARIO
             cbPeckProbDuringRinsing.IsChecked = DataSource.PeckProbeDuringRinsing;
 
             // Any pump mode other than FIAmode is shown as SFA mode.
-            if (DataSource.PumpMode == NeedlePosAtTheEndOfSequence.FIAmode)
+            if (DataSource.PumpMode == NeedlePosAtTheEndOfSequence.FIA)
             {
                 rbFIAMode.IsChecked = true;
                 rbSFAMode.IsChecked = false;
@@ -291,19 +291,19 @@ namespace TALRARIO
             // If no sampler radio is checked, SamplerType keeps the value it already had.
             if ((bool)rb3090Smplr.IsChecked)
             {
-                DataSource.SamplerType = SamplerTypes.OI3090;
+                DataSource.SamplerType = SamplerTypes.Sampler3090;
             }
             else if ((bool)rb3360Smplr.IsChecked)
             {
-                DataSource.SamplerType = SamplerTypes.OIAS3360;
+                DataSource.SamplerType = SamplerTypes.Sampler3360;
             }
             else if ((bool)rb3180Smplr.IsChecked)
             {
-                DataSource.SamplerType = SamplerTypes.OIAS3180;
+                DataSource.SamplerType = SamplerTypes.Sampler3180;
             }
             else if ((bool)rb3360PlusSmplr.IsChecked)
             {
-                DataSource.SamplerType = SamplerTypes.OIAS3360Plus;
+                DataSource.SamplerType = SamplerTypes.Sampler3360Plus;
             }
 
             // An unselected combo gives -1, which is stored cast to the enum.
@@ -321,10 +321,10 @@ namespace TALRARIO
 
             if ((bool)rbFIAMode.IsChecked)
             {
-                DataSource.PumpMode = NeedlePosAtTheEndOfSequence.FIAmode;
+                DataSource.PumpMode = NeedlePosAtTheEndOfSequence.FIA;
             }
             else
-                DataSource.PumpMode = NeedlePosAtTheEndOfSequence.SFAMode;
+                DataSource.PumpMode = NeedlePosAtTheEndOfSequence.SFA;
 
             DataSource.TurnRinsePumpOff = (bool)chkbTurnRinsePumpOff.IsChecked;
             // The depth control's error text is not passed on. This method returns false only when
@@ -406,7 +406,7 @@ namespace TALRARIO
         private void SetCupTypeImage(int nIndx)
         {
             MethodPrimary data = DataSource;
-            int nCupType = (int)CupTypesnDepths.Cup13x100;
+            int nCupType = (int)CupTypesnDepths.Diameter13mm_Height100mm_Depth150mm;
 
             // An empty config array shows no image. A non-empty array shorter than nIndx + 1
             // throws, because the switch sits outside the try.
@@ -479,16 +479,16 @@ namespace TALRARIO
             {
                 switch (m_dataSource.CupTypesnDepthsConfigs[nIndx].CupTypesnDepth)
                 {
-                    case CupTypesnDepths.Cup12x25:
+                    case CupTypesnDepths.Diameter12mm_Height25mm_Depth110mm:
                         m_dataSource.CupTypesnDepthsConfigs[nIndx].NeedleDepth = 110;
                         break;
                     case CupTypesnDepths.Cup12x30:
                         m_dataSource.CupTypesnDepthsConfigs[nIndx].NeedleDepth = 118;
                         break;
-                    case CupTypesnDepths.Cup13x100:
+                    case CupTypesnDepths.Diameter13mm_Height100mm_Depth150mm:
                         m_dataSource.CupTypesnDepthsConfigs[nIndx].NeedleDepth = 150;
                         break;
-                    case CupTypesnDepths.Cup16x100:
+                    case CupTypesnDepths.Diameter16mm_Height100mm_Depth150mm:
                         m_dataSource.CupTypesnDepthsConfigs[nIndx].NeedleDepth = 150;
                         break;
 

@@ -57,20 +57,18 @@ namespace TALRARIO
         private static void Hardware_OnReadWriteResultChange(object sender, ComPort.Result eResult)
         {
 
-            // Only these three results count as a live link. Read failures and any result not
+            // Only these three results count as a live link (a device exception reply is an answer too). Read failures and any result not
             // listed here mark the instrument as not connected.
             switch (eResult)
             {
-                case ComPort.Result.Success:
-                case ComPort.Result.NotConnectedWarning:
-                case ComPort.Result.ExceptionWarning:
+                case ComPort.Result.ReadSuccess:
+                case ComPort.Result.WriteSuccess:
+                case ComPort.Result.UnknownError:
                     m_eHardwareConnectionStatus = HardwareConnectionStatus.Connected;
                     break;
 
-                case ComPort.Result.ReadNoResponse:
-                case ComPort.Result.ReadCRCWrong:
-                case ComPort.Result.ReadformatError:
-                case ComPort.Result.ClosedDuringWaitAck:
+                case ComPort.Result.ReadFailed:
+                case ComPort.Result.InvalidResponse:
 
                     m_eHardwareConnectionStatus = HardwareConnectionStatus.NotConnected;
                     break;

@@ -218,6 +218,14 @@ namespace TALRARIO
         {
             InitializeProperties(strCaption, strDataFieldName, eType, nRow, nCol, arrOptions, true, minValue, maxValue, false);
         }
+
+        /// <summary>
+        /// A field in the first column with no options (ControlPeakSettings).
+        /// </summary>
+        internal FieldInfo(string strCaption, string strDataFieldName, MthFieldEnum eType, int nRow)
+            : this(strCaption, strDataFieldName, eType, nRow, 0, null)
+        {
+        }
         #endregion
 
         #region Methods

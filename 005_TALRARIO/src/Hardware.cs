@@ -159,9 +159,8 @@ namespace TALRARIO
         {
             switch (result)
             {
-                case ComPort.Result.ERROR_NONE:
-                case ComPort.Result.RESULT_SUCCESS:
-                case ComPort.Result.TEXT_RESPONSE_RECEIVED:
+                case ComPort.Result.ReadSuccess:
+                case ComPort.Result.WriteSuccess:
                     return true;
 
                 default:
@@ -280,7 +279,7 @@ namespace TALRARIO
         {
             bool bSuccess = false;
             List<UInt16> lstValues = new List<UInt16>();
-            ComPort.Result result = ComPort.Result.ERROR_NONE;
+            ComPort.Result result = ComPort.Result.ReadSuccess;
             int n = 0;
 
             // Up to three attempts. A read that reports success but returns a different number of
@@ -328,7 +327,7 @@ namespace TALRARIO
         public static bool UpdateCoilValues(byte boardAddress, HardwareRegister.CoilEnum eCoil, int nCount)
         {
             List<bool> lstValues = new List<bool>();
-            ComPort.Result result = ComPort.Result.ERROR_NONE;
+            ComPort.Result result = ComPort.Result.ReadSuccess;
             // ReadCoils reads from the current default board, not boardAddress, which is used only
             // for the register cache lookup.
             bool bSuccess = ReadCoils(eCoil, nCount, ref lstValues, ref result);

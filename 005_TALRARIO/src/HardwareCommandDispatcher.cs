@@ -108,7 +108,7 @@ namespace TALRARIO
             {
                 // Nothing is sent while the serial result still has its default value; the thread
                 // checks again each second.
-                if (Hardware.Result != default(CommCommunication.ComIOResult))
+                if (Hardware.Result != default(ComCommunication.ComPort.Result))
                 {
                     if (m_pendingCommands.Count > 0)
                     {

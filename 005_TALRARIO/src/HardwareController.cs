@@ -221,7 +221,7 @@ namespace TALRARIO
                     DetectorTypes detectorType = ((ACA3700MethodData)OnlineActiveConfig.DetectorSettings[i]).DetectorType;
                     // ECD, Amp and NDUV detectors use only the amperometric sample gain, and -1 is
                     // sent when the detector is disabled.
-                    if (detectorType == DetectorTypes.ECD || detectorType == DetectorTypes.Amp || detectorType == DetectorTypes.NDUV)
+                    if (detectorType == DetectorTypes.ECD || detectorType == DetectorTypes.Amperometric || detectorType == DetectorTypes.Photometric)
                     {
                         if (((ACA3700MethodData)OnlineActiveConfig.DetectorSettings[i]).Enabled)
                         {
@@ -237,7 +237,7 @@ namespace TALRARIO
                     else
                     {
                         /*Dictionary of detector index and list of gain values*/
-                        if (OnlineActiveConfig.DetectorSettings[i].DetectorSettings.SampleGain == DetectorGainSettings.AutoGain)
+                        if (OnlineActiveConfig.DetectorSettings[i].DetectorSettings.SampleGain == DetectorGainSettings.GainAuto)
                         {
                             // AutoGain falls back to the default gain stored for this detector
                             // index in the gains configuration.
@@ -248,7 +248,7 @@ namespace TALRARIO
                         {
                             LORROLIO3700Detector.SetPhotometricSampleGain(i, (int)OnlineActiveConfig.DetectorSettings[i].DetectorSettings.SampleGain);
                         }
-                        if (OnlineActiveConfig.DetectorSettings[i].DetectorSettings.ReferenceGain == DetectorGainSettings.AutoGain)
+                        if (OnlineActiveConfig.DetectorSettings[i].DetectorSettings.ReferenceGain == DetectorGainSettings.GainAuto)
                         {
                             int DefaultReferenceGain = OnlineActiveConfig.DetectorGainsConfig.GainDetectors[i].ReferenceGain;
                             LORROLIO3700Detector.SetPhotometricReferenceGain(i, DefaultReferenceGain);

@@ -138,14 +138,14 @@ namespace TALRARIO
             }
 
             // Set edit type for accepting numeric input for some of the text boxes
-            tbPeakStartRise.EditType = NorleZa.EditControls.TextBoxEx.TextBoxEditType.IntegerPositive;
-            tbPeakStartRiseCount.EditType = NorleZa.EditControls.TextBoxEx.TextBoxEditType.IntegerPositive;
-            tbIgnoreSyncPeaksFor.EditType = NorleZa.EditControls.TextBoxEx.TextBoxEditType.IntegerPositive;
-            tbReturnToBaseline.EditType = NorleZa.EditControls.TextBoxEx.TextBoxEditType.IntegerPositive;
-            tbMinimumReturnToBaseline.EditType = NorleZa.EditControls.TextBoxEx.TextBoxEditType.IntegerPositive;
-            tbMinimumCutoffCounterValue.EditType = NorleZa.EditControls.TextBoxEx.TextBoxEditType.IntegerPositive;
-            tbMinimumPeakHeight.EditType = NorleZa.EditControls.TextBoxEx.TextBoxEditType.IntegerPositive;
-            tbMinimumPeakWidth.EditType = NorleZa.EditControls.TextBoxEx.TextBoxEditType.IntegerPositive;
+            tbPeakStartRise.EditType = NorleZa.EditControls.TextBoxEx.TextBoxEditType.Integer;
+            tbPeakStartRiseCount.EditType = NorleZa.EditControls.TextBoxEx.TextBoxEditType.Integer;
+            tbIgnoreSyncPeaksFor.EditType = NorleZa.EditControls.TextBoxEx.TextBoxEditType.Integer;
+            tbReturnToBaseline.EditType = NorleZa.EditControls.TextBoxEx.TextBoxEditType.Integer;
+            tbMinimumReturnToBaseline.EditType = NorleZa.EditControls.TextBoxEx.TextBoxEditType.Integer;
+            tbMinimumCutoffCounterValue.EditType = NorleZa.EditControls.TextBoxEx.TextBoxEditType.Integer;
+            tbMinimumPeakHeight.EditType = NorleZa.EditControls.TextBoxEx.TextBoxEditType.Integer;
+            tbMinimumPeakWidth.EditType = NorleZa.EditControls.TextBoxEx.TextBoxEditType.Integer;
 
             this.tbPeakStartRise.GotFocus += new RoutedEventHandler(tb_GotFocus);
             this.tbPeakStartRiseCount.GotFocus += new RoutedEventHandler(tb_GotFocus);

@@ -422,7 +422,7 @@ namespace TALRARIO
 
                 if (btn != null)
                 {
-                    btn.BtnState = BlockButton.State.Selected;
+                    btn.BtnState = BlockButton.State.Pressed;
                 }
                 m_currTabButton = btn;
             }

@@ -108,18 +108,18 @@ namespace TALRARIO
             //Detector Configuration
             PopulateComboBoxItem();
 
-            tbHeaterTemp.EditType = NorleZa.EditControls.TextBoxEx.TextBoxEditType.Float;
+            tbHeaterTemp.EditType = NorleZa.EditControls.TextBoxEx.TextBoxEditType.Double;
             tbHeaterTemp.MinValue = 0;
             // The upper heater limit comes from the instrument configuration rather than a fixed
             // constant.
             tbHeaterTemp.MaxValue = ACA3700IniConfig.MaxAllowedHeaterSetPoint;
 
-            tbLoadTime.EditType = TextBoxEx.TextBoxEditType.Float;
+            tbLoadTime.EditType = TextBoxEx.TextBoxEditType.Double;
             // Load time and cycle duration accept 1 to 9999 seconds, as fractional values.
             tbLoadTime.MinValue = 1;
             tbLoadTime.MaxValue = 9999;
 
-            tbCycleDuration.EditType = TextBoxEx.TextBoxEditType.Float;
+            tbCycleDuration.EditType = TextBoxEx.TextBoxEditType.Double;
             tbCycleDuration.MinValue = 1;
             tbCycleDuration.MaxValue = 9999;
 
@@ -221,7 +221,7 @@ namespace TALRARIO
             cbDetectorMode.SelectedIndex = DropListOption.IndexOf(DataSource.DetectorType, Enums.DetectorMode);
             cbDetectorPolarity.SelectedIndex = DropListOption.IndexOf(DataSource.SignalPolarity, Enums.DetectorSignalPolarity);
 
-            tbHeaterTemp.EditType = TextBoxEx.TextBoxEditType.Float;
+            tbHeaterTemp.EditType = TextBoxEx.TextBoxEditType.Double;
             if (DataSource.HeaterSettings.IsHeaterEnable)
                 EnableDisable(true);
             else

@@ -57,7 +57,8 @@ namespace Ixmebex.ALogPage
             {
                 foreach (AlogOutput n in m_alogOutputTypes)
                 {
-                    if (s == n.ToString())
+                    // The reply is in upper case (PITCH), the names are not (Pitch).
+                    if (string.Equals(s, n.ToString(), StringComparison.OrdinalIgnoreCase))
                     {
                         eOutput = n;
                         break;

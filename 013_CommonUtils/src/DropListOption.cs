@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace CommonUtils
 {
 	/// <summary>
@@ -33,20 +35,20 @@ namespace CommonUtils
 		}
 
 		// Returns the option holding the value, or null.
-		public static DropListOption Find(DropListOption[] options, object data)
+		public static DropListOption Find(IList<DropListOption> options, object data)
 		{
 			int index = IndexOf(data, options);
 			return (index >= 0) ? options[index] : null;
 		}
 
-		// Returns the index of the option holding the value, or -1.
-		public static int IndexOf(object data, DropListOption[] options)
+		// Returns the index of the option holding the value, or -1. Takes arrays and lists.
+		public static int IndexOf(object data, IList<DropListOption> options)
 		{
 			if (options == null)
 			{
 				return -1;
 			}
-			for (int i = 0; i < options.Length; i++)
+			for (int i = 0; i < options.Count; i++)
 			{
 				if (options[i] != null && object.Equals(options[i].Data, data))
 				{
@@ -57,14 +59,14 @@ namespace CommonUtils
 		}
 
 		// Returns the text shown for the value, or an empty string.
-		public static string TextOf(object data, DropListOption[] options)
+		public static string TextOf(object data, IList<DropListOption> options)
 		{
 			DropListOption option = Find(options, data);
 			return (option != null) ? option.Text : string.Empty;
 		}
 
 		// Returns the value of the option with the text (case is ignored), or null.
-		public static object ValueOf(string text, DropListOption[] options)
+		public static object ValueOf(string text, IList<DropListOption> options)
 		{
 			if (options == null || text == null)
 			{

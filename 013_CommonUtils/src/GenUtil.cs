@@ -257,7 +257,7 @@ namespace CommonUtils
 		}
 
 		// Text to number; text that is not a number gives 0.
-		public static int ToInt(string strText)
+		public static int ToInt(this string strText)
 		{
 			int nValue;
 			if (!int.TryParse(strText, NumberStyles.Integer, CultureInfo.InvariantCulture, out nValue))

@@ -179,9 +179,7 @@ namespace Ixmebex.HubCmdParser
                         hubParserCommand = new LSSR_Command(m_manager, sGood);
                         break;
                     case CommandMnemonics.MNHB:
-                        // This is the only case that passes t[1] instead of the rejoined text. It
-                        // throws when no ':' is present, and it drops anything after a second ':'.
-                        hubParserCommand = new MNHB_Command(m_manager, t[1]);
+                        hubParserCommand = new MNHB_Command(m_manager, sGood);
                         break;
                     case CommandMnemonics.MNPT:
                         hubParserCommand = new MNPT_Command(m_manager, sGood);

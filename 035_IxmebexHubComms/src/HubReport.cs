@@ -60,7 +60,7 @@ namespace Ixmebex.HubComms
             }
             catch (Exception e) //<Win7 path
             {
-                m_errorLogging.LogMsg($@"FileWriter exception SpecialDirectories: {e}");
+                m_errorLogging?.LogMsg($@"FileWriter exception SpecialDirectories: {e}");
                 sDataDir = @"C:\Documents and Settings\All Users\Shared Documents\Ixmebex" + (useApplicationFolder ? @"\" + m_sApplication : "");
             }
 
@@ -89,7 +89,7 @@ namespace Ixmebex.HubComms
             catch (Exception e)
             {
                 string sMsg = $"FileWriter exception : {e}";
-                m_errorLogging.LogMsg(sMsg);
+                m_errorLogging?.LogMsg(sMsg);
                 SendAlarm(EAlarmLevel.Error, 0, sMsg);
             }
 

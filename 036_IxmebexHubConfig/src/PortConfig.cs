@@ -12,8 +12,8 @@ namespace Ixmebex.HubConfig
   public abstract class PortConfig : IPortConfig, ILogging
   {
     /// <summary>
-    /// Names accepted by ConvertLogFlags for a single flag; a name not listed here loads as no
-    /// flags.
+    /// The logging flags of the port configuration; ConvertLogFlags reads any LogFlags name, an
+    /// unknown name loads as no flags.
     /// </summary>
     public static LogFlags[] m_logFlags =
     {

@@ -21,10 +21,8 @@ namespace Ixmebex.HubHelper
         ///     A connection has been established but there is no Hub
         /// </summary>
         NotConnected,
-        // further states named by the connections (035) and their clients (018, 069); the
-        // names that differ only in spelling stand for the same state
+        // further states named by the connections (035) and their clients (018, 069)
         Disconnected,
-        DisConnected = Disconnected,
         Error,
         ConnectionFailed,
         ConnectionError,
@@ -36,7 +34,6 @@ namespace Ixmebex.HubHelper
         Closing,
         Closed,
         IConnected,
-        IDisconnected = Disconnected,
         Invalid,
         Absent,
         Pending,
@@ -44,9 +41,12 @@ namespace Ixmebex.HubHelper
         Timeout,
         Stopped,
         PortError,
+        CONNECTED,
+        // names that differ only in spelling stand for the same state
+        DisConnected = Disconnected,
+        IDisconnected = Disconnected,
         OPEN = Open,
         CLOSED = Closed,
         ERROR = Error,
-        CONNECTED
     }
 }

@@ -6,7 +6,9 @@ namespace CydaLor
     public enum ImageOrientation
     {
         Normal,
-        AutoFit
+        AutoFit,
+        Landscape,
+        Portrait
     }
     /// <summary>
     /// This class is addded to support images in the SectionHeader.

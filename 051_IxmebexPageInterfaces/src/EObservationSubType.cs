@@ -13,4 +13,17 @@ namespace Ixmebex.UID
         Surge,
         Sway
     }
+
+    /// <summary>
+    /// The kind of observation a telegram carries (TelegramCfg.m_eoType).
+    /// </summary>
+    public enum EObservationType
+    {
+        Unknown = 0,
+        ROTObservation,
+        LSQObservation,
+        LBLObservation,
+        DepthObservation,
+        CommsQualityObservation
+    }
 }

@@ -111,6 +111,7 @@ namespace Ixmebex.PageInterfaces
         public readonly string m_sName;
         public readonly string m_sDescription;
         public readonly List<EObservationSubType> m_subTypes = new List<EObservationSubType>();
+        public readonly EObservationType m_eoType;
 
         /// <summary>
         /// SubTypes is a comma separated list of EObservationSubType names; unknown names are
@@ -121,6 +122,7 @@ namespace Ixmebex.PageInterfaces
             m_nId = xl.Load("Id", (ushort)0);
             m_sName = xl.Load("Name", "Unused");
             m_sDescription = xl.Load("Description", m_sName);
+            Enum.TryParse(xl.Load("ObservationType", ""), out m_eoType);
             foreach (var s in xl.Load("SubTypes", "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
             {
                 if (Enum.TryParse(s.Trim(), out EObservationSubType st))
@@ -152,6 +154,8 @@ namespace Ixmebex.PageInterfaces
             xs.Save("Name", m_sName);
             xs.Save("Description", m_sDescription);
             xs.SaveIfNotNull("SubTypes", string.Join(",", m_subTypes));
+            if (m_eoType != EObservationType.Unknown)
+                xs.Save("ObservationType", m_eoType.ToString());
         }
 
         /// <summary>

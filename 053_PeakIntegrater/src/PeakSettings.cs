@@ -31,6 +31,9 @@ namespace PeakIntegrater
     {
         Manual = 0,
         Automatic,
+        AutoLCR,
+        Back,
+        GC
     }
 
     public enum PeakEndCriteria

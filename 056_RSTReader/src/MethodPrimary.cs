@@ -34,6 +34,8 @@ namespace RSTReader
         public CupTypes CupType { get { return m_eCupType; } set { m_eCupType = value; } }
         // One entry per CupTypes value, indexed by (int)cupType.
         public CupTypesnDepthsConfig[] CupTypesnDepthsConfigs { get { return m_arrCupTypesnDepthsConfigs; } set { m_arrCupTypesnDepthsConfigs = value; } }
+        // Needle depth set for the STOCK cup type.
+        public int STOCKNeedleDepth { get { return m_arrCupTypesnDepthsConfigs[(int)CupTypes.STOCK].NeedleDepth; } }
         public enSTOCKcupSizes STOCKcupSize { get { return m_eSTOCKcupSize; } set { m_eSTOCKcupSize = value; } }
         public NeedlePosAtTheEndOfSequence PumpMode { get { return m_ePumpMode; } set { m_ePumpMode = value; } }
         public bool PeckProbeDuringRinsing { get { return m_bPeckProbeDuringRinsing; } set { m_bPeckProbeDuringRinsing = value; } }

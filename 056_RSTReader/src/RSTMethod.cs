@@ -19,7 +19,7 @@ namespace RSTReader
         private int m_nChannels;
         private int m_nChassises;
         private List<RSTMethodChannel> m_lstMethodChannels = new List<RSTMethodChannel>();
-        private List<RSTMethodChassis> m_lstMethodChassises = new List<RSTMethodChassis>();
+        private List<RSTMethodChannelPumpSettings> m_lstMethodChassises = new List<RSTMethodChannelPumpSettings>();
         private RSTMethodAutoDilutor m_methodAutoDilutor;
         private MethodPrimary m_primary;
 
@@ -28,7 +28,7 @@ namespace RSTReader
         public int Channels { get { return m_nChannels; } set { m_nChannels = value; } }
         public int Chassises { get { return m_nChassises; } set { m_nChassises = value; } }
         public List<RSTMethodChannel> MethodChannels { get { return m_lstMethodChannels; } set { m_lstMethodChannels = value; } }
-        public List<RSTMethodChassis> MethodChassises { get { return m_lstMethodChassises; } set { m_lstMethodChassises = value; } }
+        public List<RSTMethodChannelPumpSettings> MethodChassises { get { return m_lstMethodChassises; } set { m_lstMethodChassises = value; } }
         public RSTMethodAutoDilutor MethodAutoDilutor { get { return m_methodAutoDilutor; } set { m_methodAutoDilutor = value; } }
         public MethodPrimary Primary { get { return m_primary; } set { m_primary = value; } }
 
@@ -61,7 +61,7 @@ namespace RSTReader
                 {
                     if (channel.IsDirty) return true;
                 }
-                foreach (RSTMethodChassis chassis in m_lstMethodChassises)
+                foreach (RSTMethodChannelPumpSettings chassis in m_lstMethodChassises)
                 {
                     if (chassis.IsDirty) return true;
                 }
@@ -75,7 +75,7 @@ namespace RSTReader
                     m_methodAutoDilutor.IsDirty = false;
                     m_primary.IsDirty = false;
                     foreach (RSTMethodChannel channel in m_lstMethodChannels) channel.IsDirty = false;
-                    foreach (RSTMethodChassis chassis in m_lstMethodChassises) chassis.IsDirty = false;
+                    foreach (RSTMethodChannelPumpSettings chassis in m_lstMethodChassises) chassis.IsDirty = false;
                 }
             }
         }
@@ -100,7 +100,7 @@ namespace RSTReader
         {
             MethodName = info.GetString("MethodName");
             MethodChannels = (List<RSTMethodChannel>)info.GetValue("MethodChannels", typeof(List<RSTMethodChannel>));
-            MethodChassises = (List<RSTMethodChassis>)info.GetValue("MethodChassises", typeof(List<RSTMethodChassis>));
+            MethodChassises = (List<RSTMethodChannelPumpSettings>)info.GetValue("MethodChassises", typeof(List<RSTMethodChannelPumpSettings>));
             MethodAutoDilutor = (RSTMethodAutoDilutor)info.GetValue("MethodAutoDilutor", typeof(RSTMethodAutoDilutor));
             Primary = (MethodPrimary)info.GetValue("Primary", typeof(MethodPrimary));
         }
@@ -133,7 +133,7 @@ namespace RSTReader
             {
                 channel.Initialize();
             }
-            foreach (RSTMethodChassis chassis in m_lstMethodChassises)
+            foreach (RSTMethodChannelPumpSettings chassis in m_lstMethodChassises)
             {
                 chassis.Initialize();
             }
@@ -150,9 +150,9 @@ namespace RSTReader
                 m_lstMethodChannels.Add(new RSTMethodChannel(channel));
             }
             m_lstMethodChassises.Clear();
-            foreach (RSTMethodChassis chassis in src.MethodChassises)
+            foreach (RSTMethodChannelPumpSettings chassis in src.MethodChassises)
             {
-                m_lstMethodChassises.Add(new RSTMethodChassis(chassis));
+                m_lstMethodChassises.Add(new RSTMethodChannelPumpSettings(chassis));
             }
             MethodAutoDilutor.CopyFrom(src.MethodAutoDilutor);
             Primary.CopyFrom(src.Primary);
@@ -184,7 +184,7 @@ namespace RSTReader
                 m_lstMethodChassises.Clear();
                 for (int i = 0; i < Chassises; i++)
                 {
-                    RSTMethodChassis chassis = new RSTMethodChassis(i);
+                    RSTMethodChannelPumpSettings chassis = new RSTMethodChannelPumpSettings(i);
                     chassis.SetDataSource(DataSource);
                     m_lstMethodChassises.Add(chassis);
                 }
@@ -194,7 +194,7 @@ namespace RSTReader
             {
                 channel.ExchangeData(direction);
             }
-            foreach (RSTMethodChassis chassis in m_lstMethodChassises)
+            foreach (RSTMethodChannelPumpSettings chassis in m_lstMethodChassises)
             {
                 chassis.ExchangeData(direction);
             }
@@ -216,7 +216,7 @@ namespace RSTReader
             {
                 channel.AppendSections(ref sections);
             }
-            foreach (RSTMethodChassis chassis in m_lstMethodChassises)
+            foreach (RSTMethodChannelPumpSettings chassis in m_lstMethodChassises)
             {
                 chassis.AppendSections(ref sections);
             }
@@ -314,7 +314,7 @@ namespace RSTReader
             }
             for (int i = 0; i < DefaultChassisCount; i++)
             {
-                m_lstMethodChassises.Add(new RSTMethodChassis(i));
+                m_lstMethodChassises.Add(new RSTMethodChannelPumpSettings(i));
             }
         }
 
@@ -323,7 +323,7 @@ namespace RSTReader
             if (!IsDisposed && Disposing)
             {
                 foreach (RSTMethodChannel channel in m_lstMethodChannels) channel.Dispose();
-                foreach (RSTMethodChassis chassis in m_lstMethodChassises) chassis.Dispose();
+                foreach (RSTMethodChannelPumpSettings chassis in m_lstMethodChassises) chassis.Dispose();
                 m_methodAutoDilutor.Dispose();
                 m_primary.Dispose();
             }

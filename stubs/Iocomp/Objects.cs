@@ -40,7 +40,7 @@ namespace Iocomp.Classes
         public int DockOrder { get; set; }
         public int DockMargin { get; set; }
         public double DockPercentStart { get; set; }
-        public double DockPercentStop { get; set; } = 100;
+        public double DockPercentStop { get; set; } = 1;
         public string DockDataViewName { get; set; } = string.Empty;
         public AlignmentQuadSide DockSide { get; set; }
         public Font Font { get; set; }
@@ -305,20 +305,20 @@ namespace Iocomp.Classes
 
     public class PlotYAxis : PlotAxis
     {
-        /// <summary>The pixel rows this axis spans (its docking percentages of the data area, 0 at the bottom).</summary>
+        /// <summary>The pixel rows this axis spans: its docking fractions (0 bottom, 1 top) of the data area.</summary>
         internal Rectangle Area
         {
             get
             {
                 Rectangle area = Plot?.DataArea ?? Rectangle.Empty;
-                double start = Math.Max(0, Math.Min(100, DockPercentStart)), stop = Math.Max(start, Math.Min(100, DockPercentStop));
+                double start = Math.Max(0, Math.Min(1, DockPercentStart)), stop = Math.Max(start, Math.Min(1, DockPercentStop));
                 if (stop <= start)
                 {
                     start = 0;
-                    stop = 100;
+                    stop = 1;
                 }
-                int top = area.Bottom - (int)(area.Height * stop / 100);
-                int bottom = area.Bottom - (int)(area.Height * start / 100);
+                int top = area.Bottom - (int)(area.Height * stop);
+                int bottom = area.Bottom - (int)(area.Height * start);
                 return new Rectangle(area.Left, top, area.Width, bottom - top);
             }
         }

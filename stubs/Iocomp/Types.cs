@@ -15,9 +15,10 @@ namespace Iocomp.Instrumentation.WF45.Plot
 namespace Iocomp.Types
 {
     public enum PlotDataViewMouseMode { Pointer, Navigation, Zoom }
+    /// <summary>The command of a toolbar button; a button that sets none resumes tracking.</summary>
     public enum PlotToolBarCommandStyle
     {
-        Separator, TrackingResumeAll, TrackingPause, TrackingZoomIn, TrackingZoomOut, AxesScroll, AxesZoom,
+        TrackingResumeAll, Separator, TrackingPause, TrackingZoomIn, TrackingZoomOut, AxesScroll, AxesZoom,
         ZoomOut, ZoomIn, ZoomAxesSelection, Select, ZoomBox, DataCursor, DataCursorPointer, DataCursorTool,
         Edit, Copy, Save, Print, PrintPreview, PrinterSetup,
     }

@@ -35,6 +35,8 @@ namespace Analyser.Tests
             channel.MethodCalibration.ConversionFactor = 2.5;
             channel.MethodCalibration.CurveFittingMethod = CurveFitting.SecondOrder;
             channel.HeaterSettings.HeaterSetPoint = 37.5;
+            channel.MethodPeakSettings.MeasurePeak = MeasurePeakBy.Area;
+            channel.MethodQualityControl.OverRangeSampleAction = QCSetActions.StopRun;
             data.m_Method.MethodChassises[2].AtStartPumpSpeed = 30;
             data.m_Method.Primary.CupType = CupTypes.Cup3;
 
@@ -65,6 +67,8 @@ namespace Analyser.Tests
             Assert.Equal(2.5, back.m_Method.GetConversionFactor(1));
             Assert.Equal(CurveFitting.SecondOrder, back.m_Method.GetCurveFitting(1));
             Assert.Equal(37.5, readChannel.HeaterSettings.HeaterSetPoint);
+            Assert.Equal(MeasurePeakBy.Area, back.m_Method.GetMeasurePeakBy(1));
+            Assert.Equal(QCSetActions.StopRun, readChannel.MethodQualityControl.OverRangeSampleAction);
             Assert.Equal(30, back.m_Method.MethodChassises[2].AtStartPumpSpeed);
             Assert.Equal(CupTypes.Cup3, back.m_Method.Primary.CupType);
             Assert.Equal(1, back.m_Method.ActiveDetectorCount);

@@ -1,12 +1,16 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
 using System.Xml;
 using Ixmebex.A5Wrapper;
 using Ixmebex.FeedPages;
 using Ixmebex.HubHelper;
 using Ixmebex.InsHubCmd;
 using Ixmebex.LicenseInfo;
+using NetServer = Ixmebex.HubConfig.NetServer;
+using Ixmebex.LodestarCommsPassThrough;
 using Ixmebex.LsCommsPage;
+using Ixmebex.PcPortHelper;
 using Xunit;
 
 namespace Client.Tests
@@ -89,12 +93,9 @@ namespace Client.Tests
         [Fact]
         public void LodestarPort_MatchesOkNotOkAndPrompt()
         {
-            LodestarPort.m_portConfig = new LodestarPortCfg();
-            ILodestar port = LodestarPort.GetPort();
+            ILodestar port = m_hub.Lodestar();
             var lines = new List<string>();
             port.SubscribeToCommandResponse(s => { lock (lines) lines.Add(s); });
-            port.Connect();
-            Assert.True(HubFixture.Wait(() => port.GetStatus() == ConnectionStatus.Connected, 10000));
 
             port.SendCmd("ver");
             port.SendCmd("bad command");
@@ -117,14 +118,14 @@ namespace Client.Tests
             m_hub.Manager.NewPort(new NewPortCmdParams { m_sName = "_SprintTelegrams", m_sFormat = "A5", m_sType = "Server" }, null);
             Assert.True(HubFixture.Wait(() => m_config.FindPortFromName("_SprintTelegrams") != null, 10000));
             ushort uid = m_config.FindPortFromName("_SprintTelegrams").Uid;
-            m_hub.Manager.ConfigPort(new SocketCfg(uid, 4005), null);
+            m_hub.Manager.ConfigPort(new SocketCfg(uid, m_hub.BasePort + 5), null);
             m_hub.Manager.ConnectPort(uid, null);
             m_hub.Manager.NewPipe(new NewPipeCmdParams { m_sName = "TelegramPipe", m_nInPort = m_hub.SprintUid, m_nOutPort = uid, m_tag = "0C05" }, null);
             Assert.True(HubFixture.Wait(() => m_config.FindPipeFromName("TelegramPipe") != null, 10000));
             m_hub.Manager.EnablePipe(m_config.FindPipeFromName("TelegramPipe").Uid, null);
 
             TelegramWrapper received = null;
-            ILodestarTelegramPort telegrams = LodestarTelegramPort.NewPort(new LodestarTelegramPortCfg());
+            ILodestarTelegramPort telegrams = LodestarTelegramPort.NewPort(new LodestarTelegramPortCfg(IPAddress.Loopback, (uint)m_hub.BasePort + 5));
             telegrams.SetPort();
             telegrams.SubscribeToTelegrams(tw => received = received ?? tw);
             telegrams.Connect();
@@ -137,7 +138,9 @@ namespace Client.Tests
         [Fact]
         public void AlarmPort_DeliversAlarmLines()
         {
-            var port = new AlarmPort(new AlarmPortCfg());
+            var cfg = new AlarmPortCfg();
+            cfg.SetSocketId((uint)m_hub.BasePort + 4);
+            var port = new AlarmPort(cfg);
             port.SetPort();
             var lines = new List<string>();
             AlarmPort.GetPort().SubscribeToCommandResponse(s => { lock (lines) lines.Add(s); });
@@ -149,13 +152,43 @@ namespace Client.Tests
         [Fact]
         public void MonitorPort_DeliversRawBytes()
         {
-            var port = new MonitorPort(new MonitorPortCfg(), true);
+            var port = new MonitorPort(new MonitorPortCfg("127.0.0.1", (uint)m_hub.BasePort + 2), true);
             port.SetPort();
             int count = 0;
             MonitorPort.GetPort().SubscribeToData((ref byte[] data) => { count += data.Length; return false; });
             port.Connect();
 
             Assert.True(HubFixture.Wait(() => count > 0, 10000));
+        }
+    
+        [Fact]
+        public void PortPassThrough_SendsPortPassBothWays()
+        {
+            m_hub.Lodestar();
+            using (new PortPassThrough(3))
+            {
+                Assert.True(HubFixture.Wait(() => m_hub.UnitLines.Contains("cmd: port pass 0 3"), 15000));
+                Assert.Contains("cmd: port pass 3 0", m_hub.UnitLines);
+            }
+            Assert.True(HubFixture.Wait(() => m_hub.UnitLines.Contains("cmd: port pass 0 3 off"), 15000));
+        }
+
+        [Fact]
+        public void PcPortConfig_CreatesPortWithPipesFromSprint()
+        {
+            m_hub.Lodestar();
+            var pc = new PcPortConfig("PCTEST")
+            {
+                m_pc = new NetServer(false, false) { IpAddress = IPAddress.Loopback, SocketId = (uint)HubFixture.FreePort() }
+            };
+            pc.AddTelegram(true, new TelegramUid(3, 5));
+            pc.ConfigurePcPort();
+
+            Assert.True(HubFixture.Wait(() => m_config.FindPipeFromName("PCTESTIn0") != null, 15000));
+            PipeDrawer pipe = m_config.FindPipeFromName("PCTESTIn0");
+            Assert.Equal(m_hub.SprintUid, pipe.InPort);
+            Assert.Equal(m_config.FindPortFromName("PCTEST").Uid, pipe.OutPort);
+            Assert.Equal(0x0C05, pipe.Filter.Tag);
         }
     }
 }

@@ -10,6 +10,7 @@ using Ixmebex.FeedPages;
 using Ixmebex.HubComms;
 using Ixmebex.HubHelper;
 using Ixmebex.InsHubCmd;
+using Ixmebex.LsCommsPage;
 using Ixmebex.PageInterfaces;
 using Xunit;
 
@@ -22,30 +23,59 @@ namespace Client.Tests
     /// </summary>
     public sealed class HubFixture : IDisposable
     {
-        private readonly Process m_hub;
-        private readonly Process m_unit;
+        private Process m_hub;
+        private Process m_unit;
         private readonly List<string> m_unitLines = new List<string>();
-        private readonly string m_home;
+        private string m_home;
 
-        public ManagementPort Manager { get; }
-        public int UnitPort { get; }
-        public ushort SprintUid { get; }
+        public ManagementPort Manager { get; private set; }
+        /// <summary>
+        /// The hub's internal servers listen on BasePort + 1 (_Manager) to + 4 (_SprintAlarms), not
+        /// on 4001-4004, so the tests don't meet another hub on this machine.
+        /// </summary>
+        public int BasePort { get; private set; }
+        public int UnitPort { get; private set; }
+        public ushort SprintUid { get; private set; }
 
         public HubFixture()
+        {
+            try
+            {
+                Setup();
+            }
+            catch
+            {
+                Dispose();
+                throw;
+            }
+        }
+
+        private void Setup()
         {
             string dir = AppDomain.CurrentDomain.BaseDirectory;
             m_home = Path.Combine(Path.GetTempPath(), "ClientTests_" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(m_home);
             GenericPage.s_Report = new TestReport();
+            Ixmebex.Helpers.WindowsEvent.Initialise("Client.Tests");
 
+            BasePort = FreePort();
+            WriteHubXml();
             UnitPort = FreePort();
             m_unit = Start(dir, "InsUnit.exe", $"--port {UnitPort} --replies Data/unit_replies.txt --telegrams Data/unit_telegrams.txt --period 200");
             m_unit.OutputDataReceived += (s, e) => { if (e.Data != null) lock (m_unitLines) m_unitLines.Add(e.Data); };
             m_unit.BeginOutputReadLine();
             m_hub = Start(dir, "_SN_SprintHub.exe", "");
-            Assert.True(Wait(() => CanConnect(4001), 30000), "hub did not open 127.0.0.1:4001");
+            m_hub.OutputDataReceived += (s, e) => { if (e.Data != null) File.AppendAllText(Path.Combine(m_home, "hub.out"), e.Data + "\n"); };
+            m_hub.BeginOutputReadLine();
+            // The hub's log tells when it listens; a probe connection would take the only place on
+            // its management port.
+            string log = Path.Combine(m_home, "Ixmebex", "Hub", "Logfiles");
+            Assert.True(Wait(() => Directory.Exists(log) && Directory.GetFiles(log).Any(f =>
+                ReadShared(f).Contains("Listening on 127.0.0.1:" + (BasePort + 4))), 30000), "hub did not open its ports");
 
-            Manager = new ManagementPort(new ManagementPortCfg());
+            var managementCfg = new ManagementPortCfg();
+            managementCfg.SetSocketId((uint)BasePort + 1);
+            Manager = new ManagementPort(managementCfg);
             Assert.True(Wait(() => Manager.GetStatus() == ConnectionStatus.Connected, 10000), "management link did not connect");
 
             HubConfigMain cfg = HubConfigMain.GetConfig();
@@ -55,6 +85,36 @@ namespace Client.Tests
             Manager.ConfigPort(new SocketCfg(SprintUid, UnitPort), null);
             Manager.ConnectPort(SprintUid, null);
             Assert.True(Wait(() => UnitLines.Any(l => l.StartsWith("client")), 15000), "SPRINT port did not reach the unit");
+        }
+
+        private void WriteHubXml()
+        {
+            string dir = Path.Combine(m_home, "Ixmebex", "Hub");
+            Directory.CreateDirectory(dir);
+            string[] names = { "_Manager", "_HubMonitor", "_SprintCommands", "_SprintAlarms" };
+            string ports = string.Concat(names.Select((n, i) =>
+                $"<NetServer UID=\"{i + 1}\" Name=\"{n}\" Enabled=\"true\" IpAddress=\"127.0.0.1\" SocketId=\"{BasePort + i + 1}\" MaxConnections=\"1\">" +
+                "<Format Format=\"LengthEncodedTelegram\" /></NetServer>"));
+            File.WriteAllText(Path.Combine(dir, "Hub.xml"), $"<InsHub><Ports>{ports}</Ports><Routing /></InsHub>");
+        }
+
+        /// <summary>
+        /// The program's SPRINT command link (LodestarPort.GetPort), connected to the hub's
+        /// _SprintCommands.
+        /// </summary>
+        public ILodestar Lodestar()
+        {
+            lock (this)
+            {
+                if (LodestarPort.m_portConfig == null)
+                {
+                    LodestarPort.m_portConfig = new LodestarPortCfg(IPAddress.Loopback, (uint)BasePort + 3);
+                    LodestarPort.GetPort().Connect();
+                }
+            }
+            ILodestar port = LodestarPort.GetPort();
+            Assert.True(Wait(() => port.GetStatus() == ConnectionStatus.Connected, 10000));
+            return port;
         }
 
         public string[] UnitLines
@@ -74,13 +134,27 @@ namespace Client.Tests
             return condition();
         }
 
+        /// <summary>
+        /// A loopback port with the five after it free too.
+        /// </summary>
         public static int FreePort()
         {
-            var l = new TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            int port = ((IPEndPoint)l.LocalEndpoint).Port;
-            l.Stop();
-            return port;
+            while (true)
+            {
+                var l = new TcpListener(IPAddress.Loopback, 0);
+                l.Start();
+                int port = ((IPEndPoint)l.LocalEndpoint).Port;
+                l.Stop();
+                if (port < 60000 && !Enumerable.Range(port + 1, 5).Any(CanConnect))
+                    return port;
+            }
+        }
+
+        private static string ReadShared(string file)
+        {
+            using (var fs = new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+            using (var r = new StreamReader(fs))
+                return r.ReadToEnd();
         }
 
         public static bool CanConnect(int port)
@@ -111,12 +185,16 @@ namespace Client.Tests
             psi.EnvironmentVariables["HOME"] = m_home;
             psi.EnvironmentVariables["XDG_CONFIG_HOME"] = Path.Combine(m_home, ".config");
             psi.EnvironmentVariables["MONO_IOMAP"] = "all";
-            return Process.Start(psi);
+            Process p = Process.Start(psi);
+            // Both pipes are drained so a chatty process never blocks on a full pipe.
+            p.ErrorDataReceived += (s, e) => { if (e.Data != null) File.AppendAllText(Path.Combine(m_home, exe + ".err"), e.Data + "\n"); };
+            p.BeginErrorReadLine();
+            return p;
         }
 
         public void Dispose()
         {
-            foreach (Process p in new[] { m_hub, m_unit })
+            foreach (Process p in new[] { m_hub, m_unit }.Where(p => p != null))
             {
                 try
                 {
@@ -128,7 +206,7 @@ namespace Client.Tests
                 {
                 }
             }
-            try { Directory.Delete(m_home, true); } catch (IOException) { }
+            System.IO.File.AppendAllText("/tmp/client_test.log", "HOME " + m_home + "\n");
         }
     }
 
@@ -152,7 +230,7 @@ namespace Client.Tests
 
     public class TestReport : IErrorReport
     {
-        public void LogMsg(string sMsg) { }
+        public void LogMsg(string sMsg) { System.IO.File.AppendAllText("/tmp/client_test.log", sMsg + "\n"); }
         public void Report(byte[] bMsg) { }
         public void SendAlarm(Telegram tg) { }
     }

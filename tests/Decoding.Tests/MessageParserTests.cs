@@ -43,6 +43,18 @@ namespace Decoding.Tests
                 (Msgs.Time_2, ":101530250 001234-000567 012345 5A\r\n", "Heading", "012345"),
                 (Msgs.SVSPosition_2, " 1502.25\r\n", "SpeedOfSound", "1502.25"),
                 (Msgs.TSS3, ":R 0010 0012F-0034 0056\r\n", "Roll", "-0034"),
+                (Msgs.TSS1, ":0A1B2C -0012F-0034  0056\r\n", "Heave", "-0012"),
+                (Msgs.HeadRoll, ":19503 -0012F 0034 -0056M\r\n", "Pitch", "-0056"),
+                (Msgs.IxmebexPressurePPM, "*0001101.340\r\n", "MeasurementData", "101.340"),
+                (Msgs.IxmebexPressurekPa, "*0006101.340\r\n", "MeasurementData", "101.340"),
+                (Msgs.DXcd, "1519.93\tM/S\t213.47\tdbar\t18.092\tC\t1.90\tmS/cm\r\n", "Depth", "213.47"),
+                (Msgs.IxmebexMM, "$PSIMSSB,123045.50,B01,A,,C,H,M,10.5,-20.25,100.0,0.5,N,,*00\r\n", "Y", "-20.25"),
+                (Msgs.PSONLBLBCN, "$PSONBCN,4987.993,1359,33.5547985450681,149.897693473625,-65.96289,1.499744,12290*1A\r\n", "BCNAddress", "1359"),
+                (Msgs.PSONLBLOBS, "$PSONLOBS,12.5,1359,1.25,1500.1,1499.9,20.5,180.2,0.8,A\r\n", "TravelTime", "1.25"),
+                (Msgs.PSONTRG, "$PSONTRG,1A2B,123045.5,2,A,+,10,3E8*00\r\n", "PortNo", "2"),
+                (Msgs.ExternalPosition_2, "$PTXPOS,123045.00,5030.1234,N,00130.5678,W,1.5,1.0,45.0,100.5,0.2,*00\r\n", "Depth", "100.5"),
+                (Msgs.TritechVisionPressureMeter, "%D00500102" + "12" + "+00250" + "0000101325" + "+00150" + "0000000001" + "0000000002" +
+                    "+00000" + "00000" + "+00000" + "00000" + "15000" + "+0000000000" + "000" + "+0000123456" + "12304550\r\n", "Depth", "+0000123456"),
             };
             var parser = new ParseBytes();
             foreach (var c in cases)
@@ -124,6 +136,31 @@ namespace Decoding.Tests
             Assert.Equal("0.25", parser.GetParsedTelegram().GetParam("stdDev"));
 
 
+            // USBL observation status: time tag, reject, mahad, beacon, type, three residuals.
+            var usbl = new byte[27];
+            BitConverter.GetBytes((ushort)12).CopyTo(usbl, 12);
+            usbl[14] = 2;
+            BitConverter.GetBytes(-0.5f).CopyTo(usbl, 23);
+            tw = Telegram(Msgs.ObservationStatusBinary_USBL, usbl);
+            Assert.True(parser.ProcessData(ref tw));
+            Assert.Equal("12", parser.GetParsedTelegram().GetParam("BCNId"));
+            Assert.Equal("-0.5", parser.GetParsedTelegram().GetParam("ResidualDepth"));
+
+            // Pass-through: source and destination port, then the payload for that port pair.
+            var queue = new System.Collections.Concurrent.BlockingCollection<PassThroughMessagedParsedData>();
+            PassThroughBin_Parser.AddDataListener(queue, 3, 5);
+            try
+            {
+                tw = Telegram(Msgs.PassThroughBin, new byte[] { 3, 0, 5, 0, (byte)'h', (byte)'i' });
+                Assert.True(parser.ProcessData(ref tw));
+                Assert.True(queue.TryTake(out var passed, 5000));
+                Assert.Equal("hi", passed.ParsedData.GetParam("Data"));
+            }
+            finally
+            {
+                PassThroughBin_Parser.RemoveDataListener(queue, 3, 5);
+            }
+
             // Digiquartz pressure framed with the CRC-16 (0xA001) tag framing.
             tw = Telegram(Msgs.IxmebexPressureOPSI, OpsiFrame(14696));
             Assert.True(parser.ProcessData(ref tw));
@@ -149,13 +186,38 @@ namespace Decoding.Tests
         }
 
         [Fact]
-        public void DvlPd4MessageRaisesObservation()
+        public void DvlMessagesRaiseObservationAndPd0IsConvertedToPd4()
         {
-            var msg = new byte[53];
-            msg[10] = 0x42;
-            BitConverter.GetBytes((short)1500).CopyTo(msg, 11);
-            BitConverter.GetBytes((short)-250).CopyTo(msg, 13);
-            BitConverter.GetBytes((ushort)1234).CopyTo(msg, 19);
+            // PD4 as sent: 6-byte header, system configuration at 10, velocities from 11 (mm/s),
+            // bottom ranges from 19 (cm).
+            var pd4 = new byte[53];
+            pd4[10] = 0x42;
+            BitConverter.GetBytes((short)1500).CopyTo(pd4, 11);
+            BitConverter.GetBytes((short)-250).CopyTo(pd4, 13);
+            BitConverter.GetBytes((ushort)1234).CopyTo(pd4, 19);
+            var got = DecodeDvl(Telegram(Msgs.DvlPDxBinPst, pd4));
+            Assert.Equal(0x42, got.SystemConfiguration);
+            Assert.Equal(1.5f, got.Velocity[0], 4);
+            Assert.Equal(-0.25f, got.Velocity[1], 4);
+            Assert.Equal(12.34f, got.BottomRange[0], 3);
+
+            // PD0 (type 0x8d) after a 6-byte header: ensemble header with one data type, a
+            // bottom-track section at offset 8.
+            var pd0 = new byte[8 + 90];
+            pd0[0] = 0x7F; pd0[1] = 0x7F; pd0[5] = 1;
+            BitConverter.GetBytes((ushort)8).CopyTo(pd0, 6);
+            BitConverter.GetBytes((ushort)0x0600).CopyTo(pd0, 8);
+            BitConverter.GetBytes((ushort)2345).CopyTo(pd0, 8 + 16);   // range beam 1
+            BitConverter.GetBytes((short)-800).CopyTo(pd0, 8 + 24);    // velocity X
+            BitConverter.GetBytes((short)120).CopyTo(pd0, 8 + 26);     // velocity Y
+            got = DecodeDvl(Telegram(Msgs.DvlPDxBin, new byte[6].Concat(pd0).ToArray()));
+            Assert.Equal(-0.8f, got.Velocity[0], 4);
+            Assert.Equal(0.12f, got.Velocity[1], 4);
+            Assert.Equal(23.45f, got.BottomRange[0], 3);
+        }
+
+        private static IDvlPdx DecodeDvl(TelegramWrapper tw)
+        {
             IDvlPdx got = null;
             using (var done = new ManualResetEventSlim())
             {
@@ -163,7 +225,6 @@ namespace Decoding.Tests
                 DVLPDxData_BinParser.SubscribeToDecodeData(handler);
                 try
                 {
-                    var tw = Telegram(Msgs.DvlPDxBinPst, msg);
                     Assert.True(new ParseBytes().ProcessData(ref tw));
                     Assert.True(done.Wait(5000));
                 }
@@ -172,10 +233,35 @@ namespace Decoding.Tests
                     DVLPDxData_BinParser.UnsubscribeFromDecodeData(handler);
                 }
             }
-            Assert.Equal(0x42, got.SystemConfiguration);
-            Assert.Equal(1.5f, got.Velocity[0], 4);
-            Assert.Equal(-0.25f, got.Velocity[1], 4);
-            Assert.Equal(12.34f, got.BottomRange[0], 3);
+            return got;
+        }
+
+        [Fact]
+        public void BistMessageReportsFirmwareAndImuFlags()
+        {
+            var data = new byte[48];
+            BitConverter.GetBytes((ushort)7).CopyTo(data, 6);    // build
+            BitConverter.GetBytes((ushort)3).CopyTo(data, 8);    // interim
+            BitConverter.GetBytes((ushort)2).CopyTo(data, 10);   // minor
+            BitConverter.GetBytes((ushort)1).CopyTo(data, 12);   // major
+            BitConverter.GetBytes(0x5UL).CopyTo(data, 14);
+            IBist got = null;
+            Action<IBist> handler = b => got = b;
+            BIST_BinParser.SubscribeToMessage(handler);
+            try
+            {
+                var tw = Telegram(Msgs.ObservationStatusBinary_Sys, data);
+                Assert.True(new ParseBytes().ProcessData(ref tw));
+                Assert.Equal(new[] { 1, 2, 3, 7 }, new int[] { got.FirmwareVersion.Major, got.FirmwareVersion.Minor, got.FirmwareVersion.Interim, got.FirmwareVersion.Build });
+                Assert.Equal((BistImu)0x5UL, got.Imu);
+
+                tw = Telegram(Msgs.ObservationStatusBinary_Sys, new byte[47]);
+                Assert.False(new ParseBytes().ProcessData(ref tw));
+            }
+            finally
+            {
+                BIST_BinParser.UnsubscribeToMesssage(handler);
+            }
         }
 
         [Fact]

@@ -48,51 +48,82 @@ namespace UIControls.Tests
         }
 
         [Fact]
-        public void GraphTool_PlotsSubscribedChannels_RemovesThem_AndRestoresItsLayoutFromXml()
+        public void GraphTool_AddsAChannelFromTheJobTree_PlotsIt_RemovesIt_AndRestoresItsLayoutFromXml()
         {
             TestProxy proxy = new TestProxy();
+            BaseUID root = new ReferenceFrameUID(1), mobiles = new ReferenceFrameUID(2), ship = new ShipReferenceFrameUID(10);
+            HeadingDeviceUID gyro = new HeadingDeviceUID(20);
+            proxy.Tree.AddNode(typeof(RootUIDNode), root, null, "Root");
+            proxy.Tree.AddNode(typeof(MobilesRootUIDNode), mobiles, root, "Mobiles");
+            proxy.Tree.AddNode(typeof(ReferenceFrameUIDNode), ship, mobiles, "Vessel A");
+            proxy.Tree.AddNode(typeof(ReferenceFrameUIDNode), gyro, ship, "Gyro");
+            proxy.Tree.AttachChildToParent(new ObservationUIDNode { Name = "Heading", TreeNodeUID = new ObservationUID(1), SourceUID = gyro, ObservationType = EObservationType.ROTObservation, ObservationSubType = EObservationSubType.Heading }, proxy.Tree.FindNodeByTreeUID(gyro));
+
             GraphTool tool = new GraphTool();
             using (Form form = Host(tool, new Size(1150, 800)))
             {
                 tool.Subscribe(proxy);
                 GraphControlPanel panel = Reflect.Field<GraphControlPanel>(tool, "m_GraphControlPanel");
-                Reflect.Call(panel, "CreateGraph", null, GraphType.StackedTimeSeries, "Depth", 1000);
+                // the user presses "create graph" and names the graph in the modal details form
+                EventHandler fillIn = null;
+                fillIn = (s, e) =>
+                {
+                    AskForNewGraphDetailsForm details = Application.OpenForms.OfType<AskForNewGraphDetailsForm>().FirstOrDefault();
+                    if (details == null || !details.Visible) return;
+                    Application.Idle -= fillIn;
+                    details.GraphName = "Heading";
+                    Reflect.Field<SimpleButton>(details, "m_OKButton").PerformClick();
+                };
+                Application.Idle += fillIn;
+                Reflect.Field<SimpleButton>(panel, "m_CreateGraphButton").PerformClick();
                 Graph graph = panel.GraphContainerWithSlider.ActiveGraph;
-                Assert.Equal("Depth", graph.GraphName);
+                Assert.Equal("Heading", graph.GraphName);
 
-                ObservationSubscriptionSource source = new ObservationSubscriptionSource(new DeviceUID(7), EObservationType.DepthObservation, EObservationSubType.Heave, null);
-                graph.AddTimeChannelToNewStackingYAxis(source);
-                Assert.Single(proxy.Observations);
+                // the user picks the observation in the job tree and presses "Add New Y Axis"
+                TimeSeriesChannelPanel channels = panel.ChannelControlPanel.TimeSeriesChannelPanel;
+                Reflect.Field<JobTreeView>(channels, "m_JobTree").SetSelectedNode(new ObservationUID(1));
+                TimeSeriesButtonPanel buttons = Reflect.Field<TimeSeriesButtonPanel>(channels, "m_TimeSeriesButtonPanel");
+                SimpleButton addToNewYAxis = Reflect.Field<SimpleButton>(buttons, "m_AddToNewYAxisButton");
+                Assert.True(addToNewYAxis.Enabled);
+                addToNewYAxis.PerformClick();
+                ObservationSubscriptionSource source = Assert.Single(proxy.Observations).Key;
+                Assert.Equal(new ObservationSubscriptionSource(gyro, EObservationType.ROTObservation, EObservationSubType.Heading, null), source);
 
                 DateTime t0 = new DateTime(2024, 5, 1, 12, 0, 0, DateTimeKind.Utc);
                 proxy.Fire(source, t0, 12.5);
                 proxy.Fire(source, t0.AddSeconds(1), 13.5);
                 Application.DoEvents();
-                PlotChannelBase channel = graph.Plot.Channels[0];
+                PlotChannelBase channel = graph.Plot.Channels.Single();
                 Assert.Equal(2, channel.Count);
                 Assert.Equal(t0.AddSeconds(1).ToOADate(), channel.GetX(1), 6);
                 Assert.Equal(13.5, channel.GetY(1));
 
                 XmlDocument doc = new XmlDocument();
-                XmlElement root = doc.CreateElement("GraphToolForm");
-                doc.AppendChild(root);
-                tool.SaveXML(ref doc, ref root);
+                XmlElement root2 = doc.CreateElement("GraphToolForm");
+                doc.AppendChild(root2);
+                tool.SaveXML(ref doc, ref root2);
 
                 TestProxy proxy2 = new TestProxy();
                 GraphTool tool2 = new GraphTool();
                 using (Form form2 = Host(tool2, new Size(1150, 800)))
                 {
                     tool2.Subscribe(proxy2);
-                    tool2.LoadXML(root);
+                    tool2.LoadXML(root2);
                     Graph loaded = Reflect.Field<GraphControlPanel>(tool2, "m_GraphControlPanel").GraphContainerWithSlider.ActiveGraph;
-                    Assert.Equal("Depth", loaded.GraphName);
+                    Assert.Equal("Heading", loaded.GraphName);
                     Assert.Equal(graph.UID, loaded.UID);
                     Assert.Equal(1, loaded.Plot.Channels.Count);
                     Assert.Equal(source, Assert.Single(proxy2.Observations).Key);
                 }
 
-                string yAxisName = graph.Plot.Channels[0].YAxisName;
-                Assert.True(graph.RemoveChannel(graph.GetGraphObservationsForYAxis(yAxisName).Single()));
+                // the user presses the axis' remove button and picks the channel in the pop-up
+                TimeSeriesButtonGroup group = Reflect.Field<Control>(buttons, "m_DistributePanel").Controls.OfType<TimeSeriesButtonGroup>().Single();
+                group.RemoveChannelButton.PerformClick();
+                Application.DoEvents();
+                RemoveChannelForm popup = Application.OpenForms.OfType<RemoveChannelForm>().Single();
+                Reflect.Field<ListView>(popup, "m_ChannelList").Items[2].Selected = true;
+                Reflect.Field<SimpleButton>(popup, "m_OKButton").PerformClick();
+                Application.DoEvents();
                 Assert.Empty(proxy.Observations);
                 Assert.Equal(0, graph.Plot.Channels.Count);
             }
@@ -174,6 +205,61 @@ namespace UIControls.Tests
             }
         }
 
+        private class RecordingTransfer : IFileTransfer
+        {
+            public readonly System.Collections.Generic.List<string> Sent = new System.Collections.Generic.List<string>();
+            public void SendFile(string sourceFile, string destinationName) => Sent.Add(sourceFile + ">" + destinationName);
+        }
+
+        [Fact]
+        public void ShapeFileOpenBrowseForm_ImportsTheBrowsedFileThroughTheTransfer_AndListsItWithItsUnits()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "uictl-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            try
+            {
+                File.WriteAllText(Path.Combine(folder, "pipeline.dxf"), "0\nEOF\n");
+                File.WriteAllText(Path.Combine(folder, "notes.txt"), "x");
+                RecordingTransfer transfer = new RecordingTransfer();
+                ShapeFileOpenBrowseForm dialog = new ShapeFileOpenBrowseForm
+                {
+                    FileTransferInterface = transfer,
+                    ExtensionsOfInterest = new System.Collections.Generic.List<string> { ".dxf" },
+                    FileDetailsList = new System.Collections.Generic.List<FileOpenSaveDetails>(),
+                };
+                dialog.Show();
+                Application.DoEvents();
+
+                // the browse dialog opens modally; the user goes to the folder, picks the file in feet and accepts
+                System.Collections.Generic.List<string> listed = null;
+                EventHandler pick = null;
+                pick = (s, e) =>
+                {
+                    ShapeFileBrowseForm browse = Application.OpenForms.OfType<ShapeFileBrowseForm>().FirstOrDefault();
+                    if (browse == null || !browse.Visible) return;
+                    Application.Idle -= pick;
+                    browse.CurrentFolder = folder;
+                    listed = browse.ListedFiles;
+                    browse.ShapeFileUnits = UnitValue.Feet;
+                    browse.SelectFile("pipeline.dxf");
+                    browse.Accept();
+                };
+                Application.Idle += pick;
+                Reflect.Field<StandardButton>(dialog, "m_BrowseButton").PerformClick();
+
+                Assert.Equal(new[] { "pipeline.dxf" }, listed);
+                Assert.Equal(Path.Combine(folder, "pipeline.dxf") + ">pipeline_ft.dxf", Assert.Single(transfer.Sent));
+                Table table = Reflect.Field<Table>(dialog, "m_FileTable");
+                Assert.Equal("pipeline_ft", Assert.Single(table.TableModel.Rows).Cells[0].Text);
+                Assert.Equal("pipeline_ft", dialog.Controls.Find("m_FileTextBox", true).Single().Text);
+                dialog.Close();
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+
         [Fact]
         public void UIControls030_DrawAndBehaveAsTheirCodeSays()
         {
@@ -227,7 +313,7 @@ namespace UIControls.Tests
         }
 
         [Fact]
-        public void GraphControl_HoldsChannelsPeaksAndAxes_ReportsAPeakDrag_AndSavesItsImage()
+        public void GraphControl_HoldsChannelsPeaksAndAxes_ReportsPeakEdits_AndSavesItsImage()
         {
             GalmeTro.GraphControl graph = new GalmeTro.GraphControl();
             using (Form form = Host(graph, new Size(840, 420)))
@@ -260,6 +346,13 @@ namespace UIControls.Tests
                 Assert.Equal("P1", movedPeak);
                 Assert.Equal(6.0, movedTo, 1);
                 Assert.Equal(movedTo, plot.Annotations.OfType<PlotAnnotationLine>().Single().Point1X);
+
+                double addedAt = double.NaN;
+                graph.OnAddManualRB += (sender, xValue) => addedAt = xValue;
+                graph.DisplayMode = GalmeTro.GraphControl.GraphControlDisplayMode.AddMRB;
+                plot.Refresh();
+                Mouse(plot, "OnMouseClick", (int)plot.XAxes[0].PixelOf(3.0), plot.DataArea.Top + 20);
+                Assert.Equal(3.0, addedAt, 1);
 
                 string file = Path.Combine(Path.GetTempPath(), "graph-" + Guid.NewGuid().ToString("N") + ".png");
                 try

@@ -293,7 +293,7 @@ namespace TALRARIO.Common
                             return LocalizedStrings.GetLocalizedString("IDS_CUP3");
                         case CupTypes.Cup4:
                             return LocalizedStrings.GetLocalizedString("IDS_CUP4");
-                        case CupTypes.Stock:
+                        case CupTypes.STOCK:
                             return LocalizedStrings.GetLocalizedString("IDS_STOCK");
                     }
                     // This value is used only when the configured cup type matches none of the

@@ -16,8 +16,6 @@ namespace TALRARIO.Common
             ((System.ComponentModel.ISupportInitialize)(dataGridViewSamples)).BeginInit();
             SuspendLayout();
             dataGridViewSamples.Name = "dataGridViewSamples";
-            dataGridViewSamples.AllowUserToAddRows = false;
-            dataGridViewSamples.AllowUserToDeleteRows = false;
             dataGridViewSamples.ColumnHeadersHeightSizeMode = DataGridViewColumnHeadersHeightSizeMode.AutoSize;
             dataGridViewSamples.Dock = DockStyle.Fill;
             Controls.Add(dataGridViewSamples);

@@ -218,8 +218,8 @@ namespace TALRARIO.Controller
             // recomputes them. Saving and notification still happen.
             if (computeRegression)
             {
-                compute_regression(MeasurePeakBy.PEAK_HEIGHT, channelIndex);
-                compute_regression(MeasurePeakBy.PEAK_AREA, channelIndex);
+                compute_regression(MeasurePeakBy.Height, channelIndex);
+                compute_regression(MeasurePeakBy.Area, channelIndex);
                 SaveResultLog();
             }
             // Saving happens before listeners are notified, so a handler that reloads from disk
@@ -262,7 +262,7 @@ namespace TALRARIO.Controller
                         {
                             double conc = calibAna.Stds[indStd].ReplicateResults[indRep].ConcByArea;
                             double areaHeight = calibAna.Stds[indStd].ReplicateResults[indRep].Area;
-                            if (mode == MeasurePeakBy.PEAK_HEIGHT)
+                            if (mode == MeasurePeakBy.Height)
                             {
                                 conc = calibAna.Stds[indStd].ReplicateResults[indRep].ConcByHeight;
                                 areaHeight = calibAna.Stds[indStd].ReplicateResults[indRep].Height;
@@ -291,7 +291,7 @@ namespace TALRARIO.Controller
                 DebugLog.Add("Calib Statistics not found while computing calibration");
                 return;
             }
-            if (((ACA3700MethodData)ActiveConfig.MethodChannels[channelIndex]).MethodCalibration.CurveFittingMethod == CurveFitting.Linear)
+            if (((ACA3700MethodData)ActiveConfig.MethodChannels[channelIndex]).MethodCalibration.CurveFittingMethod == CurveFitting.FirstOrder)
             {
                 // The fit models response = Coeffs[0] + Coeffs[1] * conc, so RF and Offset invert
                 // it to conc = RF * response + Offset. Example: Coeffs {2, 4} give RF 0.25 and
@@ -368,7 +368,7 @@ namespace TALRARIO.Controller
             {
                 switch (fitOrder)
                 {
-                    case CurveFitting.Linear:
+                    case CurveFitting.FirstOrder:
                         {
                             if (calibStatistics.LinearCoeffs[0] == 0 && calibStatistics.LinearCoeffs[1] == 0)
                                 concByCalibration = 0;
@@ -376,7 +376,7 @@ namespace TALRARIO.Controller
                                 concByCalibration = (areaHeight - calibStatistics.LinearCoeffs[0]) / calibStatistics.LinearCoeffs[1];
                         }
                         break;
-                    case CurveFitting.Weighted:
+                    case CurveFitting.WeightedLinear:
                         {
                             if (calibStatistics.WeightedCoeffs[0] == 0 && calibStatistics.WeightedCoeffs[1] == 0)
                             {
@@ -575,8 +575,8 @@ namespace TALRARIO.Controller
             for (int i = 0; i < m_activeCalibration.CalibAnas.Count; ++i)
             {
                 var channelIndex = m_activeCalibration.CalibAnas[i].ChannelIndex;
-                var linearByHeight = m_activeCalibration.CalibAnas[i].GetStatistics(MeasurePeakBy.PEAK_HEIGHT);
-                var linearByArea = m_activeCalibration.CalibAnas[i].GetStatistics(MeasurePeakBy.PEAK_AREA);
+                var linearByHeight = m_activeCalibration.CalibAnas[i].GetStatistics(MeasurePeakBy.Height);
+                var linearByArea = m_activeCalibration.CalibAnas[i].GetStatistics(MeasurePeakBy.Area);
                 for (int j = 0; j < m_activeCalibration.CalibAnas[i].Stds.Count; ++j)
                 {
                     var std = m_activeCalibration.CalibAnas[i].Stds[j];

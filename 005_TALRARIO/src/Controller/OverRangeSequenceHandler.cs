@@ -350,7 +350,7 @@ namespace TALRARIO.Controller
                 var sampleResult = OnlineResultsHandler.Instance.CurrentSequenceResult.GetSampleResult(sampleIndex);
                 // Only Normal samples are re-run. Standards, blanks and check standards never
                 // trigger a dilution.
-                if (sampleResult.SampleType != SampleType.Normal)
+                if (sampleResult.SampleType != SampleType.SPL)
                     return;
 
                 // This resets and recomputes m_highestAreaHeight for this channel on every result.

@@ -160,14 +160,14 @@ namespace TALRARIO.Controller
             // N/A.
             switch (curveFit)
             {
-                case CurveFitting.Linear:
+                case CurveFitting.FirstOrder:
                     curveName = LocalizedStrings.GetLocalizedString("IDS_Print_Linear");
                     // Coefficient index 0 is the constant term. For the linear fits, index 1 is
                     // the slope (RF) and index 0 is the offset.
                     slopeVal = calibAnaStatistics.LinearCoeffs[1].ToString("E");
                     offsetVal = calibAnaStatistics.LinearCoeffs[0].ToString("F8");
                     break;
-                case CurveFitting.Weighted:
+                case CurveFitting.WeightedLinear:
                     curveName = LocalizedStrings.GetLocalizedString("IDS_Print_Weighted_Linear");
                     slopeVal = calibAnaStatistics.WeightedCoeffs[1].ToString("E");
                     offsetVal = calibAnaStatistics.WeightedCoeffs[0].ToString("F8");
@@ -510,7 +510,7 @@ namespace TALRARIO.Controller
             for (int itr = 0; itr < mthData.MethodChannels.Count; itr++)
             {
                 // Every method channel must be an ACA3700MethodData, or the cast throws.
-                var chanData = (ACA3700MethodData)mthData.MethodChannels[itr];
+                var chanData = mthData.MethodChannels[itr];
                 // Channels are numbered 1-based by list position. Mode is FIA when the valve is
                 // enabled and SFA otherwise.
                 printer.AddLine(new string[] { chanData.Enabled ? "Y" : "N", (itr + 1).ToString(), chanData.MethodName,
@@ -540,7 +540,7 @@ namespace TALRARIO.Controller
 
             for (int itr = 0; itr < mthData.MethodChannels.Count; itr++)
             {
-                var chanData = (ACA3700MethodData)mthData.MethodChannels[itr];
+                var chanData = mthData.MethodChannels[itr];
                 printer.AddLine(new string[] { chanData.Enabled ? "Y" : "N", (itr + 1).ToString(), Enums.ToString(chanData.DetectorType),
                 Enums.ToString(chanData.SignalPolarity),
                 Enums.ToString(chanData.DetectorSettings.SampleGain), Enums.ToString(chanData.DetectorSettings.ReferenceGain),
@@ -699,7 +699,7 @@ namespace TALRARIO.Controller
             printer.AddLine(new string[] { "", LocalizedStrings.GetLocalizedString("IDS_UCS_MOVE_AVG"), signalPeakMarking.Smoothing == Smoothing.MovingAverage ? "Y" : "N", LocalizedStrings.GetLocalizedString("IDS_UCS_POINTS"), signalPeakMarking.MovingAverageSmoothingPoints.ToString() });
             // The Savitsky-Golay row prints MovingAverageSmoothingPoints, the same count as the
             // moving-average row.
-            printer.AddLine(new string[] { "", LocalizedStrings.GetLocalizedString("IDS_UCS_SAVITSKY_GOLEY"), signalPeakMarking.Smoothing == Smoothing.SavitskyGoley ? "Y" : "N", LocalizedStrings.GetLocalizedString("IDS_UCS_POINTS"), signalPeakMarking.MovingAverageSmoothingPoints.ToString() });
+            printer.AddLine(new string[] { "", LocalizedStrings.GetLocalizedString("IDS_UCS_SAVITSKY_GOLEY"), signalPeakMarking.Smoothing == Smoothing.SavitskyGolay ? "Y" : "N", LocalizedStrings.GetLocalizedString("IDS_UCS_POINTS"), signalPeakMarking.MovingAverageSmoothingPoints.ToString() });
             printer.AddLine(new string[] { LocalizedStrings.GetLocalizedString("IDS_UCS_SYNC_PEAK_MARK") });
             printer.AddLine(new string[] { "", LocalizedStrings.GetLocalizedString("IDS_UCS_REC_PEAK_RISE_BY_RISE"), signalPeakMarking.RiseSlopCountPerSec.ToString() });
             printer.AddLine(new string[] { "", LocalizedStrings.GetLocalizedString("IDS_PRINT_TOTAL_COUNT"), signalPeakMarking.RiseDuration.ToString() });

@@ -79,10 +79,10 @@ namespace TALRARIO.Model
             // On failure rowNumber keeps its value. Failure shows either as a non-RECEIVED result
             // or as an empty buffer.
             List<ushort> buffer = new List<ushort>();
-            ComPort.Result uResult = ComPort.Result.RECEIVED;
+            ComPort.Result uResult = ComPort.Result.ReadSuccess;
             ReadRegister(Register.StatusMask, 1, ref buffer, ref uResult);
 
-            if (uResult == ComPort.Result.RECEIVED && buffer.Count > 0)
+            if (uResult == ComPort.Result.ReadSuccess && buffer.Count > 0)
             {
                 rowNumber = buffer[0];
                 return true;
@@ -98,10 +98,10 @@ namespace TALRARIO.Model
         public bool GetColumn(ref ushort columnNumber)
         {
             List<ushort> buffer = new List<ushort>();
-            ComPort.Result uResult = ComPort.Result.RECEIVED;
+            ComPort.Result uResult = ComPort.Result.ReadSuccess;
             ReadRegister(Register.StatusMask, 1, ref buffer, ref uResult);
 
-            if (uResult == ComPort.Result.RECEIVED && buffer.Count > 0)
+            if (uResult == ComPort.Result.ReadSuccess && buffer.Count > 0)
             {
                 columnNumber = buffer[0];
                 return true;
@@ -117,10 +117,10 @@ namespace TALRARIO.Model
         public bool GetDepth(ref ushort depth)
         {
             List<ushort> buffer = new List<ushort>();
-            ComPort.Result uResult = ComPort.Result.RECEIVED;
+            ComPort.Result uResult = ComPort.Result.ReadSuccess;
             ReadRegister(Register.StatusMask, 1, ref buffer, ref uResult);
 
-            if (uResult == ComPort.Result.RECEIVED && buffer.Count > 0)
+            if (uResult == ComPort.Result.ReadSuccess && buffer.Count > 0)
             {
                 depth = buffer[0];
                 return true;
@@ -136,10 +136,10 @@ namespace TALRARIO.Model
         public bool GetTraySize(ref ushort traySize)
         {
             List<ushort> buffer = new List<ushort>();
-            ComPort.Result uResult = ComPort.Result.RECEIVED;
+            ComPort.Result uResult = ComPort.Result.ReadSuccess;
             ReadRegister(Register.StatusMask, 1, ref buffer, ref uResult);
 
-            if (uResult == ComPort.Result.RECEIVED && buffer.Count > 0)
+            if (uResult == ComPort.Result.ReadSuccess && buffer.Count > 0)
             {
                 traySize = buffer[0];
                 return true;
@@ -319,7 +319,7 @@ namespace TALRARIO.Model
 
             // The standard rack is fixed at 10 vials here, so vials 901 and up resolve in
             // StdRack10.
-            TrayStandardPosition trayStandardPos = TrayStandardPosition.STRSTDPOS_10_VIALS;
+            TrayStandardPosition trayStandardPos = TrayStandardPosition.position10;
             XYZPosition posXYZ = ACA3700AutoSampler.InstancePrimary.TrayDefinitions.GetPosition(activeMethodSettings.SamplerType, activeMethodSettings.TraySamplerOption, trayStandardPos, vialNumber);
             if (posXYZ == null)
             {
@@ -349,10 +349,10 @@ namespace TALRARIO.Model
         public bool GetCetacVersion(ref ushort uCetacVersion)
         {
             List<ushort> buffer = new List<ushort>();
-            ComPort.Result uResult = ComPort.Result.RECEIVED;
+            ComPort.Result uResult = ComPort.Result.ReadSuccess;
             ReadRegister(Register.CetacVersion, 1, ref buffer, ref uResult);
 
-            if (uResult != ComPort.Result.RECEIVED || buffer.Count < 1)
+            if (uResult != ComPort.Result.ReadSuccess || buffer.Count < 1)
             {
                 return false;
             }
@@ -390,16 +390,16 @@ namespace TALRARIO.Model
             // file is read, leaving the previously loaded trays in place.
             switch (currentSamplerType)
             {
-                case SamplerTypes.AUTOSAMPLER_CETAC3090:
+                case SamplerTypes.Sampler3090:
                     strTrayFile = "oi3090";
                     break;
                 case SamplerTypes.AUTOSAMPLER_CETAC3300SX:
                     strTrayFile = "oi3360";
                     break;
-                case SamplerTypes.AUTOSAMPLER_CETAC3180HDX:
+                case SamplerTypes.Sampler3180:
                     strTrayFile = "oi3180";
                     break;
-                case SamplerTypes.AUTOSAMPLER_CETAC3360PLUS:
+                case SamplerTypes.Sampler3360Plus:
                     strTrayFile = "oi3360plus";
                     break;
                 default:

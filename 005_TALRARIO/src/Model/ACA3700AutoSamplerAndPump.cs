@@ -127,7 +127,7 @@ namespace TALRARIO.Model
         {                        
             Hardware.ReadRegister(this.m_boardAddress, (byte)registerAddress, nCount, ref lstValues, ref result, true);
             // True only when the transfer succeeded and returned at least one value.
-            return result == ComPort.Result.Success && lstValues.Count>0;
+            return result == ComPort.Result.ReadSuccess && lstValues.Count>0;
             
         }
 
@@ -148,9 +148,9 @@ namespace TALRARIO.Model
         public bool GetStatusMask(ref ushort statusMask)
         {            
             List<ushort> lstValues = new List<ushort>();
-            ComPort.Result result = ComPort.Result.Success;
+            ComPort.Result result = ComPort.Result.ReadSuccess;
             this.ReadRegister(Register.StatusMask, 1, ref lstValues, ref result);
-            if (result == ComPort.Result.Success && lstValues.Count > 0)
+            if (result == ComPort.Result.ReadSuccess && lstValues.Count > 0)
             {
                 // statusMask is written only on success; otherwise the caller's value is kept. The
                 // two revision getters below follow the same rule.
@@ -170,9 +170,9 @@ namespace TALRARIO.Model
         public bool GetFirmwareRevision(ref ushort firmwareRevision)
         {
             List<ushort> lstValues = new List<ushort>();
-            ComPort.Result result = ComPort.Result.Success;
+            ComPort.Result result = ComPort.Result.ReadSuccess;
             this.ReadRegister(Register.FirmWareRev, 1, ref lstValues, ref result);
-            if (result == ComPort.Result.Success && lstValues.Count > 0)
+            if (result == ComPort.Result.ReadSuccess && lstValues.Count > 0)
             {
                 firmwareRevision = lstValues[0];
                 return true;
@@ -190,9 +190,9 @@ namespace TALRARIO.Model
         public bool GetPCARevision(ref ushort pcaRevision)
         {            
             List<ushort> lstValues = new List<ushort>();
-            ComPort.Result result = ComPort.Result.Success;
+            ComPort.Result result = ComPort.Result.ReadSuccess;
             this.ReadRegister(Register.PCARev, 1, ref lstValues, ref result);
-            if (result == ComPort.Result.Success && lstValues.Count > 0)
+            if (result == ComPort.Result.ReadSuccess && lstValues.Count > 0)
             {
                 pcaRevision = lstValues[0];
                 return true;
@@ -206,12 +206,12 @@ namespace TALRARIO.Model
         public void GetBoardInfo(ref string strFWRev, ref string strPCARev)
         {
             List<ushort> lstValues = new List<ushort>();
-            ComPort.Result result = ComPort.Result.Success;
+            ComPort.Result result = ComPort.Result.ReadSuccess;
             // FirmWareRev (0x14) and PCARev (0x15) are adjacent, so one read of two registers
             // returns both. Moving either address breaks this method.
             this.ReadRegister(Register.FirmWareRev, 2, ref lstValues, ref result);
             // On a failed read or fewer than two values, both strings keep the caller's values.
-            if (result != ComPort.Result.Success || lstValues.Count < 2)
+            if (result != ComPort.Result.ReadSuccess || lstValues.Count < 2)
             {
                 return;
             }

@@ -55,10 +55,10 @@ namespace TALRARIO.Model
         public bool GetIsmatecSetSpeed(ref ushort ismatecSetSpeed)
         {
             List<ushort> buffer = new List<ushort>();
-            ComPort.Result uResult = ComPort.Result.RECEIVED;
+            ComPort.Result uResult = ComPort.Result.ReadSuccess;
             ReadRegister(Register.IsmatecSetSpeed, 1, ref buffer, ref uResult);
 
-            if (uResult == ComPort.Result.RECEIVED && buffer.Count > 0)
+            if (uResult == ComPort.Result.ReadSuccess && buffer.Count > 0)
             {
                 ismatecSetSpeed = buffer[0];
                 return true;
@@ -80,10 +80,10 @@ namespace TALRARIO.Model
         public bool GetIsmatecCurrentSpeed(ref ushort ismatecCurrentSpeed)
         {
             List<ushort> buffer = new List<ushort>();
-            ComPort.Result uResult = ComPort.Result.RECEIVED;
+            ComPort.Result uResult = ComPort.Result.ReadSuccess;
             ReadRegister(Register.IsmatecCurrentSpeed, 1, ref buffer, ref uResult);
 
-            if (uResult == ComPort.Result.RECEIVED && buffer.Count > 0)
+            if (uResult == ComPort.Result.ReadSuccess && buffer.Count > 0)
             {
                 ismatecCurrentSpeed = buffer[0];
                 return true;
@@ -142,10 +142,10 @@ namespace TALRARIO.Model
         public bool GetIsamtecVersion(ref ushort uIsmatecVersion)
         {
             List<ushort> buffer = new List<ushort>();
-            ComPort.Result uResult = ComPort.Result.RECEIVED;
+            ComPort.Result uResult = ComPort.Result.ReadSuccess;
             ReadRegister(Register.IsmatecVersion, 1, ref buffer, ref uResult);
 
-            if (uResult != ComPort.Result.RECEIVED || buffer.Count < 1)
+            if (uResult != ComPort.Result.ReadSuccess || buffer.Count < 1)
             {
                 return false;
             }

@@ -347,7 +347,7 @@ namespace TALRARIO.Model
             if (trayId == 9)
             {
                 strTrayName = "StdRack";
-                if (trayStdPos == TrayStandardPosition.STRSTDPOS_12_VIALS)
+                if (trayStdPos == TrayStandardPosition.position12)
                 {
                     strTrayName = strTrayName + "12";
                 }
@@ -361,12 +361,12 @@ namespace TALRARIO.Model
                 strTrayName = "Sample";
 
                 //For this autosampler, when trayId is greater than 1, there is no mapping between trayId and vial_id.
-                if (samplerType == SamplerTypes.AUTOSAMPLER_CETAC3090 && trayId > 1)
+                if (samplerType == SamplerTypes.Sampler3090 && trayId > 1)
                 {
                     return null;
                 }
 
-                if (traySplPos[trayId-1] == TraySamplePositions.STRSMPPOS_VIAL_90)
+                if (traySplPos[trayId-1] == TraySamplePositions.Standard90pos)
                 {
                     strTrayName = strTrayName + "90";
                 }

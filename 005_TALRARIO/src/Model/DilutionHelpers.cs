@@ -56,13 +56,13 @@ namespace TALRARIO.Model
         #endregion
 
         #region Public Fields
-        private RSTMethodAutoDilutor.CupSize m_dilutionCupSize = RSTMethodAutoDilutor.CupSize.CUP30000_ML;
+        private RSTMethodAutoDilutor.CupSize m_dilutionCupSize = RSTMethodAutoDilutor.CupSize.Cup30ml;
         public RSTMethodAutoDilutor.CupSize DilutionCupSize => m_dilutionCupSize;
 
         private int m_dilutionCupLocation;
         public int DilutionCupLocation => m_dilutionCupLocation;
 
-        private RSTMethodAutoDilutor.CupSize m_stockCupSize = RSTMethodAutoDilutor.CupSize.CUP30000_ML;
+        private RSTMethodAutoDilutor.CupSize m_stockCupSize = RSTMethodAutoDilutor.CupSize.Cup30ml;
         public RSTMethodAutoDilutor.CupSize StockCupSize => m_stockCupSize;
 
         private int m_stockCupLocation;
@@ -436,8 +436,8 @@ namespace TALRARIO.Model
                 return dilutionSequenceRow;
             }
             int dilStockCuploc = 0;
-            RSTMethodAutoDilutor.CupSize dilCupSize = RSTMethodAutoDilutor.CupSize.CUP30000_ML;
-            RSTMethodAutoDilutor.CupSize stockCupSize = RSTMethodAutoDilutor.CupSize.CUP30000_ML;
+            RSTMethodAutoDilutor.CupSize dilCupSize = RSTMethodAutoDilutor.CupSize.Cup30ml;
+            RSTMethodAutoDilutor.CupSize stockCupSize = RSTMethodAutoDilutor.CupSize.Cup30ml;
             int needleDepth = OnlineActiveConfig.ConfigData.SamplerSettings.STOCKNeedleDepth;
             double dilFactor = 0.0;
             int dilVialpos = sequence.VialPosition;
@@ -478,20 +478,20 @@ namespace TALRARIO.Model
                 switch (cupTypesnDepthConfig.CupTypesnDepth)
                 {
                     case CupTypesnDepths.DILUENT_CUPS_12ML:
-                        stockCupSize = RSTMethodAutoDilutor.CupSize.CUP12000_ML;
-                        dilCupSize = RSTMethodAutoDilutor.CupSize.CUP12000_ML;
+                        stockCupSize = RSTMethodAutoDilutor.CupSize.Cup12ml;
+                        dilCupSize = RSTMethodAutoDilutor.CupSize.Cup12ml;
                         break;
                     case CupTypesnDepths.DILUENT_CUPS_2ML:
-                        stockCupSize = RSTMethodAutoDilutor.CupSize.CUP2000_ML;
-                        dilCupSize = RSTMethodAutoDilutor.CupSize.CUP2000_ML;
+                        stockCupSize = RSTMethodAutoDilutor.CupSize.Cup2ml;
+                        dilCupSize = RSTMethodAutoDilutor.CupSize.Cup2ml;
                         break;
                     case CupTypesnDepths.DILUENT_CUPS_4ML:
-                        stockCupSize = RSTMethodAutoDilutor.CupSize.CUP4000_ML;
-                        dilCupSize = RSTMethodAutoDilutor.CupSize.CUP4000_ML;
+                        stockCupSize = RSTMethodAutoDilutor.CupSize.Cup4ml;
+                        dilCupSize = RSTMethodAutoDilutor.CupSize.Cup4ml;
                         break;
                     case CupTypesnDepths.DILUENT_CUPS_8ML:
-                        stockCupSize = RSTMethodAutoDilutor.CupSize.CUP8000_ML;
-                        dilCupSize = RSTMethodAutoDilutor.CupSize.CUP8000_ML;
+                        stockCupSize = RSTMethodAutoDilutor.CupSize.Cup8ml;
+                        dilCupSize = RSTMethodAutoDilutor.CupSize.Cup8ml;
                         break;
                     default:
                         break;
@@ -501,7 +501,7 @@ namespace TALRARIO.Model
             // 30 ml there, whatever the cup type says.
             if (DilutionHelper.IsStockCupLocation(dilStockCuploc))
             {
-                stockCupSize = RSTMethodAutoDilutor.CupSize.CUP30000_ML;
+                stockCupSize = RSTMethodAutoDilutor.CupSize.Cup30ml;
             }
             DebugLog.Add(string.Format("PopulateDilutionSequence: needleDepth:{0}", needleDepth));
             DebugLog.Add(string.Format("PopulateDilutionSequence: stockCupSize:{0}", stockCupSize));
@@ -560,54 +560,54 @@ namespace TALRARIO.Model
 
             //--check dilution volume
             errorMessage = LocalizedStrings.GetLocalizedString("IDS_DILUTOR_DIL_VOL_ERROR");
-            if (!IsValidRange(ref errorMessage, RSTMethodAutoDilutor.CupSize.CUP30000_ML, minDil, maxDil, config.DilVolume30ml))
+            if (!IsValidRange(ref errorMessage, RSTMethodAutoDilutor.CupSize.Cup30ml, minDil, maxDil, config.DilVolume30ml))
             {
                 return false;
             }
 
-            if (!IsValidRange(ref errorMessage, RSTMethodAutoDilutor.CupSize.CUP12000_ML, minDil, maxDil, config.DilVolume12ml))
+            if (!IsValidRange(ref errorMessage, RSTMethodAutoDilutor.CupSize.Cup12ml, minDil, maxDil, config.DilVolume12ml))
             {
                 return false;
             }
 
-            if (!IsValidRange(ref errorMessage, RSTMethodAutoDilutor.CupSize.CUP8000_ML, minDil, maxDil, config.DilVolume8ml))
+            if (!IsValidRange(ref errorMessage, RSTMethodAutoDilutor.CupSize.Cup8ml, minDil, maxDil, config.DilVolume8ml))
             {
                 return false;
             }
 
-            if (!IsValidRange(ref errorMessage, RSTMethodAutoDilutor.CupSize.CUP4000_ML, minDil, maxDil, config.DilVolume4ml))
+            if (!IsValidRange(ref errorMessage, RSTMethodAutoDilutor.CupSize.Cup4ml, minDil, maxDil, config.DilVolume4ml))
             {
                 return false;
             }
 
-            if (!IsValidRange(ref errorMessage, RSTMethodAutoDilutor.CupSize.CUP2000_ML, minDil, maxDil, config.DilVolume2ml))
+            if (!IsValidRange(ref errorMessage, RSTMethodAutoDilutor.CupSize.Cup2ml, minDil, maxDil, config.DilVolume2ml))
             {
                 return false;
             }
 
             //----check---stock volume
             errorMessage = LocalizedStrings.GetLocalizedString("IDS_DILUTOR_STOCK_VOL_ERROR");
-            if (!IsValidRange(ref errorMessage, RSTMethodAutoDilutor.CupSize.CUP30000_ML, minStock, maxStock, config.STOKVolume30ml))
+            if (!IsValidRange(ref errorMessage, RSTMethodAutoDilutor.CupSize.Cup30ml, minStock, maxStock, config.STOKVolume30ml))
             {
                 return false;
             }
 
-            if (!IsValidRange(ref errorMessage, RSTMethodAutoDilutor.CupSize.CUP12000_ML, minStock, maxStock, config.STOKVolume12ml))
+            if (!IsValidRange(ref errorMessage, RSTMethodAutoDilutor.CupSize.Cup12ml, minStock, maxStock, config.STOKVolume12ml))
             {
                 return false;
             }
 
-            if (!IsValidRange(ref errorMessage, RSTMethodAutoDilutor.CupSize.CUP8000_ML, minStock, maxStock, config.STOKVolume8ml))
+            if (!IsValidRange(ref errorMessage, RSTMethodAutoDilutor.CupSize.Cup8ml, minStock, maxStock, config.STOKVolume8ml))
             {
                 return false;
             }
 
-            if (!IsValidRange(ref errorMessage, RSTMethodAutoDilutor.CupSize.CUP4000_ML, minStock, maxStock, config.STOKVolume4ml))
+            if (!IsValidRange(ref errorMessage, RSTMethodAutoDilutor.CupSize.Cup4ml, minStock, maxStock, config.STOKVolume4ml))
             {
                 return false;
             }
 
-            if (!IsValidRange(ref errorMessage, RSTMethodAutoDilutor.CupSize.CUP2000_ML, minStock, maxStock, config.STOKVolume2ml))
+            if (!IsValidRange(ref errorMessage, RSTMethodAutoDilutor.CupSize.Cup2ml, minStock, maxStock, config.STOKVolume2ml))
             {
                 return false;
             }

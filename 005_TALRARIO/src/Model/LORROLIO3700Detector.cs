@@ -67,11 +67,6 @@ namespace TALRARIO.Model
 
 
         /// <summary>
-        /// Delegate to hold a method to the OnDetectorRawDataread event
-        /// </summary>
-        public delegate void _OnDetectorRawDataRead(object? sender, int channelIndex, double signalPhotoSample, double signalPhotoReference, double signalGeneralSample);
-
-        /// <summary>
         /// OnDetectorRawDataread event handler
         /// </summary>
         public static event _OnDetectorRawDataRead? OnDetectorRawDataRead;
@@ -108,7 +103,7 @@ namespace TALRARIO.Model
             /// </summary>
             public void SetLastSIgnalValues(double signalPhotoSample, double signalPhotoReference, double signalGeneralSample)
             {
-                if (this.DetectorType == DetectorTypes.UV)
+                if (this.DetectorType == DetectorTypes.Photometric)
                 {
                     LastSignalSample = signalPhotoSample;
                     LastSignalReference = signalPhotoReference;
@@ -128,7 +123,7 @@ namespace TALRARIO.Model
                 outputValueSample = 0;
                 outputValueReference = 0;
 
-                if (this.DetectorType == DetectorTypes.UV)
+                if (this.DetectorType == DetectorTypes.Photometric)
                 {
                     outputValueSample = ((double)LastSignalSample / Math.Pow(2, 23)) * 100;
                     outputValueReference = ((double)LastSignalReference / Math.Pow(2, 23)) * 100;
@@ -151,7 +146,7 @@ namespace TALRARIO.Model
                     double outputReference = 0;
                     CalculateOutputs(out outputSample, out outputReference);
 
-                    if (this.DetectorType == DetectorTypes.UV)
+                    if (this.DetectorType == DetectorTypes.Photometric)
                     {
                         outputValueSample = String.Format("{0:f3}% (@{1}x)", outputSample, Math.Pow(2, sampleGain - 1));
                         outputValueReference = String.Format("{0:f3}% (@{1}x)", outputReference, Math.Pow(2, referenceGain - 1));
@@ -245,8 +240,8 @@ namespace TALRARIO.Model
                 else
                 {
                     m_bBoardInfo[i].IsEnabled = false;
-                    m_bBoardInfo[i].DetectorType = DetectorTypes.AMP;
-                    m_bBoardInfo[i].Polarity = SignalPolarity.Positive;
+                    m_bBoardInfo[i].DetectorType = DetectorTypes.Amperometric;
+                    m_bBoardInfo[i].Polarity = SignalPolarity.Normal;
                 }
 
 
@@ -274,13 +269,13 @@ namespace TALRARIO.Model
 
         private static DetectorTypes GetDetectorType(int channelIndex)
         {
-            if (channelIndex < 0 || channelIndex >= (3 * 2)) return DetectorTypes.UV;
+            if (channelIndex < 0 || channelIndex >= (3 * 2)) return DetectorTypes.Photometric;
             return m_bBoardInfo[channelIndex].DetectorType;
         }
 
         private static SignalPolarity GetDetectorPolarity(int channelIndex)
         {
-            if (channelIndex < 0 || channelIndex >= (3 * 2)) return SignalPolarity.Positive;
+            if (channelIndex < 0 || channelIndex >= (3 * 2)) return SignalPolarity.Normal;
             return m_bBoardInfo[channelIndex].Polarity;
         }
 
@@ -326,12 +321,12 @@ namespace TALRARIO.Model
             ReadRegister(channelIndex, fromRegister, 48, ref lstValues, ref result);
             // lstValues[0] is only read after a successful result, so an empty list is never
             // indexed here.
-            if (result != ComPort.Result.Successful) return;
+            if (result != ComPort.Result.ReadSuccess) return;
             int readCount = (int)lstValues[0];
 
             
             int polarityMultiplier = 1;
-            if (GetDetectorPolarity(channelIndex) == SignalPolarity.Negative)
+            if (GetDetectorPolarity(channelIndex) == SignalPolarity.Inverted)
             {
                 polarityMultiplier = -1;
             }
@@ -435,7 +430,7 @@ namespace TALRARIO.Model
         private static void ReadSignalValues(int channelIndex, int nCount, ref List<double> lstValuesPhotoSignal, ref List<double> lstValuesGeneral, ref ComPort.Result result)
         {
             ReadPrimarySignalRegisters(channelIndex, nCount, ref lstValuesPhotoSignal, ref lstValuesGeneral, ref result);
-            if (result == ComPort.Result.SetupSuccessReadFail)
+            if (result == ComPort.Result.ReadFailed)
             {
                 //try to read values from backup registers
                 lstValuesPhotoSignal.Clear();
@@ -456,7 +451,7 @@ namespace TALRARIO.Model
             // Serialises use of the shared static lists across threads.
             lock (m_lock)
             {
-                ComPort.Result result = ComPort.Result.Successful;
+                ComPort.Result result = ComPort.Result.ReadSuccess;
                 m_lstValuesPhotoSignal!.Clear();
                 m_lstValuesGeneral!.Clear();
                 try
@@ -466,7 +461,7 @@ namespace TALRARIO.Model
 
                     for (int i = 0; i < m_lstValuesPhotoSignal.Count; i++)
                     {
-                        if (GetDetectorType(channelIndex) == DetectorTypes.UV)
+                        if (GetDetectorType(channelIndex) == DetectorTypes.Photometric)
                         {
                             lstDValues.Add(m_lstValuesPhotoSignal[i]);
                         }
@@ -482,7 +477,7 @@ namespace TALRARIO.Model
                     return false;
                 }
 
-                return (result == ComPort.Result.Successful);
+                return (result == ComPort.Result.ReadSuccess);
             }
         }
 
@@ -548,7 +543,7 @@ namespace TALRARIO.Model
             if (!IsChannelEnabled(channelIndex)) return false;
 
             List<ushort> lstValues = new List<ushort>();
-            ComPort.Result result = ComPort.Result.Successful;
+            ComPort.Result result = ComPort.Result.ReadSuccess;
 
             //Read the status register to see if the detector is present
             ReadRegister(channelIndex, Register.StatusMask, 1, ref lstValues, ref result);
@@ -559,7 +554,7 @@ namespace TALRARIO.Model
                 status = lstValues[0];
             }
             lstValues.Clear();
-            return ((result == ComPort.Result.Successful) && bHasValue);
+            return ((result == ComPort.Result.ReadSuccess) && bHasValue);
         }
 
         public static int GetStatus(int channelIndex)
@@ -599,7 +594,7 @@ namespace TALRARIO.Model
             fwRev = "";
             if (!IsChannelEnabled(channelIndex)) return false;
             List<ushort> lstValues = new List<ushort>();
-            ComPort.Result result = ComPort.Result.Successful;
+            ComPort.Result result = ComPort.Result.ReadSuccess;
 
             //Read the firmware and PCA revision registers
             ReadRegister(channelIndex, Register.FWRevision, 2, ref lstValues, ref result);
@@ -609,7 +604,7 @@ namespace TALRARIO.Model
                 pcaRev = CurrentHWStatus.GetRevCode(lstValues[1]);
             }
             lstValues.Clear();
-            return (result == ComPort.Result.Successful);
+            return (result == ComPort.Result.ReadSuccess);
         }
 
         public static string GetFWRev(int channelIndex)
@@ -792,10 +787,10 @@ namespace TALRARIO.Model
             ushort regValue = 0;
             switch (configMode)
             {
-                case DetectorTypes.UV:
+                case DetectorTypes.Photometric:
                     regValue = (ushort)DetectorMode.Photometric;
                     break;
-                case DetectorTypes.AMP:
+                case DetectorTypes.Amperometric:
                     regValue = (ushort)DetectorMode.Amperometric;
                     break;
                 case DetectorTypes.ISE:

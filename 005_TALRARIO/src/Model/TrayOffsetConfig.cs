@@ -10,6 +10,15 @@ namespace TALRARIO.Model
     [Serializable()]
     public class TrayOffsetConfig : OIC3700Data
     {
+        /// <summary>
+        /// Index of the two offset points of a tray (TrayOffset.Offset): the 60 and the 90 position tray.
+        /// </summary>
+        public enum TrayOffsetIndex
+        {
+            OI90427_60_60 = 0,
+            OI90419_01_90 = 1
+        }
+
 
         private List<TrayOffset> m_lstTrayOffsets;
         public List<TrayOffset> TrayOffsets

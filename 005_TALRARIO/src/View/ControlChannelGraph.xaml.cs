@@ -55,7 +55,7 @@ namespace TALRARIO.View
             }
         }
 
-        RSTReader.MeasurePeakBy m_measurePeakBy = RSTReader.MeasurePeakBy.PeakHeight;
+        RSTReader.MeasurePeakBy m_measurePeakBy = RSTReader.MeasurePeakBy.Height;
         public RSTReader.MeasurePeakBy MeasurePeakBy
         {
             get
@@ -224,7 +224,7 @@ namespace TALRARIO.View
             failedStyle.Triggers.Add(trigger_fail_result);
 
             dgTable.RowStyle = failedStyle;
-            plot.DisplayMode = GalmeTro.GraphControl.GraphControlDisplayMode.COUNTS_PER_SECOND;
+            plot.DisplayMode = GalmeTro.GraphControl.GraphControlDisplayMode.Select;
             // Thread starts are created once and reused for every manual baseline add or remove.
             tsAddMRB = new ParameterizedThreadStart(AddManualRB);
             tsRemoveMRB = new ParameterizedThreadStart(RemoveManualRB);
@@ -720,11 +720,11 @@ namespace TALRARIO.View
             if (result != null)
             {
                 List<double> listYValuesNew = result.RawData.YValues;
-                if (m_peakSettings.Smoothing == Smoothing.MOVING_AVERAGE)
+                if (m_peakSettings.Smoothing == Smoothing.MovingAverage)
                 {
                     listYValuesNew = OfflineResultsHandler.GetSmoothedData(result.RawData.YValues, m_peakSettings.MovingAverageSmoothingPoints);
                 }
-                else if (m_peakSettings.Smoothing == Smoothing.SG)
+                else if (m_peakSettings.Smoothing == Smoothing.SavitskyGolay)
                 {
                     listYValuesNew = SovitskyGolay.GetSmoothedValue(result.RawData.YValues, m_peakSettings.SavitskyGolaySmoothingPoints);
                 }
@@ -975,7 +975,7 @@ namespace TALRARIO.View
             RSTReader.RSTMethodPeakSettings pasdSettings = null;
             // While the state machine is active, label settings come from the online detector
             // configuration. Otherwise they come from the offline result's method data.
-            if ((ACA3700StateMachineController.Status != Status.NONE))
+            if ((ACA3700StateMachineController.Status != ACA3700StateMachine.SMStatus.Idle))
             {
                 pasdSettings = ((RSTReader.ACA3700MethodData)OnlineActiveConfig.DetectorSettings[channelIndex]).MethodPeakSettings;
             }
@@ -1142,10 +1142,10 @@ namespace TALRARIO.View
                         case RSTReader.SampleType.EXT_STD_2:
                         case RSTReader.SampleType.EXT_STD_3:
                         case RSTReader.SampleType.EXT_STD_4:
-                        case RSTReader.SampleType.CALIB_STD_1:
-                        case RSTReader.SampleType.CALIB_STD_2:
-                        case RSTReader.SampleType.CALIB_STD_3:
-                        case RSTReader.SampleType.CALIB_STD_4:
+                        case RSTReader.SampleType.STD1:
+                        case RSTReader.SampleType.STD2:
+                        case RSTReader.SampleType.STD3:
+                        case RSTReader.SampleType.STD4:
                         case RSTReader.SampleType.ISI_STD_1:
                         case RSTReader.SampleType.ISI_STD_2:
                         case RSTReader.SampleType.ISI_STD_3:
@@ -1638,7 +1638,7 @@ namespace TALRARIO.View
                     OnFinalUnitChanged();
                 }
             }
-            RSTReader.MeasurePeakBy m_measurePeakBy = RSTReader.MeasurePeakBy.PeakHeight;
+            RSTReader.MeasurePeakBy m_measurePeakBy = RSTReader.MeasurePeakBy.Height;
             public RSTReader.MeasurePeakBy MeasurePeakBy
             {
                 get
@@ -1719,8 +1719,8 @@ namespace TALRARIO.View
                 {
                     RowData[i].MeasurePeakBy = m_measurePeakBy;
                 }
-                SetColumnTitle(ResultFieldEnum.PeakResponse, m_measurePeakBy == MeasurePeakBy.PeakHeight ? LocalizedStrings.GetLocalizedString("IDS_PEAK_HEIGHT") : LocalizedStrings.GetLocalizedString("IDS_PEAK_AREA"));
-                SetColumnTitle(ResultFieldEnum.AvgResponse, m_measurePeakBy == MeasurePeakBy.PeakHeight ? LocalizedStrings.GetLocalizedString("IDS_AVG_HT") : LocalizedStrings.GetLocalizedString("IDS_AVG_AREA"));
+                SetColumnTitle(ResultFieldEnum.PeakResponse, m_measurePeakBy == MeasurePeakBy.Height ? LocalizedStrings.GetLocalizedString("IDS_PEAK_HEIGHT") : LocalizedStrings.GetLocalizedString("IDS_PEAK_AREA"));
+                SetColumnTitle(ResultFieldEnum.AvgResponse, m_measurePeakBy == MeasurePeakBy.Height ? LocalizedStrings.GetLocalizedString("IDS_AVG_HT") : LocalizedStrings.GetLocalizedString("IDS_AVG_AREA"));
             }
 
             /// <summary>

@@ -81,7 +81,7 @@ namespace TALRARIO.View
             }
             else
             {
-                btnFastForward.Visibility = currentStatus == ACA3700StateMachine.SMStatus.RunningSample ? Visibility.Visible : Visibility.Hidden;
+                btnFastForward.Visibility = currentStatus == ACA3700StateMachine.SMStatus.Running ? Visibility.Visible : Visibility.Hidden;
             }
         }
 

@@ -219,7 +219,7 @@ namespace TALRARIO.View
 
             LoadActiveMethod();
 
-            OnlineActiveConfig.Instance.OnActiveConfigChanged += new OnlineActiveConfig._OnActiveConfigChanged(Instance_OnActiveConfigChanged);
+            OnlineActiveConfig.Instance.OnActiveConfigChanged += new _OnActiveConfigChanged(Instance_OnActiveConfigChanged);
 
             OnSMStatusChanged = new Controller.StateMachine._OnSMStatusChanged(ACA3700StateMachineController_OnSMStatusChanged);
             ACA3700StateMachineController.OnSMStatusChanged += OnSMStatusChanged;
@@ -379,7 +379,7 @@ namespace TALRARIO.View
             // The stock must be at least 1.5 times the highest standard's target concentration.
             // With a highest standard of 20, a stock of 30 passes and 29.9 is rejected. Standards
             // are the rows whose SampleType name contains "STD".
-            QualityControlRow stockRow = m_dataSource.MethodQualityControl.QCRows.First(s => s.SampleType == SampleType.Stock);
+            QualityControlRow stockRow = m_dataSource.MethodQualityControl.QCRows.First(s => s.SampleType == SampleType.STOCK);
             if (stockRow != null && stockRow.Included)
             {
                 double highestStandardConc = m_dataSource.MethodQualityControl.QCRows.FindAll(s => s.SampleType.ToString().Contains("STD")).Max(x => x.TargetConcentration);
@@ -396,9 +396,9 @@ namespace TALRARIO.View
             bool saveError = false;
 
             // Collect all data from UI
-            saveError = !ucSignalOrPeakMarking.SaveToDataSource(out errorMsg) ||
-                        !ucCalibrationTable.SaveToDataSource(out errorMsg) ||
-                        !ucMethodConfig.SaveToDataSource(out errorMsg);
+            saveError = !ucSignalOrPeakMarking.SaveToDataSource(ref errorMsg) ||
+                        !ucCalibrationTable.SaveToDataSource(ref errorMsg) ||
+                        !ucMethodConfig.SaveToDataSource(ref errorMsg);
 
             if (saveError)
             {
@@ -531,7 +531,7 @@ namespace TALRARIO.View
                 }
                 if (button != null)
                 {
-                    button.BtnState = BlockButton.State.MouseDown;
+                    button.BtnState = BlockButton.State.Pressed;
                 }
                 m_currTabButton = button;
             }

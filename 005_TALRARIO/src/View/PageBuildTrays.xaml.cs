@@ -551,11 +551,11 @@ namespace TALRARIO.View
 
             var retVal = ctrlSequence.PrintSampleTable(ref errMsg);
 
-            if (retVal == CydaLor.PrinterResult.PrinterResult_Success)
+            if (retVal == CydaLor.PrinterResult.Success)
             {
                 GenUtil.ShowInformation(LocalizedStrings.GetLocalizedString("MSG_DATA_PRINTED_SUCCESS"));
             }
-            else if (retVal == CydaLor.PrinterResult.PrinterResult_InternalError)
+            else if (retVal == CydaLor.PrinterResult.Failure)
             {
                 GenUtil.ShowErrorMessage(LocalizedStrings.GetLocalizedString("MSG_FAILED_TO_PRINT_SMPL_TBL") + errMsg);
             }
@@ -1193,7 +1193,7 @@ namespace TALRARIO.View
             {
                 if (ctrlSequence.Sequence.Rows[rowCount].SampleType == SampleType.MatrixSpikeAndMatrixSpikeDuplicate)
                 {
-                    ctrlSequence.Sequence.Rows[rowCount].SampleType = SampleType.MatrixSpike;
+                    ctrlSequence.Sequence.Rows[rowCount].SampleType = SampleType.MS;
                     if (rowCount > 0)
                     {
                         ctrlSequence.Sequence.Rows[rowCount - 1].SampleType = SampleType.DuplicateMatrixSpike;
@@ -1327,7 +1327,7 @@ namespace TALRARIO.View
         private void CheckForSaveAllowed()
         {
             bool saveAllowed = true;
-            if (ACA3700StateMachineController.Status == ACA3700StateMachine.SMStatus.SMStatus_IDLE)
+            if (ACA3700StateMachineController.Status == ACA3700StateMachine.SMStatus.Idle)
             {
                 saveAllowed = true;
             }

@@ -455,7 +455,7 @@ namespace TALRARIO.View
                 {
                     m_LeftButtonInfos[i].BlockButtonControl.BtnState = NorleZa.ButtonControls.BlockButton.State.Normal;
                 }
-                m_RightButtonInfos[0].BlockButtonControl.BtnState = NorleZa.ButtonControls.BlockButton.State.Press;
+                m_RightButtonInfos[0].BlockButtonControl.BtnState = NorleZa.ButtonControls.BlockButton.State.Pressed;
 
             }
             else if (page >= 0 && page < 6)
@@ -463,7 +463,7 @@ namespace TALRARIO.View
                 for (int i = 0; i < m_channelGraphs.Length; i++)
                 {
                     m_RightButtonInfos[0].BlockButtonControl.BtnState = NorleZa.ButtonControls.BlockButton.State.Normal;
-                    m_LeftButtonInfos[i].BlockButtonControl.BtnState = (i == page) ? NorleZa.ButtonControls.BlockButton.State.Press : NorleZa.ButtonControls.BlockButton.State.Normal;
+                    m_LeftButtonInfos[i].BlockButtonControl.BtnState = (i == page) ? NorleZa.ButtonControls.BlockButton.State.Pressed : NorleZa.ButtonControls.BlockButton.State.Normal;
                     m_channelGraphs[i].Visibility = (i == page) ? System.Windows.Visibility.Visible : System.Windows.Visibility.Collapsed;
                     // Heights come from the dock panel's ActualHeight, which is 0 before the first
                     // layout pass.
@@ -496,7 +496,7 @@ namespace TALRARIO.View
                     }
                 }
                 // Index 6 is the all-channels button in the left list.
-                m_LeftButtonInfos[page].BlockButtonControl.BtnState = NorleZa.ButtonControls.BlockButton.State.Press;
+                m_LeftButtonInfos[page].BlockButtonControl.BtnState = NorleZa.ButtonControls.BlockButton.State.Pressed;
                 m_RightButtonInfos[0].BlockButtonControl.BtnState = NorleZa.ButtonControls.BlockButton.State.Normal;
             }
         }
@@ -576,7 +576,7 @@ namespace TALRARIO.View
                 // for the dilution button added below. Six buttons plus dilution fill the seven
                 // rows.
                 blockButtonControl.SetValue(Grid.RowProperty, (i <= 1) ? i : i + 1);
-                blockButtonControl.Mode = NorleZa.ButtonControls.BlockButton.StateChangeMode.PressRelease;
+                blockButtonControl.Mode = NorleZa.ButtonControls.BlockButton.StateChangeMode.Auto;
                 blockButtonControl.Margin = marginTicknessNotPress;
                 // The view buttons are square-cornered and the control buttons are rounded. The
                 // border thickness below follows the same split, and the stop and pause reset code
@@ -601,7 +601,7 @@ namespace TALRARIO.View
             //Dilution
             BlockButton dilutionBlockButtonControl = new BlockButton();
             dilutionBlockButtonControl.SetValue(Grid.RowProperty, 2);
-            dilutionBlockButtonControl.Mode = NorleZa.ButtonControls.BlockButton.StateChangeMode.PressRelease;
+            dilutionBlockButtonControl.Mode = NorleZa.ButtonControls.BlockButton.StateChangeMode.Auto;
             dilutionBlockButtonControl.Margin = marginTicknessNotPress;
             dilutionBlockButtonControl.CornerRadius = new CornerRadius(5);
             dilutionBlockButtonControl.CaptionFontSize = 12;
@@ -633,7 +633,7 @@ namespace TALRARIO.View
                 if (buttonInfo.Caption == caption && i >= 0 && i < 7)
                 {
                     ShowPage(i);
-                    blockButtonControl.BtnState = NorleZa.ButtonControls.BlockButton.State.Press;
+                    blockButtonControl.BtnState = NorleZa.ButtonControls.BlockButton.State.Pressed;
                     m_currTabButton = blockButtonControl;
                     break;
                 }

@@ -145,10 +145,10 @@ namespace TALRARIO.View
             string errorIncomplete = string.Format(SyviRix.LocalizedStrings.GetLocalizedString("IDS_SMPL_MS_MSD_INCOMPLETE"), startSequenceIndex + 1);
             errorMsg = string.Empty;
 
-            if (sampleType != SampleType.MatrixSpike
-                && sampleType != SampleType.Sample1MatrixSpike
-                && sampleType != SampleType.Sample2MatrixSpike
-                && sampleType != SampleType.Sample3MatrixSpike)
+            if (sampleType != SampleType.MS
+                && sampleType != SampleType.MS1
+                && sampleType != SampleType.MS2
+                && sampleType != SampleType.MS3)
             {
                 errorMsg = errorFirstRow;
                 return false;
@@ -165,26 +165,26 @@ namespace TALRARIO.View
 
             switch (sampleType)
             {
-                case SampleType.MatrixSpike:
-                    if ((sequence.Rows[startSequenceIndex + 1].SampleType == SampleType.MatrixSpikeDuplicate) &&
+                case SampleType.MS:
+                    if ((sequence.Rows[startSequenceIndex + 1].SampleType == SampleType.MSD) &&
                         (sequence.Rows[startSequenceIndex + 2].SampleType == SampleType.SampleDuplicate))
                         return true;
                     errorMsg = errorIncomplete;
                     return false;
-                case SampleType.Sample1MatrixSpike:
-                    if ((sequence.Rows[startSequenceIndex + 1].SampleType == SampleType.Sample1MatrixSpikeDuplicate) &&
+                case SampleType.MS1:
+                    if ((sequence.Rows[startSequenceIndex + 1].SampleType == SampleType.MSD1) &&
                         (sequence.Rows[startSequenceIndex + 2].SampleType == SampleType.Sample1Duplicate))
                         return true;
                     errorMsg = errorIncomplete;
                     return false;
-                case SampleType.Sample2MatrixSpike:
-                    if ((sequence.Rows[startSequenceIndex + 1].SampleType == SampleType.Sample2MatrixSpikeDuplicate) &&
+                case SampleType.MS2:
+                    if ((sequence.Rows[startSequenceIndex + 1].SampleType == SampleType.MSD2) &&
                         (sequence.Rows[startSequenceIndex + 2].SampleType == SampleType.Sample2Duplicate))
                         return true;
                     errorMsg = errorIncomplete;
                     return false;
-                case SampleType.Sample3MatrixSpike:
-                    if ((sequence.Rows[startSequenceIndex + 1].SampleType == SampleType.Sample3MatrixSpikeDuplicate) &&
+                case SampleType.MS3:
+                    if ((sequence.Rows[startSequenceIndex + 1].SampleType == SampleType.MSD3) &&
                         (sequence.Rows[startSequenceIndex + 2].SampleType == SampleType.Sample3Duplicate))
                         return true;
                     errorMsg = errorIncomplete;
@@ -208,17 +208,17 @@ namespace TALRARIO.View
             errMsg = string.Empty;
             for (int i = 0; i < sequence.Rows.Count; i++)
             {
-                if (sequence.Rows[i].SampleType == SampleType.MatrixSpike
-                    || sequence.Rows[i].SampleType == SampleType.MatrixSpikeDuplicate
+                if (sequence.Rows[i].SampleType == SampleType.MS
+                    || sequence.Rows[i].SampleType == SampleType.MSD
                     || sequence.Rows[i].SampleType == SampleType.SampleDuplicate
-                    || sequence.Rows[i].SampleType == SampleType.Sample1MatrixSpike
-                    || sequence.Rows[i].SampleType == SampleType.Sample1MatrixSpikeDuplicate
+                    || sequence.Rows[i].SampleType == SampleType.MS1
+                    || sequence.Rows[i].SampleType == SampleType.MSD1
                     || sequence.Rows[i].SampleType == SampleType.Sample1Duplicate
-                    || sequence.Rows[i].SampleType == SampleType.Sample2MatrixSpike
-                    || sequence.Rows[i].SampleType == SampleType.Sample2MatrixSpikeDuplicate
+                    || sequence.Rows[i].SampleType == SampleType.MS2
+                    || sequence.Rows[i].SampleType == SampleType.MSD2
                     || sequence.Rows[i].SampleType == SampleType.Sample2Duplicate
-                    || sequence.Rows[i].SampleType == SampleType.Sample3MatrixSpike
-                    || sequence.Rows[i].SampleType == SampleType.Sample3MatrixSpikeDuplicate
+                    || sequence.Rows[i].SampleType == SampleType.MS3
+                    || sequence.Rows[i].SampleType == SampleType.MSD3
                     || sequence.Rows[i].SampleType == SampleType.Sample3Duplicate)
                 {
                     // On success the loop's own i++ plus this += 2 moves past the whole three-row
@@ -491,7 +491,7 @@ namespace TALRARIO.View
 
             for (int i = 0; i < m_ButtonInfos.Length; i++)
             {
-                m_ButtonInfos[i].BlockButtonControl.BtnState = (pageIndex == i) ? BlockButton.State.Down : BlockButton.State.Up;
+                m_ButtonInfos[i].BlockButtonControl.BtnState = (pageIndex == i) ? BlockButton.State.Pressed : BlockButton.State.Normal;
             }
         }
 
@@ -608,10 +608,10 @@ namespace TALRARIO.View
             if (currTabButton != null && currTabButton != m_currTabButton)
             {
                 if (m_currTabButton != null)
-                    m_currTabButton.BtnState = BlockButton.State.Up;
+                    m_currTabButton.BtnState = BlockButton.State.Normal;
 
                 if (currTabButton != null)
-                    currTabButton.BtnState = BlockButton.State.Down;
+                    currTabButton.BtnState = BlockButton.State.Pressed;
 
                 m_currTabButton = currTabButton;
             }
@@ -626,16 +626,16 @@ namespace TALRARIO.View
 
             OfflineActiveConfig.ExportConfig.IncludeCalibrationGraph = false;
             PrinterResult printerResult = Print(printer, OfflineActiveConfig.ExportConfig, dtCreatedOn, dtModifiedOn, ref errMsg);
-            if (printerResult == PrinterResult.Done)
+            if (printerResult == PrinterResult.Success)
             {
                 GenUtil.ShowInformation(SyviRix.LocalizedStrings.GetLocalizedString("MSG_DATA_EXPORTED"));
             }
-            else if (printerResult == PrinterResult.Error)
+            else if (printerResult == PrinterResult.Failure)
             {
                 GenUtil.ShowErrorMessage(SyviRix.LocalizedStrings.GetLocalizedString("MSG_FAIL_EXPORT_RESULT") + errMsg);
             }
 
-            return (printerResult == PrinterResult.Done);
+            return (printerResult == PrinterResult.Success);
         }
         private void btnOpen_Click(object sender, RoutedEventArgs e)
         {
@@ -673,17 +673,17 @@ namespace TALRARIO.View
 
                 string errMsg = "";
                 PrinterResult printerResult = Print(printer, OfflineActiveConfig.PrintResultConfig, dtCreatedOn, dtModifiedOn, ref errMsg);
-                if (printerResult == PrinterResult.Done)
+                if (printerResult == PrinterResult.Success)
                 {
                     GenUtil.ShowInformation(SyviRix.LocalizedStrings.GetLocalizedString("MSG_DATA_PRINTED_SUCCESS"));
                 }
-                else if (printerResult == PrinterResult.Error)
+                else if (printerResult == PrinterResult.Failure)
                 {
                     GenUtil.ShowErrorMessage(SyviRix.LocalizedStrings.GetLocalizedString("MSG_FAIL_PRINT_RESULT") + errMsg);
                     DebugLog.Add(SyviRix.LocalizedStrings.GetLocalizedString("MSG_FAIL_PRINT_RESULT") + errMsg);
                 }
 
-                return (printerResult == PrinterResult.Done);
+                return (printerResult == PrinterResult.Success);
             }
 
             return false;
@@ -700,7 +700,7 @@ namespace TALRARIO.View
             if (selectedTabIndex < 0 || selectedTabIndex > 6)
             {
                 errMsg = SyviRix.LocalizedStrings.GetLocalizedString("MSG_INVALID_CHANNEL_SEL");
-                return PrinterResult.Error;
+                return PrinterResult.Failure;
             }
 
             PrepareHeader(selectedTabIndex, config, printer);

@@ -31,7 +31,7 @@ namespace TALRARIO.View
 
                 plot.SetAxesTitles(LocalizedStrings.GetLocalizedString("IDS_TIME"),
                     LocalizedStrings.GetLocalizedString("IDS_DETECTOR_SIGNAL"));
-                plot.DisplayMode = GalmeTro.GraphControl.GraphControlDisplayMode.HorizontalScale;
+                plot.DisplayMode = GalmeTro.GraphControl.GraphControlDisplayMode.Zoom;
                 plot.AddChannel("MyChannel", "Channel1", System.Drawing.Color.Red);
                
                 PeakInfoData peakData = channelData.ResultPeak.ListPeakInfoData[k];

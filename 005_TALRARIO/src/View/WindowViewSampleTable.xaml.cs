@@ -732,10 +732,10 @@ namespace TALRARIO.View
 			PrinterResult res = this.controlSampleTable.PrintSampleTable(ref failedMessage);
 			switch (res)
 			{
-				case PrinterResult.eSuccess:
+				case PrinterResult.Success:
 					GenUtil.ShowInformation(SyviRix.LocalizedStrings.GetLocalizedString("MSG_DATA_PRINTED_SUCCESS"));
 					break;
-				case PrinterResult.eFail:
+				case PrinterResult.Failure:
 					GenUtil.ShowErrorMessage(SyviRix.LocalizedStrings.GetLocalizedString("MSG_FAILED_TO_PRINT_SMPL_TBL") + failedMessage);
 					break;
 			}

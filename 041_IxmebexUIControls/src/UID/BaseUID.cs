@@ -1,6 +1,6 @@
 // Ixmebex.UID: the unique identifiers of the job model (reference frames, devices, observations
 // and data objects). No part of the first commit held this library; it is written from its callers
-// (030, 032, 041, 042 and 070). EObservationSubType lives in 051 (PageInterfaces);
+// (030, 032, 041, 042 and 070). EObservationType and EObservationSubType live in 051 (PageInterfaces);
 // CommonTime is named under Ixmebex.Helpers by its callers.
 using System;
 using System.Threading;
@@ -128,17 +128,6 @@ namespace Ixmebex.UID
     [Serializable] public class PANDeviceUID : DeviceUID { public PANDeviceUID() { } public PANDeviceUID(long value) : base(value) { } }
     [Serializable] public class INSDeviceUID : DeviceUID { public INSDeviceUID() { } public INSDeviceUID(long value) : base(value) { } }
     [Serializable] public class DepthDeviceUID : DeviceUID { public DepthDeviceUID() { } public DepthDeviceUID(long value) : base(value) { } }
-
-    /// <summary>Observation kinds that a subscriber can ask for.</summary>
-    public enum EObservationType
-    {
-        Unknown = 0,
-        ROTObservation,
-        LSQObservation,
-        LBLObservation,
-        DepthObservation,
-        CommsQualityObservation,
-    }
 }
 
 namespace Ixmebex.Helpers

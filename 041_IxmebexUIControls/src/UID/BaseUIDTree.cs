@@ -125,12 +125,12 @@ namespace Ixmebex.UID
             AddNode(child);
         }
 
+        /// <summary>
+        /// UIDs need only be unique among siblings (070 keys observation fields by their subtype
+        /// under each message); lookups by UID return the first node added.
+        /// </summary>
         private void AddNode(BaseUIDNode node)
         {
-            if (node.TreeNodeUID != null && FindNodeByTreeUID(node.TreeNodeUID) != null)
-            {
-                throw new ArgumentException("A node with UID " + node.TreeNodeUID + " is already in the tree");
-            }
             m_Nodes.Add(node);
             if (BuildTreeAsNodesAreAdded)
             {

@@ -538,11 +538,11 @@ namespace TALRARIO.Controller.Results
             List<double> timePointList = rawData.RawData.XValues;
             List<double> rawDataList = rawData.RawData.YValues;
             List<double> smoothedDataList = rawDataList;
-            if (peakSettings.Smoothing == Smoothing.Movingaverage)
+            if (peakSettings.Smoothing == Smoothing.MovingAverage)
             {
                 smoothedDataList = GetSmoothedData(rawDataList, peakSettings.MovingAverageSmoothingPoints);
             }
-            else if (peakSettings.Smoothing == Smoothing.Savitksygolay)
+            else if (peakSettings.Smoothing == Smoothing.SavitskyGolay)
             {
                 smoothedDataList = SovitskyGolay.GetSmoothedValue(rawDataList, peakSettings.SavitskyGolaySmoothingPoints);
             }
@@ -828,11 +828,11 @@ namespace TALRARIO.Controller.Results
             var peakSettings = this.ActiveConfig.GetPeakSettings(channelIndex);
 
             List<double> newList = dataList;
-            if (peakSettings.Smoothing == Smoothing.Movingaverage)
+            if (peakSettings.Smoothing == Smoothing.MovingAverage)
             {
                 newList = GetSmoothedData(dataList, peakSettings.MovingAverageSmoothingPoints);
             }
-            else if (peakSettings.Smoothing == Smoothing.Savitksygolay)
+            else if (peakSettings.Smoothing == Smoothing.SavitskyGolay)
             {
                 newList = SovitskyGolay.GetSmoothedValue(dataList, peakSettings.SavitskyGolaySmoothingPoints);
             }

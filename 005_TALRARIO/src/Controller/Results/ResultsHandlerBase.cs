@@ -400,7 +400,7 @@ namespace TALRARIO.Controller.Results
 
                 // The state machine is only stopped in Online mode; offline results are flagged
                 // only.
-                if (qcrow.Action == QCSetActions.Stop)
+                if (qcrow.Action == QCSetActions.StopRun)
                 {
                     string strOutReason = "";
                     if(DebugLog.EnableLogging == true)
@@ -477,7 +477,7 @@ namespace TALRARIO.Controller.Results
 
         public void CheckForOverRangeSample(RSTMethodChannel mth, SampleResult splResult, ref SampleChannelResult channelResult, ref ReplicateResult replResult)
         {
-            if (!(splResult.SampleType == SampleType.Sample ||
+            if (!(splResult.SampleType == SampleType.SPL ||
                 splResult.SampleType == SampleType.KCL ||
                 splResult.SampleType == SampleType.WBC ||
                 splResult.SampleType == SampleType.RBC ||
@@ -546,7 +546,7 @@ namespace TALRARIO.Controller.Results
                 replResult.Flag = flag;
                 channelResult.Flag = flag;
 
-                if (mth.MethodQualityControl.OverRangeSampleAction == QCSetActions.Stop)
+                if (mth.MethodQualityControl.OverRangeSampleAction == QCSetActions.StopRun)
                 {
                     string strOutReason = "";
                     if (DebugLog.EnableLogging == true)
@@ -1004,7 +1004,7 @@ namespace TALRARIO.Controller.Results
         {
             SampleResult sResult = null;
             if (splResult.SampleType == SampleType.MDil || splResult.SampleType == SampleType.MS)
-                sResult = m_currentSequenceResult.SampleResults.FirstOrDefault(p => p.SampleType == SampleType.Sample &&
+                sResult = m_currentSequenceResult.SampleResults.FirstOrDefault(p => p.SampleType == SampleType.SPL &&
             p.SplName == splResult.SplName && p.SeqRowId < splResult.SeqRowId);
             else if (splResult.SampleType == SampleType.EP || splResult.SampleType == SampleType.KCLMDil)
                 sResult = m_currentSequenceResult.SampleResults.FirstOrDefault(p => p.SampleType == SampleType.KCL
@@ -1026,7 +1026,7 @@ namespace TALRARIO.Controller.Results
         {
             switch(sampleType)
             {
-                case SampleType.Autozero:
+                case SampleType.ZERO:
                 case SampleType.Pos1Sigma:
                 case SampleType.Pos2Sigma:
                 case SampleType.Pos3Sigma:
@@ -1303,11 +1303,11 @@ namespace TALRARIO.Controller.Results
                 }
                 else
                 {
-                    return SampleType.Sample;
+                    return SampleType.SPL;
                 }
             }
             else
-                return SampleType.Sample;
+                return SampleType.SPL;
         }
 
         /// <summary>
@@ -1452,7 +1452,7 @@ namespace TALRARIO.Controller.Results
                         fixedBaselineValue = peakInfo.LowestSignal;
                         lastPeakX = peakInfo.PeakMaxAtX;
                     }
-                    else if (!useFixedBaseline && splType == SampleType.Autozero)
+                    else if (!useFixedBaseline && splType == SampleType.ZERO)
                     {
                         useFixedBaseline = true;
 

@@ -153,8 +153,8 @@ namespace TALRARIO.Controller.StateMachine
                 return true;
             }
 
-            bool bSampleGainSettingChanged = (gainSettings.SampleGain == RSTReader.DetectorGainSettings.Auto);
-            bool bReferenceGainSettingChanged = (gainSettings.ReferenceGain == RSTReader.DetectorGainSettings.Auto);
+            bool bSampleGainSettingChanged = (gainSettings.SampleGain == RSTReader.DetectorGainSettings.GainAuto);
+            bool bReferenceGainSettingChanged = (gainSettings.ReferenceGain == RSTReader.DetectorGainSettings.GainAuto);
             // Adjust gain only if Sample or Reference Gain is set to Auto
             if (!bSampleGainSettingChanged && !bReferenceGainSettingChanged)
             {

@@ -173,7 +173,7 @@ namespace TALRARIO.Controller.StateMachine
                 case SamplerTypes.ACA3650_22_mL:
                     maxTrayPosition = 2;
                     break;
-                case SamplerTypes.ACA3360:
+                case SamplerTypes.Sampler3360:
                 case SamplerTypes.ACA3150_60:
                     maxTrayPosition = 4;
                     break;
@@ -192,7 +192,7 @@ namespace TALRARIO.Controller.StateMachine
                 {
                     // Standard Tray.
                     int maxStdTrayPos = 10; // For ACA3650-10/22 
-                    if ((samplerSettings.SamplerType == SamplerTypes.ACA3360) && (samplerSettings.StandardPosition3360
+                    if ((samplerSettings.SamplerType == SamplerTypes.Sampler3360) && (samplerSettings.StandardPosition3360
                                                                                  == TrayStandardPosition.FourPosition))
                     {
                         maxStdTrayPos = 12;
@@ -220,8 +220,8 @@ namespace TALRARIO.Controller.StateMachine
             // place is not checked here.
             for (int i = 1; i < ActiveSequence.Sequence.Rows.Count; i++)
             {
-                if (ActiveSequence.Sequence.Rows[i].SampleType == SampleType.COSample
-                    && ActiveSequence.Sequence.Rows[i - 1].SampleType != SampleType.SYNCSample)
+                if (ActiveSequence.Sequence.Rows[i].SampleType == SampleType.CO
+                    && ActiveSequence.Sequence.Rows[i - 1].SampleType != SampleType.SYNC)
                 {
                     errMsg = errMsg+ LocalizedStrings.GetLocalizedString("MSG_CO_TYPE_FOLLOW_SYNC_TYPE");
                     return false;

@@ -129,8 +129,8 @@ namespace TALRARIO.Controller.StateMachine
             // sample or the reference gain is Automatic.
             if (methodData.Enabled &&
                 methodData.DetectorType == DetectorTypes.Normal &&
-                    (detectorSettings.SampleGain == DetectorGainSettings.Automatic ||
-                        detectorSettings.ReferenceGain == DetectorGainSettings.Automatic))
+                    (detectorSettings.SampleGain == DetectorGainSettings.GainAuto ||
+                        detectorSettings.ReferenceGain == DetectorGainSettings.GainAuto))
             {
                 return true;
             }

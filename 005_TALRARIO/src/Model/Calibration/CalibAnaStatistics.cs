@@ -372,13 +372,13 @@ namespace TALRARIO.Model.Calibration
             {
                 switch (curveFit)
                 {
-                    case CurveFitting.CURVEFIT_LINEAR:
+                    case CurveFitting.FirstOrder:
                         return this.LinearCoeffs[2];
-                    case CurveFitting.CURVEFIT_WEIGHT_OF_ONE:
+                    case CurveFitting.WeightedLinear:
                         return this.WeightedCoeffs[2];
-                    case CurveFitting.CURVEFIT_2ND_ORDER:
+                    case CurveFitting.SecondOrder:
                         return this.SecondOrderCoeffs[3];
-                    case CurveFitting.CURVEFIT_3RD_ORDER:
+                    case CurveFitting.ThirdOrder:
                         return this.ThirdOrderCoeffs[4];
                 }
             }

@@ -171,7 +171,7 @@ namespace TALRARIO.Model.Results
         /// </summary>
         public override void Initialize()
         {
-            SampleType   = SampleType.SAMPLE_TYPE_UNKNOWN;
+            SampleType   = SampleType.SPL;
             SplName      = "";
             SeqRowId     = 0;
             AnalysisStartTime   = new DateTime();

@@ -169,7 +169,7 @@ namespace TALRARIO.Model.Sequence
         { 
 
             // The sequence can be replaced only while the instrument is idle, unless force is set.
-            if (ACA3700StateMachineController.Status != ACA3700StateMachine.State.Idle && !force)
+            if (ACA3700StateMachineController.Status != ACA3700StateMachine.SMStatus.Idle && !force)
             {
                 errMsg = LocalizedStrings.GetLocalizedString("SYS_NOT_IDLE_STATE");
                 return false;

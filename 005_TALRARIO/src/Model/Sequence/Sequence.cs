@@ -1338,7 +1338,7 @@ namespace TALRARIO.Model.Sequence
 
             // The default name is built from the vial value returned above, so an auto-numbered
             // vial shows up in the name.
-            sampleString = sampleString + GetFieldSpecificData(ResultFieldEnum.SampleName, rowData, $"{SampleType.Sample} @ {cup}") + ",";     // Sample Name 
+            sampleString = sampleString + GetFieldSpecificData(ResultFieldEnum.SampleName, rowData, $"{SampleType.SPL} @ {cup}") + ",";     // Sample Name 
 
             sampleString = sampleString + "" + ",";                                 // Manual Dilution
 
@@ -1459,7 +1459,7 @@ namespace TALRARIO.Model.Sequence
                             throw new Exception(LocalizedStrings.GetLocalizedString("MSG_INVALID_VALUE") + " : " + LocalizedStrings.GetLocalizedString("IDS_DIL_STATUS_SAMPLE_TYPE"));
                         }
                     }
-                    return RSTReader.SampleType.Sample.ToString();
+                    return RSTReader.SampleType.SPL.ToString();
 
                 case ResultFieldEnum.Wt:
 

@@ -75,7 +75,7 @@ namespace TALRARIO.Model.Sequence
             GroupId = 0;
             VialPosition = VIALPOSITION;
             SampleId = string.Empty;
-            SampleType = SampleType.Un;
+            SampleType = SampleType.SPL;
             NumReps = NUMBEROFREPS;
             DilFactor = string.Empty;
             CupType = CupTypes.Standard;

@@ -434,7 +434,7 @@ namespace TALRARIO.View.Controls.BuildTrays
                             textbox.Text = string.Empty;
                             textbox.Focus();
                         }
-                        else if (editedRow.SampleType == SampleType.UNKNOWN && string.IsNullOrEmpty(editedRow.DilFactor))
+                        else if (editedRow.SampleType == SampleType.SPL && string.IsNullOrEmpty(editedRow.DilFactor))
                         {
                             // An UNKNOWN row without ADIL accepts a manual dilution from 0.001 to
                             // 100000. One with ADIL accepts 1.5 to 1000 (see below).
@@ -446,7 +446,7 @@ namespace TALRARIO.View.Controls.BuildTrays
                                 textbox.Focus();
                             }
                         }
-                        else if (editedRow.SampleType == SampleType.UNKNOWN && !string.IsNullOrEmpty(editedRow.DilFactor)
+                        else if (editedRow.SampleType == SampleType.SPL && !string.IsNullOrEmpty(editedRow.DilFactor)
                             && (result < 1.5 || result > 1000))
                         {
                             GenUtil.ShowErrorMessage(LocalizedStrings.GetLocalizedString("MSG_SMPL_TAB_DIL_FACTOR_INVALID_2"));
@@ -502,7 +502,7 @@ namespace TALRARIO.View.Controls.BuildTrays
                         {
                             System.Windows.Controls.DataGridRow row = dgvGrid.GetRow(e.Row.GetIndex());
 
-                            if (editedRow.SampleType == SampleType.UNKNOWN && !string.IsNullOrEmpty(editedRow.DilFactor))
+                            if (editedRow.SampleType == SampleType.SPL && !string.IsNullOrEmpty(editedRow.DilFactor))
                             {
                                 GenUtil.ShowErrorMessage(LocalizedStrings.GetLocalizedString("MSG_SMPL_TAB_ADIL_INVALID"));
                                 e.Cancel = true;
@@ -590,13 +590,13 @@ namespace TALRARIO.View.Controls.BuildTrays
                     return false;
                 }
 
-                if (result == 0 && sequenceRow.SampleType == SampleType.UNKNOWN)
+                if (result == 0 && sequenceRow.SampleType == SampleType.SPL)
                 {
                     error = LocalizedStrings.GetLocalizedString("MSG_SMPL_TAB_ADIL_INVALID");
                     return false;
                 }
 
-                if (sequenceRow.SampleType != SampleType.UNKNOWN)
+                if (sequenceRow.SampleType != SampleType.SPL)
                 {
                     RSTMethodChannel methodRef = OnlineActiveConfig.ConfigData.MethodChannels.First(m => ((ACA3700MethodData)m).Enabled);
                     // Standards compute MDIL from target concentrations. A result of "0.0" means
@@ -619,7 +619,7 @@ namespace TALRARIO.View.Controls.BuildTrays
                         System.Windows.Controls.DataGridRow row = dgvGrid.GetRow(index);
                     dgvGrid.GetCell(row, 5).IsEnabled = false;
                 }
-                else if (sequenceRow.SampleType == SampleType.UNKNOWN)
+                else if (sequenceRow.SampleType == SampleType.SPL)
                 {
                     // An UNKNOWN row with ADIL needs at least a 1.5 dilution: an empty or smaller
                     // MDIL is raised to "1.5", matching the 1.5 lower bound in CellEditEnding.
@@ -763,7 +763,7 @@ namespace TALRARIO.View.Controls.BuildTrays
                 else if (number == 0 && !string.IsNullOrEmpty(row.ManualDilution) && Convert.ToDouble(row.ManualDilution) == 0)
                     return true;
             }
-            else if (row.SampleType == SampleType.UNKNOWN &&
+            else if (row.SampleType == SampleType.SPL &&
                 (row.VialPosition > 100 && row.VialPosition <= 490))
             {
                 // TRAY and clean tips
@@ -923,7 +923,7 @@ namespace TALRARIO.View.Controls.BuildTrays
             }
             else if (columnHeader.Equals(LocalizedStrings.GetLocalizedString("IDS_USERPREF_MDIL")))
             {
-                if(row.SampleType != SampleType.UNKNOWN)
+                if(row.SampleType != SampleType.SPL)
                     return true;
                 else
                     return false;
@@ -939,7 +939,7 @@ namespace TALRARIO.View.Controls.BuildTrays
             {
                 return true;
             }
-            else if (smplType == SampleType.UNKNOWN)
+            else if (smplType == SampleType.SPL)
             {
                 return true;
             }
@@ -1130,7 +1130,7 @@ namespace TALRARIO.View.Controls.BuildTrays
             printer.Title = LocalizedStrings.GetLocalizedString("MSG_FLOW_VIEW");
 
             if (!ExportData(printer, ref errMsg))
-                return PrinterResult.Error;
+                return PrinterResult.Failure;
             else
                 return printer.Print(ref errMsg);
         }

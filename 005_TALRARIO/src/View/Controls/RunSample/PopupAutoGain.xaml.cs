@@ -60,7 +60,7 @@ namespace TALRARIO.View.Controls.RunSample
                     lblErrorMessage.Foreground = Brushes.Red;  ;
                     break;
 
-                case AutoGainStatus.Completed:
+                case AutoGainStatus.Success:
                 case AutoGainStatus.Running:
                     lblErrorMessage.Foreground = Brushes.DarkGreen;
                     break;

@@ -143,20 +143,20 @@ namespace TALRARIO.View.Controls.ViewResults
         private void SetActivePage(int pageIndex)
         {
             tabCtrlViewResults.SelectedIndex = pageIndex;
-            btnSequenceResult.BtnState = BlockButton.State.Idle;
-            btnSampleResults.BtnState = BlockButton.State.Idle;
-            btnReplicateResults.BtnState = BlockButton.State.Idle;
+            btnSequenceResult.BtnState = BlockButton.State.Normal;
+            btnSampleResults.BtnState = BlockButton.State.Normal;
+            btnReplicateResults.BtnState = BlockButton.State.Normal;
 
             switch (pageIndex)
             {
                 case 0:
-                    btnSequenceResult.BtnState = BlockButton.State.Active;
+                    btnSequenceResult.BtnState = BlockButton.State.Pressed;
                     break;
                 case 1:
-                    btnSampleResults.BtnState = BlockButton.State.Active;
+                    btnSampleResults.BtnState = BlockButton.State.Pressed;
                     break;
                 case 2:
-                    btnReplicateResults.BtnState = BlockButton.State.Active;
+                    btnReplicateResults.BtnState = BlockButton.State.Pressed;
                     break;
                 default :
                     return;

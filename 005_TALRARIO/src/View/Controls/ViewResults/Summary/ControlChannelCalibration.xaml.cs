@@ -248,7 +248,7 @@ namespace TALRARIO.View.Controls.ViewResults.Summary
                 lblB.Visibility = lblC.Visibility = lblD.Visibility = Visibility.Collapsed;
                 LableB.Visibility = LableC.Visibility = LableD.Visibility = Visibility.Collapsed;
 
-                if (m_currentCurveFitting == RSTReader.CurveFitting.Linear)
+                if (m_currentCurveFitting == RSTReader.CurveFitting.FirstOrder)
                 {
                     lblCurveFit.Text = LocalizedStrings.GetLocalizedString("IDS_Print_Linear");
                     lblRF.Text = stats.RF.ToString("E", CultureInfo.CurrentCulture) + " (" + FinalUnit + ")/cnts";
@@ -539,7 +539,7 @@ namespace TALRARIO.View.Controls.ViewResults.Summary
             if(yMin > 0) { yMin = 0; }
             
 
-            if (m_currentCurveFitting == RSTReader.CurveFitting.Linear)
+            if (m_currentCurveFitting == RSTReader.CurveFitting.FirstOrder)
             {
                 if (stats != null)
                 {
@@ -552,7 +552,7 @@ namespace TALRARIO.View.Controls.ViewResults.Summary
                     yCurveData = new double[] { yCur1, yCur2 };
                 }
             }
-            else if (m_currentCurveFitting == RSTReader.CurveFitting.Weighted)
+            else if (m_currentCurveFitting == RSTReader.CurveFitting.WeightedLinear)
             {
                 if (stats != null)
                 {
@@ -780,8 +780,8 @@ namespace TALRARIO.View.Controls.ViewResults.Summary
             // an empty string and no flag is set.
             switch (((RSTReader.ACA3700MethodData)this.Method).MethodCalibration.CurveFittingMethod)
             {
-                case RSTReader.CurveFitting.Linear:
-                case RSTReader.CurveFitting.Weighted:
+                case RSTReader.CurveFitting.FirstOrder:
+                case RSTReader.CurveFitting.WeightedLinear:
                     degreeFreedom = 2;
                     break;
                 case RSTReader.CurveFitting.SecondOrder:

@@ -87,14 +87,13 @@ namespace TALRARIO.View.Controls.Maintenance.Common.SelfTest
             SelfTestController.OnSelfTestChange -= m_OnSelfTestChange;
         }
         /// <summary>
-        /// Any status other than Complete, None or Running leaves both buttons' text unchanged.
+        /// Any status other than Idle or Running leaves both buttons' text unchanged.
         /// </summary>
         private void UpdateStatus()
         {
             switch (SelfTestController.SelfTestStatus)
             {
-                case SelfTestStatus.Complete:
-                case SelfTestStatus.None:
+                case SelfTestStatus.Idle:
                     btnStart.Content = LocalizedStrings.GetLocalizedString("IDS_Start");
                     btnClose.Content = LocalizedStrings.GetLocalizedString("IDS_Self_Close");
                     break;
@@ -111,12 +110,11 @@ namespace TALRARIO.View.Controls.Maintenance.Common.SelfTest
             string strError = "";
             bool bSuccess = true;
 
-            // One button toggles: Start when idle or complete, Stop while running; other statuses
+            // One button toggles: Start when idle, Stop while running; other statuses
             // do nothing and show no error.
             switch (SelfTestController.SelfTestStatus)
             {
-                case SelfTestStatus.Complete:
-                case SelfTestStatus.None:
+                case SelfTestStatus.Idle:
                     bSuccess = SelfTestController.Start(ref strError);
                     break;
                 case SelfTestStatus.Running:

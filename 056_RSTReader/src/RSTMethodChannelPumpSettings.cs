@@ -8,7 +8,7 @@ namespace RSTReader
     /// starts and after it ends, and how long the pump runs at each end.
     /// </summary>
     [Serializable]
-    public class RSTMethodChassis : RSTSection
+    public class RSTMethodChannelPumpSettings : RSTSection
     {
         private int m_nChassisIndex;
         private string m_strName;
@@ -27,20 +27,20 @@ namespace RSTReader
         public DateTime AtStartPumpTime { get { return m_dtAtStartPumpTime; } set { m_dtAtStartPumpTime = value; } }
         public DateTime RunPumpAtEndWaitingTime { get { return m_dtRunPumpAtEndWaitingTime; } set { m_dtRunPumpAtEndWaitingTime = value; } }
 
-        public RSTMethodChassis(int chassisIndex)
+        public RSTMethodChannelPumpSettings(int chassisIndex)
             : base(GetSectionName(chassisIndex))
         {
             Initialize();
             m_nChassisIndex = chassisIndex;
         }
 
-        public RSTMethodChassis(RSTMethodChassis src)
+        public RSTMethodChannelPumpSettings(RSTMethodChannelPumpSettings src)
             : base(src.SectionName)
         {
             CopyFrom(src);
         }
 
-        public RSTMethodChassis(SerializationInfo info, StreamingContext ctxt)
+        public RSTMethodChannelPumpSettings(SerializationInfo info, StreamingContext ctxt)
             : base(info, ctxt)
         {
             ChassisIndex = info.GetInt32("ChassisIndex");
@@ -80,7 +80,7 @@ namespace RSTReader
             m_dtRunPumpAtEndWaitingTime = DateTime.Today;
         }
 
-        public void CopyFrom(RSTMethodChassis src)
+        public void CopyFrom(RSTMethodChannelPumpSettings src)
         {
             base.CopyFrom(src);
             ChassisIndex = src.ChassisIndex;

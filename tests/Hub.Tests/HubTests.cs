@@ -1,0 +1,148 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Hub.Tests
+{
+    /// <summary>
+    /// The hub program (019 Program.Main -> 037 Manager -> 034 CommandParser) run as a process on
+    /// loopback. Tests run one after the other: each hub owns its ports.
+    /// </summary>
+    public class HubTests
+    {
+        // Job 1: with no Hub.xml the hub opens the four internal servers on 127.0.0.1:4001-4004.
+        [Fact]
+        public void Start_WithoutHubXml_ListensOnInternalPorts()
+        {
+            using (var hub = new HubProcess())
+            {
+                hub.Start();
+                Assert.All(new[] { 4002, 4003, 4004 }, p => Assert.True(HubProcess.IsListening(p), $"port {p}"));
+                Assert.False(File.Exists(Path.Combine(hub.HubFolder, "Hub.xml")));
+                using (var c = hub.Connect())
+                {
+                    string cfg = c.Request("GTCF", "<InsHub");
+                    Assert.NotNull(cfg);
+                    foreach (var (name, port) in new[] { ("_Manager", 4001), ("_HubMonitor", 4002), ("_SprintCommands", 4003), ("_SprintAlarms", 4004) })
+                        Assert.Contains($"Name=\"{name}\" Enabled=\"true\" Protected=\"false\" MaxColumns=\"100\" IpAddress=\"127.0.0.1\" SocketId=\"{port}\"", cfg);
+                }
+            }
+        }
+
+        // Job 2: commands on the manager port are answered on the same connection; GTDD reports
+        // no key; SVCF saves Hub.xml, which a new start reads back (internal ports still speak A5);
+        // EXIT ends the process.
+        [Fact]
+        public void ManagementCommands_AnsweredOnManagerPort_AndExitEndsHub()
+        {
+            string home;
+            using (var hub = new HubProcess(14001, HubProcess.InternalPortsXml(14000)))
+            {
+                hub.Start();
+                home = hub.Home;
+                using (var c = hub.Connect())
+                {
+                    Assert.NotNull(c.Request("NWPT:NMextra,FMA5,TPServer", "Name=\"extra\""));
+                    Assert.Contains("UID=\"5\"", c.Request("GTST:NMextra", "<PortStatus"));
+                    Assert.Contains("Valid=\"False\"", c.Request("GTDD", "<GTDD"));
+                    Assert.NotNull(c.Request("CNPT:", "<ErrorString"));
+                    Assert.NotNull(c.Request("SVCF", "<InsHub"));
+                    c.Send("EXIT");
+                    Assert.True(hub.WaitForExit(20000), "EXIT did not end the hub");
+                }
+                string saved = File.ReadAllText(Path.Combine(hub.HubFolder, "Hub.xml"));
+                Assert.Contains("Name=\"extra\"", saved);
+
+                using (var again = new HubProcess(14001, home: home))
+                {
+                    again.Start();
+                    using (var c = again.Connect())
+                        Assert.Contains("Name=\"extra\"", c.Request("GTCF", "<InsHub"));
+                }
+            }
+        }
+
+        // Job 3: data arriving on a server port goes through an enabled pipe to a client port,
+        // is logged when the port's logging is on, and the monitor port sends statistics.
+        [Fact]
+        public void Routing_ServerPortToClientPort_ThroughPipe()
+        {
+            var target = new TcpListener(IPAddress.Loopback, 14116);
+            target.Start();
+            try
+            {
+                using (var hub = new HubProcess(14001, HubProcess.InternalPortsXml(14000)))
+                {
+                    hub.Start();
+                    using (var c = hub.Connect())
+                    {
+                        c.Request("NWPT:NMin,FMAscii,TPServer", "Name=\"in\"");
+                        c.Request("NWPT:NMout,FMAscii,TPClient", "Name=\"out\"");
+                        c.Request("CFPT:ID5,IP127.0.0.1,SK14115", "SocketId=\"14115\"");
+                        c.Request("CFPT:ID6,IP127.0.0.1,SK14116", "SocketId=\"14116\"");
+                        c.Request("CFPL:ID5,FG 1", "LogIncoming");
+                        c.Request("NWPP:NMinout,IN5,OT6,FL3FFF", "Name=\"inout\"");
+                        c.Request("ENPP:ID1", "Enabled=\"true\"");
+                        c.Request("CNPT:ID5", "Listening");
+                        c.Send("CNPT:ID6");
+
+                        using (var outSide = target.AcceptTcpClient())
+                        using (var inSide = new TcpClient())
+                        {
+                            inSide.Connect(IPAddress.Loopback, 14115);
+                            System.Threading.Thread.Sleep(300);
+                            byte[] line = Encoding.ASCII.GetBytes("$GPZDA,120000.00,13,12,2026,00,00*6F\r\n");
+                            inSide.GetStream().Write(line, 0, line.Length);
+
+                            // the ASCII format hands on each terminated piece as it comes
+                            outSide.ReceiveTimeout = 5000;
+                            var buf = new byte[256];
+                            string routed = "";
+                            while (!routed.EndsWith("\n"))
+                            {
+                                int n = outSide.GetStream().Read(buf, 0, buf.Length);
+                                Assert.True(n > 0);
+                                routed += Encoding.ASCII.GetString(buf, 0, n);
+                            }
+                            Assert.Equal("$GPZDA,120000.00,13,12,2026,00,00*6F\r\n", routed);
+                        }
+                        c.Request("LGFL", "<LogFlush");
+                        Assert.Contains(Directory.GetFiles(hub.HubFolder, "*.txt", SearchOption.AllDirectories),
+                            f => File.ReadAllText(f).Contains("$GPZDA,120000.00"));
+                    }
+                    using (var monitor = hub.Connect(14002))
+                        Assert.NotNull(monitor.WaitFor((tag, text) => tag == 0x3FFD, 5000));
+                }
+            }
+            finally
+            {
+                target.Stop();
+            }
+        }
+
+        // The A5 stream formatter joins a telegram split over two TCP writes and skips bytes before
+        // the frame start.
+        [Fact]
+        public void ManagerPort_TelegramSplitAcrossWrites_IsAnswered()
+        {
+            using (var hub = new HubProcess(14001, HubProcess.InternalPortsXml(14000)))
+            {
+                hub.Start();
+                using (var c = hub.Connect())
+                {
+                    byte[] frame = HubProcess.Client.Frame("GTDD");
+                    c.SendRaw(new byte[] { 0x00, 0x11 }.Concat(frame.Take(7)).ToArray());
+                    System.Threading.Thread.Sleep(300);
+                    c.SendRaw(frame.Skip(7).ToArray());
+                    Assert.NotNull(c.WaitFor((tag, text) => text.Contains("<GTDD")));
+                }
+            }
+        }
+    }
+}
