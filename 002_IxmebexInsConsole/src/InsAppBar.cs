@@ -10,6 +10,7 @@ using Ixmebex.HubComms;
 using Ixmebex.HubConfig;
 using Ixmebex.PageInterfaces;
 using Ixmebex.InsHubCmd;
+using HubConfigMain = Ixmebex.FeedPages.HubConfigMain;
 
 namespace Ixmebex.InsConsole
 {

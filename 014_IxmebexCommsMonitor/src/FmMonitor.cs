@@ -10,6 +10,8 @@ using Ixmebex.HubConfig;
 using Ixmebex.InsHubCmd;
 using Ixmebex.PageInterfaces;
 using Ixmebex.SystemPage;
+using Ixmebex.LsCommsPage;
+using HubConfigMain = Ixmebex.FeedPages.HubConfigMain;
 
 namespace Ixmebex.CommsMonitor
 {

@@ -8,10 +8,12 @@ namespace Ixmebex.HubCmdParser
         public ushort m_nId;
         public string m_sName = "";
         public string m_sRet = "";
+        // several ids, comma separated ("ID1,2,3"), go to DeletePipes
+        public string m_sIdList = "";
 
         public DLPP_Command(IManager m, string sParams) : base(m)
         {
-            ConfigureDecoder(@"[ ]*((NM[ ]*?(?<Name>[A-Za-z0-9_]+))|(ID[ ]*?(?<Id>[0-9]+)))[ ]*\r?\n?");
+            ConfigureDecoder(@"[ ]*((NM[ ]*?(?<Name>[A-Za-z0-9_]+))|(ID[ ]*?(?<Id>[0-9]+)(?<IdList>(,[0-9]+)*)))[ ]*\r?\n?");
 
             m_isValid = DecodeCmd(sParams);
         }
@@ -21,6 +23,11 @@ namespace Ixmebex.HubCmdParser
             if (!IsValid())
             {
                 return false;
+            }
+            if (m_sIdList.Length > 0)
+            {
+                m_sRet = m_manager.DeletePipes(m_sIdList);
+                return true;
             }
             // Zero means the pipe was given by name; an explicit "ID0" falls through to looking up
             // an empty name.
@@ -64,6 +71,10 @@ namespace Ixmebex.HubCmdParser
                 // An ID outside the ushort range throws from the constructor instead of returning
                 // false.
                 m_nId = Convert.ToUInt16(nameId.Value);
+                if (parts.Groups["IdList"].Length > 0)
+                {
+                    m_sIdList = nameId.Value + parts.Groups["IdList"].Value;
+                }
                 result = true;
             }
             else if (name.Success)

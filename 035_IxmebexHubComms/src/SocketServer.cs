@@ -69,6 +69,9 @@ namespace Ixmebex.HubComms
             bool bAccepted;
             lock (m_clients)
             {
+                // a client that has closed before its end of data was read makes room
+                if (m_clients.Count >= m_maxConnections)
+                    m_clients.RemoveAll(c => c.Poll(0, SelectMode.SelectRead) && c.Available == 0);
                 bAccepted = m_clients.Count < m_maxConnections;
                 if (bAccepted)
                     m_clients.Add(client);

@@ -122,12 +122,15 @@ namespace Ixmebex.PageInterfaces
             m_nId = xl.Load("Id", (ushort)0);
             m_sName = xl.Load("Name", "Unused");
             m_sDescription = xl.Load("Description", m_sName);
-            Enum.TryParse(xl.Load("ObservationType", ""), out m_eoType);
-            foreach (var s in xl.Load("SubTypes", "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
-            {
-                if (Enum.TryParse(s.Trim(), out EObservationSubType st))
-                    m_subTypes.Add(st);
-            }
+            // SubTypes and ObservationType are optional, so they are read only when present.
+            if (xl.ContainsAttribute("ObservationType"))
+                Enum.TryParse(xl.Load("ObservationType", ""), out m_eoType);
+            if (xl.ContainsAttribute("SubTypes"))
+                foreach (var s in xl.Load("SubTypes", "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
+                {
+                    if (Enum.TryParse(s.Trim(), out EObservationSubType st))
+                        m_subTypes.Add(st);
+                }
         }
 
         public static void LoadConfig(IXmlLoad xl)

@@ -1,4 +1,5 @@
 using Ixmebex.PageInterfaces;
+using Ixmebex.LsCommsPage;
 using System;
 using System.Drawing;
 using System.IO;

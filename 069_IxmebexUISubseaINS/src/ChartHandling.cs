@@ -57,7 +57,7 @@ namespace Ixmebex.UISubseaINS
 			{
 				// The shape resource id is uid + 10 so it does not collide with the object id;
 				// RemoveObjectShape must use the same offset.
-				m_w7Chart.CreateVesselShapeFromDxfFile(uid + 10, sShapePathName);
+				m_w7Chart.CreateVesselShapeFromDxfFile(uid + 10, sShapePathName, Unit.DistanceMetres);
 				m_w7Chart.SetObjectShape(uid, uid + 10, bRefresh);
 				m_w7Chart.SetObjectShapeColor(uid, shapeColor, bRefresh);
 				m_w7Chart.SetObjectShapeVisible(uid, true, bRefresh);
@@ -105,7 +105,7 @@ namespace Ixmebex.UISubseaINS
 				}
 				m_xpChart.AddObject((int)uid, 0, ipObjectType, sName, x, y);
 				m_xpChart.SetObjectCourseMadeGoodVisible((int)uid, bVisible: false);
-				m_xpChart.SetObjectSnailTrailFading((int)uid, bFading: false);
+				m_xpChart.SetObjectSnailTrailFading((int)uid, bFade: false);
 				m_xpChart.SetObjectShapeVisible((int)uid, bShapeVisible);
 			}
 			else
@@ -271,7 +271,7 @@ namespace Ixmebex.UISubseaINS
 			}
 			else
 			{
-				m_w7Chart.SetObjectHeadingVisible(uid, bVisible, highlight: false);
+				m_w7Chart.SetObjectHeadingVisible(uid, bVisible, bRefesh: false);
 			}
 			if (bRefresh)
 			{
@@ -382,7 +382,7 @@ namespace Ixmebex.UISubseaINS
 				}
 				else
 				{
-					m_w7Chart.SetObjectErrorEllipse(1L, ChartData.m_posMinor, ChartData.m_posMajor, ChartData.m_dirPMajor, bRefresh: false);
+					m_w7Chart.SetObjectErrorEllipse(1L, ChartData.m_posMinor, ChartData.m_posMajor, ChartData.m_dirPMajor, bRefesh: false);
 				}
 			}
 			else
@@ -411,7 +411,7 @@ namespace Ixmebex.UISubseaINS
 			}
 			else
 			{
-				m_w7Chart.ResetChartHistory(refresh: true);
+				m_w7Chart.ResetChartHistory(bRefesh: true);
 			}
 		}
 

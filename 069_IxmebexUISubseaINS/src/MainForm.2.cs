@@ -221,7 +221,7 @@ namespace Ixmebex.UISubseaINS
                             }
                             break;
                         case ConnectionStatus.Closed:
-                            m_manager.GetStatus(spPort.Uid);
+                            m_manager.GetStatus(spPort.Uid, null);
                             break;
                         default:
                             // A broken link during a reset wait is expected, so the state is kept
@@ -365,11 +365,11 @@ namespace Ixmebex.UISubseaINS
 
                         switch (eAlarmCondition)
                         {
-                            case EUniqueAlarmConditionNumber.USER_ERROR_COMMS_CHECKSUM_FAILED:
+                            case EUniqueAlarmConditionNumber.ChecksumError:
                                 m_lodestarStatus.SetChecksumError(Convert.ToInt32(sp_status.GetDetail("ChecksumErrorLevel")), Convert.ToInt32(sp_status.GetDetail("ChecksumErrorDesc")), lscurrentTime);
                                 ((UISprintConfiguration.Status)m_loggingStatus).SetChecksumError(Convert.ToInt32(sp_status.GetDetail("ChecksumErrorLevel")), Convert.ToInt32(sp_status.GetDetail("ChecksumErrorDesc")), lscurrentTime);
                                 break;
-                            case EUniqueAlarmConditionNumber.USER_ALARM_COMMS_CHECKSUM_ERR:
+                            case EUniqueAlarmConditionNumber.NoChecksumError:
                                 // Alarm cleared by the user: status level 1 with description 0 is
                                 // written to both status displays.
                                 m_lodestarStatus.SetChecksumError(1, 0, lscurrentTime); //when user clears alarm - set status to OK
@@ -611,7 +611,7 @@ namespace Ixmebex.UISubseaINS
 
         private void OnBistReceived(IBist msg)
         {
-            bool bPowerFail = ((BistImu) msg.Imu).HasFlag(BistImu.PowerFail);
+            bool bPowerFail = ((BistImu) msg.Imu).HasFlag(BistImu.ExtPwrNotOk);
 
             // Configuration is saved only on the change from external power to power fail, not on
             // every failing report.

@@ -7,7 +7,6 @@ using System.Diagnostics;
 using System.Collections.Generic;
 using Ixmebex.A5Network;
 using Ixmebex.FeedPages;
-using Ixmebex.GeneralMatrix;
 using Ixmebex.Helpers;
 using Ixmebex.HubConfig;
 using Ixmebex.INS.UISubseaIns.HubCommable;
@@ -31,6 +30,7 @@ using Ixmebex.InsConsole;
 using Ixmebex.LicenseInfo;
 using Ixmebex.SensorGraphicalDisplay;
 using Ixmebex.HubComms;
+using Ixmebex.LsCommsPage;
 using Ixmebex.LBLBeaconDatabase;
 using Ixmebex.Messages;
 using Ixmebex.INSUtility;
@@ -911,7 +911,7 @@ namespace Ixmebex.UISubseaINS
 
             // Saves the configuration after every disable request, and after a ZUPT enable that
             // reached the prompt, including when the user answered No.
-            HubConfigMain.GetConfig().FireSaveConfig();
+            FeedPages.HubConfigMain.GetConfig().FireSaveConfig();
 		}
 	}
 }

@@ -144,7 +144,7 @@ namespace Ixmebex.UISubseaINS {
             TimeSynchToolStripMenuItem.Enabled = systemCfg.Initialised;
             OutputToolStripMenuItem1.Enabled = systemCfg.Initialised;
             PowerPassThroughToolStripMenuItem.Enabled = systemCfg.Initialised &&
-                systemCfg.HardwareVersionType == LodestarHardwareVersionType.Gen2;
+                systemCfg.HardwareVersionType == LodestarHardwareVersionType.V3;
             sensorOffsetsToolStripMenuItem.Enabled = systemCfg.Initialised;
             m_btnINSReset.Enabled = systemCfg.Initialised;
             INSSettingsToolStripMenuItem.Enabled = checkLicense;

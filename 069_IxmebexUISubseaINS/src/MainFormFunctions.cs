@@ -114,7 +114,7 @@ namespace Ixmebex.UISubseaINS
           // timestamp of the telegram.
           if (lCfg.SusblTimeOfValiditySource == TimeOfValiditySource.PCTime)
           {
-            tov  = LSTime.TimeObj.GetTeleTime((long)tw.m_timeStamp.ToExtUInt64(6));
+            tov  = LSTime.TimeObj.GetTeleTime((long)tw.m_timeStamp.ToExtUInt64(tw.m_timeStamp, 6u, 0u));
           }
 
           // Crp and TovCorrection
@@ -298,7 +298,7 @@ namespace Ixmebex.UISubseaINS
           {
             if (ChartSettings.Chart_Show_Position_In_Lat_Long)
             {
-              tbINSLat_East.Text = pos.Lat.DegreeToString() + " " + pos.NorthSouth;
+              tbINSLat_East.Text = pos.Lat.DegreeToString(true) + " " + pos.NorthSouth;
               tbINSLong_North.Text = pos.L.DegreeToString(false) + " " + pos.EastWest;
             }
             else
@@ -335,7 +335,7 @@ namespace Ixmebex.UISubseaINS
 
           if (ChartSettings.Chart_Show_Position_In_Lat_Long)
           {
-            tbExtPosLat_East.Text = extPos.Lat.DegreeToString() + " " + extPos.NorthSouth;
+            tbExtPosLat_East.Text = extPos.Lat.DegreeToString(true) + " " + extPos.NorthSouth;
             tbExtPosLong_North.Text = extPos.L.DegreeToString(false) + " " + extPos.EastWest;
           }
           else
@@ -361,7 +361,7 @@ namespace Ixmebex.UISubseaINS
 
           if (ChartSettings.Chart_Show_Position_In_Lat_Long)
           {
-            tbExtPosLat_East.Text = extPos.Lat.DegreeToString() + " " + extPos.NorthSouth;
+            tbExtPosLat_East.Text = extPos.Lat.DegreeToString(true) + " " + extPos.NorthSouth;
             tbExtPosLong_North.Text = extPos.L.DegreeToString(false) + " " + extPos.EastWest;
           }
           else
@@ -386,7 +386,7 @@ namespace Ixmebex.UISubseaINS
 
           if (ChartSettings.Chart_Show_Position_In_Lat_Long)
           {
-            tbExtPosLat_East.Text  = extPos.Lat.DegreeToString() + " " + extPos.NorthSouth;
+            tbExtPosLat_East.Text  = extPos.Lat.DegreeToString(true) + " " + extPos.NorthSouth;
             tbExtPosLong_North.Text  = extPos.L.DegreeToString(false) + " " + extPos.EastWest;
           }
           else
@@ -770,7 +770,7 @@ namespace Ixmebex.UISubseaINS
       // is being torn down.
       NavChartSettings.UnsubscribeToChartSettings(RefreshChartSettings);
       AlarmPort.GetPort().UnsubscribeFromCommandResponse(AlarmPortMessageHandler);
-
+      m_hubAlarms?.Dispose();
 
       m_lsTelegramPort?.UnsubscribeToTelegrams(PortTelegram);
       m_lsTelegramPort?.Disconnect();

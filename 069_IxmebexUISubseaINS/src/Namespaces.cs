@@ -1,7 +1,6 @@
 // Namespaces that the MainForm files import but that hold none of the types they use. They are
 // declared here so the using lines stay as they are.
 namespace Ixmebex.A5Network { }
-namespace Ixmebex.GeneralMatrix { }
 namespace Ixmebex.NMEA_Parser { }
 namespace Ixmebex.PCPortHelper { }
 namespace Ixmebex.Messages { }
@@ -12,3 +11,4 @@ namespace Ixmebex.INS.UISubseaIns.Properties { }
 namespace Ixmebex.UISprintConfiguration.A5Network { }
 namespace Ixmebex.UISprintConfiguration.SensorOffsets { }
 namespace GeodesyLib { }
+namespace Ixmebex.PageInterfaces.EnumHelpers { }

@@ -317,7 +317,7 @@ namespace Ixmebex.UISubseaINS
 										Owner.Location.Y + Owner.Height / 2 - Height / 2);
 			}
 
-			cbAutoStart.Checked = SprintRegistry.GetRegistryValue(RegistryLevel.Machine,
+			cbAutoStart.Checked = SprintRegistry.GetRegistryValue(RegistryLevel.LocalMachine,
 												"SPRINT_Launcher",
 												"SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Run") != null;
 			// Setting Checked from the registry above may raise CheckedChanged and flip Tag.

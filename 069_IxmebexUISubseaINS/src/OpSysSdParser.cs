@@ -4,6 +4,7 @@ using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
 using Ixmebex.HubHelper;
+using Ixmebex.LsCommsPage;
 using Ixmebex.HubComms;
 using EB = Ixmebex.PageInterfaces.EnumHelpers;
 using Ixmebex.FeedPages;

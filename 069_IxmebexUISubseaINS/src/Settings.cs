@@ -138,7 +138,7 @@ namespace Ixmebex.UISubseaINS
                     xDoc.Load(file);
                     // An empty document is ignored without logging anything.
                     if (xDoc.DocumentElement == null) return;
-                    var xs = xDoc.DocumentElement.XmlLoad();
+                    var xs = XmlSupport.XmlLoad(xDoc.DocumentElement);
                     LoadXml(xs);
 
                     // The telegram port is replaced only when the file has one; otherwise the

@@ -12,6 +12,7 @@ using Ixmebex.PageInterfaces;
 using Ixmebex.HubHelper;
 using Ixmebex.FeedPages;
 using Ixmebex.HubConfig;
+using HubConfigMain = Ixmebex.FeedPages.HubConfigMain;
 
 using System.Windows.Forms;
 

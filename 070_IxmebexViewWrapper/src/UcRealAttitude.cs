@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using MPF_ViewWrapper;
 
 namespace Ixmebex.ViewWrapper
 {

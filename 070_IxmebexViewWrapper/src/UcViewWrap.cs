@@ -14,6 +14,8 @@ using Ixmebex.PageInterfaces;
 using Ixmebex.FeedPages;
 using Ixmebex.UID;
 using Ixmebex.UIControls;
+using HubConfigMain = Ixmebex.FeedPages.HubConfigMain;
+using HubReport = Ixmebex.FeedPages.HubReport;
 
 namespace Ixmebex.ViewWrapper
 {

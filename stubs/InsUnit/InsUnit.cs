@@ -4,7 +4,10 @@
 // with the reply lines that the replies file holds for it (else "ok"), in an A5 frame with the
 // same tag. The telegrams listed in the telegrams file are sent to every client, over and over.
 //
-// Usage: InsUnit.exe --port <tcp port> [--replies <file>] [--telegrams <file>] [--period <ms>]
+// Usage: InsUnit.exe --port <tcp port> | --device <pty path>
+//                    [--replies <file>] [--telegrams <file>] [--period <ms>]
+// With --device it reads and writes a serial device path instead (e.g. one end of a socat pty
+// pair, the hub's or the UI's serial SPRINT port on the other end).
 // Replies file:   "> command" starts an entry, the lines after it are its reply lines.
 // Telegrams file: one per line, "<tag as 4 hex digits> <payload as hex bytes>" or
 //                 "<tag> "text"" (text may hold \r and \n). '#' starts a comment line.
@@ -25,26 +28,35 @@ namespace InsUnit
         private static readonly Dictionary<string, List<string>> s_replies =
             new Dictionary<string, List<string>>(StringComparer.OrdinalIgnoreCase);
         private static readonly List<byte[]> s_telegrams = new List<byte[]>();
-        private static readonly List<NetworkStream> s_clients = new List<NetworkStream>();
+        private static readonly List<Stream> s_clients = new List<Stream>();
         private static int s_period = 100;
 
         public static int Main(string[] args)
         {
             int port = 0;
+            string device = null;
             for (int i = 0; i + 1 < args.Length; i += 2)
             {
                 switch (args[i])
                 {
                     case "--port": port = int.Parse(args[i + 1]); break;
+                    case "--device": device = args[i + 1]; break;
                     case "--replies": LoadReplies(args[i + 1]); break;
                     case "--telegrams": LoadTelegrams(args[i + 1]); break;
                     case "--period": s_period = int.Parse(args[i + 1]); break;
                 }
             }
-            if (port == 0)
+            if (port == 0 && device == null)
             {
-                Console.Error.WriteLine("usage: InsUnit --port <tcp port> [--replies <file>] [--telegrams <file>] [--period <ms>]");
+                Console.Error.WriteLine("usage: InsUnit --port <tcp port> | --device <path> [--replies <file>] [--telegrams <file>] [--period <ms>]");
                 return 1;
+            }
+            if (device != null)
+            {
+                new Thread(SendTelegrams) { IsBackground = true }.Start();
+                Console.WriteLine("InsUnit on " + device);
+                Serve(new FileStream(device, FileMode.Open, FileAccess.ReadWrite));
+                return 0;
             }
 
             var listener = new TcpListener(IPAddress.Loopback, port);
@@ -54,7 +66,7 @@ namespace InsUnit
             while (true)
             {
                 TcpClient client = listener.AcceptTcpClient();
-                new Thread(() => Serve(client)) { IsBackground = true }.Start();
+                new Thread(() => { using (client) Serve(client.GetStream()); }) { IsBackground = true }.Start();
             }
         }
 
@@ -115,9 +127,8 @@ namespace InsUnit
             return f.ToArray();
         }
 
-        private static void Serve(TcpClient client)
+        private static void Serve(Stream stream)
         {
-            NetworkStream stream = client.GetStream();
             lock (s_clients) s_clients.Add(stream);
             Console.WriteLine("client connected");
             var buffer = new List<byte>();
@@ -136,7 +147,7 @@ namespace InsUnit
             finally
             {
                 lock (s_clients) s_clients.Remove(stream);
-                client.Close();
+                stream.Close();
             }
         }
 
@@ -169,7 +180,7 @@ namespace InsUnit
         /// Control bytes (escape, the command-mode prefix) are dropped; each remaining text line
         /// is a command.
         /// </summary>
-        private static void Answer(NetworkStream stream, ushort tag, byte[] payload)
+        private static void Answer(Stream stream, ushort tag, byte[] payload)
         {
             string text = new string(payload.Select(b => (char)b).Where(c => c >= ' ' || c == '\r' || c == '\n').ToArray());
             foreach (string cmd in text.Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries))
@@ -180,7 +191,11 @@ namespace InsUnit
                 Console.WriteLine("cmd: " + key);
                 List<string> lines = s_replies.TryGetValue(key, out var r) ? r : new List<string> { "ok" };
                 byte[] reply = Frame(tag, Encoding.ASCII.GetBytes(string.Join("\r\n", lines) + "\r\n"));
-                lock (stream) stream.Write(reply, 0, reply.Length);
+                lock (stream)
+                {
+                    stream.Write(reply, 0, reply.Length);
+                    stream.Flush();
+                }
             }
         }
 
@@ -191,13 +206,17 @@ namespace InsUnit
                 Thread.Sleep(s_period);
                 if (s_telegrams.Count == 0)
                     continue;
-                NetworkStream[] clients;
+                Stream[] clients;
                 lock (s_clients) clients = s_clients.ToArray();
-                foreach (NetworkStream stream in clients)
+                foreach (Stream stream in clients)
                 {
                     try
                     {
-                        lock (stream) s_telegrams.ForEach(t => stream.Write(t, 0, t.Length));
+                        lock (stream)
+                        {
+                            s_telegrams.ForEach(t => stream.Write(t, 0, t.Length));
+                            stream.Flush();
+                        }
                     }
                     catch (IOException) { }
                 }

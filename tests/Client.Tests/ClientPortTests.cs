@@ -76,9 +76,16 @@ namespace Client.Tests
         [Fact]
         public void UnansweredCommand_IsDroppedAfterRetries()
         {
+            // Replies aren't matched to their command: let late replies of earlier commands arrive
+            // while nothing waits, so they are dropped.
+            XmlElement first = null;
+            m_hub.Manager.GetConfig((cmd, o) => first = o as XmlElement);
+            Assert.True(HubFixture.Wait(() => first != null, 10000));
+            System.Threading.Thread.Sleep(1500);
+
             bool answered = false;
-            // The hub gives no reply for logging settings of a port it doesn't have.
-            m_hub.Manager.CfgPortLogging(new PortLoggingCfg { m_nId = 999, m_sPeriod = "5" }, (c, o) => answered = true);
+            // The hub gives no reply to connecting port 0, which no port has.
+            m_hub.Manager.ConnectPort(0, (c, o) => answered = true);
 
             Assert.True(HubFixture.Wait(() => m_hub.Manager.GetStatus() != ConnectionStatus.Connected, 8000));
             Assert.False(answered);
@@ -115,24 +122,31 @@ namespace Client.Tests
         [Fact]
         public void LodestarTelegramPort_ReceivesUnitTelegrams()
         {
-            m_hub.Manager.NewPort(new NewPortCmdParams { m_sName = "_SprintTelegrams", m_sFormat = "A5", m_sType = "Server" }, null);
-            Assert.True(HubFixture.Wait(() => m_config.FindPortFromName("_SprintTelegrams") != null, 10000));
-            ushort uid = m_config.FindPortFromName("_SprintTelegrams").Uid;
-            m_hub.Manager.ConfigPort(new SocketCfg(uid, m_hub.BasePort + 5), null);
-            m_hub.Manager.ConnectPort(uid, null);
-            m_hub.Manager.NewPipe(new NewPipeCmdParams { m_sName = "TelegramPipe", m_nInPort = m_hub.SprintUid, m_nOutPort = uid, m_tag = "0C05" }, null);
-            Assert.True(HubFixture.Wait(() => m_config.FindPipeFromName("TelegramPipe") != null, 10000));
-            m_hub.Manager.EnablePipe(m_config.FindPipeFromName("TelegramPipe").Uid, null);
-
             TelegramWrapper received = null;
-            ILodestarTelegramPort telegrams = LodestarTelegramPort.NewPort(new LodestarTelegramPortCfg(IPAddress.Loopback, (uint)m_hub.BasePort + 5));
-            telegrams.SetPort();
+            ILodestarTelegramPort telegrams = m_hub.TelegramPort();
             telegrams.SubscribeToTelegrams(tw => received = received ?? tw);
-            telegrams.Connect();
 
             Assert.True(HubFixture.Wait(() => received != null, 15000));
             Assert.Equal(0x0C05, received.m_tuid.Tag);
             Assert.Equal(new byte[] { 1, 2, 3, 4, 5, 6, 7, 8 }, received.m_data);
+        }
+
+        [Fact]
+        public void LodestarTelegramPort_ReconnectsWhenQuiet()
+        {
+            ILodestarTelegramPort telegrams = m_hub.TelegramPort();
+            ushort pipe = m_config.FindPipeFromName("TelegramPipe").Uid;
+            int count = 0;
+            telegrams.SubscribeToTelegrams(tw => count++);
+            Assert.True(HubFixture.Wait(() => count > 0, 15000));
+
+            m_hub.Manager.DisablePipe(pipe, null);
+            Assert.True(HubFixture.Wait(() => telegrams.ConnectionRetries > 0, 15000));
+            Assert.True(telegrams.HasBeenQuietFor(new System.TimeSpan(0, 0, 1)));
+
+            m_hub.Manager.EnablePipe(pipe, null);
+            count = 0;
+            Assert.True(HubFixture.Wait(() => count > 0 && telegrams.GetStatus() == ConnectionStatus.Connected, 15000));
         }
 
         [Fact]

@@ -57,6 +57,10 @@ namespace Client.Tests
             Directory.CreateDirectory(m_home);
             GenericPage.s_Report = new TestReport();
             Ixmebex.Helpers.WindowsEvent.Initialise("Client.Tests");
+            // The program runs as an exe; the test host has no entry assembly, which the event
+            // log writer reads. Running an exe's Main once in this domain gives it one.
+            if (System.Reflection.Assembly.GetEntryAssembly() == null)
+                AppDomain.CurrentDomain.ExecuteAssembly(Path.Combine(dir, "InsUnit.exe"));
 
             BasePort = FreePort();
             WriteHubXml();
@@ -65,7 +69,6 @@ namespace Client.Tests
             m_unit.OutputDataReceived += (s, e) => { if (e.Data != null) lock (m_unitLines) m_unitLines.Add(e.Data); };
             m_unit.BeginOutputReadLine();
             m_hub = Start(dir, "_SN_SprintHub.exe", "");
-            m_hub.OutputDataReceived += (s, e) => { if (e.Data != null) File.AppendAllText(Path.Combine(m_home, "hub.out"), e.Data + "\n"); };
             m_hub.BeginOutputReadLine();
             // The hub's log tells when it listens; a probe connection would take the only place on
             // its management port.
@@ -115,6 +118,34 @@ namespace Client.Tests
             ILodestar port = LodestarPort.GetPort();
             Assert.True(Wait(() => port.GetStatus() == ConnectionStatus.Connected, 10000));
             return port;
+        }
+
+        /// <summary>
+        /// The program's telegram link (LodestarTelegramPort), connected to a hub server
+        /// "_SprintTelegrams" that a pipe feeds with the unit's 0C05 telegrams.
+        /// </summary>
+        public ILodestarTelegramPort TelegramPort()
+        {
+            lock (this)
+            {
+                if (LodestarTelegramPort.GetPort() == null)
+                {
+                    HubConfigMain cfg = HubConfigMain.GetConfig();
+                    Manager.NewPort(new NewPortCmdParams { m_sName = "_SprintTelegrams", m_sFormat = "A5", m_sType = "Server" }, null);
+                    Assert.True(Wait(() => cfg.FindPortFromName("_SprintTelegrams") != null, 10000));
+                    ushort uid = cfg.FindPortFromName("_SprintTelegrams").Uid;
+                    Manager.ConfigPort(new SocketCfg(uid, BasePort + 5), null);
+                    Manager.ConnectPort(uid, null);
+                    Manager.NewPipe(new NewPipeCmdParams { m_sName = "TelegramPipe", m_nInPort = SprintUid, m_nOutPort = uid, m_tag = "0C05" }, null);
+                    Assert.True(Wait(() => cfg.FindPipeFromName("TelegramPipe") != null, 10000));
+                    Manager.EnablePipe(cfg.FindPipeFromName("TelegramPipe").Uid, null);
+
+                    ILodestarTelegramPort port = LodestarTelegramPort.NewPort(new LodestarTelegramPortCfg(IPAddress.Loopback, (uint)BasePort + 5));
+                    port.SetPort();
+                    port.Connect();
+                }
+            }
+            return LodestarTelegramPort.GetPort();
         }
 
         public string[] UnitLines
@@ -187,7 +218,7 @@ namespace Client.Tests
             psi.EnvironmentVariables["MONO_IOMAP"] = "all";
             Process p = Process.Start(psi);
             // Both pipes are drained so a chatty process never blocks on a full pipe.
-            p.ErrorDataReceived += (s, e) => { if (e.Data != null) File.AppendAllText(Path.Combine(m_home, exe + ".err"), e.Data + "\n"); };
+            p.ErrorDataReceived += (s, e) => { };
             p.BeginErrorReadLine();
             return p;
         }
@@ -206,7 +237,7 @@ namespace Client.Tests
                 {
                 }
             }
-            System.IO.File.AppendAllText("/tmp/client_test.log", "HOME " + m_home + "\n");
+            try { if (m_home != null) Directory.Delete(m_home, true); } catch (IOException) { }
         }
     }
 
@@ -230,7 +261,7 @@ namespace Client.Tests
 
     public class TestReport : IErrorReport
     {
-        public void LogMsg(string sMsg) { System.IO.File.AppendAllText("/tmp/client_test.log", sMsg + "\n"); }
+        public void LogMsg(string sMsg) { }
         public void Report(byte[] bMsg) { }
         public void SendAlarm(Telegram tg) { }
     }

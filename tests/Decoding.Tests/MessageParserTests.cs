@@ -136,6 +136,15 @@ namespace Decoding.Tests
             Assert.Equal("0.25", parser.GetParsedTelegram().GetParam("stdDev"));
 
 
+            // DX matrix: time tag, then nineteen float64 Kalman states.
+            var dx = new byte[158];
+            BitConverter.GetBytes(0.125).CopyTo(dx, 6);
+            BitConverter.GetBytes(-7.5).CopyTo(dx, 150);
+            tw = Telegram(Msgs.LoadDX, dx);
+            Assert.True(parser.ProcessData(ref tw));
+            Assert.Equal("0.125", parser.GetParsedTelegram().GetParam("KalState1"));
+            Assert.Equal("-7.5", parser.GetParsedTelegram().GetParam("KalState19"));
+
             // USBL observation status: time tag, reject, mahad, beacon, type, three residuals.
             var usbl = new byte[27];
             BitConverter.GetBytes((ushort)12).CopyTo(usbl, 12);
@@ -265,6 +274,26 @@ namespace Decoding.Tests
         }
 
         [Fact]
+        public void DefaultTelegramListMatchesTheMessageIds()
+        {
+            // The settings file is seeded from this resource (InsConsole Settings).
+            var stream = System.Reflection.Assembly.Load("PageInterfaces").GetManifestResourceStream("Ixmebex.PageInterfaces.DefaultTelegrams.xml");
+            Assert.NotNull(stream);
+            var doc = new System.Xml.XmlDocument();
+            doc.Load(stream);
+            Assert.True(Ixmebex.Helpers.XmlSupport.XmlLoad(doc.DocumentElement).TryGetChild(TelegramCfg.m_configListId, out var xl));
+            TelegramCfg.LoadConfig(xl);
+
+            Assert.Equal((ushort)Msgs.Navigation_2, TelegramCfg.FindTelegramFromMsgName("NAV", true).m_nId);
+            Assert.Equal((ushort)Msgs.IxmebexMM, TelegramCfg.FindTelegramFromMsgName("psimssb", false).m_nId);
+            Assert.Null(TelegramCfg.FindTelegramFromMsgName("psimssb", true));
+            Assert.Equal("ObStSUSBL", TelegramCfg.FindTelegramFromId((ushort)Msgs.ObservationStatusBinary_USBL).ToString());
+            // The EM3000 attitude telegram lists the values ParseBytes.GetVal gives for it.
+            Assert.Equal(new[] { EObservationSubType.Roll, EObservationSubType.Pitch, EObservationSubType.Heave, EObservationSubType.Heading },
+                TelegramCfg.FindTelegramFromId(9).m_subTypes.ToArray());
+        }
+
+        [Fact]
         public void MalformedMessagesAreRejected()
         {
             var parser = new ParseBytes();
@@ -275,6 +304,7 @@ namespace Decoding.Tests
                 Telegram(Msgs.PRDKELLBIN, new byte[11]),                   // PRDKELLBIN must be 12 bytes
                 Telegram(Msgs.ObservationStatusBinary_TimeSys, new byte[31]),
                 Telegram(Msgs.ObservationStatusBinary_ZMD, new byte[11]),  // status needs 12 bytes
+                Telegram(Msgs.LoadDX, new byte[157]),                      // DX matrix needs 158 bytes
                 new TelegramWrapper { m_tuid = new TelegramUid(0, 9), m_data = new byte[9] }, // EM3000 is 10 bytes
                 Telegram(Msgs.PSON1, "$PSON1,1,2,3*00\r\n"),               // no layout known
                 Telegram((Msgs)255, "CPU 1"),                              // no parser registered

@@ -365,9 +365,9 @@ namespace ACA3700Launcher
         {
             // A single field instance is added to both layout files.
             TALRARIO.View.UserPreference.ResultField temperatureResultField = new TALRARIO.View.UserPreference.ResultField(true,
-            TALRARIO.View.UserPreference.ResultFieldEnum.FieldTemperature, "Temperature");
+            TALRARIO.View.UserPreference.ResultFieldEnum.Temperature, "Temperature");
             temperatureResultField.DisplayIndex = 21;
-            temperatureResultField.ClassId = TALRARIO.View.UserPreference.ClassId.View;
+            temperatureResultField.ClassId = TALRARIO.View.UserPreference.ClassId.SequenceRow;
             temperatureResultField.DefaultAlignment = System.Drawing.StringAlignment.Far;
             temperatureResultField.Width = 60;
             temperatureResultField.PropertyName = "Temperature";

@@ -1,6 +1,7 @@
 using Ixmebex.FeedPages;
 using Ixmebex.HubHelper;
 using Ixmebex.LicenseInfo;
+using Ixmebex.LsCommsPage;
 using Ixmebex.PageInterfaces;
 using Ixmebex.SensorGraphicalDisplay.Properties;
 using System;

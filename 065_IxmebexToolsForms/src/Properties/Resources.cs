@@ -1,0 +1,29 @@
+// Plain drawn stand-ins for the play/pause button images of UcTerminal; the original bitmaps
+// are not in the tree.
+using System.Drawing;
+
+namespace Ixmebex.ToolsForms.Properties
+{
+    internal static class Resources
+    {
+        internal static Bitmap button_green_play => Draw(Color.Green, g => g.FillPolygon(Brushes.White,
+            new[] { new Point(8, 6), new Point(8, 18), new Point(18, 12) }));
+
+        internal static Bitmap button_red_pause => Draw(Color.Red, g =>
+        {
+            g.FillRectangle(Brushes.White, 7, 6, 4, 12);
+            g.FillRectangle(Brushes.White, 13, 6, 4, 12);
+        });
+
+        private static Bitmap Draw(Color back, System.Action<Graphics> paint)
+        {
+            var bmp = new Bitmap(24, 24);
+            using (Graphics g = Graphics.FromImage(bmp))
+            {
+                g.Clear(back);
+                paint(g);
+            }
+            return bmp;
+        }
+    }
+}
