@@ -166,6 +166,8 @@ namespace Ixmebex.CommsMonitor
                     ServerPrepared();
                     break;
                 case InsHub_Command.CommandMnemonics.NewNetServerConfig:
+                // The port-and-pipes command (Xml_Command) is answered with the whole config.
+                case InsHub_Command.CommandMnemonics.XmlCommand:
                     NewServerResp();
                     ServerPrepared();
                     break;

@@ -67,8 +67,6 @@ namespace Ixmebex.InsHubCmd
 
         public CommandMnemonics CmdId => m_cmdId;
 
-        public TelegramUid TelegramTag => m_telegramUid;
-
         protected Regex CommandParser { get; private set; }
 
         public void ConfigureDecoder(string sRegularExpressionDecode)

@@ -224,7 +224,7 @@ namespace Ixmebex.UISubseaINS
             gbZMDLed.Name = "gbZMDLed";
 
             // nav chart (Chart_Create puts the chart in Panel1) with its buttons
-            m_MainUINavChartContainer = new SplitContainer { Name = "m_MainUINavChartContainer", Dock = DockStyle.Fill, SplitterDistance = 560 };
+            m_MainUINavChartContainer = new SplitContainer { Name = "m_MainUINavChartContainer", Dock = DockStyle.Fill, FixedPanel = FixedPanel.Panel2 };
             var chartButtons = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 32 };
             btnZoomIn = NewButton("btnZoomIn", "Zoom In", btnZoomIn_Click);
             btnZoomOut = NewButton("btnZoomOut", "Zoom Out", btnZoomOut_Click);
@@ -305,6 +305,7 @@ namespace Ixmebex.UISubseaINS
             Controls.Add(m_menuStrip);
             MainMenuStrip = m_menuStrip;
             FormClosing += Form1_FormClosing;
+            Load += (s, e) => m_MainUINavChartContainer.SplitterDistance = m_MainUINavChartContainer.Width - 360;
             ResumeLayout(false);
             PerformLayout();
         }

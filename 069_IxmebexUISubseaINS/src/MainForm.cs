@@ -431,7 +431,7 @@ namespace Ixmebex.UISubseaINS
             {
                 var handlerStartInfo = new ProcessStartInfo
                 {
-                    FileName = m_hubPath + @"\_SN_SprintHub.exe",
+                    FileName = System.IO.Path.Combine(m_hubPath, "_SN_SprintHub.exe"),
                     WindowStyle = ProcessWindowStyle.Hidden
                 };
 

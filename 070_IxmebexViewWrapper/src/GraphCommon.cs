@@ -721,12 +721,10 @@ namespace Ixmebex.ViewWrapper
         }
         public static void LoadConfig(IXmlLoad xl)
         {
-            // An existing list is only emptied and the XML is not read; entries are read only when
-            // no list existed yet.
+            // An existing list is emptied before the charts of this configuration are read.
             if (s_chartList != null)
             {
                 s_chartList.Clear();
-                return;
             }
 
             s_chartList = GetList();

@@ -62,6 +62,23 @@ namespace Client.Tests
         }
 
         [Fact]
+        public void SaveConfigAs_FileList_SerialList_LoggingSettings()
+        {
+            XmlElement files = null, serial = null, logging = null;
+            m_hub.Manager.SaveConfigAs("ClientSaved");
+            m_hub.Manager.GetFileList((c, o) => files = o as XmlElement);
+            m_hub.Manager.GetSerialList((c, o) => serial = o as XmlElement);
+            m_hub.Manager.SendLogging(new LogCfgParams { m_sPeriod = "20" }, (c, o) => logging = o as XmlElement);
+
+            Assert.True(HubFixture.Wait(() => logging != null, 15000));
+            Assert.Equal("FileList", files.Name);
+            Assert.Contains("ClientSaved", m_config.m_saFiles);
+            Assert.Equal("SerialList", serial.Name);
+            Assert.Equal("LogSettings", logging.Name);
+            Assert.Equal("20", logging.GetAttribute("LogPeriod"));
+        }
+
+        [Fact]
         public void GetDongleInfo_ReachesLicenceParser_NoKey()
         {
             LicenseDetails details = null;

@@ -24,6 +24,9 @@ namespace Talrario.Tests
             string errMsg = "";
             Assert.True(ActiveSequence.SetSequenceAsActive(sequence, ref errMsg));
             ActiveSequence.Initialize();
+            // The active sequence runs its own copy of the rows.
+            var rows = ActiveSequence.Sequence.Rows;
+            Assert.Equal(2, rows.Count);
 
             Assert.True(ActiveSequence.Advance());
             Assert.Equal(0, ActiveSequence.CurrentRowIndex);
@@ -35,8 +38,8 @@ namespace Talrario.Tests
 
             Assert.True(ActiveSequence.Advance());
             Assert.Equal(1, ActiveSequence.CurrentRowIndex);
-            Assert.Equal(SequenceRow.RowStatus.Processed, sequence.Rows[0].Status);
-            Assert.Equal(SequenceRow.RowStatus.Processing, sequence.Rows[1].Status);
+            Assert.Equal(SequenceRow.RowStatus.Processed, rows[0].Status);
+            Assert.Equal(SequenceRow.RowStatus.Processing, rows[1].Status);
             Assert.True(SequenceHandler.IsLastSampleInSequence());
 
             Assert.False(ActiveSequence.Advance());

@@ -66,7 +66,7 @@ namespace Windows.Tests
             m_unit.OutputDataReceived += (s, e) => { if (e.Data != null) lock (m_unitLines) m_unitLines.Add(e.Data); };
             m_unit.BeginOutputReadLine();
             m_hub = Start(dir, "_SN_SprintHub.exe", "");
-            m_hub.OutputDataReceived += (s, e) => { };
+            m_hub.OutputDataReceived += (s, e) => { if (e.Data != null) lock (this) File.AppendAllText(Path.Combine(m_home, "hub.out"), e.Data + "\n"); };
             m_hub.BeginOutputReadLine();
             string log = Path.Combine(m_home, "Ixmebex", "Hub", "Logfiles");
             Assert.True(Wait(() => Directory.Exists(log) && Directory.GetFiles(log).Any(f =>
@@ -90,6 +90,24 @@ namespace Windows.Tests
             ILodestar port = LodestarPort.GetPort();
             port.Connect();
             Assert.True(Wait(() => port.GetStatus() == ConnectionStatus.Connected, 10000), "SPRINT command link did not connect");
+            GenericPage.s_Port = port;
+        }
+
+        /// <summary>
+        /// What the main UI's periodic comms check does: reconnects the management and SPRINT
+        /// command links (a hub configuration load restarts the hub's ports).
+        /// </summary>
+        public void EnsureLinks()
+        {
+            ILodestar port = LodestarPort.GetPort();
+            Assert.True(Wait(() =>
+            {
+                if (Manager.GetStatus() != ConnectionStatus.Connected && Manager.GetStatus() != ConnectionStatus.Open)
+                    Manager.Connect();
+                if (port.GetStatus() != ConnectionStatus.Connected && port.GetStatus() != ConnectionStatus.Open)
+                    port.Connect();
+                return Manager.GetStatus() == ConnectionStatus.Connected && port.GetStatus() == ConnectionStatus.Connected;
+            }, 15000), "links to the hub did not come back");
             GenericPage.s_Port = port;
         }
 
@@ -194,7 +212,7 @@ namespace Windows.Tests
             psi.EnvironmentVariables["XDG_CONFIG_HOME"] = Path.Combine(m_home, ".config");
             psi.EnvironmentVariables["MONO_IOMAP"] = "all";
             Process p = Process.Start(psi);
-            p.ErrorDataReceived += (s, e) => { };
+            p.ErrorDataReceived += (s, e) => { if (e.Data != null) lock (this) File.AppendAllText(Path.Combine(m_home, exe + ".err"), e.Data + "\n"); };
             p.BeginErrorReadLine();
             return p;
         }

@@ -18,6 +18,7 @@ namespace Windows.Tests
         public HubWindowTests(HubFixture hub)
         {
             m_hub = hub;
+            m_hub.EnsureLinks();
         }
 
         [Fact]

@@ -11,8 +11,9 @@ namespace Ixmebex.ModuleConfigForms
     /// The configuration files: user configurations and backups live in the backup folder
     /// (registry BackupFolder, else "Configurations" under the resources folder), the library
     /// and the default configuration (DefaultSPRINT.xml) in the resources folder. Saving writes
-    /// the settings (hub ports, telegrams, statuses and the unit's setting commands); loading
-    /// imports a file and sends it to the hub and the unit.
+    /// the settings (hub ports, telegrams, statuses and the unit's setting commands) to the
+    /// given file or SPRINT.xml in the user folder; loading imports a file, which the settings
+    /// send on to the hub and the unit.
     /// </summary>
     public class CustomConfigurations : ICustomConfigurations
     {
@@ -43,17 +44,13 @@ namespace Ixmebex.ModuleConfigForms
             IsReady = true;
         }
 
-        /// <summary>Writes the settings to file, or else to the file last loaded, or else SPRINT.xml in the user folder.</summary>
+        /// <summary>Writes the settings to file, or else to SPRINT.xml in the user folder.</summary>
         public void SaveConfiguration(IConfiguration settings, string file = null)
         {
             if (settings == null)
                 return;
             if (string.IsNullOrEmpty(file))
-            {
-                file = SprintRegistry.GetRegistryValue(SprintRegistryKey.LastConfigFilePathUi) as string;
-                if (string.IsNullOrEmpty(file) || !Directory.Exists(Path.GetDirectoryName(file)))
-                    file = Path.Combine(CustomPath, CurrentFileName);
-            }
+                file = Path.Combine(CustomPath, CurrentFileName);
             Directory.CreateDirectory(Path.GetDirectoryName(file));
             settings.ExportToFile(file);
         }
@@ -67,7 +64,7 @@ namespace Ixmebex.ModuleConfigForms
                     MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return;
             }
-            Load(settings, file, sendHubConfiguration);
+            settings.ImportSettings(file, sendHubConfiguration);
         }
 
         /// <summary>Asks for a file in the library or the user folder and loads it. False when cancelled.</summary>
@@ -82,15 +79,9 @@ namespace Ixmebex.ModuleConfigForms
             {
                 if (dlg.ShowDialog() != DialogResult.OK)
                     return false;
-                Load(settings, dlg.FileName, sendHubConfiguration);
+                settings.ImportSettings(dlg.FileName, sendHubConfiguration);
                 return true;
             }
-        }
-
-        private static void Load(IConfiguration settings, string file, bool sendHubConfiguration)
-        {
-            settings.ImportSettings(file, sendHubConfiguration);
-            SprintRegistry.SetRegistryValue(SprintRegistryKey.LastConfigFilePathUi, file);
         }
 
         /// <summary>

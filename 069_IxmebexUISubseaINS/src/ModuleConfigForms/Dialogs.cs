@@ -198,15 +198,20 @@ namespace Ixmebex.ModuleConfigForms
         protected override void OnFormClosing(FormClosingEventArgs e)
         {
             base.OnFormClosing(e);
-            if (e.CloseReason == CloseReason.UserClosing)
+            // Until Exit the alert only hides, so it can be shown again on the next licence report.
+            if (e.CloseReason == CloseReason.UserClosing && !m_bExit)
             {
                 e.Cancel = true;
                 Hide();
             }
         }
 
+        private bool m_bExit;
+
+        /// <summary>Stops following the licence reports; the next Close closes the window.</summary>
         public void Exit()
         {
+            m_bExit = true;
             SprintLicense.UnsubscribeToLicenseDetails(OnLicenseDetails);
         }
     }

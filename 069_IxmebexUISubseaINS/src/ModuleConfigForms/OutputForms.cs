@@ -183,9 +183,9 @@ namespace Ixmebex.ModuleConfigForms
         public RemotePoints() : base("Remote Points")
         {
             LeverArmsPage.Parser.GetCfg();
-            foreach (var point in LeverArmCfg.GetPublicRemotePoints().OfType<LeverArmCfg>())
+            foreach (var name in LeverArmCfg.GetPublicRemotePoints())
             {
-                var la = point;
+                var la = LeverArmCfg.FindLeverArmFromString(name.ToString());
                 AddRow(la.ToString(), "sys la " + la.Id, () => Format(la.LeverArm));
             }
             m_queries.Add("sys la");

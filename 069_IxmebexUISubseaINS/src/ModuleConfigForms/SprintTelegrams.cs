@@ -1,3 +1,6 @@
+using Ixmebex.FeedPages;
+using Ixmebex.HubComms;
+using Ixmebex.HubConfig;
 using Ixmebex.HubHelper;
 using Ixmebex.PageInterfaces;
 using Ixmebex.PcPortHelper;
@@ -13,8 +16,9 @@ namespace Ixmebex.ModuleConfigForms
     }
 
     /// <summary>
-    /// Sets up, on the hub, the telegram port of the settings (a client port to this program)
-    /// with one pipe from the SPRINT port for each telegram the main window decodes.
+    /// Sets up, on the hub, the server port "_SprintTelegrams" that this program's telegram link
+    /// (LodestarTelegramPort, settings Telegram) connects to, with one pipe from the SPRINT port
+    /// for each telegram the main window decodes.
     /// </summary>
     public class SprintTelegrams : PcPortConfig, ISprintTelegramConnection
     {
@@ -48,7 +52,10 @@ namespace Ixmebex.ModuleConfigForms
         /// <summary>Sends the port and its pipes to the hub (no command when it has them already).</summary>
         public void ConfigurePort()
         {
-            m_pc = UISubseaINS.Settings.GetSettings()?.Telegram;
+            var link = UISubseaINS.Settings.GetSettings()?.Telegram as INetClient ?? new LodestarTelegramPortCfg();
+            m_pc = new NetServer { IpAddress = link.GetIpAddress(), SocketId = link.GetSocketId() };
+            ClearTerminators();
+            UpdateFormat(StreamFormat.LengthEncodedTelegram);
             ConfigurePcPort();
         }
 

@@ -1,0 +1,203 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Ixmebex.UISubseaINS;
+using Xunit;
+
+namespace MainUI.Tests
+{
+    /// <summary>
+    /// The INS unit stand-in, the hub (_SN_SprintHub.exe under mono, own HOME, its internal
+    /// servers on 127.0.0.1:4001-4004 as the main UI expects, its SPRINT port a client of the unit)
+    /// and the main window, created with -useExistingHub on its own UI thread.
+    /// </summary>
+    public sealed class MainUiFixture : IDisposable
+    {
+        private readonly string m_home;
+        private Process m_unit;
+        private readonly Thread m_uiThread;
+        private readonly System.Collections.Generic.List<string> m_unitLines = new System.Collections.Generic.List<string>();
+
+        public Process Hub { get; private set; }
+        public MainForm Form { get; private set; }
+
+        public MainUiFixture()
+        {
+            string dir = AppDomain.CurrentDomain.BaseDirectory;
+            m_home = Path.Combine(Path.GetTempPath(), "MainUITests_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(m_home);
+            Environment.SetEnvironmentVariable("HOME", m_home);
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(m_home, ".config"));
+            Assert.False(CanConnect(4001), "127.0.0.1:4001 is in use: another hub runs on this machine");
+
+            int unitPort = FreePort();
+            WriteHubXml(unitPort);
+            m_unit = Start(dir, "InsUnit.exe", $"--port {unitPort} --replies Data/unit_replies.txt");
+            m_unit.OutputDataReceived += (s, e) => { if (e.Data != null) lock (m_unitLines) m_unitLines.Add(e.Data); };
+            m_unit.BeginOutputReadLine();
+            Hub = Start(dir, "_SN_SprintHub.exe", "");
+            // The hub's log tells when it listens; a probe connection would take the only place on
+            // its servers.
+            string log = Path.Combine(m_home, "Ixmebex", "Hub", "Logfiles");
+            Assert.True(Wait(() => Directory.Exists(log) && Directory.GetFiles(log).Any(f =>
+                ReadShared(f).Contains("Listening on 127.0.0.1:4004")), 30000), "hub did not open its ports");
+
+            var ready = new ManualResetEvent(false);
+            Exception failure = null;
+            m_uiThread = new Thread(() =>
+            {
+                try
+                {
+                    Form = new MainForm(true);
+                    Form.Shown += (s, e) => ready.Set();
+                    Application.Run(Form);
+                }
+                catch (Exception ex)
+                {
+                    failure = ex;
+                    ready.Set();
+                }
+            });
+            m_uiThread.SetApartmentState(ApartmentState.STA);
+            m_uiThread.IsBackground = true;
+            m_uiThread.Start();
+            Assert.True(ready.WaitOne(90000), "main window did not open" + (Form == null ? " (still in its constructor)" : ""));
+            Assert.Null(failure);
+        }
+
+        public string[] UnitLines
+        {
+            get { lock (m_unitLines) return m_unitLines.ToArray(); }
+        }
+
+        /// <summary>Runs on the main window's UI thread.</summary>
+        public T Ui<T>(Func<T> f)
+        {
+            return (T)Form.Invoke(f);
+        }
+
+        public T Field<T>(string name)
+        {
+            return Ui(() => (T)typeof(MainForm).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Form));
+        }
+
+        public void SetField(string name, object value)
+        {
+            Ui(() => { typeof(MainForm).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(Form, value); return 0; });
+        }
+
+        public object Call(string method, params object[] args)
+        {
+            return Ui(() => typeof(MainForm).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Form, args));
+        }
+
+        public string Home => m_home;
+
+        public void Dispose()
+        {
+            try
+            {
+                if (Form != null && !Form.IsDisposed)
+                {
+                    SetField("m_bForm1Close", true);
+                    Form.BeginInvoke(new Action(Form.Close));
+                }
+                m_uiThread?.Join(10000);
+            }
+            catch (Exception)
+            {
+                // the window may already be gone
+            }
+            foreach (var p in new[] { Hub, m_unit })
+            {
+                try
+                {
+                    if (p != null && !p.HasExited)
+                        p.Kill();
+                }
+                catch (Exception)
+                {
+                    // already exited
+                }
+            }
+        }
+
+        private void WriteHubXml(int unitPort)
+        {
+            string dir = Path.Combine(m_home, "Ixmebex", "Hub");
+            Directory.CreateDirectory(dir);
+            string[] names = { "_Manager", "_HubMonitor", "_SprintCommands", "_SprintAlarms" };
+            string ports = string.Concat(names.Select((n, i) =>
+                $"<NetServer UID=\"{i + 1}\" Name=\"{n}\" Enabled=\"true\" IpAddress=\"127.0.0.1\" SocketId=\"{4001 + i}\" MaxConnections=\"1\">" +
+                "<Format Format=\"LengthEncodedTelegram\" /></NetServer>"));
+            ports += $"<NetClient UID=\"5\" Name=\"SPRINT\" Enabled=\"true\" IpAddress=\"127.0.0.1\" SocketId=\"{unitPort}\" Retry=\"true\">" +
+                "<Format Format=\"LengthEncodedTelegram\" /></NetClient>";
+            File.WriteAllText(Path.Combine(dir, "Hub.xml"), $"<InsHub><Ports>{ports}</Ports><Routing /></InsHub>");
+        }
+
+        private Process Start(string dir, string exe, string args)
+        {
+            var psi = new ProcessStartInfo("mono", $"\"{Path.Combine(dir, exe)}\" {args}")
+            {
+                WorkingDirectory = dir,
+                UseShellExecute = false,
+                RedirectStandardOutput = true,
+                CreateNoWindow = true
+            };
+            psi.EnvironmentVariables["HOME"] = m_home;
+            psi.EnvironmentVariables["XDG_CONFIG_HOME"] = Path.Combine(m_home, ".config");
+            psi.EnvironmentVariables["MONO_IOMAP"] = "all";
+            return Process.Start(psi);
+        }
+
+        public static bool Wait(Func<bool> condition, int timeoutMs)
+        {
+            var sw = Stopwatch.StartNew();
+            while (sw.ElapsedMilliseconds < timeoutMs)
+            {
+                if (condition())
+                    return true;
+                Thread.Sleep(100);
+            }
+            return condition();
+        }
+
+        private static string ReadShared(string file)
+        {
+            using (var fs = new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+            using (var r = new StreamReader(fs))
+                return r.ReadToEnd();
+        }
+
+        private static int FreePort()
+        {
+            var l = new TcpListener(IPAddress.Loopback, 0);
+            l.Start();
+            int port = ((IPEndPoint)l.LocalEndpoint).Port;
+            l.Stop();
+            return port;
+        }
+
+        private static bool CanConnect(int port)
+        {
+            try
+            {
+                using (var c = new TcpClient())
+                {
+                    c.Connect(IPAddress.Loopback, port);
+                    return true;
+                }
+            }
+            catch (SocketException)
+            {
+                return false;
+            }
+        }
+    }
+}

@@ -1,0 +1,310 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Xml;
+using Ixmebex.A5Wrapper;
+using Ixmebex.HubHelper;
+using Ixmebex.LicenseInfo;
+using Ixmebex.LsCommsPage;
+using Ixmebex.MessageParser;
+using Ixmebex.ModuleConfigForms;
+using Ixmebex.PageInterfaces;
+using Ixmebex.TimePage;
+using Xunit;
+
+namespace ModuleForms.Tests
+{
+    /// <summary>
+    /// The unit configuration windows against the hub and the INS unit stand-in: each window asks
+    /// the unit for its values through the SPRINT command link, shows the replies as the parsers
+    /// store them, and sends the changed settings as CLI commands.
+    /// </summary>
+    [Collection("Hub")]
+    public class ConfigurationWindowTests
+    {
+        private readonly HubFixture m_hub;
+
+        public ConfigurationWindowTests(HubFixture hub)
+        {
+            m_hub = hub;
+            LeverArmCfg.CheckInitialisation();
+            CommCfg.CheckInitialisation();
+        }
+
+        private ILodestar Port => GenericPage.s_Port;
+
+        private bool UnitGot(string command, int timeoutMs = 10000)
+        {
+            return HubFixture.Pump(() => m_hub.UnitLines.Contains("cmd: " + command), timeoutMs);
+        }
+
+        [Fact]
+        public void AidingWindow_ShowsUnitSettingsAndSendsChanges()
+        {
+            FmUSBL form = FmUSBL.GetStaticForm();
+            form.Show();
+            Assert.True(HubFixture.Pump(() => form.ShownValue("Lever Arm") == "1.5 -2 3 IMU", 15000), "lever arm not shown: " + form.ShownValue("Lever Arm"));
+            Assert.True(HubFixture.Pump(() => form.ShownValue("Transponder Filter") == "1 7", 5000));
+
+            form.SetEdit("Lever Arm", "0.5 0 1 IMU");
+            form.Apply();
+            Assert.True(UnitGot("susbl la 0.5 0 1 IMU"), "change not sent");
+            // Unchanged rows send nothing.
+            Assert.DoesNotContain(m_hub.UnitLines, l => l.StartsWith("cmd: susbl tpdr "));
+            form.Close();
+            Assert.False(form.Visible);
+        }
+
+        [Fact]
+        public void InsWindow_EnablesAndDropsAidingSources()
+        {
+            var aiding = new KeepTrackOfAiding(Port);
+            using (var form = new INS(true, aiding))
+            {
+                form.Show();
+                Assert.True(HubFixture.Pump(() => form.AidBox("GPS").Checked && form.AidBox("Depth").Checked, 15000), "INS USE not shown");
+                Assert.False(form.AidBox("USBL").Checked);
+
+                form.AidBox("USBL").Checked = true;
+                form.AidBox("GPS").Checked = false;
+                form.Apply();
+                Assert.True(UnitGot("INS USE + SUSBL"), "USBL not enabled");
+                Assert.True(UnitGot("INS USE - GPS"), "GPS not dropped");
+                // The unit still reports USBL missing, so it stays tracked and is asked for again.
+                Assert.Contains("SUSBL", aiding.Pending);
+                // ZUPT needs the user's confirmation first, so the tracker leaves it to the caller.
+                Assert.False(aiding.SetAiding("ZeroVelocityUpdate"));
+                form.Close();
+            }
+        }
+
+        [Fact]
+        public void UnitWindow_ShowsUnitDetailsAndSavesToFlash()
+        {
+            ILodestar port = Port;
+            using (var form = new Lodestar(ref port))
+            {
+                form.Show();
+                Assert.True(HubFixture.Pump(() => form.ShownValue("Firmware") == "1.2.3.4", 15000), "firmware not shown");
+                ((System.Windows.Forms.Button)form.Controls.Find("btnSaveFlash", true).Single()).PerformClick();
+                Assert.True(UnitGot("sys save flash"));
+                form.Close();
+            }
+        }
+
+        [Fact]
+        public void PortsWindow_ShowsSerialSettingsAndDvlIsKeptToOneSerialPort()
+        {
+            var form = LS_Output.GetStaticForm();
+            form.Show();
+            Assert.True(HubFixture.Pump(() => form.ShownValue("Port 1 T1") == "9600 8 N 1", 15000), "port settings not shown");
+            form.SetEdit("Port 1 T1", "19200 8 N 1");
+            form.Apply();
+            Assert.True(UnitGot("op 1 ser 19200 8 N 1"));
+            form.Close();
+
+            int asked = m_hub.UnitLines.Count(l => l == "cmd: in");
+            Port.SendCmd("in", false);
+            Assert.True(HubFixture.Pump(() => m_hub.UnitLines.Count(l => l == "cmd: in") > asked, 10000));
+            Assert.True(HubFixture.Pump(() => CommCfg.GetMultipleAiding(DVL.DvlMessages, 0).Count == 2, 10000), "inputs not read");
+            HubFixture.Pump(() => false, 500);
+            DVL.LimitDvlOnSerial();
+            Assert.True(UnitGot("in 2 msg - PD0"), "second DVL route not dropped");
+            Assert.Equal(1, CommCfg.GetMultipleAiding(DVL.DvlMessages, 0).Count);
+        }
+
+        [Fact]
+        public void RemotePointsAndCommsMap_ShowTheUnitsPointsAndInputs()
+        {
+            using (var form = new RemotePoints())
+            {
+                form.Show();
+                Assert.True(HubFixture.Pump(() => form.ShownValue("Remote Point A") == "1 2 3", 15000), "remote point not shown: " + form.ShownValue("Remote Point A"));
+                form.SetEdit("Remote Point B", "4 5 7");
+                form.Apply();
+                Assert.True(UnitGot("sys la 4 4 5 7"));
+                form.Close();
+            }
+
+            var map = FmViewCommsMap.GetForm();
+            Port.SendCmd("op", false);
+            Port.SendCmd("in", false);
+            Assert.True(HubFixture.Pump(() => CommCfg.m_commList[0].m_serialSettings.BaudRate == 115200, 10000));
+            map.Show();
+            Assert.True(HubFixture.Pump(() => map.Map.Items.Count >= 2 && map.Map.Items[0].SubItems[1].Text == "115200 8 N 1", 5000));
+            map.Close();
+        }
+
+        [Fact]
+        public void HubPortWindows_ListThePortsAndSaveTheLogging()
+        {
+            var config = Ixmebex.FeedPages.HubConfigMain.GetConfig();
+            var output = Output.GetStaticForm();
+            output.Show();
+            Assert.True(HubFixture.Pump(() => output.Ports.Items.Cast<System.Windows.Forms.ListViewItem>().Any(i => i.Text == "SPRINT"), 10000));
+            output.Close();
+
+            bool saved = false;
+            Action onSave = () => saved = true;
+            config.SubscribeToSaveConfig(onSave);
+            using (var logging = new Logging())
+            {
+                var row = logging.Grid.Rows.Cast<System.Windows.Forms.DataGridViewRow>().Single(r => (string)r.Cells[0].Value == "SPRINT");
+                row.Cells[1].Value = true;
+                row.Cells[2].Value = "15";
+                logging.Apply();
+            }
+            config.UnsubscribeToSaveConfig(onSave);
+            Assert.True(saved);
+            var sprint = (Ixmebex.HubComms.ILogging)config.FindPortFromName("SPRINT");
+            Assert.True(sprint.Logging);
+            Assert.Equal(15, sprint.LogPeriod);
+        }
+
+        [Fact]
+        public void SprintTelegrams_SetsUpTheTelegramPortOnTheHub()
+        {
+            var config = Ixmebex.FeedPages.HubConfigMain.GetConfig();
+            var telegrams = new SprintTelegrams();
+            Assert.Equal("_SprintTelegrams", telegrams.Name);
+            telegrams.ConfigurePort();
+            Assert.True(HubFixture.Wait(() =>
+            {
+                m_hub.Manager.GetConfig(null);
+                return config.FindPortFromName("_SprintTelegrams") != null;
+            }, 15000), "telegram port not on the hub");
+            var port = config.FindPortFromName("_SprintTelegrams");
+            Assert.True(HubFixture.Wait(() => config.GetPipesFromPort(port.Uid, true).Length > 0, 10000), "no pipes into the telegram port");
+        }
+
+        [Fact]
+        public void TimeWindow_HostsTimePageThatReadsTheUnitsTimeSettings()
+        {
+            var form = TimeSynch.GetStaticForm();
+            form.Show();
+            Assert.IsType<UcTime>(form.Page);
+            form.Page.Reset();
+            Assert.True(UnitGot("tsys list"), "time settings not asked for");
+            Assert.True(HubFixture.Pump(() => TimeCfg.GetCfg().m_sSource == "ZDA", 10000));
+            form.Close();
+        }
+
+        [Fact]
+        public void StoreCurrentConfiguration_CollectsTheUnitsSettingLines()
+        {
+            var saver = new StoreCurrentConfiguration(Port);
+            IStoreCurrentConfiguration collected = null;
+            saver.SubscribeToConfigurationCollected(s => collected = s);
+            saver.SendCommands();
+            Assert.True(HubFixture.Pump(() => collected != null, 30000), "configuration not collected");
+            var lines = collected.Configuration.ToList();
+            Assert.Contains("SUSBL LA 1.5 -2 3 IMU", lines);
+            Assert.Contains("OP 1 SER 9600 8 N 1", lines);
+            // Computed values are not settings.
+            Assert.DoesNotContain(lines, l => l.Contains("//"));
+        }
+    }
+
+    /// <summary>The configuration files: user folder, default configuration and saving.</summary>
+    public class ConfigurationFileTests
+    {
+        private class RecordingSettings : Ixmebex.UISubseaINS.IConfiguration
+        {
+            public string Exported, Imported;
+            public bool SendHub;
+            public Ixmebex.FeedPages.ManagementPortCfg Management => null;
+            public Ixmebex.HubComms.IPortConfig Telegram => null;
+            public bool NeedToSendConfiguration => false;
+            public void SendConfiguration(Action<string, bool> send) { }
+            public void StoreLodestarConfiguration(System.Collections.Generic.IEnumerable<string> configuration) { }
+            public void Backup(Ixmebex.UISubseaINS.ICustomConfigurations customConfigurations) { }
+            public void ExportToFile(string file) { Exported = file; File.WriteAllText(file, "<InsConsole />"); }
+            public void ImportSettings(string file, bool sendHubConfiguration = false) { Imported = file; SendHub = sendHubConfiguration; }
+            public void SaveXml(string file) { }
+        }
+
+        [Fact]
+        public void CustomConfigurations_SavesToTheUserFolderAndLoadsTheDefault()
+        {
+            string root = Path.Combine(Path.GetTempPath(), "ModuleFormsCfg_" + Guid.NewGuid().ToString("N"));
+            string library = Path.Combine(root, "Resources"), user = Path.Combine(root, "User");
+            Directory.CreateDirectory(library);
+            Ixmebex.RegistryEntries.SprintRegistry.SetRegistryValue(Ixmebex.RegistryEntries.SprintRegistryKey.ResourcesFileRoot, library);
+            Ixmebex.RegistryEntries.SprintRegistry.SetRegistryValue(Ixmebex.RegistryEntries.SprintRegistryKey.BackupFolder, user);
+
+            var configurations = new CustomConfigurations();
+            configurations.CheckDefaultFiles();
+            Assert.True(configurations.IsReady);
+            Assert.True(Directory.Exists(user));
+
+            var settings = new RecordingSettings();
+            configurations.SaveConfiguration(settings);
+            Assert.Equal(Path.Combine(user, "SPRINT.xml"), settings.Exported);
+
+            File.WriteAllText(Path.Combine(library, CustomConfigurations.DefaultFileName), "<InsConsole />");
+            configurations.LoadDefaultConfiguration(settings, true);
+            Assert.Equal(Path.Combine(library, CustomConfigurations.DefaultFileName), settings.Imported);
+            Assert.True(settings.SendHub);
+        }
+    }
+
+    /// <summary>The statistics, metrology and licence windows, fed as the main window feeds them.</summary>
+    public class StatisticsAndAlertTests
+    {
+        [Fact]
+        public void LblStatistic_CountsAcceptedAndRejectedObservations()
+        {
+            var form = FmLBLStatistic.GetLBLStatistic();
+            int before = form.Count, rejectedBefore = form.Rejected;
+            var parser = new ParseBytes();
+            foreach (ushort reject in new ushort[] { 0x0000, 0x1000 })
+            {
+                var data = new byte[32];
+                BitConverter.GetBytes(reject).CopyTo(data, 6);
+                BitConverter.GetBytes((ushort)5).CopyTo(data, 22);
+                BitConverter.GetBytes(1500f).CopyTo(data, 24);
+                BitConverter.GetBytes(0.25f).CopyTo(data, 28);
+                var tw = new TelegramWrapper { m_data = data, m_tuid = new TelegramUid(0, (ushort)TelegramCfg.TelegramMsgs.ObservationStatusBinary_LBL_BCN) };
+                parser.ProcessData(ref tw);
+            }
+            Assert.Equal(before + 2, form.Count);
+            Assert.Equal(rejectedBefore + 1, form.Rejected);
+            Assert.Contains("Rejected " + (rejectedBefore + 1), form.Summary);
+        }
+
+        [Fact]
+        public void LicenceAlert_ShowsWhenTheHubReportsNoValidKey()
+        {
+            using (var form = new FmLicenseExpireAlert())
+            {
+                form.Show();
+                form.Visible = false;
+                var doc = new XmlDocument();
+                doc.LoadXml("<GTDD Valid=\"False\" ReplyMsg=\"No key attached\" Expires=\"\" ExpiresInfo=\"\" ExpiresType=\"\" AidingEnabled=\"255\" DongleTampered=\"False\" SensorType=\"0\" />");
+                SprintLicense.ParseDongleInfo(doc.DocumentElement);
+                Assert.True(HubFixture.Pump(() => form.Visible, 5000), "alert not shown");
+                Assert.Contains("No key attached", form.Message);
+                // Without a valid key no aid counts as licensed.
+                Assert.False(SprintLicense.GetLicenseDetails(null).GPS);
+                form.Exit();
+            }
+        }
+
+        [Fact]
+        public void Metrology_LogsTheInsSolutionWhileTicked()
+        {
+            var form = FmMetrology.GetMetrologyForm();
+            bool? state = null;
+            form.OnMetrologyStatechangedEvent += (s, on) => state = on;
+            Ixmebex.INSUtilityLib.INSStatisticsData.m_insDepth = 12.5;
+            form.Logging = true;
+            Assert.True(state);
+            form.Sample();
+            form.Logging = false;
+            Assert.False(state);
+            var lines = File.ReadAllLines(form.LogFile);
+            Assert.StartsWith("Time (UTC),Latitude", lines[0]);
+            Assert.Contains(",12.500,", lines[1]);
+        }
+    }
+}

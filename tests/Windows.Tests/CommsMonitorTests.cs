@@ -1,0 +1,63 @@
+using System.Linq;
+using System.Windows.Forms;
+using Ixmebex.CommsMonitor;
+using Ixmebex.FeedPages;
+using Ixmebex.InsConsole;
+using XPTable.Models;
+using Xunit;
+
+namespace Windows.Tests
+{
+    /// <summary>
+    /// Job 2: the comms monitor opened on a port of the hub window snoops it through the hub.
+    /// </summary>
+    [Collection("Hub")]
+    public class CommsMonitorTests
+    {
+        private readonly HubFixture m_hub;
+        private readonly HubConfigMain m_config = HubConfigMain.GetConfig();
+
+        public CommsMonitorTests(HubFixture hub)
+        {
+            m_hub = hub;
+            m_hub.EnsureLinks();
+        }
+
+        private static string LastText(Table table)
+        {
+            Row row = table.TableModel.Rows.LastOrDefault();
+            return row == null ? "" : string.Join(" ", row.Cells.Select(c => c.Text));
+        }
+
+        [Fact]
+        public void Monitor_SnoopsPortInAsciiAndHex_PausesAndRemovesSnoopPortOnClose()
+        {
+            using (var fm = new InsMain(m_hub.Manager))
+            {
+                fm.Show();
+                Assert.True(HubFixture.Pump(() => Ui.Find<Button>(fm.Feeds, "BSPRINT") != null, 15000), "SPRINT not drawn");
+                Ui.Raise(Ui.Find<Button>(fm.Feeds, "BSPRINT"), "OnClick", System.EventArgs.Empty);
+                Ui.Menu(fm, "m_mnuMonitor").PerformClick();
+
+                FmMonitor monitor = Application.OpenForms.OfType<FmMonitor>().Single();
+                Table table = Ui.Find<Table>(monitor);
+                Assert.True(HubFixture.Pump(() => table.TableModel.Rows.Count > 0, 20000), "no telegrams snooped");
+                Assert.NotNull(m_config.FindPortFromName("SPRINT_Monitor"));
+                Assert.True(HubFixture.Pump(() => LastText(table).Contains("ALR,120530.00"), 10000), "ASCII line not shown: " + LastText(table));
+
+                Ui.Find<Button>(monitor, "m_btnShowHEX").PerformClick();
+                Assert.True(HubFixture.Pump(() => LastText(table).Contains("24-49-49-41-4C-52"), 10000), "hex not shown: " + LastText(table));
+
+                Ui.Find<Button>(monitor, "m_btnPlay").PerformClick();
+                HubFixture.Pump(() => false, 500);
+                int paused = table.TableModel.Rows.Count;
+                HubFixture.Pump(() => false, 1500);
+                Assert.Equal(paused, table.TableModel.Rows.Count);
+
+                monitor.Close();
+                Assert.True(HubFixture.Pump(() => m_config.FindPortFromName("SPRINT_Monitor") == null, 15000), "snoop port left in the hub");
+                Assert.Empty(m_config.m_pipeList.Where(p => p.Name.StartsWith("SPRINT_Monitor")));
+            }
+        }
+    }
+}
