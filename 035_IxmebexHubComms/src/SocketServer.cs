@@ -39,6 +39,9 @@ namespace Ixmebex.HubComms
             {
                 m_bClose = false;
                 m_listener = new TcpListener(m_serverAddress, m_serverPortNumber);
+                // a port closed and opened again (configuration reload) binds while its old
+                // connections wait out their close
+                m_listener.Server.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
                 m_listener.Start();
                 Log($"Listening on {m_serverAddress}:{m_serverPortNumber}");
                 ConnectionUpdate(ConnectionStatus.Listening);

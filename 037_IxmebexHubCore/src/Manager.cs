@@ -506,11 +506,8 @@ namespace Ixmebex.HubCore
             // the walk here does not take the list lock.
             m_portList.ForEachWithoutLock(port =>
             {
-                if (!port.IsReserved)
-                {
-                    RemoveManagementHandlers(port);
-                    DisconnectPort(port.Uid, true);
-                }
+                RemoveManagementHandlers(port);
+                DisconnectPort(port.Uid, true);
             });
             // Unlike ResetToReserved, Stop empties the list completely, reserved ports included.
             m_portList.Clear();
@@ -909,6 +906,8 @@ namespace Ixmebex.HubCore
 
         public string LoadCfg(string newFile)
         {
+            // A bare name is in the folder of the current configuration, where SaveCfg(name) writes.
+            newFile = Path.Combine(Path.GetDirectoryName(m_settings.GetFileName()), newFile);
             // All ports, reserved ones included, are stopped before the new file is loaded.
             Stop();
             Initialise(newFile);

@@ -117,12 +117,16 @@ namespace RSTReader
             m_nChannelIndex = channelIndex;
         }
 
+        /// <summary>
+        /// Makes the members only: the derived copy constructor (RSTMethodChannel) copies the values once
+        /// its own members exist, since CopyFrom calls the overridden UpdateSectionName.
+        /// </summary>
         public ACA3700MethodData(ACA3700MethodData src)
             : base(src.SectionName)
         {
             CreateMembers(src.ChannelIndex);
             Initialize();
-            CopyFrom(src);
+            m_nChannelIndex = src.ChannelIndex;
         }
 
         public ACA3700MethodData(SerializationInfo info, StreamingContext ctxt)

@@ -763,6 +763,8 @@ namespace Ixmebex.ViewWrapper
         {
             // A missing Id loads as 0.
             m_nId = (ushort)xl.Load("Id", 0);
+            // The element holds the graph layout that SaveGraph wrote.
+            XmlConfiguration = (xl as XmlSupport)?.Element;
         }
 
         private ChartCfg(ushort nId, GraphTool gt)
@@ -789,7 +791,7 @@ namespace Ixmebex.ViewWrapper
         public GraphTool m_graph;
     }
 
-    public class VwMain
+    public partial class VwMain
     {
         public static void LogMsg(string sMsg)
         {

@@ -96,9 +96,9 @@ namespace Ixmebex.ViewWrapper
         }
 
         /// <summary>
-        /// Set while the pipe list is being rebuilt. Adding items with a checked state raises
-        /// ItemCheck, and this flag stops those events from sending enable or disable commands back
-        /// to the hub.
+        /// Set while the pipe list is being rebuilt or a pipe's state from the hub is shown. Adding
+        /// items with a checked state raises ItemCheck, and this flag stops those events from
+        /// sending enable or disable commands back to the hub.
         /// </summary>
         private bool m_bUpdatingDisplay = false;
 
@@ -131,6 +131,12 @@ namespace Ixmebex.ViewWrapper
 
             var manager = HubConfigMain.GetConfig();
             manager.SubscribePipeStatus(PipeUpdate);
+            // The hub configuration outlives the view, so a closed view stops listening to it.
+            Disposed += (s, e) =>
+            {
+                manager.UnsubscribePipeStatus(PipeUpdate);
+                manager.UnsubscribeConfigDelegate(ConfigUpdate);
+            };
 
             foreach (var u in m_ucArray)
             {
@@ -284,7 +290,10 @@ namespace Ixmebex.ViewWrapper
                             pDetails.m_sSrc = portCfg.Name;
                         }
 
+                        // Showing the hub's state is no request to change it.
+                        m_bUpdatingDisplay = true;
                         clbPipeList.SetItemChecked(nIndex, pc.Enabled);
+                        m_bUpdatingDisplay = false;
 
                         pDetails.m_tcTag = pc.Filter;
 
@@ -354,6 +363,7 @@ namespace Ixmebex.ViewWrapper
             }
 
             ucMonitor1.Connect(pCfg, ConnectionHandler);
+            HubConfigMain.GetConfig().SubscribeConfigDelegate(ConfigUpdate);
             RefreshPipeList();
         }
 
@@ -368,8 +378,6 @@ namespace Ixmebex.ViewWrapper
             m_bUpdatingDisplay = true;
             clbPipeList.Items.Clear();
             var manager = HubConfigMain.GetConfig();
-
-            manager.SubscribeConfigDelegate(ConfigUpdate);
 
             // For port 3 the prefix is "_p03_".
             string sPipePrefix = $"_p{m_nUid:D2}_";

@@ -19,9 +19,9 @@ namespace MainUI.Tests
     /// </summary>
     public sealed class MainUiFixture : IDisposable
     {
-        private readonly string m_home;
+        private string m_home;
         private Process m_unit;
-        private readonly Thread m_uiThread;
+        private Thread m_uiThread;
         private readonly System.Collections.Generic.List<string> m_unitLines = new System.Collections.Generic.List<string>();
 
         public Process Hub { get; private set; }
@@ -29,11 +29,28 @@ namespace MainUI.Tests
 
         public MainUiFixture()
         {
+            try
+            {
+                Setup();
+            }
+            catch
+            {
+                Dispose();
+                throw;
+            }
+        }
+
+        private void Setup()
+        {
             string dir = AppDomain.CurrentDomain.BaseDirectory;
             m_home = Path.Combine(Path.GetTempPath(), "MainUITests_" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(m_home);
             Environment.SetEnvironmentVariable("HOME", m_home);
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(m_home, ".config"));
+            // The program runs as an exe; the test host has no entry assembly, which the program's
+            // log writers read. Running an exe's Main once in this domain gives it one.
+            if (Assembly.GetEntryAssembly() == null)
+                AppDomain.CurrentDomain.ExecuteAssembly(Path.Combine(dir, "InsUnit.exe"));
             Assert.False(CanConnect(4001), "127.0.0.1:4001 is in use: another hub runs on this machine");
 
             int unitPort = FreePort();
@@ -41,12 +58,26 @@ namespace MainUI.Tests
             m_unit = Start(dir, "InsUnit.exe", $"--port {unitPort} --replies Data/unit_replies.txt");
             m_unit.OutputDataReceived += (s, e) => { if (e.Data != null) lock (m_unitLines) m_unitLines.Add(e.Data); };
             m_unit.BeginOutputReadLine();
-            Hub = Start(dir, "_SN_SprintHub.exe", "");
+            // The hub runs one copy per machine (its "HUB" mutex): a second copy exits at once, so
+            // wait for another test's hub to finish.
+            var sw = Stopwatch.StartNew();
+            while (true)
+            {
+                Hub = Start(dir, "_SN_SprintHub.exe", "");
+                if (!Hub.WaitForExit(3000) || sw.ElapsedMilliseconds > 180000)
+                    break;
+                Thread.Sleep(2000);
+            }
+            Assert.False(Hub.HasExited, "another hub holds the HUB mutex");
             // The hub's log tells when it listens; a probe connection would take the only place on
             // its servers.
             string log = Path.Combine(m_home, "Ixmebex", "Hub", "Logfiles");
             Assert.True(Wait(() => Directory.Exists(log) && Directory.GetFiles(log).Any(f =>
                 ReadShared(f).Contains("Listening on 127.0.0.1:4004")), 30000), "hub did not open its ports");
+
+            // The hub path setting: the test host is not the program's exe, beside which the hub is
+            // looked for otherwise.
+            Ixmebex.RegistryEntries.SprintRegistry.SetRegistryValue(Ixmebex.RegistryEntries.SprintRegistryKey.HubPath, dir);
 
             var ready = new ManualResetEvent(false);
             Exception failure = null;

@@ -67,9 +67,19 @@ namespace ModuleForms.Tests
             m_unit = Start(dir, "InsUnit.exe", $"--port {UnitPort} --replies Data/unit_replies.txt --telegrams Data/unit_telegrams.txt --period 300");
             m_unit.OutputDataReceived += (s, e) => { if (e.Data != null) lock (m_unitLines) m_unitLines.Add(e.Data); };
             m_unit.BeginOutputReadLine();
-            m_hub = Start(dir, "_SN_SprintHub.exe", "");
-            m_hub.OutputDataReceived += (s, e) => { };
-            m_hub.BeginOutputReadLine();
+            // The hub runs one copy per machine (its "HUB" mutex): a second copy exits at once, so
+            // wait for another test's hub to finish.
+            var sw = Stopwatch.StartNew();
+            while (true)
+            {
+                m_hub = Start(dir, "_SN_SprintHub.exe", "");
+                m_hub.OutputDataReceived += (s, e) => { };
+                m_hub.BeginOutputReadLine();
+                if (!m_hub.WaitForExit(3000) || sw.ElapsedMilliseconds > 180000)
+                    break;
+                Thread.Sleep(2000);
+            }
+            Assert.False(m_hub.HasExited, "another hub holds the HUB mutex");
             string log = Path.Combine(m_home, "Ixmebex", "Hub", "Logfiles");
             Assert.True(Wait(() => Directory.Exists(log) && Directory.GetFiles(log).Any(f =>
                 ReadShared(f).Contains("Listening on 127.0.0.1:" + (BasePort + 4))), 30000), "hub did not open its ports");
@@ -214,6 +224,14 @@ namespace ModuleForms.Tests
                 catch (InvalidOperationException)
                 {
                 }
+            }
+            try
+            {
+                if (m_home != null)
+                    Directory.Delete(m_home, true);
+            }
+            catch (IOException)
+            {
             }
         }
     }

@@ -178,12 +178,38 @@ namespace ModuleForms.Tests
         }
 
         [Fact]
+        public void ConnectDialog_ReconnectsTheCommandLink()
+        {
+            using (var form = new FmConnectToLodestar(true))
+            {
+                form.Show();
+                Assert.False(FmConnectToLodestar.IsFormClosed);
+                form.Reconnect();
+                Assert.True(HubFixture.Pump(() => form.DialogResult == System.Windows.Forms.DialogResult.OK, 15000), "not reconnected");
+                form.Close();
+            }
+            Assert.True(FmConnectToLodestar.IsFormClosed);
+            Assert.False(FmConnectToLodestar.IsClosedByUser);
+            Port.SendCmd("ver", false);
+            Assert.True(UnitGot("ver"), "command link not usable after reconnecting");
+        }
+
+        [Fact]
+        public void SensorOffsets_AsksTheUnitForTheLeverArms()
+        {
+            var form = Ixmebex.SensorGraphicalDisplay.ViewSensorOffset.GetViewSensorOffsetForm();
+            form.Show();
+            Assert.True(UnitGot("xpos la"), "lever arms not asked for");
+            form.Close();
+        }
+
+        [Fact]
         public void TimeWindow_HostsTimePageThatReadsTheUnitsTimeSettings()
         {
             var form = TimeSynch.GetStaticForm();
             form.Show();
             Assert.IsType<UcTime>(form.Page);
-            form.Page.Reset();
+            // Opening the page asks the unit for its time settings.
             Assert.True(UnitGot("tsys list"), "time settings not asked for");
             Assert.True(HubFixture.Pump(() => TimeCfg.GetCfg().m_sSource == "ZDA", 10000));
             form.Close();
@@ -229,8 +255,12 @@ namespace ModuleForms.Tests
             string root = Path.Combine(Path.GetTempPath(), "ModuleFormsCfg_" + Guid.NewGuid().ToString("N"));
             string library = Path.Combine(root, "Resources"), user = Path.Combine(root, "User");
             Directory.CreateDirectory(library);
-            Ixmebex.RegistryEntries.SprintRegistry.SetRegistryValue(Ixmebex.RegistryEntries.SprintRegistryKey.ResourcesFileRoot, library);
-            Ixmebex.RegistryEntries.SprintRegistry.SetRegistryValue(Ixmebex.RegistryEntries.SprintRegistryKey.BackupFolder, user);
+            var keys = new[] { Ixmebex.RegistryEntries.SprintRegistryKey.ResourcesFileRoot, Ixmebex.RegistryEntries.SprintRegistryKey.BackupFolder };
+            var saved = keys.Select(k => (string)Ixmebex.RegistryEntries.SprintRegistry.GetRegistryValue(k)).ToArray();
+            Ixmebex.RegistryEntries.SprintRegistry.SetRegistryValue(keys[0], library);
+            Ixmebex.RegistryEntries.SprintRegistry.SetRegistryValue(keys[1], user);
+            try
+            {
 
             var configurations = new CustomConfigurations();
             configurations.CheckDefaultFiles();
@@ -245,6 +275,13 @@ namespace ModuleForms.Tests
             configurations.LoadDefaultConfiguration(settings, true);
             Assert.Equal(Path.Combine(library, CustomConfigurations.DefaultFileName), settings.Imported);
             Assert.True(settings.SendHub);
+            }
+            finally
+            {
+                for (int i = 0; i < keys.Length; i++)
+                    Ixmebex.RegistryEntries.SprintRegistry.SetRegistryValue(keys[i], saved[i] ?? "");
+                Directory.Delete(root, true);
+            }
         }
     }
 
@@ -303,6 +340,7 @@ namespace ModuleForms.Tests
             form.Logging = false;
             Assert.False(state);
             var lines = File.ReadAllLines(form.LogFile);
+            File.Delete(form.LogFile);
             Assert.StartsWith("Time (UTC),Latitude", lines[0]);
             Assert.Contains(",12.500,", lines[1]);
         }

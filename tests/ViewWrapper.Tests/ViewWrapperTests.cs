@@ -94,22 +94,26 @@ namespace ViewWrapper.Tests
         }
 
         [Fact]
-        public void Connect_AddsEnablesAndDisablesItsPipe_AndFeedsEachGaugeTheDecodedAttitude()
+        public void GraphPort_OpensAView_ThatAddsEnablesAndDisablesItsPipe_AndFeedsEachGaugeTheDecodedAttitude()
         {
             HubConfigMain cfg = HubConfigMain.GetConfig();
-            // The monitor port that the dashboard's Graph button asks the hub for, listening.
+            // The Graph button asks the hub for a viewer port (here moved to a free socket).
             m_hub.Manager.NewPort(new NewPortCmdParams { m_sName = "_Mon01", m_sFormat = "A5", m_sType = "Server" }, null);
             Assert.True(HubFixture.Wait(() => cfg.FindPortFromName("_Mon01") != null, 10000));
             ushort uid = cfg.FindPortFromName("_Mon01").Uid;
             int socket = HubFixture.FreePort();
             m_hub.Manager.ConfigPort(new SocketCfg(uid, socket), null);
-            m_hub.Manager.ConnectPort(uid, null);
-            Assert.True(HubFixture.Wait(() => HubFixture.CanConnect(socket), 10000));
+            Assert.True(HubFixture.Wait(() => (cfg.FindPortFromName("_Mon01") as Ixmebex.HubConfig.NetServer)?.GetSocketId() == socket, 10000));
 
-            var view = new UcViewWrap();
-            using (Form form = Tests.Host(view, new Size(600, 500)))
+            // The dashboard's handler of the hub configuration opens its view.
+            VwMain.ShowViews();
+            VwMain form = Application.OpenForms.OfType<VwMain>().Single();
+            using (form)
             {
-                view.Connect(new MonitorPortCfg("127.0.0.1", (uint)socket), uid);
+                UcViewWrap view = Tests.Find<UcViewWrap>(form);
+                Assert.True(HubFixture.Wait(() => ((ToolStripStatusLabel)Tests.Find<StatusStrip>(view).Items[1]).Text == "Connected", 15000), "view not connected");
+                VwMain.ShowViews();
+                Assert.Single(Application.OpenForms.OfType<VwMain>());
 
                 // Inputs: the user picks the SPRINT port's EM3000 telegram and presses Add.
                 Tests.Find<TabControl>(view, "tcViewProperties").SelectedIndex = 1;
@@ -146,8 +150,12 @@ namespace ViewWrapper.Tests
                 {
                     display.DropDownItems.Cast<ToolStripItem>().Single(i => i.Text == check.menu).PerformClick();
                     Assert.Equal(check.menu, view.GetTitle());
-                    Assert.True(HubFixture.Wait(check.shown, 10000), check.menu + " gauge not fed");
+                    Assert.True(HubFixture.Wait(check.shown, 10000), check.menu + " gauge not fed" + " pipe " + cfg.FindPipeFromName(pipeName)?.Enabled + " checked " + pipes.GetItemChecked(0) + " " + string.Join(";", Tests.All(view).OfType<GaugesStandIn.GaugeStandIn>().Select(g => g.GetType().Name + ":" + g.ShownText.Replace(Environment.NewLine, ","))));
                 }
+
+                // Closed by the user, the view gives its port back to the hub.
+                form.Close();
+                Assert.True(HubFixture.Wait(() => cfg.FindPortFromName("_Mon01") == null, 10000), "view port not deleted");
             }
         }
 
@@ -186,6 +194,7 @@ namespace ViewWrapper.Tests
                 ChartCfg loaded = Assert.Single(ChartCfg.GetList());
                 Assert.Equal(201, loaded.m_nId);
                 Assert.Same(loaded, ChartCfg.FindChartFromId(201));
+                Assert.NotNull(loaded.XmlConfiguration.SelectSingleNode("GraphContainerWithSlider"));
             }
         }
 

@@ -1,4 +1,6 @@
+using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Ixmebex.CommsMonitor;
 using Ixmebex.FeedPages;
@@ -44,6 +46,21 @@ namespace Windows.Tests
                 Assert.True(HubFixture.Pump(() => table.TableModel.Rows.Count > 0, 20000), "no telegrams snooped");
                 Assert.NotNull(m_config.FindPortFromName("SPRINT_Monitor"));
                 Assert.True(HubFixture.Pump(() => LastText(table).Contains("ALR,120530.00"), 10000), "ASCII line not shown: " + LastText(table));
+
+                // To File: pick a folder, log for a while, stop.
+                string dir = Path.Combine(Path.GetTempPath(), "WinMon_" + System.Guid.NewGuid().ToString("N"));
+                Directory.CreateDirectory(dir);
+                UcMonitor uc = Ui.Find<UcMonitor>(monitor);
+                var ofd = (FileDialog)typeof(UcMonitor).GetField("ofdUserFolder", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(uc);
+                ofd.FileName = Path.Combine(dir, "x.txt");
+                Ui.Answer<Form>(f => Ui.All(f).OfType<Button>().First(b => b.Text == "Open").PerformClick());
+                Ui.Find<Button>(uc, "m_tbnBrowse").PerformClick();
+                Ui.Find<Button>(uc, "m_btnWriteToFile").PerformClick();
+                int logged = table.TableModel.Rows.Count;
+                Assert.True(HubFixture.Pump(() => table.TableModel.Rows.Count > logged + 1, 10000));
+                Ui.Find<Button>(uc, "m_btnWriteToFile").PerformClick();
+                string log = Directory.GetFiles(Path.Combine(dir, "_CommsLogFiles"), "SPRINT_*.txt").Single();
+                Assert.Contains("Heading sensor timeout", File.ReadAllText(log));
 
                 Ui.Find<Button>(monitor, "m_btnShowHEX").PerformClick();
                 Assert.True(HubFixture.Pump(() => LastText(table).Contains("24-49-49-41-4C-52"), 10000), "hex not shown: " + LastText(table));

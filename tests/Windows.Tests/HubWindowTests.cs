@@ -64,6 +64,14 @@ namespace Windows.Tests
                 Ui.Tool(feeds, "tsbDeletePipe").PerformClick();
                 Assert.True(HubFixture.Pump(() => Ui.Find<Label>(feeds, "PWinPipe2") == null, 15000), "deleted pipe still drawn");
 
+                // Add Graph: a hub-internal viewer port, drawn once hub ports are shown.
+                int graphs = m_config.m_portList.Count(p => p.Name.StartsWith("_Mon"));
+                Ui.Tool(feeds, "toolStripButton3").PerformClick();
+                Assert.True(HubFixture.Pump(() => m_config.m_portList.Count(p => p.Name.StartsWith("_Mon")) > graphs, 15000), "graph port not created");
+                Ui.Menu(fm, "m_mnuShowHubPorts").PerformClick();
+                Assert.NotNull(Ui.All(feeds).OfType<Button>().FirstOrDefault(b => b.Name.StartsWith("B_Mon")));
+                Ui.Menu(fm, "m_mnuShowHubPorts").PerformClick();
+
                 Ui.Raise(Ui.Find<Button>(feeds, "BWinPort"), "OnClick", System.EventArgs.Empty);
                 Ui.AnswerMessageBox();
                 Ui.Tool(feeds, "tsDeletePort").PerformClick();

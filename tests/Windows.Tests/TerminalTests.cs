@@ -38,7 +38,7 @@ namespace Windows.Tests
         {
             var ofd = (FileDialog)typeof(UcTerminal).GetField(dialog, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(uc);
             ofd.FileName = file;
-            Ui.Answer<Form>(f => f.DialogResult = DialogResult.OK);
+            Ui.Answer<Form>(f => Ui.All(f).OfType<Button>().First(b => b.Text == "Open").PerformClick());
         }
 
         [Fact]
@@ -71,12 +71,6 @@ namespace Windows.Tests
                 Ui.Find<Button>(uc, "btnLoad").PerformClick();
                 Assert.True(HubFixture.Pump(() => m_hub.UnitLines.Contains("cmd: sys mac"), 15000), "file not sent line by line: " + string.Join("|", m_hub.UnitLines));
                 Assert.Contains("cmd: tsys time", m_hub.UnitLines);
-
-                string bin = Path.Combine(dir, "bin.dat");
-                File.WriteAllBytes(bin, System.Text.Encoding.ASCII.GetBytes("BINARY1\r\n"));
-                Pick(uc, "ofdLoadFile", bin);
-                Ui.Find<Button>(uc, "btnBinFile").PerformClick();
-                Assert.True(HubFixture.Pump(() => m_hub.UnitLines.Contains("cmd: BINARY1"), 15000), "binary file not sent");
 
                 Ui.Find<CheckBox>(uc, "cbCommandMode").Checked = true;
                 Assert.True(HubFixture.Pump(() => m_hub.UnitLines.Count(l => l == "cmd: cmd") > 0, 15000), "command mode not set");

@@ -237,6 +237,11 @@ namespace Ixmebex.Helpers
 
         public string Name { get { return m_el.Name; } }
 
+        /// <summary>
+        /// The element read or written, for content saved with SaveXmlElement.
+        /// </summary>
+        public XmlElement Element { get { return m_el; } }
+
         public string[] GetComments()
         {
             // Reads only direct child comments, not comments nested deeper.

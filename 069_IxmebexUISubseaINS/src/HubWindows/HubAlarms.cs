@@ -61,17 +61,24 @@ namespace Ixmebex.UISubseaINS
 
             if (!m_parser.ProcessData(ref tw))
                 return;
-            AlarmStore.AddAlarm(ref m_parser);
-            RefreshButton();
+            // The unit repeats an alarm while it stands: only a new alarm or a change of its state
+            // starts the button flashing again.
+            string src = m_parser.GetParam("Header");
+            string type = m_parser.GetParam("AlarmNo");
+            AlarmStore old = AlarmStore.m_alarmList.FirstOrDefault(a => a.m_src == src && a.m_type == type);
+            AlarmStore alarm = AlarmStore.AddAlarm(ref m_parser);
+            bool bNews = old == null || old.m_bAcknowledged != alarm.m_bAcknowledged || old.m_bCondition != alarm.m_bCondition;
+            RefreshButton(bNews);
         }
 
-        private void RefreshButton()
+        private void RefreshButton(bool bNews)
         {
             bool bOpen = AlarmStore.m_alarmList.Any(a => !a.m_bAcknowledged);
             if (bOpen)
             {
                 m_button.On = true;
-                m_button.Flashing = true;
+                if (bNews || !m_button.Visible)
+                    m_button.Flashing = true;
                 if (!m_button.Visible)
                     m_button.Show();
             }

@@ -39,6 +39,7 @@ namespace Ixmebex.InsConsole
         private Timer m_tmReload;
         private int m_nReloadTicks;
         private bool m_bLinkDropped;
+        private volatile bool m_bReloaded;
 
         public InsMain(IManagementPort manager)
         {
@@ -133,6 +134,7 @@ namespace Ixmebex.InsConsole
                 // is back the page asks for the loaded configuration.
                 m_nReloadTicks = 0;
                 m_bLinkDropped = false;
+                m_bReloaded = false;
                 m_tmReload.Start();
             }
         }
@@ -140,7 +142,7 @@ namespace Ixmebex.InsConsole
         private void tmReload_Tick(object sender, EventArgs e)
         {
             IManagementPort manager = Manager;
-            if (manager == null || ++m_nReloadTicks > 30)
+            if (manager == null || m_bReloaded || ++m_nReloadTicks > 30)
             {
                 m_tmReload.Stop();
                 return;
@@ -151,8 +153,9 @@ namespace Ixmebex.InsConsole
             {
                 if (!m_bLinkDropped)
                     return;
-                m_tmReload.Stop();
-                manager.GetConfig(null);
+                // Asked once for each return of the link, until the hub answers.
+                m_bLinkDropped = false;
+                manager.GetConfig((cmd, reply) => m_bReloaded = true);
                 manager.GetFileList(null);
             }
             else

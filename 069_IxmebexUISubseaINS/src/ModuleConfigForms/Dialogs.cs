@@ -41,8 +41,11 @@ namespace Ixmebex.ModuleConfigForms
         public void Reconnect()
         {
             m_lblStatus.Text = "Connecting...";
-            LodestarPort.GetPort().ResetConnection();
-            LodestarPort.GetPort().Connect();
+            var port = LodestarPort.GetPort();
+            // The old link is closed first: the hub takes one command connection at a time.
+            port.Disconnect();
+            port.ResetConnection();
+            port.Connect();
             m_timer.Start();
         }
 

@@ -58,8 +58,16 @@ namespace Ixmebex.ModuleConfigForms
         public override void ShowValues()
         {
             base.ShowValues();
+            // A box follows the unit only when the unit's state of that aid changes, so ticks not
+            // yet applied stay.
             foreach (var pair in m_aidBoxes)
-                pair.Value.Checked = KeepTrackOfAiding.IsInUse(KeepTrackOfAiding.AidTokens[pair.Key]);
+            {
+                bool inUse = KeepTrackOfAiding.IsInUse(KeepTrackOfAiding.AidTokens[pair.Key]);
+                if (pair.Value.Tag is bool shown && shown == inUse)
+                    continue;
+                pair.Value.Tag = inUse;
+                pair.Value.Checked = inUse;
+            }
         }
 
         public override void Apply()

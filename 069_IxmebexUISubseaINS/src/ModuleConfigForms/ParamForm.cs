@@ -30,6 +30,7 @@ namespace Ixmebex.ModuleConfigForms
         protected readonly FlowLayoutPanel m_buttons;
         protected readonly Button m_btnApply;
         protected readonly Button m_btnRefresh;
+        private readonly Timer m_timer = new Timer { Interval = 1000 };
 
         protected static ILodestar Port => GenericPage.s_Port;
 
@@ -57,8 +58,15 @@ namespace Ixmebex.ModuleConfigForms
             Controls.Add(m_table);
             Controls.Add(m_buttons);
 
+            // Only some parsers tell when their values change, so the shown values are also read
+            // again every second while the window is open.
             LeverArmCfg.SubscribeToListChanged(OnValuesChanged);
-            VisibleChanged += (s, e) => { if (Visible) { ShowValues(); RequestValues(); } };
+            m_timer.Tick += (s, e) => ShowValues();
+            VisibleChanged += (s, e) =>
+            {
+                m_timer.Enabled = Visible;
+                if (Visible) { ShowValues(); RequestValues(); }
+            };
         }
 
         /// <summary>
@@ -133,6 +141,10 @@ namespace Ixmebex.ModuleConfigForms
             m_rows.First(r => r.Edit != null && r.Edit.Name == "tb" + label.Replace(" ", "")).Edit.Text = value;
         }
 
+        /// <summary>
+        /// Shows the reported values. An edit box takes a value only when the reported value has
+        /// changed, so edits not yet applied stay.
+        /// </summary>
         public virtual void ShowValues()
         {
             foreach (var row in m_rows)
@@ -140,7 +152,10 @@ namespace Ixmebex.ModuleConfigForms
                 string value;
                 try { value = row.Current() ?? ""; }
                 catch (Exception) { value = ""; }   // the record is not there until the unit reports it
+                if (row.Shown.Text == value && row.Shown.Tag != null)
+                    continue;
                 row.Shown.Text = value;
+                row.Shown.Tag = value;
                 if (row.Edit != null && !row.Edit.Focused)
                     row.Edit.Text = value;
             }
@@ -198,6 +213,7 @@ namespace Ixmebex.ModuleConfigForms
         protected override void Dispose(bool disposing)
         {
             LeverArmCfg.UnsubscribeToListChanged(OnValuesChanged);
+            m_timer.Dispose();
             base.Dispose(disposing);
         }
     }
