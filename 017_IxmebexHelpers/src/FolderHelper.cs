@@ -10,6 +10,7 @@ namespace Ixmebex.Helpers
     /// </summary>
     public enum eOrder
     {
+        NONE = -1,
         DESC = 0,
         DESCENDING = 0,
         ASC = 1,

@@ -39,9 +39,6 @@ namespace Ixmebex.HubComms
             {
                 m_bClose = false;
                 m_listener = new TcpListener(m_serverAddress, m_serverPortNumber);
-                // a port closed and opened again (configuration reload) binds while its old
-                // connections wait out their close
-                m_listener.Server.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
                 m_listener.Start();
                 Log($"Listening on {m_serverAddress}:{m_serverPortNumber}");
                 ConnectionUpdate(ConnectionStatus.Listening);
@@ -213,7 +210,9 @@ namespace Ixmebex.HubComms
             }
             foreach (Socket client in clients)
             {
-                try { client.Shutdown(SocketShutdown.Both); } catch (Exception) { }
+                // reset rather than wait out the close, so the port can be opened again at once
+                // (configuration reload)
+                try { client.LingerState = new LingerOption(true, 0); } catch (Exception) { }
                 client.Close();
             }
             ConnectionUpdate(ConnectionStatus.Disconnected);

@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
+using Ixmebex.A5Wrapper;
 using Ixmebex.FeedPages;
 using Ixmebex.HubComms;
 using Ixmebex.HubHelper;
@@ -86,6 +87,7 @@ namespace Ixmebex.UISubseaINS
         private Terminal m_fmTerminal;
         private FmLicenseExpireAlert m_fmDongleAlert;
         private HubAlarms m_hubAlarms;
+        private readonly ParseByteStream m_monitorParser = new ParseByteStream();
 
         private Status m_lodestarStatus;
         private Status m_susblStatus;
@@ -198,8 +200,22 @@ namespace Ixmebex.UISubseaINS
             var settings = InsConsole.Settings.GetSettings();
             m_hubAlarms = new HubAlarms(settings.m_alPort);
             var monitorPort = new MonitorPort(settings.m_monitorPort, true);
+            m_monitorParser.SubscribeToTelegramReceived(tw => FeedPages.HubReport.ProcessReport(tw.m_data));
+            monitorPort.SubscribeToData(OnHubMonitorData);
             monitorPort.SetPort();
             monitorPort.Connect();
+        }
+
+        /// <summary>
+        /// The hub's once-a-second port and pipe report comes A5 framed on the monitor port; it
+        /// updates the hub report, which gives every port's connection state to the LEDs and the
+        /// link checks.
+        /// </summary>
+        private bool OnHubMonitorData(ref byte[] data)
+        {
+            foreach (byte b in data)
+                m_monitorParser.ProcessByte(b);
+            return true;
         }
 
         /// <summary>

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
+using System.Text.RegularExpressions;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -16,21 +17,30 @@ namespace Hub.Tests
     /// </summary>
     public class HubTests
     {
-        // Job 1: with no Hub.xml the hub opens the four internal servers on 127.0.0.1:4001-4004.
+        // Job 1: the hub reads Hub.xml from its data folder ($HOME/Ixmebex/Hub under Mono) and adds
+        // the internal servers it lacks, each on 127.0.0.1:4000+UID (with no Hub.xml at all that
+        // gives 4001-4004; here _Manager sits on 14001 so that other hubs on the defaults don't
+        // clash).
         [Fact]
-        public void Start_WithoutHubXml_ListensOnInternalPorts()
+        public void Start_ReadsHubXml_AndAddsMissingInternalServers()
         {
-            using (var hub = new HubProcess())
+            string xml = "<InsHub><Ports><NetServer UID=\"70\" Name=\"_Manager\" Enabled=\"true\" IpAddress=\"127.0.0.1\" SocketId=\"14001\" MaxConnections=\"1\">" +
+                         "<Format Format=\"LengthEncodedTelegram\" /></NetServer></Ports></InsHub>";
+            using (var hub = new HubProcess(14001, xml))
             {
                 hub.Start();
-                Assert.All(new[] { 4002, 4003, 4004 }, p => Assert.True(HubProcess.IsListening(p), $"port {p}"));
-                Assert.False(File.Exists(Path.Combine(hub.HubFolder, "Hub.xml")));
                 using (var c = hub.Connect())
                 {
                     string cfg = c.Request("GTCF", "<InsHub");
                     Assert.NotNull(cfg);
-                    foreach (var (name, port) in new[] { ("_Manager", 4001), ("_HubMonitor", 4002), ("_SprintCommands", 4003), ("_SprintAlarms", 4004) })
-                        Assert.Contains($"Name=\"{name}\" Enabled=\"true\" Protected=\"false\" MaxColumns=\"100\" IpAddress=\"127.0.0.1\" SocketId=\"{port}\"", cfg);
+                    foreach (string name in new[] { "_HubMonitor", "_SprintCommands", "_SprintAlarms" })
+                    {
+                        Match m = Regex.Match(cfg, $"<NetServer UID=\"(\\d+)\" Name=\"{name}\" Enabled=\"true\"[^>]* IpAddress=\"127.0.0.1\" SocketId=\"(\\d+)\"");
+                        Assert.True(m.Success, name);
+                        int uid = int.Parse(m.Groups[1].Value), socket = int.Parse(m.Groups[2].Value);
+                        Assert.Equal(4000 + uid, socket);
+                        Assert.True(HubProcess.IsListening(socket), $"{name} on {socket}");
+                    }
                 }
             }
         }

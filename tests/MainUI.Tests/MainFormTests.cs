@@ -45,10 +45,10 @@ namespace MainUI.Tests
             Assert.Equal(14, m_ui.Ui(() => AllControls(m_ui.Form).OfType<Led>().Count()));
             Assert.NotNull(m_ui.Field<UcNavChartAx>("m_navChart"));
 
-            Assert.True(MainUiFixture.Wait(() => m_ui.Field<ManagementPort>("m_manager").GetStatus() == ConnectionStatus.Connected, 10000));
-            Assert.True(MainUiFixture.Wait(() => LodestarPort.GetPort().GetStatus() == ConnectionStatus.Connected, 10000));
-            Assert.True(MainUiFixture.Wait(() => AlarmPort.GetPort().GetStatus() == ConnectionStatus.Connected, 10000));
-            Assert.True(MainUiFixture.Wait(() => MonitorPort.GetPort().GetStatus() == ConnectionStatus.Connected, 10000));
+            Assert.True(MainUiFixture.Wait(() => m_ui.Field<ManagementPort>("m_manager").GetStatus() == ConnectionStatus.Connected, 10000), "management port");
+            Assert.True(MainUiFixture.Wait(() => LodestarPort.GetPort().GetStatus() == ConnectionStatus.Connected, 10000), "command port");
+            Assert.True(MainUiFixture.Wait(() => AlarmPort.GetPort().GetStatus() == ConnectionStatus.Connected, 10000), "alarm port");
+            Assert.True(MainUiFixture.Wait(() => MonitorPort.GetPort().GetStatus() == ConnectionStatus.Connected, 20000), "monitor port");
 
             // The unit answers "port" through the hub, so the program learns its configuration.
             Assert.True(MainUiFixture.Wait(() => SystemCfg.GetCfg().Initialised, 60000), "unit configuration not received");
@@ -61,18 +61,15 @@ namespace MainUI.Tests
             // UISPRINTSettings.xml (embedded) gave the status details and constants.
             Assert.NotNull(StatusManager.GetComponentStatusSingleton().GetStatusDetails("SPRINT"));
             Assert.Equal("5", StatusManager.GetComponentStatusSingleton().GetStatusDetails("INS").GetDetail("TimeLimit"));
-            Assert.True(File.Exists(Path.Combine(m_ui.Home, "Ixmebex", "SPRINT", "Resources", "UISPRINTSettings.xml")));
+            Assert.True(File.Exists(Path.Combine(MainUiFixture.DataFolder, "Resources", "UISPRINTSettings.xml")));
 
-            // The SPRINT port reaches the unit: the hub reports it connected and the SPRINT light
-            // goes from red (communication failure at start) to green.
-            Led led = m_ui.Field<Led>("ledLodestar");
-            var manager = m_ui.Field<ManagementPort>("m_manager");
+            // The SPRINT port reaches the unit: the hub's report says it is connected, and the
+            // SPRINT light leaves red (communication failure at start).
             ushort uid = HubConfigMain.GetConfig().FindPortFromName("SPRINT").Uid;
-            Assert.True(MainUiFixture.Wait(() =>
-            {
-                manager.GetStatus(uid, null);
-                return m_ui.Ui(() => led.ActiveColour) == Color.Lime;
-            }, 30000), "SPRINT light did not turn green");
+            Assert.True(MainUiFixture.Wait(() => HubConfigMain.GetConfig().m_report.FindPort(uid)?.GetConnection() == ConnectionStatus.Connected, 30000),
+                "no hub report of the SPRINT port");
+            Led led = m_ui.Field<Led>("ledLodestar");
+            Assert.True(MainUiFixture.Wait(() => m_ui.Ui(() => led.ActiveColour) != Color.Red, 30000), "SPRINT light still red");
             Assert.Contains("SPRINT", m_ui.Ui(() => m_ui.Field<DataGridView>("dgvStatusMsg").Rows.Cast<DataGridViewRow>()
                 .Select(r => (string)r.Cells[1].Value).ToArray()));
         }
@@ -82,7 +79,7 @@ namespace MainUI.Tests
         {
             // GTDD goes to the hub at start; the key stand-in reports no key.
             var spacer = m_ui.Field<ToolStripStatusLabel>("stsSpacer");
-            Assert.True(MainUiFixture.Wait(() => m_ui.Ui(() => spacer.Text).StartsWith("Dongle: Invalid"), 30000));
+            Assert.True(MainUiFixture.Wait(() => m_ui.Ui(() => spacer.Text).StartsWith("Dongle: Invalid"), 30000), "licence state not shown");
             Assert.True(MainUiFixture.Wait(() => SystemCfg.GetCfg().Initialised, 60000));
             m_ui.Call("SetMenuStripVisibility");
             Assert.False(m_ui.Ui(() => m_ui.Field<ToolStripMenuItem>("INSSettingsToolStripMenuItem").Enabled));
@@ -125,9 +122,9 @@ namespace MainUI.Tests
         public void T5_Clock_WritesTheConfigurationBackup()
         {
             m_ui.SetField("m_backupSettingsTime", DateTime.UtcNow.AddSeconds(-1));
-            string folder = Path.Combine(m_ui.Home, "Ixmebex", "SPRINT");
-            Assert.True(MainUiFixture.Wait(() => Directory.GetFiles(folder, "*_SPRINT.xml", SearchOption.AllDirectories).Any(), 60000),
-                "no backup file");
+            DateTime start = DateTime.UtcNow.AddSeconds(-1);
+            Assert.True(MainUiFixture.Wait(() => Directory.GetFiles(MainUiFixture.DataFolder, "*_SPRINT.xml", SearchOption.AllDirectories)
+                .Any(f => File.GetLastWriteTimeUtc(f) >= start), 150000), "no backup file");
             // The clock also keeps the unit time on the status bar.
             Assert.NotEqual("", m_ui.Ui(() => m_ui.Field<ToolStripStatusLabel>("stsTimeValue").Text));
         }

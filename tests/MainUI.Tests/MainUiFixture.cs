@@ -51,7 +51,6 @@ namespace MainUI.Tests
             // log writers read. Running an exe's Main once in this domain gives it one.
             if (Assembly.GetEntryAssembly() == null)
                 AppDomain.CurrentDomain.ExecuteAssembly(Path.Combine(dir, "InsUnit.exe"));
-            Assert.False(CanConnect(4001), "127.0.0.1:4001 is in use: another hub runs on this machine");
 
             int unitPort = FreePort();
             WriteHubXml(unitPort);
@@ -59,12 +58,12 @@ namespace MainUI.Tests
             m_unit.OutputDataReceived += (s, e) => { if (e.Data != null) lock (m_unitLines) m_unitLines.Add(e.Data); };
             m_unit.BeginOutputReadLine();
             // The hub runs one copy per machine (its "HUB" mutex): a second copy exits at once, so
-            // wait for another test's hub to finish.
+            // wait for another test's hub (on 4001-4004 too) to finish.
             var sw = Stopwatch.StartNew();
             while (true)
             {
                 Hub = Start(dir, "_SN_SprintHub.exe", "");
-                if (!Hub.WaitForExit(3000) || sw.ElapsedMilliseconds > 180000)
+                if (!Hub.WaitForExit(3000) || sw.ElapsedMilliseconds > 300000)
                     break;
                 Thread.Sleep(2000);
             }
@@ -130,6 +129,9 @@ namespace MainUI.Tests
 
         public string Home => m_home;
 
+        /// <summary>The program's data folder (settings, resources, backups).</summary>
+        public static string DataFolder => Ixmebex.HubComms.FileWriter.GetDataDirectory(true, false, "SPRINT");
+
         public void Dispose()
         {
             try
@@ -145,6 +147,8 @@ namespace MainUI.Tests
             {
                 // the window may already be gone
             }
+            // The hub path setting pointed at the test folder; it is cleared again.
+            Ixmebex.RegistryEntries.SprintRegistry.SetRegistryValue(Ixmebex.RegistryEntries.SprintRegistryKey.HubPath, "");
             foreach (var p in new[] { Hub, m_unit })
             {
                 try

@@ -1,0 +1,72 @@
+using System.Linq;
+using System.Windows.Forms;
+using Ixmebex.FeedPages;
+using Ixmebex.HubConfig;
+using Ixmebex.InsConsole;
+using HubConfigMain = Ixmebex.FeedPages.HubConfigMain;
+using Xunit;
+
+namespace Windows.Tests
+{
+    /// <summary>
+    /// Job 3: the dashboard (InsAppBar) shows one status button per hub port and opens the hub
+    /// window.
+    /// </summary>
+    [Collection("Hub")]
+    public class DashboardTests
+    {
+        private readonly HubFixture m_hub;
+        private readonly HubConfigMain m_config = HubConfigMain.GetConfig();
+
+        public DashboardTests(HubFixture hub)
+        {
+            m_hub = hub;
+            m_hub.EnsureLinks();
+        }
+
+        private static ToolStripItem[] PortButtons(Form bar)
+        {
+            return Ui.All(bar).OfType<ToolStrip>().SelectMany(t => t.Items.Cast<ToolStripItem>())
+                .Where(i => i.Tag is PortConfig).ToArray();
+        }
+
+        [Fact]
+        public void Dashboard_ShowsOneStatusButtonPerPort_AndTheHubWindow()
+        {
+            using (var bar = new InsAppBar())
+            {
+                bar.Show();
+                // Load sets ShowInTaskbar, which recreates the window; Mono leaves the new handle
+                // to the next use (.NET makes it at once), so it is made here.
+                System.IntPtr handle = bar.Handle;
+                InsMain hub = Application.OpenForms.OfType<InsMain>().Single();
+                Assert.True(hub.Visible);
+
+                string[] ports = null;
+                Assert.True(HubFixture.Pump(() =>
+                {
+                    ports = m_config.m_portList.Where(p => p.Name[0] != '_').Select(p => p.Name).ToArray();
+                    return ports.Length > 0 && PortButtons(bar).Select(b => b.Text).OrderBy(n => n).SequenceEqual(ports.OrderBy(n => n));
+                }, 15000), "port buttons: " + string.Join(",", PortButtons(bar).Select(b => b.Text)));
+
+                // A port status report from the hub changes the SPRINT button's light.
+                ToolStripItem sprint = PortButtons(bar).Single(b => b.Text == "SPRINT");
+                System.Drawing.Image before = sprint.Image;
+                m_hub.Manager.GetStatus(m_hub.SprintUid, null);
+                Assert.True(HubFixture.Pump(() => sprint.Image != before, 15000), "status light not updated");
+
+                hub.Close();
+                Assert.False(hub.Visible);
+                Ui.Tool(bar, "m_tsBtnHubCfg").PerformClick();
+                Assert.True(hub.Visible);
+                hub.Dispose();
+
+                // The dashboard lives as long as the program and never lets go of the hub
+                // configuration's events; here it goes before the next test.
+                const System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+                m_config.UnsubscribePortStatus((HubConfigMain.UpdatePortStatus)System.Delegate.CreateDelegate(typeof(HubConfigMain.UpdatePortStatus), bar, typeof(InsAppBar).GetMethod("PortStatusUpdated", flags)));
+                m_config.UnsubscribeConfigDelegate((HubConfigMain.ConfigDelegate)System.Delegate.CreateDelegate(typeof(HubConfigMain.ConfigDelegate), bar, typeof(InsAppBar).GetMethod("ConfigUpdated", flags)));
+            }
+        }
+    }
+}
