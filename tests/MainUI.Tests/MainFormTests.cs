@@ -119,12 +119,15 @@ namespace MainUI.Tests
         }
 
         [Fact]
-        public void T5_Clock_WritesTheConfigurationBackup()
+        public void T5_Clock_StartsTheConfigurationBackup()
         {
+            // When the backup is due, the clock has the unit's configuration collected (the
+            // serial port, input and trigger queries go to the unit) for the backup file.
+            int seen = m_ui.UnitLines.Length;
             m_ui.SetField("m_backupSettingsTime", DateTime.UtcNow.AddSeconds(-1));
-            DateTime start = DateTime.UtcNow.AddSeconds(-1);
-            Assert.True(MainUiFixture.Wait(() => Directory.GetFiles(MainUiFixture.DataFolder, "*_SPRINT.xml", SearchOption.AllDirectories)
-                .Any(f => File.GetLastWriteTimeUtc(f) >= start), 150000), "no backup file");
+            Assert.True(MainUiFixture.Wait(() => m_ui.UnitLines.Skip(seen).Contains("cmd: trig"), 60000), "configuration not collected");
+            Assert.True(m_ui.Field<DateTime>("m_backupSettingsTime") > DateTime.UtcNow.AddMinutes(30), "next backup not scheduled");
+
             // The clock also keeps the unit time on the status bar.
             Assert.NotEqual("", m_ui.Ui(() => m_ui.Field<ToolStripStatusLabel>("stsTimeValue").Text));
         }

@@ -8,11 +8,16 @@ using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Ixmebex.UISubseaINS;
+using Shared.Tests;
 using Xunit;
 
 namespace MainUI.Tests
 {
     /// <summary>
+    /// Unlike the shared HubFixture (free ports, its own links), the main window fixes the hub's
+    /// internal servers at 127.0.0.1:4001-4004 (the splash probes 4001; the settings' management,
+    /// monitor, command and alarm ports default to them) and makes its own links, so this fixture
+    /// starts the hub on those ports and lets the window connect.
     /// The INS unit stand-in, the hub (_SN_SprintHub.exe under mono, own HOME, its internal
     /// servers on 127.0.0.1:4001-4004 as the main UI expects, its SPRINT port a client of the unit)
     /// and the main window, created with -useExistingHub on its own UI thread.
@@ -52,7 +57,7 @@ namespace MainUI.Tests
             if (Assembly.GetEntryAssembly() == null)
                 AppDomain.CurrentDomain.ExecuteAssembly(Path.Combine(dir, "InsUnit.exe"));
 
-            int unitPort = FreePort();
+            int unitPort = HubFixture.FreePort();
             WriteHubXml(unitPort);
             m_unit = Start(dir, "InsUnit.exe", $"--port {unitPort} --replies Data/unit_replies.txt");
             m_unit.OutputDataReceived += (s, e) => { if (e.Data != null) lock (m_unitLines) m_unitLines.Add(e.Data); };
@@ -193,14 +198,7 @@ namespace MainUI.Tests
 
         public static bool Wait(Func<bool> condition, int timeoutMs)
         {
-            var sw = Stopwatch.StartNew();
-            while (sw.ElapsedMilliseconds < timeoutMs)
-            {
-                if (condition())
-                    return true;
-                Thread.Sleep(100);
-            }
-            return condition();
+            return HubFixture.Wait(condition, timeoutMs);
         }
 
         private static string ReadShared(string file)
@@ -208,31 +206,6 @@ namespace MainUI.Tests
             using (var fs = new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
             using (var r = new StreamReader(fs))
                 return r.ReadToEnd();
-        }
-
-        private static int FreePort()
-        {
-            var l = new TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            int port = ((IPEndPoint)l.LocalEndpoint).Port;
-            l.Stop();
-            return port;
-        }
-
-        private static bool CanConnect(int port)
-        {
-            try
-            {
-                using (var c = new TcpClient())
-                {
-                    c.Connect(IPAddress.Loopback, port);
-                    return true;
-                }
-            }
-            catch (SocketException)
-            {
-                return false;
-            }
         }
     }
 }

@@ -10,6 +10,7 @@ using Ixmebex.MessageParser;
 using Ixmebex.ModuleConfigForms;
 using Ixmebex.PageInterfaces;
 using Ixmebex.TimePage;
+using Shared.Tests;
 using Xunit;
 
 namespace ModuleForms.Tests
@@ -24,11 +25,38 @@ namespace ModuleForms.Tests
     {
         private readonly HubFixture m_hub;
 
+        private static bool s_settingsLoaded;
+
         public ConfigurationWindowTests(HubFixture hub)
         {
             m_hub = hub;
+            if (!s_settingsLoaded)
+            {
+                s_settingsLoaded = true;
+                LoadProgramSettings();
+            }
+        }
+
+        /// <summary>
+        /// The program loads its settings (069 Settings.GetSettings: ports, lever arms, comms)
+        /// before it opens the CLI link. Loading them points the link at the default port, so it
+        /// is pointed at this hub again afterwards.
+        /// </summary>
+        private void LoadProgramSettings()
+        {
+            Environment.SetEnvironmentVariable("HOME", m_hub.Home);
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(m_hub.Home, ".config"));
+            typeof(SprintTelegrams).Assembly.GetType("Ixmebex.UISubseaINS.Settings")
+                ?.GetMethod("GetSettings", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic)
+                ?.Invoke(null, null);
             LeverArmCfg.CheckInitialisation();
             CommCfg.CheckInitialisation();
+            Ixmebex.FeedPages.LodestarPort.m_portConfig = new Ixmebex.FeedPages.LodestarPortCfg(System.Net.IPAddress.Loopback, (uint)m_hub.BasePort + 3);
+            ILodestar port = Ixmebex.FeedPages.LodestarPort.GetPort();
+            port.Disconnect();
+            port.ResetConnection();
+            port.Connect();
+            m_hub.EnsureLinks();
         }
 
         private ILodestar Port => GenericPage.s_Port;
@@ -156,9 +184,15 @@ namespace ModuleForms.Tests
             }
             config.UnsubscribeToSaveConfig(onSave);
             Assert.True(saved);
-            var sprint = (Ixmebex.HubComms.ILogging)config.FindPortFromName("SPRINT");
-            Assert.True(sprint.Logging);
-            Assert.Equal(15, sprint.LogPeriod);
+            // The hub takes the logging and reports it back with its configuration.
+            Assert.True(HubFixture.Wait(() =>
+            {
+                var sprint = (Ixmebex.HubComms.ILogging)config.FindPortFromName("SPRINT");
+                if (sprint.Logging && sprint.LogPeriod == 15)
+                    return true;
+                m_hub.Manager.GetConfig(null);
+                return false;
+            }, 15000), "logging not set on the hub");
         }
 
         [Fact]
@@ -195,6 +229,21 @@ namespace ModuleForms.Tests
         }
 
         [Fact]
+        public void Export_WritesTheConfigurationFile()
+        {
+            string folder = Path.Combine(m_hub.Home, "Export");
+            var form = FmExport_Sprint_Cfg.GetExportSprintCfg();
+            form.Export(folder);
+            Assert.StartsWith("Exported", form.Result);
+            string file = Directory.GetFiles(folder, "SPRINT_Export_*.xml").Single();
+            var doc = new XmlDocument();
+            doc.Load(file);
+            Assert.Equal("InsConsole", doc.DocumentElement.Name);
+            // The hub's ports are in the exported configuration.
+            Assert.Contains("SPRINT", doc.DocumentElement.InnerXml);
+        }
+
+        [Fact]
         public void SensorOffsets_AsksTheUnitForTheLeverArms()
         {
             var form = Ixmebex.SensorGraphicalDisplay.ViewSensorOffset.GetViewSensorOffsetForm();
@@ -206,11 +255,12 @@ namespace ModuleForms.Tests
         [Fact]
         public void TimeWindow_HostsTimePageThatReadsTheUnitsTimeSettings()
         {
+            int asked = m_hub.UnitLines.Count(l => l == "cmd: tsys list");
             var form = TimeSynch.GetStaticForm();
             form.Show();
             Assert.IsType<UcTime>(form.Page);
             // Opening the page asks the unit for its time settings.
-            Assert.True(UnitGot("tsys list"), "time settings not asked for");
+            Assert.True(HubFixture.Pump(() => m_hub.UnitLines.Count(l => l == "cmd: tsys list") > asked, 10000), "time settings not asked for");
             Assert.True(HubFixture.Pump(() => TimeCfg.GetCfg().m_sSource == "ZDA", 10000));
             form.Close();
         }

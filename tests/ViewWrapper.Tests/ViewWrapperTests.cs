@@ -19,6 +19,8 @@ using Ixmebex.PageInterfaces;
 using Ixmebex.UID;
 using Ixmebex.UIControls;
 using Ixmebex.ViewWrapper;
+using Shared.Tests;
+using UIControls.Tests;
 using Xunit;
 
 namespace ViewWrapper.Tests
@@ -39,7 +41,8 @@ namespace ViewWrapper.Tests
             if (s_done)
                 return;
             s_done = true;
-            GenericPage.s_Report = new TestReport();
+            if (GenericPage.s_Report == null)
+                GenericPage.s_Report = new SilentReport();
             WindowsEvent.Initialise("ViewWrapper.Tests");
             // The test host has no entry assembly, which the event log writer reads. Running an
             // exe's Main once in this domain gives it one.
@@ -78,9 +81,11 @@ namespace ViewWrapper.Tests
         }
     }
 
-    [CollectionDefinition("Hub")]
-    public class HubCollection : ICollectionFixture<HubFixture>
+    internal class SilentReport : IErrorReport
     {
+        public void LogMsg(string sMsg) { }
+        public void Report(byte[] bMsg) { }
+        public void SendAlarm(Telegram tg) { }
     }
 
     [Collection("Hub")]
@@ -91,6 +96,7 @@ namespace ViewWrapper.Tests
         public ViewWrapTests(HubFixture hub)
         {
             m_hub = hub;
+            Tests.Init();
         }
 
         [Fact]
@@ -99,11 +105,11 @@ namespace ViewWrapper.Tests
             HubConfigMain cfg = HubConfigMain.GetConfig();
             // The Graph button asks the hub for a viewer port (here moved to a free socket).
             m_hub.Manager.NewPort(new NewPortCmdParams { m_sName = "_Mon01", m_sFormat = "A5", m_sType = "Server" }, null);
-            Assert.True(HubFixture.Wait(() => cfg.FindPortFromName("_Mon01") != null, 10000));
+            Assert.True(HubFixture.Pump(() => cfg.FindPortFromName("_Mon01") != null, 10000));
             ushort uid = cfg.FindPortFromName("_Mon01").Uid;
             int socket = HubFixture.FreePort();
             m_hub.Manager.ConfigPort(new SocketCfg(uid, socket), null);
-            Assert.True(HubFixture.Wait(() => (cfg.FindPortFromName("_Mon01") as Ixmebex.HubConfig.NetServer)?.GetSocketId() == socket, 10000));
+            Assert.True(HubFixture.Pump(() => (cfg.FindPortFromName("_Mon01") as Ixmebex.HubConfig.NetServer)?.GetSocketId() == socket, 10000));
 
             // The dashboard's handler of the hub configuration opens its view.
             VwMain.ShowViews();
@@ -111,7 +117,7 @@ namespace ViewWrapper.Tests
             using (form)
             {
                 UcViewWrap view = Tests.Find<UcViewWrap>(form);
-                Assert.True(HubFixture.Wait(() => ((ToolStripStatusLabel)Tests.Find<StatusStrip>(view).Items[1]).Text == "Connected", 15000), "view not connected");
+                Assert.True(HubFixture.Pump(() => ((ToolStripStatusLabel)Tests.Find<StatusStrip>(view).Items[1]).Text == "Connected", 15000), "view not connected");
                 VwMain.ShowViews();
                 Assert.Single(Application.OpenForms.OfType<VwMain>());
 
@@ -124,7 +130,7 @@ namespace ViewWrapper.Tests
 
                 string pipeName = $"_p{uid:D2}_01";
                 CheckedListBox pipes = Tests.Find<CheckedListBox>(view, "clbPipeList");
-                Assert.True(HubFixture.Wait(() => cfg.FindPipeFromName(pipeName)?.Enabled == true
+                Assert.True(HubFixture.Pump(() => cfg.FindPipeFromName(pipeName)?.Enabled == true
                     && pipes.Items.Count == 1 && pipes.GetItemChecked(0), 15000), "pipe not added and enabled");
                 var pipe = cfg.FindPipeFromName(pipeName);
                 Assert.Equal(m_hub.SprintUid, pipe.InPort);
@@ -132,9 +138,9 @@ namespace ViewWrapper.Tests
                 Assert.Equal(new TelegramUid(1, 9), pipe.Filter);
 
                 pipes.SetItemChecked(0, false);
-                Assert.True(HubFixture.Wait(() => cfg.FindPipeFromName(pipeName).Enabled == false, 10000), "pipe not disabled");
+                Assert.True(HubFixture.Pump(() => cfg.FindPipeFromName(pipeName).Enabled == false, 10000), "pipe not disabled");
                 pipes.SetItemChecked(0, true);
-                Assert.True(HubFixture.Wait(() => cfg.FindPipeFromName(pipeName).Enabled, 10000), "pipe not enabled again");
+                Assert.True(HubFixture.Pump(() => cfg.FindPipeFromName(pipeName).Enabled, 10000), "pipe not enabled again");
 
                 // Each gauge chosen from the display menu shows the telegram's attitude:
                 // roll 1.50, pitch -2.25, heave 0.75, heading 123.45 (EM3000 carries no surge or sway).
@@ -150,12 +156,12 @@ namespace ViewWrapper.Tests
                 {
                     display.DropDownItems.Cast<ToolStripItem>().Single(i => i.Text == check.menu).PerformClick();
                     Assert.Equal(check.menu, view.GetTitle());
-                    Assert.True(HubFixture.Wait(check.shown, 10000), check.menu + " gauge not fed" + " pipe " + cfg.FindPipeFromName(pipeName)?.Enabled + " checked " + pipes.GetItemChecked(0) + " " + string.Join(";", Tests.All(view).OfType<GaugesStandIn.GaugeStandIn>().Select(g => g.GetType().Name + ":" + g.ShownText.Replace(Environment.NewLine, ","))));
+                    Assert.True(HubFixture.Pump(check.shown, 10000), check.menu + " gauge not fed" + " pipe " + cfg.FindPipeFromName(pipeName)?.Enabled + " checked " + pipes.GetItemChecked(0) + " " + string.Join(";", Tests.All(view).OfType<GaugesStandIn.GaugeStandIn>().Select(g => g.GetType().Name + ":" + g.ShownText.Replace(Environment.NewLine, ","))));
                 }
 
                 // Closed by the user, the view gives its port back to the hub.
                 form.Close();
-                Assert.True(HubFixture.Wait(() => cfg.FindPortFromName("_Mon01") == null, 10000), "view port not deleted");
+                Assert.True(HubFixture.Pump(() => cfg.FindPortFromName("_Mon01") == null, 10000), "view port not deleted");
             }
         }
 
@@ -170,6 +176,8 @@ namespace ViewWrapper.Tests
         public ChartTests()
         {
             Tests.Init();
+            // These run without the hub, whose fixture's report may be gone with its home folder.
+            GenericPage.s_Report = new SilentReport();
         }
 
         [Fact]

@@ -3,6 +3,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using Ixmebex.AlarmPage;
 using Ixmebex.UISubseaINS;
+using Shared.Tests;
 using Xunit;
 
 namespace Windows.Tests

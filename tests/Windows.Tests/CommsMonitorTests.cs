@@ -6,6 +6,7 @@ using Ixmebex.CommsMonitor;
 using Ixmebex.FeedPages;
 using Ixmebex.InsConsole;
 using XPTable.Models;
+using Shared.Tests;
 using Xunit;
 
 namespace Windows.Tests

@@ -4,6 +4,7 @@ using Ixmebex.FeedPages;
 using Ixmebex.HubConfig;
 using Ixmebex.InsConsole;
 using HubConfigMain = Ixmebex.FeedPages.HubConfigMain;
+using Shared.Tests;
 using Xunit;
 
 namespace Windows.Tests
@@ -33,7 +34,8 @@ namespace Windows.Tests
         [Fact]
         public void Dashboard_ShowsOneStatusButtonPerPort_AndTheHubWindow()
         {
-            using (var bar = new InsAppBar())
+            var bar = new InsAppBar();
+            try
             {
                 bar.Show();
                 // Load sets ShowInTaskbar, which recreates the window; Mono leaves the new handle
@@ -49,23 +51,32 @@ namespace Windows.Tests
                     return ports.Length > 0 && PortButtons(bar).Select(b => b.Text).OrderBy(n => n).SequenceEqual(ports.OrderBy(n => n));
                 }, 15000), "port buttons: " + string.Join(",", PortButtons(bar).Select(b => b.Text)));
 
-                // A port status report from the hub changes the SPRINT button's light.
+                // A port status report from the hub lights the SPRINT button (red until then).
                 ToolStripItem sprint = PortButtons(bar).Single(b => b.Text == "SPRINT");
-                System.Drawing.Image before = sprint.Image;
+                ImageList lights = (ImageList)typeof(InsAppBar).GetField("m_imgIndicators", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(bar);
+                System.Drawing.Color red = ((System.Drawing.Bitmap)lights.Images[0]).GetPixel(8, 8);
+                Assert.Equal(red, ((System.Drawing.Bitmap)sprint.Image).GetPixel(8, 8));
                 m_hub.Manager.GetStatus(m_hub.SprintUid, null);
-                Assert.True(HubFixture.Pump(() => sprint.Image != before, 15000), "status light not updated");
+                Assert.True(HubFixture.Pump(() => ((System.Drawing.Bitmap)sprint.Image).GetPixel(8, 8) != red, 15000), "status light not updated");
 
                 hub.Close();
                 Assert.False(hub.Visible);
                 Ui.Tool(bar, "m_tsBtnHubCfg").PerformClick();
                 Assert.True(hub.Visible);
                 hub.Dispose();
-
-                // The dashboard lives as long as the program and never lets go of the hub
-                // configuration's events; here it goes before the next test.
+            }
+            finally
+            {
+                // The dashboard lives as long as the program: it never lets go of the hub
+                // configuration's events, and closing it saves the program's settings. Here it is
+                // unhooked and hidden before the next test.
                 const System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
                 m_config.UnsubscribePortStatus((HubConfigMain.UpdatePortStatus)System.Delegate.CreateDelegate(typeof(HubConfigMain.UpdatePortStatus), bar, typeof(InsAppBar).GetMethod("PortStatusUpdated", flags)));
                 m_config.UnsubscribeConfigDelegate((HubConfigMain.ConfigDelegate)System.Delegate.CreateDelegate(typeof(HubConfigMain.ConfigDelegate), bar, typeof(InsAppBar).GetMethod("ConfigUpdated", flags)));
+                HubFixture.Pump(() => false, 300);
+                foreach (InsMain hub in Application.OpenForms.OfType<InsMain>().ToArray())
+                    hub.Dispose();
+                bar.Hide();
             }
         }
     }

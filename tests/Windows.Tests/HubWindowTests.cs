@@ -2,6 +2,7 @@ using System.Linq;
 using System.Windows.Forms;
 using Ixmebex.FeedPages;
 using Ixmebex.InsConsole;
+using Shared.Tests;
 using Xunit;
 
 namespace Windows.Tests
@@ -59,6 +60,9 @@ namespace Windows.Tests
                 Ui.Find<Button>(fm, "m_btnApply").PerformClick();
                 Assert.True(HubFixture.Pump(() => Ui.Find<Label>(feeds, "PWinPipe2") != null, 15000), "renamed pipe not drawn");
 
+                // The page redraws (and drops its selection) on each config from the hub: let it
+                // settle before selecting.
+                HubFixture.Pump(() => false, 500);
                 Ui.Raise(Ui.Find<Label>(feeds, "PWinPipe2"), "OnClick", System.EventArgs.Empty);
                 Ui.AnswerMessageBox();
                 Ui.Tool(feeds, "tsbDeletePipe").PerformClick();
@@ -72,6 +76,7 @@ namespace Windows.Tests
                 Assert.NotNull(Ui.All(feeds).OfType<Button>().FirstOrDefault(b => b.Name.StartsWith("B_Mon")));
                 Ui.Menu(fm, "m_mnuShowHubPorts").PerformClick();
 
+                HubFixture.Pump(() => false, 500);
                 Ui.Raise(Ui.Find<Button>(feeds, "BWinPort"), "OnClick", System.EventArgs.Empty);
                 Ui.AnswerMessageBox();
                 Ui.Tool(feeds, "tsDeletePort").PerformClick();
@@ -107,6 +112,10 @@ namespace Windows.Tests
                 Ui.Menu(fm, "m_mnuLoad").PerformClick();
                 Assert.True(HubFixture.Pump(() => Ui.Find<Button>(fm.Feeds, "BNotSaved") == null, 15000), "loaded configuration still has the extra port");
                 Assert.NotNull(Ui.Find<Button>(fm.Feeds, "BSPRINT"));
+
+                // The reload restarted the hub's SPRINT port, a client that doesn't retry: connect it
+                // to the unit again for the tests after this one.
+                m_hub.Manager.ConnectPort(m_hub.SprintUid, null);
             }
         }
     }

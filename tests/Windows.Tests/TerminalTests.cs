@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using Ixmebex.ToolsForms;
 using Ixmebex.UISubseaINS;
 using XPTable.Models;
+using Shared.Tests;
 using Xunit;
 
 namespace Windows.Tests

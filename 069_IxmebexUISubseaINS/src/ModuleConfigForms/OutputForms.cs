@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using Ixmebex.ALogPage;
 using Ixmebex.FeedPages;
 using Ixmebex.HubComms;
+using Ixmebex.InsHubCmd;
 using Ixmebex.LsCommsPage;
 using Ixmebex.PageInterfaces;
 using Ixmebex.TimePage;
@@ -193,8 +194,8 @@ namespace Ixmebex.ModuleConfigForms
     }
 
     /// <summary>
-    /// Logging: the hub's logging of each port (on/off, period in minutes, folder), saved with
-    /// the hub configuration, and the unit's SD card message lists.
+    /// Logging: the hub's logging of each port (on/off, period in minutes, folder), set on the
+    /// hub and saved with the configuration, and the unit's SD card message lists.
     /// </summary>
     public class Logging : Form
     {
@@ -229,18 +230,30 @@ namespace Ixmebex.ModuleConfigForms
 
         public DataGridView Grid => m_grid;
 
-        /// <summary>Stores the edits in the hub's port settings and saves the hub configuration.</summary>
+        /// <summary>
+        /// Sends each changed port's logging to the hub (CFPL: logging on is the raw logger flag,
+        /// off no flags; the period in minutes), asks the hub for its configuration again and
+        /// saves the configuration.
+        /// </summary>
         public void Apply()
         {
+            var manager = ManagementPort.GetPort();
             foreach (DataGridViewRow row in m_grid.Rows)
             {
                 if (!(row.Tag is ILogging log))
                     continue;
-                log.Logging = Convert.ToBoolean(row.Cells[1].Value);
-                if (ushort.TryParse(Convert.ToString(row.Cells[2].Value), out var period))
-                    log.LogPeriod = period;
-                log.LogPath = Convert.ToString(row.Cells[3].Value);
+                bool on = Convert.ToBoolean(row.Cells[1].Value);
+                ushort.TryParse(Convert.ToString(row.Cells[2].Value), out var period);
+                if (on == log.Logging && (period == 0 || period == log.LogPeriod))
+                    continue;
+                manager?.CfgPortLogging(new PortLoggingCfg
+                {
+                    m_nId = ((IPortConfig)log).Uid,
+                    m_sFlags = on ? ((int)LogFlags.LOG_RAW_LOGGER).ToString() : "0",
+                    m_sPeriod = period == 0 ? "" : period.ToString()
+                }, null);
             }
+            manager?.GetConfig(null);
             HubConfigMain.GetConfig().FireSaveConfig();
         }
     }

@@ -15,12 +15,16 @@ using Ixmebex.LsCommsPage;
 using Ixmebex.PageInterfaces;
 using Xunit;
 
-namespace Windows.Tests
+// Shared by the test projects that run the program against the hub (linked into each with
+// <Compile Include="../Shared/HubFixture.cs" />).
+namespace Shared.Tests
 {
     /// <summary>
     /// Starts the hub (_SN_SprintHub.exe under mono, own HOME, internal servers on BasePort+1..+4)
-    /// and the INS unit stand-in on loopback, connects the program's ManagementPort and SPRINT
-    /// command link, and makes the hub's SPRINT port connect to the unit.
+    /// and the INS unit stand-in on loopback (replies of Data/unit_replies.txt if there is one,
+    /// telegrams of Data/unit_telegrams.txt), connects the program's ManagementPort and SPRINT
+    /// command link, and makes the hub's SPRINT port connect to the unit. The test assembly's name
+    /// names its temporary home and event log source.
     /// </summary>
     public sealed class HubFixture : IDisposable
     {
@@ -49,11 +53,12 @@ namespace Windows.Tests
 
         private void Setup()
         {
-            string dir = AppDomain.CurrentDomain.BaseDirectory;
-            m_home = Path.Combine(Path.GetTempPath(), "WindowsTests_" + Guid.NewGuid().ToString("N"));
+            string dir = Path.GetDirectoryName(typeof(HubFixture).Assembly.Location);
+            string name = typeof(HubFixture).Assembly.GetName().Name;
+            m_home = Path.Combine(Path.GetTempPath(), name.Replace(".", "") + "_" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(m_home);
             GenericPage.s_Report = new TestReport(Path.Combine(m_home, "ui.log"));
-            Ixmebex.Helpers.WindowsEvent.Initialise("Windows.Tests");
+            Ixmebex.Helpers.WindowsEvent.Initialise(name);
             // The event log writer reads the entry assembly, which a test host lacks; running an
             // exe's Main once in this domain gives it one.
             if (System.Reflection.Assembly.GetEntryAssembly() == null)
@@ -62,7 +67,8 @@ namespace Windows.Tests
             BasePort = FreePort();
             WriteHubXml();
             UnitPort = FreePort();
-            m_unit = Start(dir, "InsUnit.exe", $"--port {UnitPort} --replies Data/unit_replies.txt --telegrams Data/unit_telegrams.txt --period 300");
+            string replies = File.Exists(Path.Combine(dir, "Data", "unit_replies.txt")) ? "--replies Data/unit_replies.txt " : "";
+            m_unit = Start(dir, "InsUnit.exe", $"--port {UnitPort} {replies}--telegrams Data/unit_telegrams.txt --period 300");
             m_unit.OutputDataReceived += (s, e) => { if (e.Data != null) lock (m_unitLines) m_unitLines.Add(e.Data); };
             m_unit.BeginOutputReadLine();
             m_hub = Start(dir, "_SN_SprintHub.exe", "");
@@ -127,6 +133,11 @@ namespace Windows.Tests
             var cfg = new AlarmPortCfg();
             cfg.SetSocketId((uint)BasePort + 4);
             return cfg;
+        }
+
+        public string Home
+        {
+            get { return m_home; }
         }
 
         public string[] UnitLines
@@ -231,6 +242,14 @@ namespace Windows.Tests
                 {
                 }
             }
+            try
+            {
+                if (m_home != null)
+                    Directory.Delete(m_home, true);
+            }
+            catch (IOException)
+            {
+            }
         }
     }
 
@@ -256,7 +275,13 @@ namespace Windows.Tests
     {
         private readonly string m_file;
         public TestReport(string file) { m_file = file; }
-        public void LogMsg(string sMsg) { lock (this) File.AppendAllText(m_file, sMsg + "\n"); }
+        public void LogMsg(string sMsg)
+        {
+            // Tests that run after the fixture has gone (and its folder with it) log nowhere.
+            lock (this)
+                if (Directory.Exists(Path.GetDirectoryName(m_file)))
+                    File.AppendAllText(m_file, sMsg + "\n");
+        }
         public void Report(byte[] bMsg) { }
         public void SendAlarm(Telegram tg) { }
     }
