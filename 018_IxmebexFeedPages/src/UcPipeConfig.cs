@@ -42,6 +42,16 @@ namespace Ixmebex.FeedPages
             m_config.SubscribeToSelectedPipeChanged(PipeUpdated);
             m_config.SubscribePipeStatus(PipeStatusUpdate);
             m_config.SubscribeToApplyPipeConfig(ApplyConfig);
+            Disposed += ucPipeConfig_Disposed;
+        }
+
+        private void ucPipeConfig_Disposed(object sender, EventArgs e)
+        {
+            // Removes the callbacks so config updates no longer reach a disposed control.
+            m_config.UnsubscribeConfigDelegate(ConfigUpdate);
+            m_config.UnsubscribeToSelectedPipeChanged(PipeUpdated);
+            m_config.UnsubscribePipeStatus(PipeStatusUpdate);
+            m_config.UnsubscribeToApplyPipeConfig(ApplyConfig);
         }
 
         private void PipeStatusUpdate(PipeConfig ps)

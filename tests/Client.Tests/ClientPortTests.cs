@@ -11,6 +11,7 @@ using NetServer = Ixmebex.HubConfig.NetServer;
 using Ixmebex.LodestarCommsPassThrough;
 using Ixmebex.LsCommsPage;
 using Ixmebex.PcPortHelper;
+using Shared.Tests;
 using Xunit;
 
 namespace Client.Tests
