@@ -987,6 +987,7 @@ namespace Ixmebex.TimePage
             // cmbBaud
             // 
             this.cmbBaud.FormattingEnabled = true;
+            this.cmbBaud.Items.AddRange( Ixmebex.HubHelper.PortSettings.Baudrates );
             this.cmbBaud.Location = new System.Drawing.Point( 85, 13 );
             this.cmbBaud.Name = "cmbBaud";
             this.cmbBaud.Size = new System.Drawing.Size( 166, 21 );
