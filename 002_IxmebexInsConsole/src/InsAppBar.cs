@@ -338,6 +338,9 @@ namespace Ixmebex.InsConsole
 					m_fmLS?.Show();
 					m_tsBtnLodestar.Checked = true;
 				}
+
+				// A viewer port that the Graph button made gets its view window.
+				Ixmebex.ViewWrapper.VwMain.ShowViews();
 			}
 			catch (System.Exception)
 			{
