@@ -11,9 +11,11 @@ using Ixmebex.GeodesyLib;
 using Ixmebex.HubHelper;
 using Ixmebex.INSUtilityLib;
 using Ixmebex.SystemPage;
+using Ixmebex.TextBoxForTimeSeriesPlot;
 using Ixmebex.UIChart;
 using Ixmebex.UIControls;
 using Ixmebex.UISprintConfiguration;
+using Ixmebex.UISubseaINS;
 using Xunit;
 using Xunit.Abstractions;
 using Xunit.Sdk;
@@ -53,6 +55,8 @@ namespace MainUI.Tests
             // The unit answers "port" through the hub, so the program learns its configuration.
             Assert.True(MainUiFixture.Wait(() => SystemCfg.GetCfg().Initialised, 60000), "unit configuration not received");
             Assert.Contains("cmd: port", m_ui.UnitLines);
+            // Once configured, the program listens: the configuration queries go out once.
+            Assert.True(MainUiFixture.Wait(() => m_ui.Field<object>("m_state").ToString() == "Listening", 30000), "still " + m_ui.Field<object>("m_state"));
         }
 
         [Fact]
@@ -88,34 +92,43 @@ namespace MainUI.Tests
         }
 
         [Fact]
-        public void T4_NavChart_DrawsInsPositionAndClearsHistory()
+        public void T4_NavChart_DrawsTheUnitsNavTelegramAndClearsHistory()
         {
-            // What the NAV telegram handler stores, then the clock's chart update.
-            INSStatisticsData.m_insEast = 500123.5;
-            INSStatisticsData.m_insNorth = 6100456.25;
-            INSStatisticsData.m_insHeading = 45.0;
-            INSStatisticsData.m_insDepth = 12.5;
-            INSStatisticsData.m_bNavValid = true;
-            m_ui.Call("UpdateChart");
-            INSStatisticsData.m_insEast += 10.0;
-            m_ui.Call("UpdateChart");
-
+            // The unit stand-in sends a NAV telegram (10 deg N, 3 deg E, depth 12.345 m); the hub
+            // passes it to the telegram port, the decoder to the NAV handler, and the clock's
+            // chart update draws the INS there.
+            string zone = GeodesyLib.GetUTMZone(10.0, 3.0);
+            GeodesyLib.ConvertLLtoUTM(Ellipsoids.WGS84, 10.0, 3.0, out double north, out double east, zone);
+            Assert.True(MainUiFixture.Wait(() => ChartObject(1) != null, 60000), "no INS position drawn");
             object ins = ChartObject(1);
-            Assert.NotNull(ins);
-            Assert.Equal(500133.5, (double)ins.GetType().GetField("X").GetValue(ins), 3);
-            Assert.Equal(6100456.25, (double)ins.GetType().GetField("Y").GetValue(ins), 3);
-            Assert.Equal("12.50", m_ui.Ui(() => m_ui.Field<TextBox>("tbINSDepth").Text));
+            Assert.Equal(east, (double)ins.GetType().GetField("X").GetValue(ins), 1);
+            Assert.Equal(north, (double)ins.GetType().GetField("Y").GetValue(ins), 1);
+            Assert.True(MainUiFixture.Wait(() => m_ui.Ui(() => m_ui.Field<TextBox>("tbINSDepth").Text) == "12.35", 10000));
 
             m_ui.Ui(() => { m_ui.Field<Button>("btnClearHistory").PerformClick(); return 0; });
             ins = ChartObject(1);
             Assert.Empty((IList)ins.GetType().GetField("History").GetValue(ins));
+        }
 
-            // The projection the chart positions use: the equator at 0 deg E in zone 31.
-            string zone = GeodesyLib.GetUTMZone(0.0001, 0.0);
-            Assert.Equal("31N", zone);
-            GeodesyLib.ConvertLLtoUTM(Ellipsoids.WGS84, 0.0, 0.0, out double north, out double east, zone);
-            Assert.Equal(166021.44, east, 1);
-            Assert.Equal(0.0, north, 1);
+        [Fact]
+        public void T4b_TextBox_PlotsItsValueHistory()
+        {
+            // Right-click on the depth box, "Show on New Chart Area": the value history window
+            // opens and the depths from the NAV telegrams are plotted.
+            var box = m_ui.Field<TextBoxExtForTimeSeriesPlot>("tbINSDepth");
+            m_ui.Ui(() =>
+            {
+                typeof(Control).GetMethod("OnMouseDown", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(box, new object[] { new MouseEventArgs(MouseButtons.Right, 1, 2, 2, 0) });
+                box.ContextMenuStrip.Items.Cast<ToolStripItem>().Single(i => i.Text == "Show on New Chart Area").PerformClick();
+                return 0;
+            });
+            var fm = FmTextBoxTimeSeriesChart.GetTextBoxTimeSeriesForm();
+            Assert.True(m_ui.Ui(() => fm.Visible));
+            Assert.Equal(new[] { "Chart Area" }, fm.m_chartAreaList);
+            Assert.True(MainUiFixture.Wait(() => m_ui.Ui(() => fm.m_MainChart.FindAllSeriesByChartArea("Chart Area").Single().Points
+                .Any(p => Math.Abs(p.YValues[0] - 12.345) < 1e-6)), 15000), "depth not plotted");
+            m_ui.Ui(() => { fm.Close(); return 0; });
         }
 
         [Fact]
@@ -127,6 +140,9 @@ namespace MainUI.Tests
             m_ui.SetField("m_backupSettingsTime", DateTime.UtcNow.AddSeconds(-1));
             Assert.True(MainUiFixture.Wait(() => m_ui.UnitLines.Skip(seen).Contains("cmd: trig"), 60000), "configuration not collected");
             Assert.True(m_ui.Field<DateTime>("m_backupSettingsTime") > DateTime.UtcNow.AddMinutes(30), "next backup not scheduled");
+            // Once collected, it is written to a backup file among the custom configurations.
+            var configs = m_ui.Field<ICustomConfigurations>("m_customConfigurations");
+            Assert.True(MainUiFixture.Wait(() => Directory.GetFiles(configs.CustomPath, configs.GetBackupPrefix() + "*SPRINT.xml").Length > 0, 60000), "no backup file");
 
             // The clock also keeps the unit time on the status bar.
             Assert.NotEqual("", m_ui.Ui(() => m_ui.Field<ToolStripStatusLabel>("stsTimeValue").Text));

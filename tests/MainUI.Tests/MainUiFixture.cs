@@ -59,7 +59,7 @@ namespace MainUI.Tests
 
             int unitPort = HubFixture.FreePort();
             WriteHubXml(unitPort);
-            m_unit = Start(dir, "InsUnit.exe", $"--port {unitPort} --replies Data/unit_replies.txt");
+            m_unit = Start(dir, "InsUnit.exe", $"--port {unitPort} --replies Data/unit_replies.txt --telegrams Data/unit_telegrams.txt --period 500");
             m_unit.OutputDataReceived += (s, e) => { if (e.Data != null) lock (m_unitLines) m_unitLines.Add(e.Data); };
             m_unit.BeginOutputReadLine();
             // The hub runs one copy per machine (its "HUB" mutex): a second copy exits at once, so
