@@ -389,12 +389,12 @@ namespace Ixmebex.UISubseaINS
 
         private void btnZoomIn_Click(object sender, EventArgs e)
         {
-            m_chart.ZoomDeltaChange(1f);
+            m_chart.ZoomDeltaChange(0.5f);
         }
 
         private void btnZoomOut_Click(object sender, EventArgs e)
         {
-            m_chart.ZoomDeltaChange(-1f);
+            m_chart.ZoomDeltaChange(2f);
         }
 
         private void btnClearHistory_Click(object sender, EventArgs e)

@@ -149,21 +149,63 @@ namespace MainUI.Tests
         }
 
         [Fact]
-        public void T9_Close_ConfirmsThenShutsDownTheHub()
+        public void T6_ChartButtonsAndSettingsWindow()
         {
-            // Answer the shutdown confirmation with Yes as soon as it is up.
-            var timer = m_ui.Ui(() =>
+            // Zoom in halves the chart's range, zoom out doubles it.
+            var nav = m_ui.Field<UcNavChartAx>("m_navChart");
+            double range = m_ui.Ui(() => nav.RadarRange);
+            m_ui.Ui(() => { m_ui.Field<Button>("btnZoomIn").PerformClick(); return 0; });
+            Assert.Equal(range / 2, m_ui.Ui(() => nav.RadarRange), 6);
+            m_ui.Ui(() => { m_ui.Field<Button>("btnZoomOut").PerformClick(); return 0; });
+            Assert.Equal(range, m_ui.Ui(() => nav.RadarRange), 6);
+
+            // INS reset asks first; on Yes the reset command goes to the unit.
+            var reset = m_ui.Field<Button>("m_btnINSReset");
+            Assert.True(MainUiFixture.Wait(() => m_ui.Ui(() => reset.Enabled), 20000), "INS reset stays disabled");
+            int seen = m_ui.UnitLines.Length;
+            Timer yes = AnswerModal(DialogResult.Yes);
+            m_ui.Form.BeginInvoke(new Action(reset.PerformClick));
+            // It is queued behind the configuration queries sent once the unit is connected.
+            Assert.True(MainUiFixture.Wait(() => m_ui.UnitLines.Skip(seen).Contains("cmd: ins rst"), 60000), "no INS reset sent");
+
+            // The chart settings window: Apply stores the values and the main window takes them,
+            // here the value-history length (minutes) of the time-series chart.
+            m_ui.Call("OptionsToolStripMenuItem_Click", null, EventArgs.Empty);
+            m_ui.Ui(() =>
+            {
+                var settings = Application.OpenForms.OfType<NavChartSettings>().Single();
+                var box = (TextBox)typeof(NavChartSettings).GetField("tbTimeSeriesHistLength", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(settings);
+                box.Text = "2.5";
+                typeof(NavChartSettings).GetMethod("btnApply_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(settings, new object[] { null, null });
+                settings.Close();
+                return 0;
+            });
+            Assert.True(MainUiFixture.Wait(() => FmTextBoxTimeSeriesChart.HistoryLengthInSecs == 150, 10000), "history length not taken");
+            m_ui.Ui(() => { yes.Dispose(); return 0; });
+        }
+
+        /// <summary>Answers every modal box with the given result while it is in use.</summary>
+        private Timer AnswerModal(DialogResult result)
+        {
+            return m_ui.Ui(() =>
             {
                 var t = new Timer { Interval = 200 };
                 t.Tick += (s, e) =>
                 {
                     foreach (Form f in Application.OpenForms.Cast<Form>().ToArray())
                         if (f.Modal)
-                            f.DialogResult = DialogResult.Yes;
+                            f.DialogResult = result;
                 };
                 t.Start();
                 return t;
             });
+        }
+
+        [Fact]
+        public void T9_Close_ConfirmsThenShutsDownTheHub()
+        {
+            // Answer the shutdown confirmation with Yes as soon as it is up.
+            AnswerModal(DialogResult.Yes);
             m_ui.Form.BeginInvoke(new Action(m_ui.Form.Close));
             Assert.True(MainUiFixture.Wait(() => m_ui.Form.IsDisposed, 30000), "main window did not close");
             Assert.True(m_ui.Hub.WaitForExit(20000), "hub still running");
