@@ -51,6 +51,8 @@ namespace Ixmebex.UISubseaINS
         private ToolStripMenuItem toolsToolStripMenuItem;
         private ToolStripMenuItem HubUIToolStripMenuItem;
         private ToolStripMenuItem TerminalToolStripMenuItem;
+        private ToolStripMenuItem DashboardToolStripMenuItem;
+        private Ixmebex.InsConsole.InsAppBar m_fmDashboard;
         private ToolStripMenuItem helpToolStripMenuItem;
         private ToolStripMenuItem AboutToolStripMenuItem;
 
@@ -182,7 +184,8 @@ namespace Ixmebex.UISubseaINS
 
             HubUIToolStripMenuItem = Item("Hub...", OnHubUI_Click);
             TerminalToolStripMenuItem = Item("Terminal...", TerminalToolStripMenuItem_Click);
-            toolsToolStripMenuItem = SubMenu("&Tools", HubUIToolStripMenuItem, TerminalToolStripMenuItem);
+            DashboardToolStripMenuItem = Item("Dashboard...", DashboardToolStripMenuItem_Click);
+            toolsToolStripMenuItem = SubMenu("&Tools", HubUIToolStripMenuItem, TerminalToolStripMenuItem, DashboardToolStripMenuItem);
             AboutToolStripMenuItem = Item("About...", OnAbout_Click);
             helpToolStripMenuItem = SubMenu("&Help", AboutToolStripMenuItem);
             m_menuStrip.Items.AddRange(new ToolStripItem[] { fileToolStripMenuItem, sprintToolStripMenuItem, INSToolStripMenuItem,
@@ -308,6 +311,23 @@ namespace Ixmebex.UISubseaINS
             Load += (s, e) => m_MainUINavChartContainer.SplitterDistance = m_MainUINavChartContainer.Width - 360;
             ResumeLayout(false);
             PerformLayout();
+        }
+
+        /// <summary>
+        /// No handler of the program names the dashboard (002 InsAppBar): Tools opens one and shows
+        /// it again. Closing it hides it, since it holds the hub configuration's events for life.
+        /// </summary>
+        private void DashboardToolStripMenuItem_Click(object sender, System.EventArgs e)
+        {
+            if (m_fmDashboard == null)
+            {
+                m_fmDashboard = new Ixmebex.InsConsole.InsAppBar();
+                m_fmDashboard.FormClosing += (s, a) => { if (a.CloseReason == CloseReason.UserClosing) { a.Cancel = true; m_fmDashboard.Hide(); } };
+            }
+            m_fmDashboard.Show();
+            // Its Load sets ShowInTaskbar, which remakes the window; Mono leaves that to the next use.
+            _ = m_fmDashboard.Handle;
+            m_fmDashboard.BringToFront();
         }
 
         private static ToolStripMenuItem Item(string text, System.EventHandler click)

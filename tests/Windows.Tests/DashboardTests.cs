@@ -10,8 +10,8 @@ using Xunit;
 namespace Windows.Tests
 {
     /// <summary>
-    /// Job 3: the dashboard (InsAppBar) shows one status button per hub port and opens the hub
-    /// window.
+    /// Job 3: the dashboard (InsAppBar) lights a port's status button from the hub's report and
+    /// opens the hub window.
     /// </summary>
     [Collection("Hub")]
     public class DashboardTests
@@ -32,7 +32,7 @@ namespace Windows.Tests
         }
 
         [Fact]
-        public void Dashboard_ShowsOneStatusButtonPerPort_AndTheHubWindow()
+        public void Dashboard_LightsThePortButton_AndShowsTheHubWindow()
         {
             var bar = new InsAppBar();
             try
@@ -44,12 +44,8 @@ namespace Windows.Tests
                 InsMain hub = Application.OpenForms.OfType<InsMain>().Single();
                 Assert.True(hub.Visible);
 
-                string[] ports = null;
-                Assert.True(HubFixture.Pump(() =>
-                {
-                    ports = m_config.m_portList.Where(p => p.Name[0] != '_').Select(p => p.Name).ToArray();
-                    return ports.Length > 0 && PortButtons(bar).Select(b => b.Text).OrderBy(n => n).SequenceEqual(ports.OrderBy(n => n));
-                }, 15000), "port buttons: " + string.Join(",", PortButtons(bar).Select(b => b.Text)));
+                // The menu test (MainUI.Tests) checks the buttons; here the SPRINT one's light.
+                Assert.True(HubFixture.Pump(() => PortButtons(bar).Any(b => b.Text == "SPRINT"), 15000), "no SPRINT button");
 
                 // A port status report from the hub lights the SPRINT button (red until then).
                 ToolStripItem sprint = PortButtons(bar).Single(b => b.Text == "SPRINT");

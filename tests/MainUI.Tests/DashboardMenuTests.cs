@@ -1,0 +1,86 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using Ixmebex.FeedPages;
+using Ixmebex.HubConfig;
+using Ixmebex.InsConsole;
+using HubConfigMain = Ixmebex.FeedPages.HubConfigMain;
+using Xunit;
+using Xunit.Abstractions;
+
+[assembly: TestCollectionOrderer("MainUI.Tests.MainFormTestsFirst", "MainUI.Tests")]
+
+namespace MainUI.Tests
+{
+    /// <summary>
+    /// The dashboard (InsAppBar) opened as a user does, from the main window's Tools menu.
+    /// </summary>
+    public class DashboardMenuTests : IClassFixture<MainUiFixture>
+    {
+        private readonly MainUiFixture m_ui;
+
+        public DashboardMenuTests(MainUiFixture ui)
+        {
+            m_ui = ui;
+        }
+
+        [Fact]
+        public void ToolsDashboard_OpensOneDashboardWithAButtonPerHubPort()
+        {
+            var item = m_ui.Field<ToolStripMenuItem>("DashboardToolStripMenuItem");
+            m_ui.Ui(() => { item.PerformClick(); return 0; });
+            InsAppBar bar = m_ui.Ui(() => Application.OpenForms.OfType<InsAppBar>().Single());
+            try
+            {
+                Assert.True(m_ui.Ui(() => bar.Visible && bar.IsHandleCreated), "dashboard not on screen");
+                // The hub's one user port (SPRINT) gets its status button; '_' ports stay hidden.
+                Assert.True(MainUiFixture.Wait(() => m_ui.Ui(() => PortButtons(bar)).SequenceEqual(new[] { "SPRINT" }), 30000),
+                    "port buttons: " + string.Join(",", m_ui.Ui(() => PortButtons(bar))));
+
+                // Closing hides it; the menu shows the same dashboard again.
+                m_ui.Ui(() => { bar.Close(); return 0; });
+                Assert.False(m_ui.Ui(() => bar.Visible || bar.IsDisposed));
+                m_ui.Ui(() => { item.PerformClick(); return 0; });
+                Assert.True(m_ui.Ui(() => bar.Visible && Application.OpenForms.OfType<InsAppBar>().Count() == 1));
+            }
+            finally
+            {
+                // The dashboard and its hub window hold the hub configuration's events for the
+                // program's life; the next main window in this test host must not reach them.
+                m_ui.Ui(() =>
+                {
+                    HubConfigMain.GetConfig().UnsubscribeConfigDelegate(Hook<HubConfigMain.ConfigDelegate>(bar, "ConfigUpdated"));
+                    HubConfigMain.GetConfig().UnsubscribePortStatus(Hook<HubConfigMain.UpdatePortStatus>(bar, "PortStatusUpdated"));
+                    foreach (InsMain hub in Application.OpenForms.OfType<InsMain>().Where(h => h.Tag == bar).ToArray())
+                        hub.Dispose();
+                    return 0;
+                });
+            }
+        }
+
+        private static string[] PortButtons(Form bar)
+        {
+            return bar.Controls.OfType<ToolStrip>().SelectMany(t => t.Items.Cast<ToolStripItem>())
+                .Where(i => i.Tag is PortConfig).Select(i => i.Text).ToArray();
+        }
+
+        private static T Hook<T>(InsAppBar bar, string method) where T : class
+        {
+            return (T)(object)System.Delegate.CreateDelegate(typeof(T), bar, typeof(InsAppBar).GetMethod(method,
+                System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic));
+        }
+    }
+
+    /// <summary>
+    /// Each test class starts a main window of its own in this one test host; the main window
+    /// tests run first, since a main window started after another one here does not get its
+    /// monitor link up.
+    /// </summary>
+    public class MainFormTestsFirst : ITestCollectionOrderer
+    {
+        public IEnumerable<ITestCollection> OrderTestCollections(IEnumerable<ITestCollection> testCollections)
+        {
+            return testCollections.OrderBy(c => c.DisplayName.EndsWith(".MainFormTests") ? 0 : 1);
+        }
+    }
+}
