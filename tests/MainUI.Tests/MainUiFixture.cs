@@ -79,6 +79,9 @@ namespace MainUI.Tests
             Assert.True(Wait(() => Directory.Exists(log) && Directory.GetFiles(log).Any(f =>
                 ReadShared(f).Contains("Listening on 127.0.0.1:4004")), 30000), "hub did not open its ports");
 
+            // The startup Run key that every Windows user has (the chart settings window opens it).
+            Microsoft.Win32.Registry.CurrentUser.CreateSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run").Dispose();
+
             // The hub path setting: the test host is not the program's exe, beside which the hub is
             // looked for otherwise.
             Ixmebex.RegistryEntries.SprintRegistry.SetRegistryValue(Ixmebex.RegistryEntries.SprintRegistryKey.HubPath, dir);
