@@ -74,12 +74,14 @@ namespace Ixmebex.HubComms
                     m_clients.RemoveAll(c => c.Poll(0, SelectMode.SelectRead) && c.Available == 0);
                 bAccepted = m_clients.Count < m_maxConnections;
                 if (bAccepted)
+                {
                     m_clients.Add(client);
+                    ConnectionUpdate(ConnectionStatus.Connected);
+                }
             }
 
             if (bAccepted)
             {
-                ConnectionUpdate(ConnectionStatus.Connected);
                 StartRead(new AsyncUserToken { m_socket = client }, new byte[m_bufferSize]);
             }
             else
@@ -140,16 +142,15 @@ namespace Ixmebex.HubComms
 
         private void DropClient(Socket client)
         {
-            bool bNoneLeft;
             lock (m_clients)
             {
                 if (!m_clients.Remove(client))
                     return;
-                bNoneLeft = m_clients.Count == 0;
+                // Reported under the lock, so a client accepted meanwhile cannot be reported first.
+                if (m_clients.Count == 0 && !m_bClose)
+                    ConnectionUpdate(ConnectionStatus.Listening);
             }
             try { client.Close(); } catch (Exception) { }
-            if (bNoneLeft && !m_bClose)
-                ConnectionUpdate(ConnectionStatus.Listening);
         }
 
         public override bool Transmit(byte[] dataToWrite)
