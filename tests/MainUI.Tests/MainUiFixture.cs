@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -10,6 +11,9 @@ using System.Windows.Forms;
 using Ixmebex.UISubseaINS;
 using Shared.Tests;
 using Xunit;
+using Xunit.Abstractions;
+
+[assembly: TestCollectionOrderer("MainUI.Tests.MainFormTestsLast", "MainUI.Tests")]
 
 namespace MainUI.Tests
 {
@@ -32,17 +36,32 @@ namespace MainUI.Tests
         public Process Hub { get; private set; }
         public MainForm Form { get; private set; }
 
+        /// <summary>
+        /// The program keeps its links and event handlers in statics, so the test classes of this
+        /// test host share one main window: a second one here would share them with the first.
+        /// </summary>
+        private static MainUiFixture s_open;
+
         public MainUiFixture()
         {
+            if (s_open?.Form?.IsDisposed == false)
+            {
+                (m_home, m_unit, m_uiThread, m_unitLines, Hub, Form) = (s_open.m_home, s_open.m_unit, s_open.m_uiThread, s_open.m_unitLines, s_open.Hub, s_open.Form);
+                return;
+            }
             try
             {
                 Setup();
             }
             catch
             {
-                Dispose();
+                Close();
                 throw;
             }
+            s_open = this;
+            // What the test classes leave open goes with the test host.
+            AppDomain.CurrentDomain.DomainUnload += (s, e) => Close();
+            AppDomain.CurrentDomain.ProcessExit += (s, e) => Close();
         }
 
         private void Setup()
@@ -140,7 +159,14 @@ namespace MainUI.Tests
         /// <summary>The program's data folder (settings, resources, backups).</summary>
         public static string DataFolder => Ixmebex.HubComms.FileWriter.GetDataDirectory(true, false, "SPRINT");
 
+        /// <summary>An open main window is left to the next test class; the main window tests, last, close it.</summary>
         public void Dispose()
+        {
+            if (Form == null || Form.IsDisposed)
+                Close();
+        }
+
+        private void Close()
         {
             try
             {
@@ -209,6 +235,18 @@ namespace MainUI.Tests
             using (var fs = new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
             using (var r = new StreamReader(fs))
                 return r.ReadToEnd();
+        }
+    }
+
+    /// <summary>
+    /// The test classes share one main window (MainUiFixture); the main window tests end by
+    /// closing it, so they run last.
+    /// </summary>
+    public class MainFormTestsLast : ITestCollectionOrderer
+    {
+        public IEnumerable<ITestCollection> OrderTestCollections(IEnumerable<ITestCollection> testCollections)
+        {
+            return testCollections.OrderBy(c => c.DisplayName.EndsWith(".MainFormTests") ? 1 : 0);
         }
     }
 }

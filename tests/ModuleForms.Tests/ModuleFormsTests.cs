@@ -39,23 +39,26 @@ namespace ModuleForms.Tests
 
         /// <summary>
         /// The program loads its settings (069 Settings.GetSettings: ports, lever arms, comms)
-        /// before it opens the CLI link. Loading them points the link at the default port, so it
-        /// is pointed at this hub again afterwards.
+        /// before it opens the CLI link. The settings file is made afresh, as on a first start
+        /// (a file of an earlier run holds that run's hub ports), and its links, which default to
+        /// the main UI's fixed hub ports, are pointed at this hub (the command link keeps its
+        /// connection), the telegram link at a free port.
         /// </summary>
         private void LoadProgramSettings()
         {
             Environment.SetEnvironmentVariable("HOME", m_hub.Home);
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(m_hub.Home, ".config"));
+            Ixmebex.RegistryEntries.SprintRegistry.SetRegistryValue(Ixmebex.RegistryEntries.SprintRegistryKey.LastConfigFilePathUi, "");
             typeof(SprintTelegrams).Assembly.GetType("Ixmebex.UISubseaINS.Settings")
                 ?.GetMethod("GetSettings", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic)
                 ?.Invoke(null, null);
+            var settings = Ixmebex.InsConsole.Settings.GetSettings();
+            var links = new[] { settings.m_managementPort, settings.m_monitorPort, settings.m_lsPort, settings.m_alPort };
+            for (int i = 0; i < links.Length; i++)
+                ((Ixmebex.HubComms.INetClient)links[i]).SetSocketId((uint)(m_hub.BasePort + i + 1));
+            ((Ixmebex.HubComms.INetClient)((Ixmebex.UISubseaINS.IConfiguration)settings).Telegram).SetSocketId((uint)HubFixture.FreePort());
             LeverArmCfg.CheckInitialisation();
             CommCfg.CheckInitialisation();
-            Ixmebex.FeedPages.LodestarPort.m_portConfig = new Ixmebex.FeedPages.LodestarPortCfg(System.Net.IPAddress.Loopback, (uint)m_hub.BasePort + 3);
-            ILodestar port = Ixmebex.FeedPages.LodestarPort.GetPort();
-            port.Disconnect();
-            port.ResetConnection();
-            port.Connect();
             m_hub.EnsureLinks();
         }
 
