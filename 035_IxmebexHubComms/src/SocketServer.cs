@@ -16,6 +16,9 @@ namespace Ixmebex.HubComms
         private readonly int m_maxConnections;
         private TcpListener m_listener;
         private readonly List<Socket> m_clients = new List<Socket>();
+        // Taken around a change of the client list and its status report, so a drop and an accept
+        // at the same moment are reported in the order they happened (not taken by Transmit).
+        private readonly object m_statusLock = new object();
         private const int m_bufferSize = 4096;
 
         public SocketServer(int maxConnections, IPAddress ipAddress, int nPort) : base(ipAddress, nPort)
@@ -67,17 +70,19 @@ namespace Ixmebex.HubComms
             }
 
             bool bAccepted;
-            lock (m_clients)
+            lock (m_statusLock)
             {
-                // a client that has closed before its end of data was read makes room
-                if (m_clients.Count >= m_maxConnections)
-                    m_clients.RemoveAll(c => c.Poll(0, SelectMode.SelectRead) && c.Available == 0);
-                bAccepted = m_clients.Count < m_maxConnections;
-                if (bAccepted)
+                lock (m_clients)
                 {
-                    m_clients.Add(client);
-                    ConnectionUpdate(ConnectionStatus.Connected);
+                    // a client that has closed before its end of data was read makes room
+                    if (m_clients.Count >= m_maxConnections)
+                        m_clients.RemoveAll(c => c.Poll(0, SelectMode.SelectRead) && c.Available == 0);
+                    bAccepted = m_clients.Count < m_maxConnections;
+                    if (bAccepted)
+                        m_clients.Add(client);
                 }
+                if (bAccepted)
+                    ConnectionUpdate(ConnectionStatus.Connected);
             }
 
             if (bAccepted)
@@ -142,12 +147,16 @@ namespace Ixmebex.HubComms
 
         private void DropClient(Socket client)
         {
-            lock (m_clients)
+            lock (m_statusLock)
             {
-                if (!m_clients.Remove(client))
-                    return;
-                // Reported under the lock, so a client accepted meanwhile cannot be reported first.
-                if (m_clients.Count == 0 && !m_bClose)
+                bool bNoneLeft;
+                lock (m_clients)
+                {
+                    if (!m_clients.Remove(client))
+                        return;
+                    bNoneLeft = m_clients.Count == 0;
+                }
+                if (bNoneLeft && !m_bClose)
                     ConnectionUpdate(ConnectionStatus.Listening);
             }
             try { client.Close(); } catch (Exception) { }

@@ -8,8 +8,6 @@ using HubConfigMain = Ixmebex.FeedPages.HubConfigMain;
 using Xunit;
 using Xunit.Abstractions;
 
-[assembly: TestCollectionOrderer("MainUI.Tests.MainFormTestsFirst", "MainUI.Tests")]
-
 namespace MainUI.Tests
 {
     /// <summary>
@@ -68,19 +66,6 @@ namespace MainUI.Tests
         {
             return (T)(object)System.Delegate.CreateDelegate(typeof(T), bar, typeof(InsAppBar).GetMethod(method,
                 System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic));
-        }
-    }
-
-    /// <summary>
-    /// Each test class starts a main window of its own in this one test host; the main window
-    /// tests run first, since a main window started after another one here does not get its
-    /// monitor link up.
-    /// </summary>
-    public class MainFormTestsFirst : ITestCollectionOrderer
-    {
-        public IEnumerable<ITestCollection> OrderTestCollections(IEnumerable<ITestCollection> testCollections)
-        {
-            return testCollections.OrderBy(c => c.DisplayName.EndsWith(".MainFormTests") ? 0 : 1);
         }
     }
 }
