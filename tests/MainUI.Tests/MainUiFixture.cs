@@ -77,8 +77,10 @@ namespace MainUI.Tests
                 AppDomain.CurrentDomain.ExecuteAssembly(Path.Combine(dir, "InsUnit.exe"));
 
             int unitPort = HubFixture.FreePort();
-            WriteHubXml(unitPort);
-            m_unit = Start(dir, "InsUnit.exe", $"--port {unitPort} --replies Data/unit_replies.txt --telegrams Data/unit_telegrams.txt --period 500");
+            HubFixture.WriteHubXml(m_home, 4000,
+                $"<NetClient UID=\"5\" Name=\"SPRINT\" Enabled=\"true\" IpAddress=\"127.0.0.1\" SocketId=\"{unitPort}\" Retry=\"true\">" +
+                "<Format Format=\"LengthEncodedTelegram\" /></NetClient>");
+            m_unit = HubFixture.StartMono(dir, "InsUnit.exe", $"--port {unitPort} --replies Data/unit_replies.txt --telegrams Data/unit_telegrams.txt --period 500", m_home);
             m_unit.OutputDataReceived += (s, e) => { if (e.Data != null) lock (m_unitLines) m_unitLines.Add(e.Data); };
             m_unit.BeginOutputReadLine();
             // The hub runs one copy per machine (its "HUB" mutex): a second copy exits at once, so
@@ -86,17 +88,13 @@ namespace MainUI.Tests
             var sw = Stopwatch.StartNew();
             while (true)
             {
-                Hub = Start(dir, "_SN_SprintHub.exe", "");
+                Hub = HubFixture.StartMono(dir, "_SN_SprintHub.exe", "", m_home);
                 if (!Hub.WaitForExit(3000) || sw.ElapsedMilliseconds > 300000)
                     break;
                 Thread.Sleep(2000);
             }
             Assert.False(Hub.HasExited, "another hub holds the HUB mutex");
-            // The hub's log tells when it listens; a probe connection would take the only place on
-            // its servers.
-            string log = Path.Combine(m_home, "Ixmebex", "Hub", "Logfiles");
-            Assert.True(Wait(() => Directory.Exists(log) && Directory.GetFiles(log).Any(f =>
-                ReadShared(f).Contains("Listening on 127.0.0.1:4004")), 30000), "hub did not open its ports");
+            HubFixture.WaitForHubPorts(m_home, 4000);
 
             // The startup Run key that every Windows user has (the chart settings window opens it).
             Microsoft.Win32.Registry.CurrentUser.CreateSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run").Dispose();
@@ -197,45 +195,11 @@ namespace MainUI.Tests
             }
         }
 
-        private void WriteHubXml(int unitPort)
-        {
-            string dir = Path.Combine(m_home, "Ixmebex", "Hub");
-            Directory.CreateDirectory(dir);
-            string[] names = { "_Manager", "_HubMonitor", "_SprintCommands", "_SprintAlarms" };
-            string ports = string.Concat(names.Select((n, i) =>
-                $"<NetServer UID=\"{i + 1}\" Name=\"{n}\" Enabled=\"true\" IpAddress=\"127.0.0.1\" SocketId=\"{4001 + i}\" MaxConnections=\"1\">" +
-                "<Format Format=\"LengthEncodedTelegram\" /></NetServer>"));
-            ports += $"<NetClient UID=\"5\" Name=\"SPRINT\" Enabled=\"true\" IpAddress=\"127.0.0.1\" SocketId=\"{unitPort}\" Retry=\"true\">" +
-                "<Format Format=\"LengthEncodedTelegram\" /></NetClient>";
-            File.WriteAllText(Path.Combine(dir, "Hub.xml"), $"<InsHub><Ports>{ports}</Ports><Routing /></InsHub>");
-        }
-
-        private Process Start(string dir, string exe, string args)
-        {
-            var psi = new ProcessStartInfo("mono", $"\"{Path.Combine(dir, exe)}\" {args}")
-            {
-                WorkingDirectory = dir,
-                UseShellExecute = false,
-                RedirectStandardOutput = true,
-                CreateNoWindow = true
-            };
-            psi.EnvironmentVariables["HOME"] = m_home;
-            psi.EnvironmentVariables["XDG_CONFIG_HOME"] = Path.Combine(m_home, ".config");
-            psi.EnvironmentVariables["MONO_IOMAP"] = "all";
-            return Process.Start(psi);
-        }
-
         public static bool Wait(Func<bool> condition, int timeoutMs)
         {
             return HubFixture.Wait(condition, timeoutMs);
         }
 
-        private static string ReadShared(string file)
-        {
-            using (var fs = new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
-            using (var r = new StreamReader(fs))
-                return r.ReadToEnd();
-        }
     }
 
     /// <summary>

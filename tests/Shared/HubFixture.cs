@@ -65,18 +65,16 @@ namespace Shared.Tests
                 AppDomain.CurrentDomain.ExecuteAssembly(Path.Combine(dir, "InsUnit.exe"));
 
             BasePort = FreePort();
-            WriteHubXml();
+            WriteHubXml(m_home, BasePort);
             UnitPort = FreePort();
             string replies = File.Exists(Path.Combine(dir, "Data", "unit_replies.txt")) ? "--replies Data/unit_replies.txt " : "";
-            m_unit = Start(dir, "InsUnit.exe", $"--port {UnitPort} {replies}--telegrams Data/unit_telegrams.txt --period 300");
+            m_unit = StartMono(dir, "InsUnit.exe", $"--port {UnitPort} {replies}--telegrams Data/unit_telegrams.txt --period 300", m_home);
             m_unit.OutputDataReceived += (s, e) => { if (e.Data != null) lock (m_unitLines) m_unitLines.Add(e.Data); };
             m_unit.BeginOutputReadLine();
-            m_hub = Start(dir, "_SN_SprintHub.exe", "");
+            m_hub = StartMono(dir, "_SN_SprintHub.exe", "", m_home);
             m_hub.OutputDataReceived += (s, e) => { if (e.Data != null) lock (this) File.AppendAllText(Path.Combine(m_home, "hub.out"), e.Data + "\n"); };
             m_hub.BeginOutputReadLine();
-            string log = Path.Combine(m_home, "Ixmebex", "Hub", "Logfiles");
-            Assert.True(Wait(() => Directory.Exists(log) && Directory.GetFiles(log).Any(f =>
-                ReadShared(f).Contains("Listening on 127.0.0.1:" + (BasePort + 4))), 30000), "hub did not open its ports");
+            WaitForHubPorts(m_home, BasePort);
 
             var managementCfg = new ManagementPortCfg();
             managementCfg.SetSocketId((uint)BasePort + 1);
@@ -117,15 +115,30 @@ namespace Shared.Tests
             GenericPage.s_Port = port;
         }
 
-        private void WriteHubXml()
+        /// <summary>
+        /// The hub's settings in its data folder under home: its internal servers on loopback,
+        /// basePort+1 to basePort+4, then any further ports given.
+        /// </summary>
+        public static void WriteHubXml(string home, int basePort, string morePorts = "")
         {
-            string dir = Path.Combine(m_home, "Ixmebex", "Hub");
+            string dir = Path.Combine(home, "Ixmebex", "Hub");
             Directory.CreateDirectory(dir);
             string[] names = { "_Manager", "_HubMonitor", "_SprintCommands", "_SprintAlarms" };
             string ports = string.Concat(names.Select((n, i) =>
-                $"<NetServer UID=\"{i + 1}\" Name=\"{n}\" Enabled=\"true\" IpAddress=\"127.0.0.1\" SocketId=\"{BasePort + i + 1}\" MaxConnections=\"1\">" +
-                "<Format Format=\"LengthEncodedTelegram\" /></NetServer>"));
+                $"<NetServer UID=\"{i + 1}\" Name=\"{n}\" Enabled=\"true\" IpAddress=\"127.0.0.1\" SocketId=\"{basePort + i + 1}\" MaxConnections=\"1\">" +
+                "<Format Format=\"LengthEncodedTelegram\" /></NetServer>")) + morePorts;
             File.WriteAllText(Path.Combine(dir, "Hub.xml"), $"<InsHub><Ports>{ports}</Ports><Routing /></InsHub>");
+        }
+
+        /// <summary>
+        /// The hub's log tells when it listens; a probe connection would take the only place on
+        /// its servers.
+        /// </summary>
+        public static void WaitForHubPorts(string home, int basePort)
+        {
+            string log = Path.Combine(home, "Ixmebex", "Hub", "Logfiles");
+            Assert.True(Wait(() => Directory.Exists(log) && Directory.GetFiles(log).Any(f =>
+                ReadShared(f).Contains("Listening on 127.0.0.1:" + (basePort + 4))), 30000), "hub did not open its ports");
         }
 
         public AlarmPortCfg AlarmCfg()
@@ -210,7 +223,10 @@ namespace Shared.Tests
             }
         }
 
-        private Process Start(string dir, string exe, string args)
+        private static readonly object s_errLock = new object();
+
+        /// <summary>Starts an exe of the test folder under mono with its own HOME; its errors go to home/exe.err.</summary>
+        public static Process StartMono(string dir, string exe, string args, string home)
         {
             var psi = new ProcessStartInfo("mono", $"\"{Path.Combine(dir, exe)}\" {args}")
             {
@@ -219,11 +235,11 @@ namespace Shared.Tests
                 RedirectStandardOutput = true,
                 RedirectStandardError = true
             };
-            psi.EnvironmentVariables["HOME"] = m_home;
-            psi.EnvironmentVariables["XDG_CONFIG_HOME"] = Path.Combine(m_home, ".config");
+            psi.EnvironmentVariables["HOME"] = home;
+            psi.EnvironmentVariables["XDG_CONFIG_HOME"] = Path.Combine(home, ".config");
             psi.EnvironmentVariables["MONO_IOMAP"] = "all";
             Process p = Process.Start(psi);
-            p.ErrorDataReceived += (s, e) => { if (e.Data != null) lock (this) File.AppendAllText(Path.Combine(m_home, exe + ".err"), e.Data + "\n"); };
+            p.ErrorDataReceived += (s, e) => { if (e.Data != null) lock (s_errLock) File.AppendAllText(Path.Combine(home, exe + ".err"), e.Data + "\n"); };
             p.BeginErrorReadLine();
             return p;
         }
