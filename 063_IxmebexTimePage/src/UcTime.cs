@@ -290,9 +290,7 @@ namespace Ixmebex.TimePage
             if (cmbPort.SelectedIndex >= CommCfg.m_lsPortList.Count)
                 return;
 
-            // Take account of the fact that the first item in the list is the inbuilt options - C1, T1 & T2
-            // these the next items starting at index =1 should be the net comm ports
-            CommCfg curcomm = CommCfg.m_commList[cmbPort.SelectedIndex + 1];
+            CommCfg curcomm = CommCfg.m_commList[cmbPort.SelectedIndex];
 
             if (cmbBaud.SelectedIndex != HubConfigMain.FindIndexOfBaudRate(curcomm.m_serialSettings.BaudRate))
                 Port.SendCmd(string.Format("OP {0} baud {1}", curcomm.m_nId, cmbBaud.SelectedItem));

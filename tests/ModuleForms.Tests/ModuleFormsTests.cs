@@ -76,6 +76,7 @@ namespace ModuleForms.Tests
             form.Show();
             Assert.True(HubFixture.Pump(() => form.ShownValue("Lever Arm") == "1.5 -2 3 IMU", 15000), "lever arm not shown: " + form.ShownValue("Lever Arm"));
             Assert.True(HubFixture.Pump(() => form.ShownValue("Transponder Filter") == "1 7", 5000));
+            Assert.True(HubFixture.Pump(() => form.ShownValue("Acoustic Scale") == "1.2", 5000), "acoustic scale not shown: " + form.ShownValue("Acoustic Scale"));
 
             form.SetEdit("Lever Arm", "0.5 0 1 IMU");
             form.Apply();
@@ -113,10 +114,20 @@ namespace ModuleForms.Tests
         public void UnitWindow_ShowsUnitDetailsAndSavesToFlash()
         {
             ILodestar port = Port;
+            // The unit reported another lever arm before; the reply to the window's query comes after it opened.
+            Ixmebex.LeverArmsPage.Parser.GetCfg().ParseMsg("IMU LA 0 0 0");
             using (var form = new Lodestar(ref port))
             {
                 form.Show();
+                var first = form.Controls.Find("tbIMULeverArm", true).Single();
+                first.Focus();
+                // A box the user has not edited follows the unit's value, focused or not.
+                Assert.True(HubFixture.Pump(() => first.Text == "0.25 -0.5 1.75", 15000), "first box shows " + first.Text);
                 Assert.True(HubFixture.Pump(() => form.ShownValue("Firmware") == "1.2.3.4", 15000), "firmware not shown");
+                form.SetEdit("Auto Shutdown", "1 60");
+                form.Apply();
+                Assert.True(UnitGot("sys autoshutdown 1 60"));
+                Assert.DoesNotContain(m_hub.UnitLines, l => l.StartsWith("cmd: imu la ") || l.StartsWith("cmd: imu ma "));
                 ((System.Windows.Forms.Button)form.Controls.Find("btnSaveFlash", true).Single()).PerformClick();
                 Assert.True(UnitGot("sys save flash"));
                 form.Close();
@@ -265,6 +276,19 @@ namespace ModuleForms.Tests
             // Opening the page asks the unit for its time settings.
             Assert.True(HubFixture.Pump(() => m_hub.UnitLines.Count(l => l == "cmd: tsys list") > asked, 10000), "time settings not asked for");
             Assert.True(HubFixture.Pump(() => TimeCfg.GetCfg().m_sSource == "ZDA", 10000));
+
+            // The ZDA port is T1; T2 has other settings. Changing only the mode sends no serial settings.
+            Port.SendCmd("op", false);
+            Assert.True(HubFixture.Pump(() => CommCfg.m_commList[2].m_serialSettings.BaudRate == 19200 && TimeCfg.GetCfg().m_sZdaPort == "1", 10000));
+            HubFixture.Pump(() => false, 1500);
+            var page = (System.Windows.Forms.Control)form.Page;
+            ((System.Windows.Forms.ComboBox)page.Controls.Find("cmbMode", true).Single()).SelectedIndex = 1;
+            var apply = (System.Windows.Forms.Button)form.Controls.Find("btnApply", true).Single();
+            // The button row is below the page, where a mouse user finds it.
+            Assert.True(apply.Parent.Top >= page.Bottom, "button row at " + apply.Parent.Bounds + ", page at " + page.Bounds);
+            apply.PerformClick();
+            Assert.True(UnitGot("tsys source GPZDA"), "mode not sent");
+            Assert.DoesNotContain(m_hub.UnitLines, l => l.StartsWith("cmd: OP "));
             form.Close();
         }
 

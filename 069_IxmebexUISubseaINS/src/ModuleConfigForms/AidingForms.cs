@@ -29,7 +29,7 @@ namespace Ixmebex.ModuleConfigForms
             AddRow("Vertical Quality", "ins susbl kfvpos", () => Format(Lever(LeverArms.Susbl).SusblVQuality));
             AddRow("Quality Minimum", "ins susbl kfqmin", () => Format(Lever(LeverArms.Susbl).SusblQualityMinimum) + (Lever(LeverArms.Susbl).SusblQualityMinimumEnabled ? " 1" : " 0"));
             AddRow("Quality Maximum", "ins susbl kfqmax", () => Format(Lever(LeverArms.Susbl).SusblQualityMaximum) + (Lever(LeverArms.Susbl).SusblQualityMaximumEnabled ? " 1" : " 0"));
-            AddRow("Acoustic Scale", "ins kfacouqscale", () => Format(Lever(LeverArms.Susbl).InsAcousticScale));
+            AddRow("Acoustic Scale", "ins kfacouqscale", () => Format(Lever(LeverArms.SYSTEM).InsAcousticScale));
             AddRow("Time Source", "susbl tsource", () => TimeSourceText(Lever(LeverArms.Susbl).SusblTimeOfValiditySource));
             AddRow("Latency", "susbl latency", () => Format(Lever(LeverArms.Susbl).SusblLatency));
             AddRow("Time Sync SD Limit", "susbl tsyncsdlim", () => Format(Lever(LeverArms.Susbl).SusblTimeSystemSdLimit));

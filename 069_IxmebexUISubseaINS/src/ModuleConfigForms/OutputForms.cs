@@ -25,8 +25,10 @@ namespace Ixmebex.ModuleConfigForms
             StartPosition = FormStartPosition.CenterParent;
             AutoSize = true;
             Page = (IWrappedPage)page;
-            page.Dock = DockStyle.Fill;
-            var buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 36, FlowDirection = FlowDirection.RightToLeft };
+            // The page keeps its own (scaled) size and the button row sits below it: an AutoSize
+            // form under Mono lays out no docked children.
+            var table = new TableLayoutPanel { AutoSize = true, ColumnCount = 1 };
+            var buttons = new FlowLayoutPanel { AutoSize = true, Anchor = AnchorStyles.Right, FlowDirection = FlowDirection.RightToLeft };
             var btnClose = new Button { Text = "Close", Name = "btnClose" };
             btnClose.Click += (s, e) => Close();
             var btnCancel = new Button { Text = "Cancel", Name = "btnCancel" };
@@ -36,9 +38,9 @@ namespace Ixmebex.ModuleConfigForms
             var btnReset = new Button { Text = "Reset", Name = "btnReset" };
             btnReset.Click += (s, e) => Page.Reset();
             buttons.Controls.AddRange(new Control[] { btnClose, btnCancel, btnApply, btnReset });
-            Controls.Add(page);
-            Controls.Add(buttons);
-            ClientSize = new System.Drawing.Size(Math.Max(page.Width, 420), page.Height + buttons.Height);
+            table.Controls.Add(page, 0, 0);
+            table.Controls.Add(buttons, 0, 1);
+            Controls.Add(table);
         }
 
         protected override void OnFormClosing(FormClosingEventArgs e)

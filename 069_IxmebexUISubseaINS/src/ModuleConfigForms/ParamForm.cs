@@ -11,8 +11,8 @@ namespace Ixmebex.ModuleConfigForms
     /// <summary>
     /// The shared layout of the unit configuration windows: one row per setting (label, the value
     /// the unit last reported, an edit box) and Apply / Refresh / Close buttons. Apply sends
-    /// "command value" for each row whose edit differs from the reported value, then the query
-    /// commands, whose replies the GenericCfg parsers store and this window shows again.
+    /// "command value" for each row the user has edited to differ from the reported value, then
+    /// the query commands, whose replies the GenericCfg parsers store and this window shows again.
     /// </summary>
     public class ParamForm : Form
     {
@@ -142,8 +142,8 @@ namespace Ixmebex.ModuleConfigForms
         }
 
         /// <summary>
-        /// Shows the reported values. An edit box takes a value only when the reported value has
-        /// changed, so edits not yet applied stay.
+        /// Shows the reported values. An edit box the user has not edited (it holds the value shown
+        /// before) follows the reported value, so edits not yet applied stay.
         /// </summary>
         public virtual void ShowValues()
         {
@@ -154,10 +154,10 @@ namespace Ixmebex.ModuleConfigForms
                 catch (Exception) { value = ""; }   // the record is not there until the unit reports it
                 if (row.Shown.Text == value && row.Shown.Tag != null)
                     continue;
+                if (row.Edit != null && (row.Shown.Tag == null || row.Edit.Text == (string)row.Shown.Tag))
+                    row.Edit.Text = value;
                 row.Shown.Text = value;
                 row.Shown.Tag = value;
-                if (row.Edit != null && !row.Edit.Focused)
-                    row.Edit.Text = value;
             }
         }
 
@@ -177,7 +177,7 @@ namespace Ixmebex.ModuleConfigForms
                 string current;
                 try { current = row.Current() ?? ""; }
                 catch (Exception) { current = ""; }
-                if (text.Length == 0 || text == current)
+                if (text.Length == 0 || text == current || row.Edit.Text == (string)row.Shown.Tag)
                     continue;
                 Port?.SendCmd(row.Command + " " + text, false);
                 sent = true;
