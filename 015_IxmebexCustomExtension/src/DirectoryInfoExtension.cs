@@ -36,6 +36,8 @@ namespace Ixmebex.CustomExtension
 				minutes = degrees % 1;
 				minutes *= 60;
 				minutes = Math.Abs(minutes);
+				// Minutes that round up to 60 carry into the degrees.
+				if (Math.Round(minutes, 4) >= 60) { deg++; minutes = 0; }
 			}
 			catch (Exception e)
 			{
@@ -61,6 +63,8 @@ namespace Ixmebex.CustomExtension
 			{
 				string formatBeforePoint = "D" + beforePointCount.ToString();
 				string formatAfterPoint = "{0:F" + afterPointCount.ToString() + "}";
+				// Rounded before the split, so a fraction that rounds up carries into the whole part.
+				number = Math.Round(number, afterPointCount);
 				int beforePoint = (int)number;
 				int absBeforePoint = Math.Abs(beforePoint);
 				string strBeforePoint = beforePoint.ToString(formatBeforePoint);

@@ -170,6 +170,8 @@ namespace Ixmebex.TextBoxForTimeSeriesPlot
 
                 // The menu is rebuilt on every right-click and assigned before base.OnMouseDown,
                 // so it reflects the current added/not-added state and the current area list.
+                // Mono's TextBox has an edit menu of its own (ContextMenu), which shows in place of the strip.
+                ContextMenu = null;
                 ContextMenuStrip = ctMenu;
             }
             base.OnMouseDown(e);

@@ -700,8 +700,9 @@ namespace Ixmebex.UISubseaINS
         return;
       }
 
-      // The grid scrolls so the newest row is always visible.
-      dgvStatusMsg.FirstDisplayedScrollingRowIndex  = dgvStatusMsg.RowCount - 1;
+      // The grid scrolls so the newest row is always visible: the current cell is scrolled into
+      // view (Mono's grid does not scroll for FirstDisplayedScrollingRowIndex).
+      dgvStatusMsg.CurrentCell  = dgvStatusMsg.Rows[dgvStatusMsg.RowCount - 1].Cells[0];
     }
 
     private void GreyOut(int pos)

@@ -69,6 +69,8 @@ namespace AxNAVCHARTAXLib
             RadarRange = 100;
             CentreObject = -1;
             ErrorEllipseScaleFactor = 1;
+            // The program sets none of the text colours: white, so what is drawn shows on the black background.
+            RadarTextColour = InfoTextTopLeftColour = InfoTextTopRightColour = InfoTextBottomLeftColour = InfoTextBottomRightColour = 0xFFFFFF;
         }
 
         public event _DNavChartAXEvents_RightClickOnNonCentreObjectEventHandler RightClickOnNonCentreObject;

@@ -74,8 +74,13 @@ namespace MainUI.Tests
                 "no hub report of the SPRINT port");
             Led led = m_ui.Field<Led>("ledLodestar");
             Assert.True(MainUiFixture.Wait(() => m_ui.Ui(() => led.ActiveColour) != Color.Red, 30000), "SPRINT light still red");
-            Assert.Contains("SPRINT", m_ui.Ui(() => m_ui.Field<DataGridView>("dgvStatusMsg").Rows.Cast<DataGridViewRow>()
+            var grid = m_ui.Field<DataGridView>("dgvStatusMsg");
+            Assert.Contains("SPRINT", m_ui.Ui(() => grid.Rows.Cast<DataGridViewRow>()
                 .Select(r => (string)r.Cells[1].Value).ToArray()));
+            // With more rows than the grid shows, it is scrolled to the newest.
+            Assert.True(MainUiFixture.Wait(() => m_ui.Ui(() => grid.RowCount) > 8, 30000), "too few status rows");
+            Rectangle newest = m_ui.Ui(() => grid.GetRowDisplayRectangle(grid.RowCount - 1, false));
+            Assert.True(newest.Height > 0 && m_ui.Ui(() => grid.ClientRectangle).Contains(newest), "newest status row not in view: " + newest);
         }
 
         [Fact]
@@ -94,16 +99,19 @@ namespace MainUI.Tests
         [Fact]
         public void T4_NavChart_DrawsTheUnitsNavTelegramAndClearsHistory()
         {
-            // The unit stand-in sends a NAV telegram (10 deg N, 3 deg E, depth 12.345 m); the hub
+            // The unit stand-in sends a NAV telegram (10.25 deg N, 3 deg E, depth 12.345 m); the hub
             // passes it to the telegram port, the decoder to the NAV handler, and the clock's
             // chart update draws the INS there.
-            string zone = GeodesyLib.GetUTMZone(10.0, 3.0);
-            GeodesyLib.ConvertLLtoUTM(Ellipsoids.WGS84, 10.0, 3.0, out double north, out double east, zone);
+            string zone = GeodesyLib.GetUTMZone(10.25, 3.0);
+            GeodesyLib.ConvertLLtoUTM(Ellipsoids.WGS84, 10.25, 3.0, out double north, out double east, zone);
             Assert.True(MainUiFixture.Wait(() => ChartObject(1) != null, 60000), "no INS position drawn");
             object ins = ChartObject(1);
             Assert.Equal(east, (double)ins.GetType().GetField("X").GetValue(ins), 1);
             Assert.Equal(north, (double)ins.GetType().GetField("Y").GetValue(ins), 1);
             Assert.True(MainUiFixture.Wait(() => m_ui.Ui(() => m_ui.Field<TextBox>("tbINSDepth").Text) == "12.35", 10000));
+            // Both a hair under: minutes that round up carry into the minutes and the degrees.
+            Assert.Equal("10° 15.0000' N", m_ui.Ui(() => m_ui.Field<TextBox>("tbINSLat_East").Text));
+            Assert.Equal("003° 00.0000' E", m_ui.Ui(() => m_ui.Field<TextBox>("tbINSLong_North").Text));
 
             m_ui.Ui(() => { m_ui.Field<Button>("btnClearHistory").PerformClick(); return 0; });
             ins = ChartObject(1);
@@ -113,14 +121,21 @@ namespace MainUI.Tests
         [Fact]
         public void T4b_TextBox_PlotsItsValueHistory()
         {
-            // Right-click on the depth box, "Show on New Chart Area": the value history window
-            // opens and the depths from the NAV telegrams are plotted.
+            // Right-click (button down and up) on the depth box shows the box's chart menu; "Show
+            // on New Chart Area": the value history window opens and the depths from the NAV
+            // telegrams are plotted.
             var box = m_ui.Field<TextBoxExtForTimeSeriesPlot>("tbINSDepth");
+            m_ui.Form.BeginInvoke(new Action(() =>
+            {
+                var wndProc = typeof(Control).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic);
+                foreach (int msg in new[] { 0x204, 0x205 }) // WM_RBUTTONDOWN, WM_RBUTTONUP at (2, 2)
+                    wndProc.Invoke(box, new object[] { Message.Create(box.Handle, msg, (IntPtr)(msg == 0x204 ? 2 : 0), (IntPtr)0x20002) });
+            }));
+            Assert.True(MainUiFixture.Wait(() => m_ui.Ui(() => box.ContextMenuStrip?.Visible == true), 10000), "chart menu not shown");
             m_ui.Ui(() =>
             {
-                typeof(Control).GetMethod("OnMouseDown", BindingFlags.Instance | BindingFlags.NonPublic)
-                    .Invoke(box, new object[] { new MouseEventArgs(MouseButtons.Right, 1, 2, 2, 0) });
                 box.ContextMenuStrip.Items.Cast<ToolStripItem>().Single(i => i.Text == "Show on New Chart Area").PerformClick();
+                box.ContextMenuStrip.Close();
                 return 0;
             });
             var fm = FmTextBoxTimeSeriesChart.GetTextBoxTimeSeriesForm();
