@@ -235,10 +235,20 @@ namespace Ixmebex.UISubseaINS
         #region Nav chart
 
         /// <summary>
-        /// Puts the nav chart into the left pane and wraps it for the chart handling.
+        /// Puts the nav chart into the left pane and wraps it for the chart handling: the Direct2D
+        /// chart on Windows 7, the NavChartAX control elsewhere.
         /// </summary>
         private void Chart_Create()
         {
+            if (ProductSettings.OperatingSystem == "Windows7")
+            {
+                var w7Chart = new D2DChartCore { Name = "m_w7Chart", Dock = DockStyle.Fill };
+                m_MainUINavChartContainer.Panel1.Controls.Add(w7Chart);
+                w7Chart.BringToFront();
+                w7Chart.Initialize();
+                m_chart = new ChartHandling(null, w7Chart);
+                return;
+            }
             m_navChart = new UcNavChartAx { Name = "m_navChart", Dock = DockStyle.Fill };
             m_MainUINavChartContainer.Panel1.Controls.Add(m_navChart);
             m_navChart.BringToFront();

@@ -179,6 +179,8 @@ namespace Iocomp.Classes
     /// <summary>
     /// Axis tracking: while Enabled, new data keeps the axis in view (ShowRight scrolls the axis so
     /// the newest value is at its right end, ShowMinimum widens the range to include all data).
+    /// ShowRight with AlignFirstStyle RightFixed puts the newest value at the right end on every
+    /// update, wherever the axis was; without it the axis scrolls once a value passes its end.
     /// </summary>
     public class PlotTracking
     {
@@ -218,7 +220,7 @@ namespace Iocomp.Classes
             }
             if (Style == PlotTrackingStyle.ShowRight)
             {
-                if (max > m_Axis.Max)
+                if (max > m_Axis.Max || AlignFirstStyle == PlotTrackingAlignFirstStyle.RightFixed)
                 {
                     m_Axis.Min = max - m_Axis.Span;
                 }

@@ -60,6 +60,49 @@ namespace MainUI.Tests
         }
 
         [Fact]
+        public void T1b_NavChart_FollowsTheOperatingSystemName()
+        {
+            // Under Mono the name is empty: the window was built with the NavChartAX chart alone.
+            Assert.Equal("", ProductSettings.OperatingSystem);
+            object chart = m_ui.Field<object>("m_chart");
+            Assert.Same(m_ui.Field<UcNavChartAx>("m_navChart"), Handled(chart, "m_xpChart"));
+            Assert.Null(Handled(chart, "m_w7Chart"));
+
+            // On Windows 7 the chart pane gets the Direct2D chart, handled alone; the window's
+            // chart is put back at once, before its clock draws on it.
+            FieldInfo os = typeof(ProductSettings).GetField("s_os", BindingFlags.Static | BindingFlags.NonPublic);
+            var (added, xp, w7) = m_ui.Ui(() =>
+            {
+                Control pane = m_ui.Field<SplitContainer>("m_MainUINavChartContainer").Panel1;
+                os.SetValue(null, "Windows7");
+                try
+                {
+                    m_ui.Call("Chart_Create");
+                    object w7Chart = m_ui.Field<object>("m_chart");
+                    var d2d = pane.Controls.OfType<Ixmebex.UI.D2DChartCore>().ToArray();
+                    foreach (Control c in d2d)
+                    {
+                        pane.Controls.Remove(c);
+                        c.Dispose();
+                    }
+                    return (d2d, Handled(w7Chart, "m_xpChart"), Handled(w7Chart, "m_w7Chart"));
+                }
+                finally
+                {
+                    os.SetValue(null, "");
+                    m_ui.SetField("m_chart", chart);
+                }
+            });
+            Assert.Same(Assert.Single(added), w7);
+            Assert.Null(xp);
+        }
+
+        private static object Handled(object chartHandling, string field)
+        {
+            return chartHandling.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(chartHandling);
+        }
+
+        [Fact]
         public void T2_Status_SettingsLoadedAndLedsFollowTheUnit()
         {
             // UISPRINTSettings.xml (embedded) gave the status details and constants.

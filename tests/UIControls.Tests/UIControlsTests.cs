@@ -50,6 +50,23 @@ namespace UIControls.Tests
         [Fact]
         public void GraphTool_AddsAChannelFromTheJobTree_PlotsIt_RemovesIt_AndRestoresItsLayoutFromXml()
         {
+            // East of UTC the graph's local clock is ahead of the UTC stamps it plots.
+            string zone = Environment.GetEnvironmentVariable("TZ");
+            Environment.SetEnvironmentVariable("TZ", "Asia/Tokyo");
+            TimeZoneInfo.ClearCachedData();
+            try
+            {
+                PlotsInTheTimeZone();
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("TZ", zone);
+                TimeZoneInfo.ClearCachedData();
+            }
+        }
+
+        private static void PlotsInTheTimeZone()
+        {
             TestProxy proxy = new TestProxy();
             BaseUID root = new ReferenceFrameUID(1), mobiles = new ReferenceFrameUID(2), ship = new ShipReferenceFrameUID(10);
             HeadingDeviceUID gyro = new HeadingDeviceUID(20);
@@ -89,7 +106,7 @@ namespace UIControls.Tests
                 ObservationSubscriptionSource source = Assert.Single(proxy.Observations).Key;
                 Assert.Equal(new ObservationSubscriptionSource(gyro, EObservationType.ROTObservation, EObservationSubType.Heading, null), source);
 
-                DateTime t0 = new DateTime(2024, 5, 1, 12, 0, 0, DateTimeKind.Utc);
+                DateTime t0 = DateTime.UtcNow;
                 proxy.Fire(source, t0, 12.5);
                 proxy.Fire(source, t0.AddSeconds(1), 13.5);
                 Application.DoEvents();
@@ -97,6 +114,14 @@ namespace UIControls.Tests
                 Assert.Equal(2, channel.Count);
                 Assert.Equal(t0.AddSeconds(1).ToOADate(), channel.GetX(1), 6);
                 Assert.Equal(13.5, channel.GetY(1));
+                // both points lie inside the drawn time and value spans
+                PlotXAxis time = graph.Plot.XAxes[0];
+                PlotYAxis values = graph.Plot.YAxes[channel.YAxisName];
+                for (int i = 0; i < channel.Count; i++)
+                {
+                    Assert.InRange(channel.GetX(i), time.Min, time.Max);
+                    Assert.InRange(channel.GetY(i), values.Min, values.Max);
+                }
 
                 XmlDocument doc = new XmlDocument();
                 XmlElement root2 = doc.CreateElement("GraphToolForm");
