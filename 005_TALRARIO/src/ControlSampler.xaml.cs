@@ -188,7 +188,7 @@ namespace TALRARIO
                     }
                     catch { }
                     break;
-                case SamplerTypes.Sampler3090:
+                case SamplerTypes.OI3090:
                     // Checking a radio button raises its Checked handler only if it was unchecked.
                     // That handler reloads the image and sets which trays are enabled.
                     rb3090Smplr.IsChecked = true;
@@ -198,7 +198,7 @@ namespace TALRARIO
                     }
                     catch { }
                     break;
-                case SamplerTypes.Sampler3360:
+                case SamplerTypes.OIAS3360:
                     rb3360Smplr.IsChecked = true;
                     try
                     {
@@ -206,7 +206,7 @@ namespace TALRARIO
                     }
                     catch { }
                     break;
-                case SamplerTypes.Sampler3180:
+                case SamplerTypes.OIAS3180:
                     rb3180Smplr.IsChecked = true;
                     try
                     {
@@ -214,7 +214,7 @@ namespace TALRARIO
                     }
                     catch { }
                     break;
-                case SamplerTypes.Sampler3360Plus:
+                case SamplerTypes.OIAS3360Plus:
                     rb3360PlusSmplr.IsChecked = true;
                     try
                     {
@@ -291,19 +291,19 @@ namespace TALRARIO
             // If no sampler radio is checked, SamplerType keeps the value it already had.
             if ((bool)rb3090Smplr.IsChecked)
             {
-                DataSource.SamplerType = SamplerTypes.Sampler3090;
+                DataSource.SamplerType = SamplerTypes.OI3090;
             }
             else if ((bool)rb3360Smplr.IsChecked)
             {
-                DataSource.SamplerType = SamplerTypes.Sampler3360;
+                DataSource.SamplerType = SamplerTypes.OIAS3360;
             }
             else if ((bool)rb3180Smplr.IsChecked)
             {
-                DataSource.SamplerType = SamplerTypes.Sampler3180;
+                DataSource.SamplerType = SamplerTypes.OIAS3180;
             }
             else if ((bool)rb3360PlusSmplr.IsChecked)
             {
-                DataSource.SamplerType = SamplerTypes.Sampler3360Plus;
+                DataSource.SamplerType = SamplerTypes.OIAS3360Plus;
             }
 
             // An unselected combo gives -1, which is stored cast to the enum.

@@ -23,6 +23,12 @@ namespace CommonUtils
 			set { m_data = value; }
 		}
 
+		// Data under the name that the upgrader's chassis combo selects by (SelectedValuePath).
+		public object Value
+		{
+			get { return m_data; }
+		}
+
 		public string Text
 		{
 			get { return m_strText; }

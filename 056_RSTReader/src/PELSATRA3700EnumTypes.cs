@@ -144,12 +144,6 @@ namespace RSTReader
         NMSDASG,
         NMSDSEQUENCE,
         NMSSEQUENCE,
-        Neg1Sigma,
-        Neg2Sigma,
-        Neg3Sigma,
-        Neg4Sigma,
-        Neg5Sigma,
-        Neg6Sigma,
         NonExemptedMassSpectrometryDiluteSample,
         NonExemptedMassSpectrometrySample,
         None,
@@ -160,12 +154,6 @@ namespace RSTReader
         PLTMDil,
         PLTMS,
         PlateletQC,
-        Pos1Sigma,
-        Pos2Sigma,
-        Pos3Sigma,
-        Pos4Sigma,
-        Pos5Sigma,
-        Pos6Sigma,
         QC1,
         QC2,
         QSMR,
@@ -221,7 +209,21 @@ namespace RSTReader
         calSampleLeakCheck,
         calSampleLight,
         calSampleMemouse,
-        qcMSMSDSample
+        qcMSMSDSample,
+        // Other names of the twelve calibration standards (results and QC rows read from an RST
+        // file carry STD1 ... STD12).
+        Pos1Sigma = STD1,
+        Pos2Sigma = STD2,
+        Pos3Sigma = STD3,
+        Pos4Sigma = STD4,
+        Pos5Sigma = STD5,
+        Pos6Sigma = STD6,
+        Neg1Sigma = STD7,
+        Neg2Sigma = STD8,
+        Neg3Sigma = STD9,
+        Neg4Sigma = STD10,
+        Neg5Sigma = STD11,
+        Neg6Sigma = STD12
     }
     #endregion // Sequence setup
 
@@ -309,15 +311,25 @@ namespace RSTReader
         ACA3650_10_mL,
         ACA3650_22_mL,
         ATS_8,
-        AUTOSAMPLER_CETAC3300SX,
-        Four_Tray,
-        SamplerTypeFourTry,
-        SamplerTypeOneOfFour,
-        SamplerTypeOneTry,
-        SamplerTypeTwoTry,
-        Standard,
-        Standard_4_Tray,
-        Two_Tray
+        // Other names of the four samplers above (their radio buttons, tray files oi3090,
+        // oi3180, oi3360 and oi3360plus, and one, two, four and four trays).
+        AUTOSAMPLER_CETAC3090 = Sampler3090,
+        OI3090 = Sampler3090,
+        SamplerTypeOneTry = Sampler3090,
+        Standard = Sampler3090,
+        AUTOSAMPLER_CETAC3180HDX = Sampler3180,
+        OIAS3180 = Sampler3180,
+        SamplerTypeTwoTry = Sampler3180,
+        Two_Tray = Sampler3180,
+        AUTOSAMPLER_CETAC3300SX = Sampler3360,
+        OIAS3360 = Sampler3360,
+        ACA3360 = Sampler3360,
+        SamplerTypeFourTry = Sampler3360,
+        Standard_4_Tray = Sampler3360,
+        AUTOSAMPLER_CETAC3360PLUS = Sampler3360Plus,
+        OIAS3360Plus = Sampler3360Plus,
+        SamplerTypeOneOfFour = Sampler3360Plus,
+        Four_Tray = Sampler3360Plus
     }
     public enum TraySamplePositions
     {

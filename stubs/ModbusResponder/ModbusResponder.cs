@@ -330,17 +330,20 @@ namespace ModbusResponder
         }
 
         /// <summary>
-        /// ModbusResponder.exe PORT TABLEFILE [BAUD]: answers on PORT until stdin closes or Enter.
+        /// ModbusResponder.exe PORT TABLEFILE [BAUD [UPGRADEREGISTER]]: answers on PORT until stdin
+        /// closes or Enter; a write to UPGRADEREGISTER starts the firmware loader.
         /// </summary>
         public static int Main(string[] args)
         {
             if (args.Length < 2)
             {
-                Console.Error.WriteLine("usage: ModbusResponder.exe PORT TABLEFILE [BAUD]");
+                Console.Error.WriteLine("usage: ModbusResponder.exe PORT TABLEFILE [BAUD [UPGRADEREGISTER]]");
                 return 1;
             }
             ModbusResponder responder = new ModbusResponder(args[0], args.Length > 2 ? int.Parse(args[2]) : 9600);
             responder.LoadTable(args[1]);
+            if (args.Length > 3)
+                responder.UpgradeRegister = ParseNumber(args[3]);
             responder.Start();
             Console.WriteLine("Modbus ASCII responder on " + args[0]);
             if (Console.In.ReadLine() == null)

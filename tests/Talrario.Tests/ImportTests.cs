@@ -22,7 +22,7 @@ namespace Talrario.Tests
             input.Columns.Add("c0", "c0");
             input.Columns.Add("c1", "c1");
             input.Columns.Add("c2", "c2");
-            input.Rows.Add("Cup", "SampleName", "Rep");
+            input.Rows.Add("Cup", "Sample Name", "Rep #");
             input.Rows.Add("105", "River A", "2");
             input.Rows.Add("", "River B", "");
 

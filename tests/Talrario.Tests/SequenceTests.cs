@@ -1,5 +1,9 @@
+using System.IO;
+using RSTReader;
 using TALRARIO;
+using TALRARIO.Controller.Results;
 using TALRARIO.Controller.StateMachine;
+using TALRARIO.Model;
 using TALRARIO.Model.Sequence;
 using Xunit;
 
@@ -44,6 +48,32 @@ namespace Talrario.Tests
 
             Assert.False(ActiveSequence.Advance());
             Assert.True(SequenceHandler.IsAllSamplesProcessed());
+        }
+
+        [Fact]
+        public void SequenceWithTrayCupsRunsOnTheSamplerWhoseTrayFileIsRead()
+        {
+            MethodPrimary sampler = OnlineActiveConfig.ConfigData.SamplerSettings;
+            sampler.SamplerType = SamplerTypes.Sampler3360;
+            sampler.TraySamplerOption[2] = TraySamplePositions.Standard90pos;
+            File.WriteAllLines(TestInstrument.DatabasePath + "\\Tray\\oi3360.ini",
+                new[] { "[WashRack]", "NeedleDepth=100", "Pos0=5,5", "[Sample90-3]", "NeedleDepth=150", "Pos12=120,45" });
+            var sequence = new Sequence();
+            sequence.AddNewRow().VialPosition = 312;
+            string errMsg = "";
+            Assert.True(ActiveSequence.SetSequenceAsActive(sequence, ref errMsg));
+            OnlineResultsHandler.Instance.ResultFileName = "TrayRun";
+            OnlineResultsHandler.Instance.OperatorID = "op";
+            try
+            {
+                Assert.True(SequenceHandler.CanRunSequence(ref errMsg), errMsg);
+                XYZPosition cup = ACA3700AutoSampler.InstancePrimary.TrayDefinitions.GetPosition(sampler.SamplerType, sampler.TraySamplerOption, sampler.StandardPosition3360, 312);
+                Assert.Equal(120, cup.XPos);
+            }
+            finally
+            {
+                OnlineResultsHandler.Instance.ResultFileName = "";
+            }
         }
     }
 }

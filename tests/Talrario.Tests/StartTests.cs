@@ -1,4 +1,5 @@
 using TALRARIO;
+using TALRARIO.Model.Sequence;
 using SyviRix;
 using Xunit;
 
@@ -18,6 +19,21 @@ namespace Talrario.Tests
             Assert.False(App.LoadInstrument(new string[0], out errorMessage));
             Assert.False(App.LoadInstrument(new[] { "NoSuchInstrument" }, out errorMessage));
             Assert.Equal(TestInstrument.Id, App.InstrumentId);
+        }
+
+        [Fact]
+        public void ShippedTextsAndDefaultDatabaseLoadAsTheProgramsReadThem()
+        {
+            Assert.NotNull(TestInstrument.Root);
+            // The launcher's texts, and the sample type names that QC rows are read back with.
+            Assert.Equal("Add", LocalizedStrings.GetLocalizedString("IDS_ADD"));
+            Assert.Equal("STD12", LocalizedStrings.GetLocalizedCoMboBox("STD12"));
+
+            // A new instrument's database is a copy of Default, whose active sample table loads empty.
+            Sequence active;
+            string errMsg = "";
+            Assert.True(Sequence.Load(ACA3700DatabasePath.DefaultDatabasePath + "\\Sequence\\ActiveSequence.aseq", out active, ref errMsg), errMsg);
+            Assert.Empty(active.Rows);
         }
     }
 }

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using SyviRix;
 using TALRARIO;
-using TALRARIO.Model.Sequence;
+using CommonUtils;
 using Xunit;
 
 // The instrument classes are static: the tests share one instrument and run one at a time.
@@ -11,9 +11,12 @@ using Xunit;
 
 namespace Talrario.Tests
 {
-    // Points the common data folder (%ProgramData%) at a fresh temporary folder, registers one
-    // demo-mode (Offline) instrument in the launcher's list and loads it the way TALRARIO.exe
-    // <instrumentId> does, before any instrument class reads App.
+    // Points the common data folder (%ProgramData%) at a fresh temporary folder, lays the data
+    // shipped beside the programs under its database root as an installer does, registers one
+    // demo-mode (Offline) instrument in the launcher's list with its database copied from the
+    // Default folder as the launcher does, loads the localization table as the programs do and
+    // loads the instrument the way TALRARIO.exe <instrumentId> does, before any instrument class
+    // reads App.
     internal static class TestInstrument
     {
         public const string Id = "T1";
@@ -32,25 +35,17 @@ namespace Talrario.Tests
             EventHandler removeRoot = (sender, e) => { if (Directory.Exists(root)) Directory.Delete(root, true); };
             AppDomain.CurrentDomain.ProcessExit += removeRoot;
 
-            // The English texts the sample import matches its column marks against.
-            LocalizedStrings.LocalizedHashTable = new System.Collections.Hashtable
-            {
-                { "IDS_USRPREF_CUP", "Cup" }, { "IDS_USERPREF_SPLNM", "SampleName" }, { "IDS_USERPREF_REPNO", "Rep" },
-                { "IDS_USERPREF_TYP", "Type" }, { "IDS_Cup_Type", "CupType" }, { "IDS_USERPREF_VIAL", "CupType" }, { "IDS_CUP1", "Cup1" },
-            };
+            GenUtil.CopyFolder(Path.Combine(GenUtil.GetAppDirectory(), "Database"), GenConfigFile.GetDatabasePath());
+            if (LocalizedStrings.GetLocalizedHashTableData() == null)
+                throw new InvalidOperationException("LocalizationACA3700.csv not read");
 
             var settings = new PCSettingsConfig { InstrumentID = Id, PortName = "/dev/null", AppMode = PCSettingsConfig.ApplicationMode.Offline };
             GenConfigFile.SaveToFile(new List<PCSettingsConfig> { settings });
-            foreach (string folder in new[] { "Config", "Logs", "Methods", "Sequence", "Calibrations" })
-                Directory.CreateDirectory(ACA3700DatabasePath.GetInstrumentDatabasePath(Id) + "\\" + folder);
+            ACA3700DatabasePath.CreateDefaultInstrumentDatabase(Id);
 
             string errorMessage;
             if (!App.LoadInstrument(new[] { Id }, out errorMessage))
                 throw new InvalidOperationException(errorMessage);
-            // An empty active sample table, as a new instrument database holds.
-            string errMsg = "";
-            if (!Sequence.SaveActiveSequence(new Sequence(), ref errMsg))
-                throw new InvalidOperationException(errMsg);
             return root;
         }
     }

@@ -390,16 +390,16 @@ namespace TALRARIO.Model
             // file is read, leaving the previously loaded trays in place.
             switch (currentSamplerType)
             {
-                case SamplerTypes.Sampler3090:
+                case SamplerTypes.AUTOSAMPLER_CETAC3090:
                     strTrayFile = "oi3090";
                     break;
                 case SamplerTypes.AUTOSAMPLER_CETAC3300SX:
                     strTrayFile = "oi3360";
                     break;
-                case SamplerTypes.Sampler3180:
+                case SamplerTypes.AUTOSAMPLER_CETAC3180HDX:
                     strTrayFile = "oi3180";
                     break;
-                case SamplerTypes.Sampler3360Plus:
+                case SamplerTypes.AUTOSAMPLER_CETAC3360PLUS:
                     strTrayFile = "oi3360plus";
                     break;
                 default:

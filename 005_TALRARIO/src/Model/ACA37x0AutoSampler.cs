@@ -361,7 +361,7 @@ namespace TALRARIO.Model
                 strTrayName = "Sample";
 
                 //For this autosampler, when trayId is greater than 1, there is no mapping between trayId and vial_id.
-                if (samplerType == SamplerTypes.Sampler3090 && trayId > 1)
+                if (samplerType == SamplerTypes.AUTOSAMPLER_CETAC3090 && trayId > 1)
                 {
                     return null;
                 }

@@ -173,7 +173,7 @@ namespace TALRARIO.Controller.StateMachine
                 case SamplerTypes.ACA3650_22_mL:
                     maxTrayPosition = 2;
                     break;
-                case SamplerTypes.Sampler3360:
+                case SamplerTypes.ACA3360:
                 case SamplerTypes.ACA3150_60:
                     maxTrayPosition = 4;
                     break;
@@ -192,7 +192,7 @@ namespace TALRARIO.Controller.StateMachine
                 {
                     // Standard Tray.
                     int maxStdTrayPos = 10; // For ACA3650-10/22 
-                    if ((samplerSettings.SamplerType == SamplerTypes.Sampler3360) && (samplerSettings.StandardPosition3360
+                    if ((samplerSettings.SamplerType == SamplerTypes.ACA3360) && (samplerSettings.StandardPosition3360
                                                                                  == TrayStandardPosition.FourPosition))
                     {
                         maxStdTrayPos = 12;
