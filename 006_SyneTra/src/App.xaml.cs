@@ -24,6 +24,7 @@ namespace SyneTra
         {
             bool bRet = true;
             string failmsg = "";
+            LocalizedStrings.LocalizedHashTable = LocalizedStrings.GetLocalizedHashTableData();
 
             //if no arg, return
             if (e.Args.Length == 0)

@@ -209,21 +209,7 @@ namespace RSTReader
         calSampleLeakCheck,
         calSampleLight,
         calSampleMemouse,
-        qcMSMSDSample,
-        // Other names of the twelve calibration standards (results and QC rows read from an RST
-        // file carry STD1 ... STD12).
-        Pos1Sigma = STD1,
-        Pos2Sigma = STD2,
-        Pos3Sigma = STD3,
-        Pos4Sigma = STD4,
-        Pos5Sigma = STD5,
-        Pos6Sigma = STD6,
-        Neg1Sigma = STD7,
-        Neg2Sigma = STD8,
-        Neg3Sigma = STD9,
-        Neg4Sigma = STD10,
-        Neg5Sigma = STD11,
-        Neg6Sigma = STD12
+        qcMSMSDSample
     }
     #endregion // Sequence setup
 

@@ -552,7 +552,7 @@ namespace ACA3700Launcher
             catch (Exception)
             {
                 CommonUtils.CommonMessageBoxPosition.CenterMessageBoxToParent(Application.Current.MainWindow);
-                System.Windows.MessageBox.Show(LocalizedStrings.GetLocalizedString(LocalizedStrings.GetLocalizedString("MSG_FAIL_LAUNCH_INSTRUMENT")), LocalizedStrings.GetLocalizedString("IDS_Error"), MessageBoxButton.OK, MessageBoxImage.Error);
+                System.Windows.MessageBox.Show(LocalizedStrings.GetLocalizedString("MSG_FAIL_LAUNCH_INSTRUMENT"), LocalizedStrings.GetLocalizedString("IDS_Error"), MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
 

@@ -642,18 +642,18 @@ namespace TALRARIO.Controller.Results
             bool bUpdateConc = true;
             switch (splResult.SampleType)
             {
-                case SampleType.Pos1Sigma:
-                case SampleType.Pos2Sigma:
-                case SampleType.Pos3Sigma:
-                case SampleType.Pos4Sigma:
-                case SampleType.Pos5Sigma:
-                case SampleType.Pos6Sigma:
-                case SampleType.Neg1Sigma:
-                case SampleType.Neg2Sigma:
-                case SampleType.Neg3Sigma:
-                case SampleType.Neg4Sigma:
-                case SampleType.Neg5Sigma:
-                case SampleType.Neg6Sigma:
+                case SampleType.STD1:
+                case SampleType.STD2:
+                case SampleType.STD3:
+                case SampleType.STD4:
+                case SampleType.STD5:
+                case SampleType.STD6:
+                case SampleType.STD7:
+                case SampleType.STD8:
+                case SampleType.STD9:
+                case SampleType.STD10:
+                case SampleType.STD11:
+                case SampleType.STD12:
                     UpdateCOCorrectedHeightArea(channelIndex, peakInfo.PeakIndex);
                     var qcrow = m_activeConfig.GetQCRow(splResult.SampleType, channelIndex);
                     if (qcrow != null && qcrow.Included)
@@ -1027,18 +1027,18 @@ namespace TALRARIO.Controller.Results
             switch(sampleType)
             {
                 case SampleType.ZERO:
-                case SampleType.Pos1Sigma:
-                case SampleType.Pos2Sigma:
-                case SampleType.Pos3Sigma:
-                case SampleType.Pos4Sigma:
-                case SampleType.Pos5Sigma:
-                case SampleType.Pos6Sigma:
-                case SampleType.Neg1Sigma:
-                case SampleType.Neg2Sigma:
-                case SampleType.Neg3Sigma:
-                case SampleType.Neg4Sigma:
-                case SampleType.Neg5Sigma:
-                case SampleType.Neg6Sigma:
+                case SampleType.STD1:
+                case SampleType.STD2:
+                case SampleType.STD3:
+                case SampleType.STD4:
+                case SampleType.STD5:
+                case SampleType.STD6:
+                case SampleType.STD7:
+                case SampleType.STD8:
+                case SampleType.STD9:
+                case SampleType.STD10:
+                case SampleType.STD11:
+                case SampleType.STD12:
                     return false;
 
                 default:
