@@ -49,9 +49,9 @@ namespace Ixmebex.FeedPages
             byte n = 0;
             switch (sConn)
             {
-                case "Failed": n = 3; break;
-                case "Connected": n = 2; break;
-                case "Connecting": n = 1; break;
+                case "Failed": n = 1; break;
+                case "Connected": n = 3; break;
+                case "Connecting": n = 2; break;
             }
             return n;
         }

@@ -664,6 +664,8 @@ namespace Ixmebex.FeedPages
             // toolStrip1
             // 
             toolStrip1.Dock = DockStyle.None;
+            // The left panel stands it on end under .NET; Mono leaves that to the strip.
+            toolStrip1.LayoutStyle = ToolStripLayoutStyle.VerticalStackWithOverflow;
             toolStrip1.Items.AddRange(new ToolStripItem[] { tsNewPort, tsbAddPipe, toolStripButton3, tsDeletePort, tsbDeletePipe });
             toolStrip1.Location = new Point(0, 3);
             toolStrip1.Name = "toolStrip1";

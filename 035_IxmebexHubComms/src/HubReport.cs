@@ -497,10 +497,10 @@ namespace Ixmebex.HubComms
 
             switch (m_nConnectionStatus)
             {
-                case 1:
+                case 2:
                     iconIndex = m_scAmberLight;
                     break;
-                case 2:
+                case 3:
                     if (m_tx > 0 && m_rx > 0)
                     {
                         iconIndex = m_scGreenLight;

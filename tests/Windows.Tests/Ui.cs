@@ -47,14 +47,15 @@ namespace Windows.Tests
         }
 
         /// <summary>
-        /// Answers the next modal form of type T (a dialog or a message box) once it is shown.
+        /// Answers the next modal form of type T (a dialog or a message box), or of that name, once
+        /// it is shown.
         /// </summary>
-        public static void Answer<T>(Action<T> answer) where T : Form
+        public static void Answer<T>(Action<T> answer, string name = null) where T : Form
         {
             var timer = new Timer { Interval = 50 };
             timer.Tick += (s, e) =>
             {
-                T dlg = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible && f.Modal);
+                T dlg = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible && f.Modal && (name == null || f.Name == name));
                 if (dlg == null)
                     return;
                 timer.Stop();

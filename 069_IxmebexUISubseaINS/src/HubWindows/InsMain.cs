@@ -11,10 +11,11 @@ using HubConfigMain = Ixmebex.FeedPages.HubConfigMain;
 namespace Ixmebex.InsConsole
 {
     /// <summary>
-    /// The hub window: the feeds page (UcFeeds) draws the hub's ports and pipes, the pipe editor
-    /// (UcPipeConfig) sits beside it, Apply hands the edit to the hub, and the File menu loads and
-    /// saves hub configurations. Monitor opens a comms monitor on the selected port. Closing by the
-    /// user hides the window, so the same instance is shown again from the menu.
+    /// The hub window: the feeds page (UcFeeds) draws the hub's ports and pipes, the port editor
+    /// (UcPortConfig) or the pipe editor (UcPipeConfig) sits beside it, Apply hands the edit to
+    /// the hub, and the File menu loads and saves hub configurations. Monitor opens a comms monitor
+    /// on the selected port. Closing by the user hides the window, so the same instance is shown
+    /// again from the menu.
     /// </summary>
     public class InsMain : Form
     {
@@ -34,6 +35,7 @@ namespace Ixmebex.InsConsole
         private SplitContainer m_split;
         private UcFeeds m_ucFeeds;
         private UcPipeConfig m_ucPipeConfig;
+        private UcPortConfig m_ucPortConfig;
         private Panel m_pnlButtons;
         private Button m_btnApply;
         private Timer m_tmReload;
@@ -81,6 +83,9 @@ namespace Ixmebex.InsConsole
         {
             if (m_config.SelectedPort > 0)
                 m_config.SelectedPipe = 0;
+            // The port editor stands in the pipe editor's place while a port is selected.
+            m_ucPortConfig.Visible = m_config.SelectedPort > 0;
+            m_ucPipeConfig.Visible = !m_ucPortConfig.Visible;
         }
 
         private void SelectedPipeChanged()
@@ -238,6 +243,7 @@ namespace Ixmebex.InsConsole
             m_split = new SplitContainer();
             m_ucFeeds = new UcFeeds();
             m_ucPipeConfig = new UcPipeConfig();
+            m_ucPortConfig = new UcPortConfig { Name = "m_ucPortConfig", Dock = DockStyle.Fill, Visible = false };
             m_pnlButtons = new Panel();
             m_btnApply = new Button();
             m_tmReload = new Timer { Interval = 1000 };
@@ -266,7 +272,7 @@ namespace Ixmebex.InsConsole
             m_btnApply.Name = "m_btnApply";
             m_btnApply.Text = "Apply";
             m_btnApply.Size = new Size(84, 27);
-            m_btnApply.Anchor = AnchorStyles.Top | AnchorStyles.Right;
+            m_btnApply.Anchor = AnchorStyles.Top | AnchorStyles.Left;
             m_btnApply.Location = new Point(222, 6);
             m_btnApply.Click += btnApply_Click;
             m_pnlButtons.Dock = DockStyle.Bottom;
@@ -277,6 +283,7 @@ namespace Ixmebex.InsConsole
             m_split.Name = "m_split";
             m_split.Panel1.Controls.Add(m_ucFeeds);
             m_split.Panel2.Controls.Add(m_ucPipeConfig);
+            m_split.Panel2.Controls.Add(m_ucPortConfig);
             m_split.Panel2.Controls.Add(m_pnlButtons);
             m_split.Size = new Size(780, 460);
             m_split.SplitterDistance = 460;
