@@ -90,20 +90,10 @@ namespace CommonUtils
 			ShowMessage(null, MessageType.information, message);
 		}
 
-		public static void ShowInformation(Window wnd, string message)
-		{
-			ShowMessage(wnd, MessageType.information, message);
-		}
-
 		// Yes/No question; returns the button pressed.
 		public static MessageBoxResult ShowConfirmationMessage(string message)
 		{
 			return ShowMessage(null, MessageType.warning, message);
-		}
-
-		public static MessageBoxResult ShowConfirmationMessage(Window wnd, string message)
-		{
-			return ShowMessage(wnd, MessageType.warning, message);
 		}
 
 		public static bool IsInvokeRequired()
@@ -114,24 +104,11 @@ namespace CommonUtils
 
 		#endregion
 
-		#region Colours and images
+		#region Colours
 
 		public static Color GetChildBGColor()
 		{
 			return Color.FromArgb(255, 217, 217, 217);
-		}
-
-		public static ImageSource ToImageSource(string strImagePath)
-		{
-			ImageSource imgSource = null;
-			try
-			{
-				imgSource = new System.Windows.Media.Imaging.BitmapImage(new Uri(strImagePath));
-			}
-			catch
-			{
-			}
-			return imgSource;
 		}
 
 		#endregion

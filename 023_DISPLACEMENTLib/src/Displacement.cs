@@ -30,7 +30,7 @@ public sealed class _DDisplacementEvents_SinkHelper : _DDisplacementEvents
 	}
 }
 
-internal sealed partial class _DDisplacementEvents_EventProvider : _DDisplacementEvents_Event, IDisposable
+internal sealed class _DDisplacementEvents_EventProvider : _DDisplacementEvents_Event, IDisposable
 {
 	private IConnectionPointContainer m_ConnectionPointContainer;
 

@@ -13,7 +13,6 @@ namespace DISPLACEMENTLib
     [ComEventInterface(typeof(_DDisplacementEvents), typeof(_DDisplacementEvents_EventProvider)), TypeLibType(TypeLibTypeFlags.FHidden), ComVisible(false)]
     public interface _DDisplacementEvents_Event
     {
-        event _DDisplacementEvents_FireRightButtonDownEventHandler FireRightButtonDown;
     }
 
     public partial interface _DDisplacement
@@ -30,15 +29,5 @@ namespace DISPLACEMENTLib
         public virtual extern double Heave { [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall), DispId(1)] get; [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall), DispId(1)] set; }
         [DispId(2)]
         public virtual extern double HeaveSpan { [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall), DispId(2)] get; [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall), DispId(2)] set; }
-        public virtual extern event _DDisplacementEvents_FireRightButtonDownEventHandler FireRightButtonDown;
-    }
-
-    internal sealed partial class _DDisplacementEvents_EventProvider
-    {
-        event _DDisplacementEvents_FireRightButtonDownEventHandler _DDisplacementEvents_Event.FireRightButtonDown
-        {
-            add { add_FireRightButtonDown(value); }
-            remove { remove_FireRightButtonDown(value); }
-        }
     }
 }

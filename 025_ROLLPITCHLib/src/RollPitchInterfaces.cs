@@ -13,7 +13,6 @@ namespace ROLLPITCHLib
     [ComEventInterface(typeof(_DRollPitchEvents), typeof(_DRollPitchEvents_EventProvider)), TypeLibType(TypeLibTypeFlags.FHidden), ComVisible(false)]
     public interface _DRollPitchEvents_Event
     {
-        event _DRollPitchEvents_RightButtonDownEventHandler RightButtonDown;
     }
 
     public partial interface _DRollPitch
@@ -30,6 +29,5 @@ namespace ROLLPITCHLib
         public virtual extern int AutoScale { [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall), DispId(1)] get; [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall), DispId(1)] set; }
         [DispId(2)]
         public virtual extern int SnailTrail { [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall), DispId(2)] get; [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall), DispId(2)] set; }
-        public virtual extern event _DRollPitchEvents_RightButtonDownEventHandler RightButtonDown;
     }
 }

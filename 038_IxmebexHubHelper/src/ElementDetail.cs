@@ -12,9 +12,6 @@ namespace Ixmebex.HubHelper
       public int End { get; }
       public IList<T> Collection { get; }
 
-      public bool IsFirst { get { return Index == 0; } }
-      public bool IsLast { get { return Index == End - 1; } }
-
       public ElementDetail( T value, int index, int end, IList<T> collection)
       {
          Value = value;

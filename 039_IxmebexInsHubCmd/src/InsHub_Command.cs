@@ -24,7 +24,6 @@ namespace Ixmebex.InsHubCmd
             LoadCfg,
             SaveCfg,
             SaveAs,
-            SendCfg,
             GetConfig,
             GetStatus,
             GetDongleInfo,

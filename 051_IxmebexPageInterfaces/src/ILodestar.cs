@@ -9,13 +9,6 @@ namespace Ixmebex.LsCommsPage
     /// </summary>
     public interface ILodestar
     {
-        double Heading { get; }
-        double Roll { get; }
-        double Pitch { get; }
-        double Surge { get; }
-        double Sway { get; }
-        double Heave { get; }
-
         bool SlamModeDetected { get; set; }
         bool IsCommandMode { get; }
 

@@ -47,13 +47,6 @@ namespace RSTReader
             Initialize();
         }
 
-        public MethodPrimary(MethodPrimary src)
-            : base("[Method.Primary]")
-        {
-            Initialize();
-            CopyFrom(src);
-        }
-
         public MethodPrimary(SerializationInfo info, StreamingContext ctxt)
             : base(info, ctxt)
         {

@@ -1,6 +1,6 @@
 // Stand-in for Prism's event aggregator (Prism.Events), which no registry here serves.
-// Only the members 005_TALRARIO calls: IEventAggregator.GetEvent<T>(), PubSubEvent<T>.Subscribe/Unsubscribe/Publish.
-// One event instance per event type; Publish calls every subscriber in the order they subscribed.
+// Only the members 005_TALRARIO calls: IEventAggregator.GetEvent<T>() and PubSubEvent<T>.Subscribe.
+// One event instance per event type; Subscribe keeps the handlers in the order they subscribed.
 using System;
 using System.Collections.Generic;
 
@@ -51,27 +51,6 @@ namespace Prism.Events
             lock (subscribers)
                 subscribers.Add(new KeyValuePair<SubscriptionToken, Action<TPayload>>(token, action));
             return token;
-        }
-
-        public void Unsubscribe(Action<TPayload> action)
-        {
-            lock (subscribers)
-                subscribers.RemoveAll(s => s.Value == action);
-        }
-
-        public void Unsubscribe(SubscriptionToken token)
-        {
-            lock (subscribers)
-                subscribers.RemoveAll(s => s.Key == token);
-        }
-
-        public void Publish(TPayload payload)
-        {
-            Action<TPayload>[] actions;
-            lock (subscribers)
-                actions = subscribers.ConvertAll(s => s.Value).ToArray();
-            foreach (Action<TPayload> action in actions)
-                action(payload);
         }
     }
 }

@@ -13,10 +13,10 @@ using XPTable.Renderers;
 
 namespace XPTable.Models
 {
-    public enum GridLines { None, Columns, Rows, Both }
-    public enum GridLineStyle { Solid, Dash, Dot, DashDot, DashDotDot }
-    public enum ImageSizeMode { Normal, Stretched, ScaledToFit }
-    public enum SelectionStyle { ListView, Grid }
+    public enum GridLines { None, Both }
+    public enum GridLineStyle { Solid, Dot = 2 }    // the values of DashStyle
+    public enum ImageSizeMode { Normal }
+    public enum SelectionStyle { Grid }
 
     public class Cell
     {
@@ -61,10 +61,9 @@ namespace XPTable.Models
 
         internal void Select(int[] rows)
         {
-            int[] old = m_Selected.ToArray();
             m_Selected.Clear();
             m_Selected.AddRange(rows);
-            SelectionChanged?.Invoke(this, new SelectionEventArgs(this, old, m_Selected.ToArray()));
+            SelectionChanged?.Invoke(this, new SelectionEventArgs(m_Selected.ToArray()));
             Changed?.Invoke(this, EventArgs.Empty);
         }
 
@@ -193,11 +192,6 @@ namespace XPTable.Models
             Invalidate();
         }
 
-        public void Sort(int column, SortOrder sortOrder)
-        {
-            Sort(column, sortOrder, true);
-        }
-
         /// <summary>Scrolls so that the row is shown.</summary>
         public void EnsureVisible(int row, int column)
         {
@@ -256,7 +250,7 @@ namespace XPTable.Models
             HitTest(e.Location, out row, out column);
             if (row >= 0 && column >= 0)
             {
-                CellDoubleClick?.Invoke(this, new CellMouseEventArgs(CellOf(m_TableModel.Rows[row], column), this, row, column, e));
+                CellDoubleClick?.Invoke(this, new CellMouseEventArgs(row, column, e));
             }
         }
 
@@ -319,10 +313,10 @@ namespace XPTable.Models
                             using (Brush b = new SolidBrush(row.ForeColor.IsEmpty ? ForeColor : row.ForeColor))
                                 g.DrawString(cell.Text, Font, b, new RectangleF(textX, cellRect.Y + 2, cellRect.Right - textX, cellRect.Height - 2));
                         }
-                        if (GridLines == GridLines.Columns || GridLines == GridLines.Both) g.DrawLine(gridPen, cellRect.Right - 1, cellRect.Top, cellRect.Right - 1, cellRect.Bottom);
+                        if (GridLines == GridLines.Both) g.DrawLine(gridPen, cellRect.Right - 1, cellRect.Top, cellRect.Right - 1, cellRect.Bottom);
                         cx += columns[c].Width;
                     }
-                    if (GridLines == GridLines.Rows || GridLines == GridLines.Both) g.DrawLine(gridPen, 0, y + RowHeight - 1, cx, y + RowHeight - 1);
+                    if (GridLines == GridLines.Both) g.DrawLine(gridPen, 0, y + RowHeight - 1, cx, y + RowHeight - 1);
                 }
                 if (BorderStyle != BorderStyle.None)
                 {
@@ -335,36 +329,26 @@ namespace XPTable.Models
 
 namespace XPTable.Events
 {
-    using XPTable.Models;
-
     public delegate void SelectionEventHandler(object sender, SelectionEventArgs e);
     public delegate void CellMouseEventHandler(object sender, CellMouseEventArgs e);
 
     public class SelectionEventArgs : EventArgs
     {
-        public SelectionEventArgs(TableModel source, int[] oldSelectedIndicies, int[] newSelectedIndicies)
+        public SelectionEventArgs(int[] newSelectedIndicies)
         {
-            TableModel = source;
-            OldSelectedIndicies = oldSelectedIndicies;
             NewSelectedIndicies = newSelectedIndicies;
         }
-        public TableModel TableModel { get; }
-        public int[] OldSelectedIndicies { get; }
         public int[] NewSelectedIndicies { get; }
     }
 
     public class CellMouseEventArgs : MouseEventArgs
     {
-        public CellMouseEventArgs(Cell cell, Table table, int row, int column, MouseEventArgs e)
+        public CellMouseEventArgs(int row, int column, MouseEventArgs e)
             : base(e.Button, e.Clicks, e.X, e.Y, e.Delta)
         {
-            Cell = cell;
-            Table = table;
             Row = row;
             Column = column;
         }
-        public Cell Cell { get; }
-        public Table Table { get; }
         public int Row { get; }
         public int Column { get; }
     }

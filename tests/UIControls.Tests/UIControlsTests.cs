@@ -51,8 +51,8 @@ namespace UIControls.Tests
         public void GraphTool_AddsAChannelFromTheJobTree_PlotsIt_RemovesIt_AndRestoresItsLayoutFromXml()
         {
             TestProxy proxy = new TestProxy();
-            BaseUID root = new ReferenceFrameUID(1), mobiles = new ReferenceFrameUID(2), ship = new ShipReferenceFrameUID(10);
-            HeadingDeviceUID gyro = new HeadingDeviceUID(20);
+            BaseUID root = new ReferenceFrameUID(1), mobiles = new ReferenceFrameUID(2), ship = new ShipReferenceFrameUID { Value = 10 };
+            HeadingDeviceUID gyro = new HeadingDeviceUID { Value = 20 };
             proxy.Tree.AddNode(typeof(RootUIDNode), root, null, "Root");
             proxy.Tree.AddNode(typeof(MobilesRootUIDNode), mobiles, root, "Mobiles");
             proxy.Tree.AddNode(typeof(ReferenceFrameUIDNode), ship, mobiles, "Vessel A");
@@ -134,7 +134,7 @@ namespace UIControls.Tests
         {
             TestProxy proxy = new TestProxy();
             BaseUIDTree tree = proxy.Tree;
-            BaseUID root = new ReferenceFrameUID(1), mobiles = new ReferenceFrameUID(2), ship = new ShipReferenceFrameUID(10), beacon = new BeaconDeviceUID(11);
+            BaseUID root = new ReferenceFrameUID(1), mobiles = new ReferenceFrameUID(2), ship = new ShipReferenceFrameUID { Value = 10 }, beacon = new BeaconDeviceUID { Value = 11 };
             tree.AddNode(typeof(RootUIDNode), root, null, "Root");
             tree.AddNode(typeof(MobilesRootUIDNode), mobiles, root, "Mobiles");
             tree.AddNode(typeof(ReferenceFrameUIDNode), ship, mobiles, "Vessel A");
@@ -152,12 +152,12 @@ namespace UIControls.Tests
                 Assert.True(mobilesNode.IsExpanded);
                 Assert.Equal("Beacon 1", mobilesNode.Nodes[0].Nodes[0].Text);
 
-                view.SetSelectedNode(new BeaconDeviceUID(11));
+                view.SetSelectedNode(new BeaconDeviceUID { Value = 11 });
                 Assert.Equal("Beacon 1", selected?.Label);
                 Assert.Same(beacon, view.GetSelectedNode());
 
                 BaseUIDTree changed = tree.DeepCopy();
-                changed.AddNode(typeof(ReferenceFrameUIDNode), new BeaconDeviceUID(12), ship, "Beacon 0");
+                changed.AddNode(typeof(ReferenceFrameUIDNode), new BeaconDeviceUID { Value = 12 }, ship, "Beacon 0");
                 proxy.FireTreeChanged(changed);
                 Application.DoEvents();
                 TreeNode vessel = treeView.Nodes[0].Nodes[0];
@@ -280,8 +280,8 @@ namespace UIControls.Tests
             {
                 ReferenceFrameUID chosen = null;
                 combo.Click += uid => chosen = uid;
-                combo.AddItem(new ShipReferenceFrameUID(5), "Ship", null);
-                combo.AddItem(new ROVReferenceFrameUID(6), "ROV", null);
+                combo.AddItem(new ShipReferenceFrameUID { Value = 5 }, "Ship", null);
+                combo.AddItem(new ROVReferenceFrameUID { Value = 6 }, "ROV", null);
                 combo.SelectedItemUID = new ReferenceFrameUID(6);
                 Assert.Equal(new ReferenceFrameUID(6), chosen);
                 Assert.Equal("ROV", Reflect.Field<ToolStripMenuItem>(combo, "m_TopLevelMenuItem").Text);

@@ -48,7 +48,6 @@ namespace TALRARIO.Controller
         private ACA3700AutoDilutor m_dilutor;
         private Thread m_runThread;
         private volatile bool m_stopRequested;
-        private volatile bool m_isDilutorOnline;
         private bool m_initialized;
 
         private RSTMethodAutoDilutor m_config = new RSTMethodAutoDilutor();
@@ -69,8 +68,6 @@ namespace TALRARIO.Controller
         }
 
         public bool IsDilutionRunning => m_runThread != null && m_runThread.IsAlive;
-
-        public bool IsDilutorOnline => m_isDilutorOnline;
 
         private DilutorController()
         {
@@ -130,13 +127,11 @@ namespace TALRARIO.Controller
 
         public void DilutorOnline()
         {
-            m_isDilutorOnline = true;
             DebugLog.Add("DilutorController: dilutor online.");
         }
 
         public void DilutorOffline()
         {
-            m_isDilutorOnline = false;
             DebugLog.Add("DilutorController: dilutor offline.");
         }
 

@@ -56,15 +56,6 @@ namespace TALRARIO.Controller
             }
         }
 
-        public static void Pause()
-        {
-            foreach (ChannelSignalDataCollector collector in m_collectors)
-            {
-                if (collector.Enabled)
-                    collector.Pause();
-            }
-        }
-
         public static void Stop()
         {
             foreach (ChannelSignalDataCollector collector in m_collectors)

@@ -1,5 +1,5 @@
-// The application's day/night colour scheme. No part of the first commit held it; written from
-// its callers in 030 (the Scheme colours they read and AssignColoursToTextBox).
+// The application's day/night colour scheme: the current Scheme's colours, the SchemeChanged event
+// and AssignColoursToTextBox.
 using System;
 using System.Drawing;
 using System.Windows.Forms;

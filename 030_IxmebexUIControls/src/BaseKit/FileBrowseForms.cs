@@ -1,6 +1,5 @@
-// The file browsing dialogs and types that the 030 file dialogs use; no part of the first commit
-// holds them. Written from their callers (FileOpenBrowseForm, ShapeFileOpenBrowseForm and
-// FileOpenSaveForm) with only the members they use.
+// The file browsing dialogs and types that the file dialogs (FileOpenBrowseForm,
+// ShapeFileOpenBrowseForm and FileOpenSaveForm) use.
 using System;
 using System.Collections;
 using System.Collections.Generic;

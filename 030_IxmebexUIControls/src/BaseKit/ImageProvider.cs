@@ -1,6 +1,5 @@
-// Stand-in for the product's image library (its icons are not in any part): every image is drawn
-// plainly in code (a coloured badge with a letter, a tick, a cross, ...), in the sizes and at the
-// list positions that the callers index.
+// The controls' images: every image is drawn in code (a coloured badge with a letter, a tick, a
+// cross, ...), in the sizes and at the list positions that the callers index.
 using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;

@@ -1,6 +1,5 @@
 // Ixmebex.UID: the unique identifiers of the job model (reference frames, devices, observations
-// and data objects). No part of the first commit held this library; it is written from its callers
-// (030, 032, 041, 042 and 070). EObservationType and EObservationSubType live in 051 (PageInterfaces);
+// and data objects). EObservationType and EObservationSubType live in 051 (PageInterfaces);
 // CommonTime is named under Ixmebex.Helpers by its callers.
 using System;
 using System.Threading;
@@ -102,32 +101,32 @@ namespace Ixmebex.UID
         }
     }
 
-    [Serializable] public class DataObjectUID : BaseUID { public DataObjectUID() { } public DataObjectUID(long value) : base(value) { } }
+    [Serializable] public class DataObjectUID : BaseUID { public DataObjectUID() { } }
     [Serializable] public class ObservationUID : BaseUID { public ObservationUID() { } public ObservationUID(long value) : base(value) { } }
 
     [Serializable] public class ReferenceFrameUID : BaseUID { public ReferenceFrameUID() { } public ReferenceFrameUID(long value) : base(value) { } }
-    [Serializable] public class WorldReferenceFrameUID : ReferenceFrameUID { public WorldReferenceFrameUID() { } public WorldReferenceFrameUID(long value) : base(value) { } }
-    [Serializable] public class ArrayReferenceFrameUID : ReferenceFrameUID { public ArrayReferenceFrameUID() { } public ArrayReferenceFrameUID(long value) : base(value) { } }
+    [Serializable] public class WorldReferenceFrameUID : ReferenceFrameUID { public WorldReferenceFrameUID() { } }
+    [Serializable] public class ArrayReferenceFrameUID : ReferenceFrameUID { public ArrayReferenceFrameUID() { } }
 
     /// <summary>A vessel or structure that carries devices.</summary>
     [Serializable] public class VehicleReferenceFrameUID : ReferenceFrameUID { public VehicleReferenceFrameUID() { } public VehicleReferenceFrameUID(long value) : base(value) { } }
-    [Serializable] public class RigReferenceFrameUID : VehicleReferenceFrameUID { public RigReferenceFrameUID() { } public RigReferenceFrameUID(long value) : base(value) { } }
-    [Serializable] public class ShipReferenceFrameUID : VehicleReferenceFrameUID { public ShipReferenceFrameUID() { } public ShipReferenceFrameUID(long value) : base(value) { } }
-    [Serializable] public class ROVReferenceFrameUID : VehicleReferenceFrameUID { public ROVReferenceFrameUID() { } public ROVReferenceFrameUID(long value) : base(value) { } }
+    [Serializable] public class RigReferenceFrameUID : VehicleReferenceFrameUID { public RigReferenceFrameUID() { } }
+    [Serializable] public class ShipReferenceFrameUID : VehicleReferenceFrameUID { public ShipReferenceFrameUID() { } }
+    [Serializable] public class ROVReferenceFrameUID : VehicleReferenceFrameUID { public ROVReferenceFrameUID() { } }
     [Serializable] public class StructureReferenceFrameUID : VehicleReferenceFrameUID { public StructureReferenceFrameUID() { } public StructureReferenceFrameUID(long value) : base(value) { } }
 
     /// <summary>A device mounted on a vehicle.</summary>
     [Serializable] public class DeviceUID : ReferenceFrameUID { public DeviceUID() { } public DeviceUID(long value) : base(value) { } }
-    [Serializable] public class BeaconDeviceUID : DeviceUID { public BeaconDeviceUID() { } public BeaconDeviceUID(long value) : base(value) { } }
-    [Serializable] public class PositionDeviceUID : DeviceUID { public PositionDeviceUID() { } public PositionDeviceUID(long value) : base(value) { } }
-    [Serializable] public class HeadingDeviceUID : DeviceUID { public HeadingDeviceUID() { } public HeadingDeviceUID(long value) : base(value) { } }
-    [Serializable] public class PitchRollDeviceUID : DeviceUID { public PitchRollDeviceUID() { } public PitchRollDeviceUID(long value) : base(value) { } }
-    [Serializable] public class TransceiverDeviceUID : DeviceUID { public TransceiverDeviceUID() { } public TransceiverDeviceUID(long value) : base(value) { } }
-    [Serializable] public class NavControllerDeviceUID : DeviceUID { public NavControllerDeviceUID() { } public NavControllerDeviceUID(long value) : base(value) { } }
-    [Serializable] public class TODDeviceUID : DeviceUID { public TODDeviceUID() { } public TODDeviceUID(long value) : base(value) { } }
-    [Serializable] public class PANDeviceUID : DeviceUID { public PANDeviceUID() { } public PANDeviceUID(long value) : base(value) { } }
-    [Serializable] public class INSDeviceUID : DeviceUID { public INSDeviceUID() { } public INSDeviceUID(long value) : base(value) { } }
-    [Serializable] public class DepthDeviceUID : DeviceUID { public DepthDeviceUID() { } public DepthDeviceUID(long value) : base(value) { } }
+    [Serializable] public class BeaconDeviceUID : DeviceUID { public BeaconDeviceUID() { } }
+    [Serializable] public class PositionDeviceUID : DeviceUID { public PositionDeviceUID() { } }
+    [Serializable] public class HeadingDeviceUID : DeviceUID { public HeadingDeviceUID() { } }
+    [Serializable] public class PitchRollDeviceUID : DeviceUID { public PitchRollDeviceUID() { } }
+    [Serializable] public class TransceiverDeviceUID : DeviceUID { public TransceiverDeviceUID() { } }
+    [Serializable] public class NavControllerDeviceUID : DeviceUID { public NavControllerDeviceUID() { } }
+    [Serializable] public class TODDeviceUID : DeviceUID { public TODDeviceUID() { } }
+    [Serializable] public class PANDeviceUID : DeviceUID { public PANDeviceUID() { } }
+    [Serializable] public class INSDeviceUID : DeviceUID { public INSDeviceUID() { } }
+    [Serializable] public class DepthDeviceUID : DeviceUID { public DepthDeviceUID() { } }
 }
 
 namespace Ixmebex.Helpers

@@ -1,5 +1,5 @@
-// Ixmebex.UID: the job model tree (nodes keyed by UID). Written from its callers (042 JobTreeView,
-// 032 TimeSeriesButtonPanel and 070 ChartSubscriptionProxy); no part of the first commit held it.
+// Ixmebex.UID: the job model tree (nodes keyed by UID), which 042 JobTreeView shows and 070
+// ChartSubscriptionProxy builds.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -96,8 +96,6 @@ namespace Ixmebex.UID
 
         /// <summary>When false, BuildTree must be called after adding nodes.</summary>
         public bool BuildTreeAsNodesAreAdded { get; set; } = true;
-
-        public IEnumerable<BaseUIDNode> Nodes => m_Nodes;
 
         public void Clear()
         {

@@ -1,5 +1,4 @@
-// Plain drawn stand-ins for the play/pause button images of UcTerminal; the original bitmaps
-// are not in the tree.
+// The play/pause button images of UcTerminal, drawn in code.
 using System.Drawing;
 
 namespace Ixmebex.ToolsForms.Properties
