@@ -186,11 +186,18 @@ namespace Client.Tests
         {
             var port = new MonitorPort(new MonitorPortCfg("127.0.0.1", (uint)m_hub.BasePort + 2), true);
             port.SetPort();
-            int count = 0;
-            MonitorPort.GetPort().SubscribeToData((ref byte[] data) => { count += data.Length; return false; });
+            // The bytes are the hub's A5 telegrams as sent: its port report (tag 3FFD), a leading 0
+            // and the count of the hub's ports.
+            var parser = new ParseByteStream();
+            TelegramWrapper report = null;
+            parser.SubscribeToTelegramReceived(tw => report = report ?? tw);
+            MonitorPort.GetPort().SubscribeToData((ref byte[] data) => { foreach (byte b in data) parser.ProcessByte(b); return false; });
             port.Connect();
 
-            Assert.True(HubFixture.Wait(() => count > 0, 10000));
+            Assert.True(HubFixture.Wait(() => report != null, 10000));
+            Assert.Equal(0x3FFD, report.m_tuid.Tag);
+            Assert.Equal(0, report.m_data[0]);
+            Assert.Equal(m_config.m_portList.Count, report.m_data[2] << 8 | report.m_data[1]);
         }
     
         [Fact]

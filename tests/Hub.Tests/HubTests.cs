@@ -150,7 +150,10 @@ namespace Hub.Tests
                     c.SendRaw(new byte[] { 0x00, 0x11 }.Concat(frame.Take(7)).ToArray());
                     System.Threading.Thread.Sleep(300);
                     c.SendRaw(frame.Skip(7).ToArray());
-                    Assert.NotNull(c.WaitFor((tag, text) => text.Contains("<GTDD")));
+                    Tuple<ushort, string> reply = c.WaitFor((tag, text) => text.Contains("<GTDD"));
+                    Assert.Equal(HubProcess.ManagerTag, reply?.Item1);
+                    // The joined telegram is answered as a whole one is.
+                    Assert.Equal(c.Request("GTDD", "<GTDD"), reply.Item2);
                 }
             }
         }

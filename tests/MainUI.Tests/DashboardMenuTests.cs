@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using Ixmebex.FeedPages;
-using Ixmebex.HubConfig;
 using Ixmebex.InsConsole;
 using HubConfigMain = Ixmebex.FeedPages.HubConfigMain;
 using Xunit;
@@ -11,7 +10,8 @@ using Xunit.Abstractions;
 namespace MainUI.Tests
 {
     /// <summary>
-    /// The dashboard (InsAppBar) opened as a user does, from the main window's Tools menu.
+    /// The dashboard (InsAppBar) opened as a user does, from the main window's Tools menu (its
+    /// port buttons are checked in Windows.Tests).
     /// </summary>
     public class DashboardMenuTests : IClassFixture<MainUiFixture>
     {
@@ -23,7 +23,7 @@ namespace MainUI.Tests
         }
 
         [Fact]
-        public void ToolsDashboard_OpensOneDashboardWithAButtonPerHubPort()
+        public void ToolsDashboard_OpensOneDashboard()
         {
             var item = m_ui.Field<ToolStripMenuItem>("DashboardToolStripMenuItem");
             m_ui.Ui(() => { item.PerformClick(); return 0; });
@@ -31,9 +31,6 @@ namespace MainUI.Tests
             try
             {
                 Assert.True(m_ui.Ui(() => bar.Visible && bar.IsHandleCreated), "dashboard not on screen");
-                // The hub's one user port (SPRINT) gets its status button; '_' ports stay hidden.
-                Assert.True(MainUiFixture.Wait(() => m_ui.Ui(() => PortButtons(bar)).SequenceEqual(new[] { "SPRINT" }), 30000),
-                    "port buttons: " + string.Join(",", m_ui.Ui(() => PortButtons(bar))));
 
                 // Closing hides it; the menu shows the same dashboard again.
                 m_ui.Ui(() => { bar.Close(); return 0; });
@@ -54,12 +51,6 @@ namespace MainUI.Tests
                     return 0;
                 });
             }
-        }
-
-        private static string[] PortButtons(Form bar)
-        {
-            return bar.Controls.OfType<ToolStrip>().SelectMany(t => t.Items.Cast<ToolStripItem>())
-                .Where(i => i.Tag is PortConfig).Select(i => i.Text).ToArray();
         }
 
         private static T Hook<T>(InsAppBar bar, string method) where T : class

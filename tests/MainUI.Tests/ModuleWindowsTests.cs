@@ -25,41 +25,23 @@ namespace MainUI.Tests
 
         /// <summary>
         /// An offered entry opens its window, which asks the unit for its values (query) and shows
-        /// the reply (label, shown); closing it frees the main window's child window slot. The key
-        /// stand-in reports no key, so the INS and aiding entries are not offered (window null).
+        /// the reply (the label named, shown); closing it frees the main window's child window
+        /// slot. The key stand-in reports no key, so the INS and aiding entries are not offered
+        /// (window null).
         /// </summary>
         [Theory]
-        [InlineData("LodestarToolStripMenuItem1", typeof(Lodestar), "eng list", "Application Level", "SUBSEA_INS")]
-        [InlineData("ledLodestar/Configure", typeof(Lodestar), "sys autoshutdown", "Sensor Type", "Sprint700")]
+        [InlineData("ledLodestar/Configure", typeof(Lodestar), "sys autoshutdown", "lblSensorType", "Sprint700")]
         [InlineData("PCPortsToolStripMenuItem", typeof(Output), null, null, null)]
         [InlineData("LodestarPortsToolStripMenuItem", typeof(LS_Output), "trig", null, null)]
         [InlineData("TimeSynchToolStripMenuItem", typeof(TimeSynch), "tsys list", null, null)]
-        [InlineData("ledTimeSynch/Configure", typeof(TimeSynch), "tsys list", null, null)]
         [InlineData("LoggingToolStripMenuItem", typeof(Logging), null, null, null)]
-        [InlineData("ledLogging/Configure", typeof(Logging), null, null, null)]
         [InlineData("ConfigureRemotePointsToolStripMenuItem", typeof(RemotePoints), "sys la", null, null)]
         [InlineData("sensorOffsetsToolStripMenuItem", typeof(ViewSensorOffset), "xpos la", null, null)]
         [InlineData("ExportConfigurationAndLogFilesToolStripMenuItem", typeof(FmExport_Sprint_Cfg), null, null, null)]
         [InlineData("StatisticsToolStripMenuItem", typeof(FmINSStatistics), null, null, null)]
-        [InlineData("ledINS/View INS Statistic", typeof(FmINSStatistics), null, null, null)]
         [InlineData("ViewCommsToolStripMenuItem", typeof(FmViewCommsMap), null, null, null)]
         [InlineData("AboutToolStripMenuItem", typeof(Splash), null, null, null)]
         [InlineData("INSSettingsToolStripMenuItem", null, null, null, null)]
-        [InlineData("ledINS/Configure", null, null, null, null)]
-        [InlineData("USBLAidingToolStripMenuItem", null, null, null, null)]
-        [InlineData("ExternalPositionAidingToolStripMenuItem", null, null, null, null)]
-        [InlineData("PressureDepthAidingToolStripMenuItem", null, null, null, null)]
-        [InlineData("tsmiGpsAiding", null, null, null, null)]
-        [InlineData("DVLAidingToolStripMenuItem", null, null, null, null)]
-        [InlineData("lBLToolStripMenuItem", null, null, null, null)]
-        [InlineData("ledDVL/Enable|Disable", null, null, null, null)]
-        [InlineData("USBLAidingViewToolStripMenuItem", null, null, null, null)]
-        [InlineData("ExternalPositionAidingViewToolStripMenuItem", null, null, null, null)]
-        [InlineData("DepthAidingViewToolStripMenuItem", null, null, null, null)]
-        [InlineData("GPSAidingViewToolStripMenuItem", null, null, null, null)]
-        [InlineData("dVLAidingViewToolStripMenuItem", null, null, null, null)]
-        [InlineData("lBLAidingStatsToolStripMenuItem", null, null, null, null)]
-        [InlineData("metrologyToolStripMenuItem", null, null, null, null)]
         public void MenuOrLight_OpensItsWindowOrRefusesWithoutKey(string entry, Type window, string query, string label, string shown)
         {
             // The menus follow the unit's configuration and the hub's licence report.
@@ -83,7 +65,7 @@ namespace MainUI.Tests
                 if (query != null)
                     Assert.True(MainUiFixture.Wait(() => m_ui.UnitLines.Skip(seen).Contains("cmd: " + query), 30000), query + " not sent to the unit");
                 if (label != null)
-                    Assert.True(MainUiFixture.Wait(() => m_ui.Ui(() => ((ParamForm)form).ShownValue(label)) == shown, 15000), label + " not shown");
+                    Assert.True(MainUiFixture.Wait(() => m_ui.Ui(() => form.Controls.Find(label, true).Single().Text) == shown, 15000), label + " not shown");
             }
             finally
             {

@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
+using System.Windows.Forms;
 using System.Xml;
 using Ixmebex.A5Wrapper;
 using Ixmebex.HubHelper;
@@ -69,17 +71,35 @@ namespace ModuleForms.Tests
             return HubFixture.Pump(() => m_hub.UnitLines.Contains("cmd: " + command), timeoutMs);
         }
 
+        internal static Control Find(Control form, string name) => form.Controls.Find(name, true).Single();
+
+        internal static void Click(Control form, string button) => ((Button)Find(form, button)).PerformClick();
+
+        /// <summary>What a row shows as the unit's value: an info row's label, or the cell beside a row's edit box.</summary>
+        private static string Shown(Control form, string label)
+        {
+            string key = label.Replace(" ", "");
+            Control info = form.Controls.Find("lbl" + key, true).SingleOrDefault();
+            if (info != null)
+                return info.Text;
+            Control edit = Find(form, "tb" + key);
+            var table = (TableLayoutPanel)edit.Parent;
+            return table.GetControlFromPosition(1, table.GetRow(edit)).Text;
+        }
+
+        private static void Edit(Control form, string label, string value) => Find(form, "tb" + label.Replace(" ", "")).Text = value;
+
         [Fact]
         public void AidingWindow_ShowsUnitSettingsAndSendsChanges()
         {
             FmUSBL form = FmUSBL.GetStaticForm();
             form.Show();
-            Assert.True(HubFixture.Pump(() => form.ShownValue("Lever Arm") == "1.5 -2 3 IMU", 15000), "lever arm not shown: " + form.ShownValue("Lever Arm"));
-            Assert.True(HubFixture.Pump(() => form.ShownValue("Transponder Filter") == "1 7", 5000));
-            Assert.True(HubFixture.Pump(() => form.ShownValue("Acoustic Scale") == "1.2", 5000), "acoustic scale not shown: " + form.ShownValue("Acoustic Scale"));
+            Assert.True(HubFixture.Pump(() => Shown(form, "Lever Arm") == "1.5 -2 3 IMU", 15000), "lever arm not shown: " + Shown(form, "Lever Arm"));
+            Assert.True(HubFixture.Pump(() => Shown(form, "Transponder Filter") == "1 7", 5000));
+            Assert.True(HubFixture.Pump(() => Shown(form, "Acoustic Scale") == "1.2", 5000), "acoustic scale not shown: " + Shown(form, "Acoustic Scale"));
 
-            form.SetEdit("Lever Arm", "0.5 0 1 IMU");
-            form.Apply();
+            Edit(form, "Lever Arm", "0.5 0 1 IMU");
+            Click(form, "btnApply");
             Assert.True(UnitGot("susbl la 0.5 0 1 IMU"), "change not sent");
             // Unchanged rows send nothing.
             Assert.DoesNotContain(m_hub.UnitLines, l => l.StartsWith("cmd: susbl tpdr "));
@@ -94,16 +114,19 @@ namespace ModuleForms.Tests
             using (var form = new INS(true, aiding))
             {
                 form.Show();
-                Assert.True(HubFixture.Pump(() => form.AidBox("GPS").Checked && form.AidBox("Depth").Checked, 15000), "INS USE not shown");
-                Assert.False(form.AidBox("USBL").Checked);
+                CheckBox Aid(string key) => (CheckBox)Find(form, "cb" + key);
+                Assert.True(HubFixture.Pump(() => Aid("GPS").Checked && Aid("Depth").Checked, 15000), "INS USE not shown");
+                Assert.False(Aid("USBL").Checked);
 
-                form.AidBox("USBL").Checked = true;
-                form.AidBox("GPS").Checked = false;
-                form.Apply();
+                Aid("USBL").Checked = true;
+                Aid("GPS").Checked = false;
+                Click(form, "btnApply");
                 Assert.True(UnitGot("INS USE + SUSBL"), "USBL not enabled");
                 Assert.True(UnitGot("INS USE - GPS"), "GPS not dropped");
                 // The unit still reports USBL missing, so it stays tracked and is asked for again.
-                Assert.Contains("SUSBL", aiding.Pending);
+                var pending = (System.Collections.Generic.List<string>)typeof(KeepTrackOfAiding)
+                    .GetField("m_pending", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(aiding);
+                Assert.Contains("SUSBL", pending);
                 // ZUPT needs the user's confirmation first, so the tracker leaves it to the caller.
                 Assert.False(aiding.SetAiding("ZeroVelocityUpdate"));
                 form.Close();
@@ -123,12 +146,12 @@ namespace ModuleForms.Tests
                 first.Focus();
                 // A box the user has not edited follows the unit's value, focused or not.
                 Assert.True(HubFixture.Pump(() => first.Text == "0.25 -0.5 1.75", 15000), "first box shows " + first.Text);
-                Assert.True(HubFixture.Pump(() => form.ShownValue("Firmware") == "1.2.3.4", 15000), "firmware not shown");
-                form.SetEdit("Auto Shutdown", "1 60");
-                form.Apply();
+                Assert.True(HubFixture.Pump(() => Shown(form, "Firmware") == "1.2.3.4", 15000), "firmware not shown");
+                Edit(form, "Auto Shutdown", "1 60");
+                Click(form, "btnApply");
                 Assert.True(UnitGot("sys autoshutdown 1 60"));
                 Assert.DoesNotContain(m_hub.UnitLines, l => l.StartsWith("cmd: imu la ") || l.StartsWith("cmd: imu ma "));
-                ((System.Windows.Forms.Button)form.Controls.Find("btnSaveFlash", true).Single()).PerformClick();
+                Click(form, "btnSaveFlash");
                 Assert.True(UnitGot("sys save flash"));
                 form.Close();
             }
@@ -139,9 +162,9 @@ namespace ModuleForms.Tests
         {
             var form = LS_Output.GetStaticForm();
             form.Show();
-            Assert.True(HubFixture.Pump(() => form.ShownValue("Port 1 T1") == "9600 8 N 1", 15000), "port settings not shown");
-            form.SetEdit("Port 1 T1", "19200 8 N 1");
-            form.Apply();
+            Assert.True(HubFixture.Pump(() => Shown(form, "Port 1 T1") == "9600 8 N 1", 15000), "port settings not shown");
+            Edit(form, "Port 1 T1", "19200 8 N 1");
+            Click(form, "btnApply");
             Assert.True(UnitGot("op 1 ser 19200 8 N 1"));
             form.Close();
 
@@ -161,9 +184,9 @@ namespace ModuleForms.Tests
             using (var form = new RemotePoints())
             {
                 form.Show();
-                Assert.True(HubFixture.Pump(() => form.ShownValue("Remote Point A") == "1 2 3", 15000), "remote point not shown: " + form.ShownValue("Remote Point A"));
-                form.SetEdit("Remote Point B", "4 5 7");
-                form.Apply();
+                Assert.True(HubFixture.Pump(() => Shown(form, "Remote Point A") == "1 2 3", 15000), "remote point not shown: " + Shown(form, "Remote Point A"));
+                Edit(form, "Remote Point B", "4 5 7");
+                Click(form, "btnApply");
                 Assert.True(UnitGot("sys la 4 4 5 7"));
                 form.Close();
             }
@@ -173,7 +196,8 @@ namespace ModuleForms.Tests
             Port.SendCmd("in", false);
             Assert.True(HubFixture.Pump(() => CommCfg.m_commList[0].m_serialSettings.BaudRate == 115200, 10000));
             map.Show();
-            Assert.True(HubFixture.Pump(() => map.Map.Items.Count >= 2 && map.Map.Items[0].SubItems[1].Text == "115200 8 N 1", 5000));
+            var comms = (ListView)Find(map, "lvComms");
+            Assert.True(HubFixture.Pump(() => comms.Items.Count >= 2 && comms.Items[0].SubItems[1].Text == "115200 8 N 1", 5000));
             map.Close();
         }
 
@@ -183,7 +207,7 @@ namespace ModuleForms.Tests
             var config = Ixmebex.FeedPages.HubConfigMain.GetConfig();
             var output = Output.GetStaticForm();
             output.Show();
-            Assert.True(HubFixture.Pump(() => output.Ports.Items.Cast<System.Windows.Forms.ListViewItem>().Any(i => i.Text == "SPRINT"), 10000));
+            Assert.True(HubFixture.Pump(() => ((ListView)Find(output, "lvPorts")).Items.Cast<ListViewItem>().Any(i => i.Text == "SPRINT"), 10000));
             output.Close();
 
             bool saved = false;
@@ -191,10 +215,11 @@ namespace ModuleForms.Tests
             config.SubscribeToSaveConfig(onSave);
             using (var logging = new Logging())
             {
-                var row = logging.Grid.Rows.Cast<System.Windows.Forms.DataGridViewRow>().Single(r => (string)r.Cells[0].Value == "SPRINT");
+                logging.Show();
+                var row = ((DataGridView)Find(logging, "dgvLogging")).Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells[0].Value == "SPRINT");
                 row.Cells[1].Value = true;
                 row.Cells[2].Value = "15";
-                logging.Apply();
+                Click(logging, "btnApply");
             }
             config.UnsubscribeToSaveConfig(onSave);
             Assert.True(saved);
@@ -232,7 +257,7 @@ namespace ModuleForms.Tests
             {
                 form.Show();
                 Assert.False(FmConnectToLodestar.IsFormClosed);
-                form.Reconnect();
+                Click(form, "btnConnect");
                 Assert.True(HubFixture.Pump(() => form.DialogResult == System.Windows.Forms.DialogResult.OK, 15000), "not reconnected");
                 form.Close();
             }
@@ -247,8 +272,11 @@ namespace ModuleForms.Tests
         {
             string folder = Path.Combine(m_hub.Home, "Export");
             var form = FmExport_Sprint_Cfg.GetExportSprintCfg();
-            form.Export(folder);
-            Assert.StartsWith("Exported", form.Result);
+            form.Show();
+            Find(form, "tbFolder").Text = folder;
+            Click(form, "btnExport");
+            Assert.StartsWith("Exported", Find(form, "lblResult").Text);
+            form.Close();
             string file = Directory.GetFiles(folder, "SPRINT_Export_*.xml").Single();
             var doc = new XmlDocument();
             doc.Load(file);
@@ -272,7 +300,7 @@ namespace ModuleForms.Tests
             int asked = m_hub.UnitLines.Count(l => l == "cmd: tsys list");
             var form = TimeSynch.GetStaticForm();
             form.Show();
-            Assert.IsType<UcTime>(form.Page);
+            var page = (UcTime)Find(form, "UcTime");
             // Opening the page asks the unit for its time settings.
             Assert.True(HubFixture.Pump(() => m_hub.UnitLines.Count(l => l == "cmd: tsys list") > asked, 10000), "time settings not asked for");
             Assert.True(HubFixture.Pump(() => TimeCfg.GetCfg().m_sSource == "ZDA", 10000));
@@ -281,12 +309,11 @@ namespace ModuleForms.Tests
             Port.SendCmd("op", false);
             Assert.True(HubFixture.Pump(() => CommCfg.m_commList[2].m_serialSettings.BaudRate == 19200 && TimeCfg.GetCfg().m_sZdaPort == "1", 10000));
             HubFixture.Pump(() => false, 1500);
-            var page = (System.Windows.Forms.Control)form.Page;
-            ((System.Windows.Forms.ComboBox)page.Controls.Find("cmbMode", true).Single()).SelectedIndex = 1;
-            var apply = (System.Windows.Forms.Button)form.Controls.Find("btnApply", true).Single();
+            ((ComboBox)Find(page, "cmbMode")).SelectedIndex = 1;
+            Control apply = Find(form, "btnApply");
             // The button row is below the page, where a mouse user finds it.
             Assert.True(apply.Parent.Top >= page.Bottom, "button row at " + apply.Parent.Bounds + ", page at " + page.Bounds);
-            apply.PerformClick();
+            ((Button)apply).PerformClick();
             Assert.True(UnitGot("tsys source GPZDA"), "mode not sent");
             Assert.DoesNotContain(m_hub.UnitLines, l => l.StartsWith("cmd: OP "));
             form.Close();
@@ -369,7 +396,10 @@ namespace ModuleForms.Tests
         public void LblStatistic_CountsAcceptedAndRejectedObservations()
         {
             var form = FmLBLStatistic.GetLBLStatistic();
-            int before = form.Count, rejectedBefore = form.Rejected;
+            form.Show();
+            Control summary = ConfigurationWindowTests.Find(form, "lblSummary");
+            Match counts = Regex.Match(summary.Text, @"^Observations (\d+) .* Rejected (\d+)");
+            int before = int.Parse(counts.Groups[1].Value), rejectedBefore = int.Parse(counts.Groups[2].Value);
             var parser = new ParseBytes();
             foreach (ushort reject in new ushort[] { 0x0000, 0x1000 })
             {
@@ -381,9 +411,9 @@ namespace ModuleForms.Tests
                 var tw = new TelegramWrapper { m_data = data, m_tuid = new TelegramUid(0, (ushort)TelegramCfg.TelegramMsgs.ObservationStatusBinary_LBL_BCN) };
                 parser.ProcessData(ref tw);
             }
-            Assert.Equal(before + 2, form.Count);
-            Assert.Equal(rejectedBefore + 1, form.Rejected);
-            Assert.Contains("Rejected " + (rejectedBefore + 1), form.Summary);
+            Assert.True(HubFixture.Pump(() => summary.Text.StartsWith("Observations " + (before + 2) + " "), 5000), summary.Text);
+            Assert.Contains("Rejected " + (rejectedBefore + 1), summary.Text);
+            form.Close();
         }
 
         [Fact]
@@ -397,7 +427,7 @@ namespace ModuleForms.Tests
                 doc.LoadXml("<GTDD Valid=\"False\" ReplyMsg=\"No key attached\" Expires=\"\" ExpiresInfo=\"\" ExpiresType=\"\" AidingEnabled=\"255\" DongleTampered=\"False\" SensorType=\"0\" />");
                 SprintLicense.ParseDongleInfo(doc.DocumentElement);
                 Assert.True(HubFixture.Pump(() => form.Visible, 5000), "alert not shown");
-                Assert.Contains("No key attached", form.Message);
+                Assert.Contains("No key attached", ConfigurationWindowTests.Find(form, "lblMessage").Text);
                 // Without a valid key no aid counts as licensed.
                 Assert.False(SprintLicense.GetLicenseDetails(null).GPS);
                 form.Exit();
@@ -411,13 +441,18 @@ namespace ModuleForms.Tests
             bool? state = null;
             form.OnMetrologyStatechangedEvent += (s, on) => state = on;
             Ixmebex.INSUtilityLib.INSStatisticsData.m_insDepth = 12.5;
-            form.Logging = true;
+            string dir = Ixmebex.HubComms.FileWriter.GetDataDirectory(false, false, "SPRINT");
+            string[] old = Directory.Exists(dir) ? Directory.GetFiles(dir, "Metrology_*.csv") : new string[0];
+            var logging = (CheckBox)ConfigurationWindowTests.Find(form, "cbLogging");
+            logging.Checked = true;
             Assert.True(state);
-            form.Sample();
-            form.Logging = false;
+            // Each second's values are shown and written.
+            Assert.True(HubFixture.Pump(() => ConfigurationWindowTests.Find(form, "lblValues").Text.Contains(", 12.500, "), 5000), "no sample taken");
+            logging.Checked = false;
             Assert.False(state);
-            var lines = File.ReadAllLines(form.LogFile);
-            File.Delete(form.LogFile);
+            string log = Directory.GetFiles(dir, "Metrology_*.csv").Except(old).Single();
+            var lines = File.ReadAllLines(log);
+            File.Delete(log);
             Assert.StartsWith("Time (UTC),Latitude", lines[0]);
             Assert.Contains(",12.500,", lines[1]);
         }

@@ -28,8 +28,10 @@ namespace Windows.Tests
         {
             using (var alarms = new HubAlarms(m_hub.AlarmCfg()))
             {
-                Assert.True(HubFixture.Pump(() => alarms.Button.Visible, 15000), "alarm button not raised");
-                Assert.True(alarms.Button.On && alarms.Button.Flashing);
+                var button = (AlarmButtonForm)typeof(HubAlarms).GetField("m_button", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(alarms);
+                var viewer = (FmAlarmViewer)typeof(HubAlarms).GetField("m_viewer", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(alarms);
+                Assert.True(HubFixture.Pump(() => button.Visible, 15000), "alarm button not raised");
+                Assert.True(button.On && button.Flashing);
                 AlarmStore alarm = AlarmStore.m_alarmList.Single();
                 Assert.Equal("II", alarm.m_src);
                 Assert.Equal("012", alarm.m_type);
@@ -37,14 +39,14 @@ namespace Windows.Tests
                 Assert.False(alarm.m_bAcknowledged);
 
                 // The user presses the button: the viewer opens with the alarm listed.
-                Point(alarms.Button);
-                Assert.True(alarms.Viewer.Visible);
-                Assert.False(alarms.Button.Flashing);
-                ListView list = Ui.Find<ListView>(alarms.Viewer, "lvActive");
+                Point(button);
+                Assert.True(viewer.Visible);
+                Assert.False(button.Flashing);
+                ListView list = Ui.Find<ListView>(viewer, "lvActive");
                 Assert.Equal("Heading sensor timeout", list.Items.Cast<ListViewItem>().Single().SubItems[3].Text);
 
                 list.Items[0].Selected = true;
-                Ui.Find<Button>(alarms.Viewer, "btnAck").PerformClick();
+                Ui.Find<Button>(viewer, "btnAck").PerformClick();
                 // "$IIACK,012*" + XOR of "IIACK,012" = 0x56
                 Assert.True(HubFixture.Pump(() => m_hub.UnitLines.Contains("cmd: $IIACK,012*56"), 15000),
                     "acknowledgement not at the unit: " + string.Join("|", m_hub.UnitLines));

@@ -38,8 +38,8 @@ namespace Windows.Tests
             using (var fm = new InsMain(m_hub.Manager))
             {
                 fm.Show();
-                Assert.True(HubFixture.Pump(() => Ui.Find<Button>(fm.Feeds, "BSPRINT") != null, 15000), "SPRINT not drawn");
-                Ui.Raise(Ui.Find<Button>(fm.Feeds, "BSPRINT"), "OnClick", System.EventArgs.Empty);
+                Assert.True(HubFixture.Pump(() => Ui.Find<Button>(Ui.Find<UcFeeds>(fm), "BSPRINT") != null, 15000), "SPRINT not drawn");
+                Ui.Raise(Ui.Find<Button>(Ui.Find<UcFeeds>(fm), "BSPRINT"), "OnClick", System.EventArgs.Empty);
                 Ui.Menu(fm, "m_mnuMonitor").PerformClick();
 
                 FmMonitor monitor = Application.OpenForms.OfType<FmMonitor>().Single();

@@ -44,8 +44,9 @@ namespace Windows.Tests
                 InsMain hub = Application.OpenForms.OfType<InsMain>().Single();
                 Assert.True(hub.Visible);
 
-                // The menu test (MainUI.Tests) checks the buttons; here the SPRINT one's light.
+                // The SPRINT port gets its status button; the hub's own '_' ports get none.
                 Assert.True(HubFixture.Pump(() => PortButtons(bar).Any(b => b.Text == "SPRINT"), 15000), "no SPRINT button");
+                Assert.DoesNotContain(PortButtons(bar), b => b.Text.StartsWith("_"));
 
                 // A port status report from the hub lights the SPRINT button (red until then).
                 ToolStripItem sprint = PortButtons(bar).Single(b => b.Text == "SPRINT");

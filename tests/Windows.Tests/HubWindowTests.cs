@@ -40,7 +40,7 @@ namespace Windows.Tests
             using (var fm = new InsMain(m_hub.Manager))
             {
                 fm.Show();
-                UcFeeds feeds = fm.Feeds;
+                UcFeeds feeds = Ui.Find<UcFeeds>(fm);
                 Assert.True(HubFixture.Pump(() => Ui.Find<Button>(feeds, "BSPRINT") != null, 15000), "SPRINT not drawn");
 
                 Ui.Answer<NewPortDlg>(dlg =>
@@ -67,8 +67,8 @@ namespace Windows.Tests
 
                 // The pipe editor: select the pipe on the page, rename it, Apply.
                 Ui.Raise(Ui.Find<Label>(feeds, "PWinPipe"), "OnClick", System.EventArgs.Empty);
-                HubFixture.Pump(() => Ui.Find<TextBox>(fm.PipeEditor, "tbName").Text == "WinPipe", 5000);
-                Ui.Find<TextBox>(fm.PipeEditor, "tbName").Text = "WinPipe2";
+                HubFixture.Pump(() => Ui.Find<TextBox>(Ui.Find<UcPipeConfig>(fm), "tbName").Text == "WinPipe", 5000);
+                Ui.Find<TextBox>(Ui.Find<UcPipeConfig>(fm), "tbName").Text = "WinPipe2";
                 Ui.Find<Button>(fm, "m_btnApply").PerformClick();
                 Assert.True(HubFixture.Pump(() => Ui.Find<Label>(feeds, "PWinPipe2") != null, 15000), "renamed pipe not drawn");
 
@@ -103,7 +103,7 @@ namespace Windows.Tests
             using (var fm = new InsMain(m_hub.Manager))
             {
                 fm.Show();
-                Assert.True(HubFixture.Pump(() => Ui.Find<Button>(fm.Feeds, "BSPRINT") != null, 15000), "SPRINT not drawn");
+                Assert.True(HubFixture.Pump(() => Ui.Find<Button>(Ui.Find<UcFeeds>(fm), "BSPRINT") != null, 15000), "SPRINT not drawn");
 
                 Ui.Answer<FmSaveCfgAs>(dlg =>
                 {
@@ -114,7 +114,7 @@ namespace Windows.Tests
                 Assert.True(HubFixture.Pump(() => m_config.m_saFiles.Any(f => f.Contains("WinSaved")), 15000), "saved file not listed");
 
                 m_hub.Manager.NewPort(new Ixmebex.InsHubCmd.NewPortCmdParams { m_sName = "NotSaved", m_sFormat = "A5", m_sType = "Server" }, null);
-                Assert.True(HubFixture.Pump(() => Ui.Find<Button>(fm.Feeds, "BNotSaved") != null, 15000), "extra port not drawn");
+                Assert.True(HubFixture.Pump(() => Ui.Find<Button>(Ui.Find<UcFeeds>(fm), "BNotSaved") != null, 15000), "extra port not drawn");
 
                 Ui.Answer<FmLoadCfg>(dlg =>
                 {
@@ -122,8 +122,8 @@ namespace Windows.Tests
                     Ui.Find<Button>(dlg, "btnOk").PerformClick();
                 });
                 Ui.Menu(fm, "m_mnuLoad").PerformClick();
-                Assert.True(HubFixture.Pump(() => Ui.Find<Button>(fm.Feeds, "BNotSaved") == null, 15000), "loaded configuration still has the extra port");
-                Assert.NotNull(Ui.Find<Button>(fm.Feeds, "BSPRINT"));
+                Assert.True(HubFixture.Pump(() => Ui.Find<Button>(Ui.Find<UcFeeds>(fm), "BNotSaved") == null, 15000), "loaded configuration still has the extra port");
+                Assert.NotNull(Ui.Find<Button>(Ui.Find<UcFeeds>(fm), "BSPRINT"));
 
                 // The reload restarted the hub's SPRINT port, a client that doesn't retry: connect it
                 // to the unit again for the tests after this one.
@@ -160,9 +160,9 @@ namespace Windows.Tests
         /// </summary>
         private static UcPortConfig SelectPort(InsMain fm, string sName)
         {
-            Assert.True(HubFixture.Pump(() => Ui.Find<Button>(fm.Feeds, "B" + sName) != null, 15000), sName + " not drawn");
+            Assert.True(HubFixture.Pump(() => Ui.Find<Button>(Ui.Find<UcFeeds>(fm), "B" + sName) != null, 15000), sName + " not drawn");
             HubFixture.Pump(() => false, 500);
-            Ui.Raise(Ui.Find<Button>(fm.Feeds, "B" + sName), "OnClick", EventArgs.Empty);
+            Ui.Raise(Ui.Find<Button>(Ui.Find<UcFeeds>(fm), "B" + sName), "OnClick", EventArgs.Empty);
             UcPortConfig page = Ui.Find<UcPortConfig>(fm);
             Assert.True(page.Visible, "port page not shown");
             return page;

@@ -50,7 +50,7 @@ namespace Windows.Tests
             using (var fm = new Terminal())
             {
                 fm.Show();
-                UcTerminal uc = fm.TerminalControl;
+                UcTerminal uc = Ui.Find<UcTerminal>(fm);
                 Table table = Ui.Find<Table>(uc);
 
                 // Log to file: pick the folder, then start logging.

@@ -39,16 +39,6 @@ namespace Ixmebex.UISubseaINS
             m_port.Connect();
         }
 
-        public AlarmButtonForm Button
-        {
-            get { return m_button; }
-        }
-
-        public FmAlarmViewer Viewer
-        {
-            get { return m_viewer; }
-        }
-
         private void AlarmTelegram(TelegramWrapper tw)
         {
             if (m_button.IsDisposed)

@@ -63,22 +63,6 @@ namespace Ixmebex.InsConsole
             get { return m_manager ?? ManagementPort.GetPort(); }
         }
 
-        /// <summary>
-        /// The feeds page shown in this window.
-        /// </summary>
-        public UcFeeds Feeds
-        {
-            get { return m_ucFeeds; }
-        }
-
-        /// <summary>
-        /// The pipe editor shown beside the feeds page.
-        /// </summary>
-        public UcPipeConfig PipeEditor
-        {
-            get { return m_ucPipeConfig; }
-        }
-
         private void SelectedPortChanged()
         {
             if (m_config.SelectedPort > 0)

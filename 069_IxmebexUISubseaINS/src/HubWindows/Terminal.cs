@@ -19,11 +19,6 @@ namespace Ixmebex.UISubseaINS
             InitializeComponent();
         }
 
-        public UcTerminal TerminalControl
-        {
-            get { return m_ucTerminal; }
-        }
-
         public void Exit()
         {
             m_bExit = true;

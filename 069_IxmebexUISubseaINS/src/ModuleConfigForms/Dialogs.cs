@@ -38,7 +38,7 @@ namespace Ixmebex.ModuleConfigForms
             IsFormClosed = false;
         }
 
-        public void Reconnect()
+        private void Reconnect()
         {
             m_lblStatus.Text = "Connecting...";
             var port = LodestarPort.GetPort();
@@ -168,8 +168,6 @@ namespace Ixmebex.ModuleConfigForms
             Controls.Add(buttons);
             SprintLicense.SubscribeToLicenseDetails(OnLicenseDetails);
         }
-
-        public string Message => m_lblMessage.Text;
 
         /// <summary>True when the licence details call for the alert.</summary>
         public static bool NeedsAlert(LicenseDetails details)

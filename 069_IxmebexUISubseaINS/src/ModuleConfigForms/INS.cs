@@ -53,8 +53,6 @@ namespace Ixmebex.ModuleConfigForms
             }
         }
 
-        public CheckBox AidBox(string key) => m_aidBoxes[key];
-
         public override void ShowValues()
         {
             base.ShowValues();

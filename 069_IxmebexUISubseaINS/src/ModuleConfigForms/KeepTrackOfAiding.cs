@@ -32,9 +32,6 @@ namespace Ixmebex.ModuleConfigForms
             m_port = port;
         }
 
-        /// <summary>The aids asked for that the unit does not yet report in use.</summary>
-        public IEnumerable<string> Pending => m_pending;
-
         /// <summary>
         /// Enables the aid with this key. Zero velocity aiding is only enabled after the user
         /// confirms, so for it this returns false (the caller asks and sends) unless it is

@@ -43,8 +43,6 @@ namespace Ixmebex.ModuleConfigForms
             VisibleChanged += (s, e) => { if (Visible) RefreshDisplay(); };
         }
 
-        public ListView Map => m_list;
-
         public void RefreshDisplay()
         {
             CommCfg.CheckInitialisation();
@@ -94,8 +92,6 @@ namespace Ixmebex.ModuleConfigForms
         private readonly Timer m_timer = new Timer { Interval = 1000 };
         private StreamWriter m_log;
 
-        public string LogFile { get; private set; }
-
         private FmMetrology()
         {
             Text = "Metrology";
@@ -105,12 +101,6 @@ namespace Ixmebex.ModuleConfigForms
             m_cbLogging.CheckedChanged += (s, e) => SetLogging(m_cbLogging.Checked);
             m_timer.Tick += (s, e) => Sample();
             VisibleChanged += (s, e) => m_timer.Enabled = Visible || m_log != null;
-        }
-
-        public bool Logging
-        {
-            get => m_cbLogging.Checked;
-            set => m_cbLogging.Checked = value;
         }
 
         public string Line => string.Format(CultureInfo.InvariantCulture, "{0:yyyy-MM-dd HH:mm:ss.fff},{1:F8},{2:F8},{3:F3},{4:F3},{5:F3},{6:F3},{7:F3}",
@@ -123,15 +113,15 @@ namespace Ixmebex.ModuleConfigForms
             m_log = null;
             if (on)
             {
-                LogFile = Path.Combine(FileWriter.GetDataDirectory(false, false, "SPRINT"), $"Metrology_{DateTime.UtcNow:yyyyMMdd_HHmmss}.csv");
-                m_log = new StreamWriter(LogFile) { AutoFlush = true };
+                string file = Path.Combine(FileWriter.GetDataDirectory(false, false, "SPRINT"), $"Metrology_{DateTime.UtcNow:yyyyMMdd_HHmmss}.csv");
+                m_log = new StreamWriter(file) { AutoFlush = true };
                 m_log.WriteLine("Time (UTC),Latitude,Longitude,Depth,Heading,Pitch,Roll,1DRMS");
             }
             m_timer.Enabled = Visible || on;
             OnMetrologyStatechangedEvent?.Invoke(this, on);
         }
 
-        public void Sample()
+        private void Sample()
         {
             string line = Line;
             m_values.Text = "Time, Latitude, Longitude, Depth, Heading, Pitch, Roll, 1DRMS" + Environment.NewLine + line.Replace(",", ", ");
@@ -182,10 +172,8 @@ namespace Ixmebex.ModuleConfigForms
             Controls.Add(buttons);
         }
 
-        public string Result => m_lblResult.Text;
-
         /// <summary>Writes SPRINT_Export_&lt;time&gt;.xml and copies the *.log and *.txt files of the data folders to folder.</summary>
-        public void Export(string folder)
+        private void Export(string folder)
         {
             try
             {

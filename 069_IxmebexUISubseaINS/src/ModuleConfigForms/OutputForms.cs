@@ -17,7 +17,7 @@ namespace Ixmebex.ModuleConfigForms
     /// </summary>
     public class WrappedPageForm : Form
     {
-        public IWrappedPage Page { get; }
+        private IWrappedPage Page { get; }
 
         protected WrappedPageForm(string title, UserControl page)
         {
@@ -136,8 +136,6 @@ namespace Ixmebex.ModuleConfigForms
             VisibleChanged += (s, e) => { if (Visible) RefreshList(); };
         }
 
-        public ListView Ports => m_list;
-
         public void RefreshList()
         {
             var cfg = HubConfigMain.GetConfig();
@@ -230,14 +228,12 @@ namespace Ixmebex.ModuleConfigForms
             }
         }
 
-        public DataGridView Grid => m_grid;
-
         /// <summary>
         /// Sends each changed port's logging to the hub (CFPL: logging on is the raw logger flag,
         /// off no flags; the period in minutes), asks the hub for its configuration again and
         /// saves the configuration.
         /// </summary>
-        public void Apply()
+        private void Apply()
         {
             var manager = ManagementPort.GetPort();
             foreach (DataGridViewRow row in m_grid.Rows)

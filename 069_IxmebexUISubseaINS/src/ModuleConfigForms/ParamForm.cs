@@ -128,19 +128,6 @@ namespace Ixmebex.ModuleConfigForms
             return LeverArmCfg.GetSpecificLeverArm(arm, true);
         }
 
-        /// <summary>The shown value of the row whose label is given (used by the tests and the callers).</summary>
-        public string ShownValue(string label)
-        {
-            var row = m_rows.FirstOrDefault(r => r.Edit != null ? r.Edit.Name == "tb" + label.Replace(" ", "") : r.Shown.Name == "lbl" + label.Replace(" ", ""));
-            return row?.Shown.Text;
-        }
-
-        /// <summary>Puts a value in the edit box of the row with this label.</summary>
-        public void SetEdit(string label, string value)
-        {
-            m_rows.First(r => r.Edit != null && r.Edit.Name == "tb" + label.Replace(" ", "")).Edit.Text = value;
-        }
-
         /// <summary>
         /// Shows the reported values. An edit box the user has not edited (it holds the value shown
         /// before) follows the reported value, so edits not yet applied stay.

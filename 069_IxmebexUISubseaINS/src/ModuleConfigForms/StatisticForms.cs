@@ -46,11 +46,8 @@ namespace Ixmebex.ModuleConfigForms
             m_summary.Text = Summary;
         }
 
-        public int Count { get { lock (m_history) return m_history.Count; } }
-        public int Rejected { get { lock (m_history) return m_history.Count(o => o.Rejected); } }
-
         /// <summary>"Observations n  Accepted a (p%)  Rejected r" and the mean of each value.</summary>
-        public string Summary
+        private string Summary
         {
             get
             {
@@ -275,8 +272,6 @@ namespace Ixmebex.ModuleConfigForms
             Controls.Add(m_list);
             m_timer.Tick += (s, e) => RefreshDisplay();
         }
-
-        public string ShownValue(string name) => m_list.Items.Cast<ListViewItem>().First(i => i.Text == name).SubItems[1].Text;
 
         public void RefreshDisplay()
         {
