@@ -319,11 +319,6 @@ namespace Ixmebex.FeedPages
             return Array.IndexOf(PortSettings.Baudrates, nBaud);
         }
 
-        public static int FindIndexOfBaudRate(string sBaud)
-        {
-            return int.TryParse(sBaud, out int nBaud) ? FindIndexOfBaudRate(nBaud) : -1;
-        }
-
         public static void Log(string sMsg)
         {
             GenericPage.s_Report?.LogMsg(sMsg);
@@ -385,7 +380,6 @@ namespace Ixmebex.FeedPages
 
         private event Action PortListEvent;
         public void SubscribeToPortList(Action ev) { PortListEvent += ev; }
-        public void UnsubscribeToPortList(Action ev) { PortListEvent -= ev; }
         private void FirePortList() { PortListEvent?.Invoke(); }
 
         private event Action ApplyPortConfigEvent;

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using Ixmebex.A5Wrapper;
 using Ixmebex.HubComms;
 using Ixmebex.HubConfig;
@@ -13,23 +12,9 @@ namespace Ixmebex.FeedPages
     /// </summary>
     public interface ICommandQueue
     {
-        void SubscribeToData(DataReceivedEvent ev);
-        void UnsubscribeToData(DataReceivedEvent ev);
-        void SubscribeToConnection(Action<ConnectionStatus> ev);
-        void UnsubscribeToConnection(Action<ConnectionStatus> ev);
-        void SubscribeToQueueState(Action<int> ev);
-        void UnsubscribeToQueueState(Action<int> ev);
-        void SubscribeToCurrentCommandInQueue(Action<string> ev);
-        void UnsubscribeToCurrentCommandInQueue(Action<string> ev);
-
         ConnectionStatus GetStatus();
         void Connect();
-        void Disconnect();
-        void CloseWhenEmpty();
         bool IsBusy();
-        bool Execute(string sCmd);
-        bool Execute(byte[] msg);
-        void SendTelegram(Telegram telegram);
     }
 
     /// <summary>
@@ -38,15 +23,9 @@ namespace Ixmebex.FeedPages
     /// </summary>
     public interface IManagementPort : ICommandQueue
     {
-        void SendLogging(LogCfgParams pParams, InsHub_Command.ReplyHandler ev);
-        void GetLogFile(ushort nId, InsHub_Command.ReplyHandler ev);
-        void GetDongleInfo();
         void CfgPortLogging(PortLoggingCfg pParams, InsHub_Command.ReplyHandler ev);
         void CfgPortFilter(PortFilterCfg pParams, InsHub_Command.ReplyHandler ev);
-        void FlushLogs();
-        void Exit();
         void GetConfig(InsHub_Command.ReplyHandler ev);
-        void GetStatus(ushort nId, InsHub_Command.ReplyHandler ev);
         void GetSerialList(InsHub_Command.ReplyHandler ev);
         void GetFileList(InsHub_Command.ReplyHandler ev);
         void SaveConfig();
@@ -65,7 +44,6 @@ namespace Ixmebex.FeedPages
         void NewPipe(NewPipeCmdParams pParams, InsHub_Command.ReplyHandler ev);
         void ConfigPipe(CfgParamsBase pParams, InsHub_Command.ReplyHandler ev);
         void DeletePipe(ushort nId, InsHub_Command.ReplyHandler ev);
-        void DeletePipes(IEnumerable<ushort> pipes, InsHub_Command.ReplyHandler ev);
     }
 
     /// <summary>
@@ -91,7 +69,6 @@ namespace Ixmebex.FeedPages
     public interface IHubAccess
     {
         IPortConfig FindPortFromName(string sName);
-        IPortConfig FindPortFromId(ushort nId);
         PipeDrawer[] GetPipesFromPort(ushort nPort, bool bInto);
     }
 }

@@ -11,7 +11,6 @@ namespace Iocomp.Classes
         public Color Color { get; set; } = Color.Black;
         public PlotPenStyle Style { get; set; }
         public double Thickness { get; set; } = 1;
-        public int Width { get; set; } = 1;
         public bool Visible { get; set; } = true;
 
         internal Pen CreatePen(Color fallback)
@@ -25,7 +24,6 @@ namespace Iocomp.Classes
     public class PlotBrush
     {
         public Color SolidColor { get; set; } = Color.White;
-        public PlotBrushStyle Style { get; set; }
         public bool Visible { get; set; } = true;
     }
 
@@ -67,7 +65,6 @@ namespace Iocomp.Classes
         public bool Visible { get; set; } = true;
         public double MarginSpacing { get; set; }
         public PlotAutoRotation TextRotation { get; set; }
-        public Font Font { get; set; }
         public PlotTextLayout TextLayout { get; } = new PlotTextLayout();
     }
 
@@ -82,20 +79,15 @@ namespace Iocomp.Classes
         public int TextMargin { get; set; }
     }
 
-    public abstract class TextFormatBase
-    {
-        public abstract string Format(double value);
-    }
-
     /// <summary>How axis values print: as numbers (Precision decimals) or, with DateTimeFormat, as OLE-date times.</summary>
-    public class TextFormatDouble : TextFormatBase
+    public class TextFormatDouble
     {
         public TextFormatDoubleStyle Style { get; set; }
         public string DateTimeFormat { get; set; } = "HH:mm:ss";
         public int Precision { get; set; } = 3;
         public PrecisionStyle PrecisionStyle { get; set; }
 
-        public override string Format(double value)
+        public string Format(double value)
         {
             if (Style == TextFormatDoubleStyle.DateTimeFormat)
             {

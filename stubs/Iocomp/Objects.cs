@@ -12,17 +12,7 @@ using Iocomp.Types;
 
 namespace Iocomp.Classes
 {
-    public class BoundsEventArgs : EventArgs
-    {
-        public BoundsEventArgs(Rectangle oldBounds, Rectangle newBounds)
-        {
-            OldBounds = oldBounds;
-            NewBounds = newBounds;
-        }
-
-        public Rectangle OldBounds { get; }
-        public Rectangle NewBounds { get; }
-    }
+    public class BoundsEventArgs : EventArgs { }
 
     /// <summary>What every plot object has: a name, a title, visibility and the user-interaction switches.</summary>
     public abstract class PlotObject
@@ -118,8 +108,6 @@ namespace Iocomp.Classes
             RemoveAt(index);
         }
 
-        public int IndexOf(T item) => m_Items.IndexOf(item);
-
         public IEnumerator<T> GetEnumerator() => m_Items.GetEnumerator();
 
         IEnumerator IEnumerable.GetEnumerator() => m_Items.GetEnumerator();
@@ -155,8 +143,6 @@ namespace Iocomp.Classes
                 m_Owner = owner;
             }
 
-            public int Count => m_Owner.OfType<TChannel>().Count();
-
             public TChannel this[int index] => m_Owner.OfType<TChannel>().ElementAt(index);
         }
     }
@@ -173,7 +159,6 @@ namespace Iocomp.Classes
 
         public double Min { get { return m_Axis.Min; } set { m_Axis.Min = value; } }
         public double Span { get { return m_Axis.Span; } set { m_Axis.Span = value; } }
-        public double Max => m_Axis.Max;
     }
 
     /// <summary>
@@ -267,9 +252,8 @@ namespace Iocomp.Classes
         {
             if (bounds != m_Bounds)
             {
-                Rectangle old = m_Bounds;
                 m_Bounds = bounds;
-                BoundsChanged?.Invoke(this, new BoundsEventArgs(old, bounds));
+                BoundsChanged?.Invoke(this, new BoundsEventArgs());
             }
         }
 
@@ -486,10 +470,7 @@ namespace Iocomp.Classes
 
     public class PlotLabelBasic : PlotLabelBase { }
 
-    public class PlotLegendBasic : PlotObject
-    {
-        public PlotFill Fill { get; } = new PlotFill { Visible = false };
-    }
+    public class PlotLegendBasic : PlotObject { }
 
     public abstract class PlotDataCursorBase : PlotObject
     {
@@ -527,7 +508,7 @@ namespace Iocomp.Classes
 
         internal abstract void Draw(Graphics g, Plot plot);
 
-        internal void RaiseBoundsChanged(Rectangle oldBounds, Rectangle newBounds) => BoundsChanged?.Invoke(this, new BoundsEventArgs(oldBounds, newBounds));
+        internal void RaiseBoundsChanged() => BoundsChanged?.Invoke(this, new BoundsEventArgs());
         internal void RaiseClick(System.Windows.Forms.MouseEventArgs e) => Click?.Invoke(this, e);
         internal void RaiseMouseMove(System.Windows.Forms.MouseEventArgs e) => MouseMove?.Invoke(this, e);
     }

@@ -23,21 +23,21 @@ namespace Iocomp.Types
         Edit, Copy, Save, Print, PrintPreview, PrinterSetup,
     }
     public enum PlotDataViewAxesControlStyle { None, WidthHeight }
-    public enum PlotPenStyle { Solid, Dash, Dot, DashDot, DashDotDot }
-    public enum PlotBrushStyle { Solid, Hatch, Gradient }
-    public enum PlotMarkerStyle { Circle, Square, Diamond, Cross, Plus, Star, Star5 }
-    public enum PlotTrackingStyle { ShowMinimum, ShowRight, ShowLeft, ScrollSmooth }
-    public enum PlotTrackingAlignFirstStyle { None, RightFixed, LeftFixed }
-    public enum PrecisionStyle { FixedDecimalPoints, SignificantDigits, Precision, Precision2Digits }
-    public enum TextFormatDoubleStyle { Number, Scientific, DateTimeFormat }
+    public enum PlotPenStyle { Solid, Dash }
+    public enum PlotBrushStyle { Solid }
+    public enum PlotMarkerStyle { Circle, Star5 }
+    public enum PlotTrackingStyle { ShowMinimum, ShowRight }
+    public enum PlotTrackingAlignFirstStyle { None, RightFixed }
+    public enum PrecisionStyle { FixedDecimalPoints, SignificantDigits, Precision2Digits }
+    public enum TextFormatDoubleStyle { Number, DateTimeFormat }
     public enum ScaleGeneratorStyle { Auto, Fixed }
-    public enum TextRotation { X000, X090, X180, X270, AzimuthVerticalCenter }
+    public enum TextRotation { X000, AzimuthVerticalCenter }
     public enum PlotDataCursorMultipleStyle { SingleChannel, EveryChannel }
-    public enum BorderStyleControl { None, Raised, Sunken, Flat }
-    public enum AlignmentQuadSide { Top, Bottom, Left, Right }
-    public enum PlotUnitType { Pixel, Percent, Value }
-    public enum PlotAutoRotation { None, RotateLeft, RotateRight }
-    public enum PlotDockStyleAll { Top, Bottom, Left, Right }
+    public enum BorderStyleControl { None }
+    public enum AlignmentQuadSide { Top }
+    public enum PlotUnitType { Pixel, Value }
+    public enum PlotAutoRotation { None, RotateLeft }
+    public enum PlotDockStyleAll { Top }
 
     /// <summary>A point of double coordinates, in axis units.</summary>
     public struct PointDouble

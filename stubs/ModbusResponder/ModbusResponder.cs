@@ -49,19 +49,9 @@ namespace ModbusResponder
             lock (m_lock) m_registers[Key(board, address)] = value;
         }
 
-        public ushort GetRegister(byte board, ushort address)
-        {
-            lock (m_lock) return m_registers[Key(board, address)];
-        }
-
         public void SetCoil(byte board, ushort address, bool value)
         {
             lock (m_lock) m_coils[Key(board, address)] = value;
-        }
-
-        public bool GetCoil(byte board, ushort address)
-        {
-            lock (m_lock) return m_coils[Key(board, address)];
         }
 
         /// <summary>

@@ -91,10 +91,14 @@ namespace AnalyserLink.Tests
             Assert.Equal(new ushort[] { 0x4233, 0x4131 }, values);
 
             Assert.Equal(ComPort.Result.ReadSuccess, m_handler.WriteModusAsciiRegister(m_protocol, Board, 20, 1, new List<ushort> { 0x0102 }));
-            Assert.Equal(0x0102, m_responder.GetRegister(Board, 20));
+            values = new List<ushort>();
+            Assert.Equal(ComPort.Result.ReadSuccess, m_handler.ReadModusAsciiRegister(m_protocol, Board, 20, 2, ref values));
+            Assert.Equal(new ushort[] { 0x0102, 0x4131 }, values);
 
             Assert.Equal(ComPort.Result.ReadSuccess, m_handler.WriteModusAsciiRegister(m_protocol, Board, 20, 2, new List<ushort> { 7, 8 }));
-            Assert.Equal(8, m_responder.GetRegister(Board, 21));
+            values = new List<ushort>();
+            Assert.Equal(ComPort.Result.ReadSuccess, m_handler.ReadModusAsciiRegister(m_protocol, Board, 20, 2, ref values));
+            Assert.Equal(new ushort[] { 7, 8 }, values);
         }
 
         [Fact]
@@ -106,7 +110,9 @@ namespace AnalyserLink.Tests
             Assert.Equal(new byte[] { 0x02 }, bits);
 
             Assert.Equal(ComPort.Result.ReadSuccess, m_handler.WriteModusAsciiCoil(m_protocol, Board, 0, 1, new List<byte> { 0xFF }));
-            Assert.True(m_responder.GetCoil(Board, 0));
+            bits = new List<byte>();
+            Assert.Equal(ComPort.Result.ReadSuccess, m_handler.ReadModusAsciiCoil(m_protocol, Board, 0, 2, ref bits));
+            Assert.Equal(new byte[] { 0x03 }, bits);
         }
 
         [Fact]

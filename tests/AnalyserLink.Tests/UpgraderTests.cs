@@ -101,7 +101,8 @@ namespace AnalyserLink.Tests
             Assert.True(FWUpgradeController.StartUpgrade(main, ref errMsg));
             Assert.True(done.WaitOne(TimeSpan.FromSeconds(60)));
             Assert.Equal(UpgradeStatus.Success, finalStatus);
-            Assert.Equal(UpgradeValue, m_responder.GetRegister(MainPic, UpgradeRegister));
+            // the upgrade request (function 06: register 30 = 0x55AA) reached the board
+            Assert.Contains("1506001E55AAC8", m_responder.Requests);
             Assert.Equal(Array.ConvertAll(HexLines, l => ";" + l.Substring(1)), m_responder.HexLines);
         }
     }

@@ -264,9 +264,10 @@ namespace UIControls.Tests
                     if (browse == null || !browse.Visible) return;
                     Application.Idle -= pick;
                     browse.CurrentFolder = folder;
-                    listed = browse.ListedFiles;
+                    ListBox files = browse.Controls.OfType<ListBox>().Single();
+                    listed = files.Items.Cast<object>().Select(i => i.ToString()).Where(t => !t.StartsWith("[")).ToList();
                     browse.ShapeFileUnits = UnitValue.Feet;
-                    browse.SelectFile("pipeline.dxf");
+                    files.SelectedIndex = files.FindStringExact("pipeline.dxf");
                     browse.Accept();
                 };
                 Application.Idle += pick;

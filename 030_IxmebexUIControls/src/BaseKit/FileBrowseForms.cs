@@ -203,24 +203,6 @@ namespace Ixmebex.UIControls
             }
         }
 
-        /// <summary>Selects the listed file with this name (as a user's click would).</summary>
-        public bool SelectFile(string fileName)
-        {
-            for (int i = 0; i < m_FileList.Items.Count; i++)
-            {
-                BrowseEntry entry = (BrowseEntry)m_FileList.Items[i];
-                if (!entry.IsFolder && string.Equals(entry.Text, fileName, StringComparison.OrdinalIgnoreCase))
-                {
-                    m_FileList.SetSelected(i, true);
-                    return true;
-                }
-            }
-            return false;
-        }
-
-        /// <summary>The names of the files listed.</summary>
-        public List<string> ListedFiles => m_FileList.Items.Cast<BrowseEntry>().Where(b => !b.IsFolder).Select(b => b.Text).ToList();
-
         /// <summary>Returns the selected files with OK; nothing happens when no file is selected.</summary>
         public void Accept()
         {
