@@ -394,7 +394,6 @@ namespace Ixmebex.FeedPages
 
         private event Action SaveConfigEvent;
         public void SubscribeToSaveConfig(Action ev) { SaveConfigEvent += ev; }
-        public void UnsubscribeToSaveConfig(Action ev) { SaveConfigEvent -= ev; }
         public void FireSaveConfig() { SaveConfigEvent?.Invoke(); }
 
         /// <summary>

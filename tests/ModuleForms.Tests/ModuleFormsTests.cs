@@ -221,7 +221,6 @@ namespace ModuleForms.Tests
                 row.Cells[2].Value = "15";
                 Click(logging, "btnApply");
             }
-            config.UnsubscribeToSaveConfig(onSave);
             Assert.True(saved);
             // The hub takes the logging and reports it back with its configuration.
             Assert.True(HubFixture.Wait(() =>
