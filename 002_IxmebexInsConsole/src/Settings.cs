@@ -99,6 +99,7 @@ namespace Ixmebex.InsConsole
 
             //  populate from file
             m_settings.LoadConfig();
+            LodestarPort.m_portConfig = m_settings.m_lsPort;
         }
 
         #endregion Class Interface
@@ -245,9 +246,10 @@ namespace Ixmebex.InsConsole
             System.Xml.XmlDocument xml = new System.Xml.XmlDocument();
 
             string sDescr;
+            bool bLoadFailed = false;
 
-            // Load failures are only logged. CheckInitialisation and SaveXml still run, so a
-            // missing or unparseable file is rewritten from whatever loaded plus defaults.
+            // Load failures are logged. CheckInitialisation still runs; a missing file is
+            // written from defaults, but a file that fails to load is left untouched.
             try
             {
                 if (File.Exists(m_file))
@@ -265,11 +267,15 @@ namespace Ixmebex.InsConsole
             {
                 sDescr = string.Format("Error loading XML file {0}", ex);
                 GenericPage.s_Report.LogMsg(sDescr);
+                bLoadFailed = true;
             }
             CheckInitialisation();
-            // Every load writes the settings back, so the file on disk always matches the
-            // in-memory set, including defaults added by CheckInitialisation.
-            SaveXml(m_file);
+            // A successful or missing-file load writes the settings back, so the file on disk
+            // matches the in-memory set, including defaults added by CheckInitialisation.
+            if (!bLoadFailed)
+            {
+                SaveXml(m_file);
+            }
         }
         /// <summary>
         /// Check all objects initialised.
