@@ -83,8 +83,8 @@ namespace Ixmebex.A5Wrapper
 								m_tuid = t1,
 								m_len = pktLen
 								};
-								// The checksum is read at pktLen - 7 from the frame start.
-								tw.m_checksum = tw.ByteAsHex(m_buffer[byteIndex + pktLen - 7]);
+								// The checksum is read at pktLen - 2 from the frame start.
+								tw.m_checksum = tw.ByteAsHex(m_buffer[byteIndex + pktLen - 2]);
 								// Removes everything before packetEnd, including any bytes skipped
 								// before the frame; the trailing 0x5A stays at index 0 and is
 								// skipped by the next scan.
