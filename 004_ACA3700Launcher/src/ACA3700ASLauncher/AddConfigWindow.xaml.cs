@@ -248,8 +248,7 @@ namespace ACA3700ASLauncher
         {
             tbAnalyzerID.Text = PCSettingsConfig.InstrumentID;
             // If the saved port name is no longer in the list (for example, a device was
-            // unplugged), the selection stays empty. Save would then fail on SelectedItem being
-            // null.
+            // unplugged), the selection stays empty and Save reports the port as missing.
             cbPortNumbers.SelectedItem = PCSettingsConfig.PortName;
             if (String.IsNullOrEmpty(PCSettingsConfig.DilutorPortName))
             {
@@ -296,7 +295,12 @@ namespace ACA3700ASLauncher
             }
             // Both combo boxes are filled from the same port list, so one physical port can be
             // chosen twice. "Offline" and "None" never match each other, so an offline analyzer
-            // with no dilutor still passes. SelectedItem is assumed to be set on both boxes here.
+            // with no dilutor still passes. Both boxes must have a selection before saving.
+            if (cbPortNumbers.SelectedItem == null || cbDilPortNumbers.SelectedItem == null)
+            {
+                errMsg = LocalizedStrings.GetLocalizedString("IDS_PORT");
+                return false;
+            }
             if (cbPortNumbers.SelectedItem.ToString().Equals(cbDilPortNumbers.SelectedItem.ToString()))
             {
                 errMsg = LocalizedStrings.GetLocalizedString("MSG_INSTRUMENT_SAME_PORTS");
