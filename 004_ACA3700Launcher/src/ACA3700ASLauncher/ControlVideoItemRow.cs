@@ -4,7 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using ACA3700WobblerUI;
 
-public partial class ControlVideoItemRow : UIElement
+public partial class ControlVideoItemRow
 {
     /// <summary>
     /// Display name shown in the lists; it is the file name without its ".avi" part and stays null
