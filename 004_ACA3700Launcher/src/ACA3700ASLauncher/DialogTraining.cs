@@ -211,13 +211,12 @@ public partial class DialogTraining : Window
 
     private void elmntPlayVideo_MediaOpened(object sender, RoutedEventArgs e)
     {
-        // NaturalDuration.TimeSpan throws when the duration is unknown; the exception happens
-        // before the HasTimeSpan check below.
-        var timeStamp = elmntPlayVideo.NaturalDuration.TimeSpan;
-        tblckTotalVideoDur.Text = GetTimeStamp(timeStamp.Hours, timeStamp.Minutes, timeStamp.Seconds);
-
+        // NaturalDuration.TimeSpan throws when the duration is unknown, so it is read only after
+        // the HasTimeSpan check below.
         if (elmntPlayVideo.NaturalDuration.HasTimeSpan)
         {
+            var timeStamp = elmntPlayVideo.NaturalDuration.TimeSpan;
+            tblckTotalVideoDur.Text = GetTimeStamp(timeStamp.Hours, timeStamp.Minutes, timeStamp.Seconds);
             // The seek slider works in seconds, so its Value maps straight to Position through
             // TimeSpan.FromSeconds.
             sldrVideo.Maximum = elmntPlayVideo.NaturalDuration.TimeSpan.TotalSeconds;
@@ -470,9 +469,10 @@ public partial class DialogTraining : Window
             elmntPlayVideo.Stop();
         }
         catch { }
-        // Closing the shared static window here means a later instance of this dialog would reuse
-        // a closed window.
-        wndFullVideo.Close();
+        timer.Stop();
+        // Hiding rather than closing keeps the shared static window usable by a later instance of
+        // this dialog.
+        wndFullVideo.Hide();
     }
 
     private void elmntPlayVideo_MediaEnded(object sender, RoutedEventArgs e)
