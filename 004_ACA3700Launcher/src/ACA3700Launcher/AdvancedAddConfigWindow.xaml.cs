@@ -133,20 +133,24 @@ namespace ACA3700Launcher
 
 
         /// <summary>
-        /// Boards are saved in display order. An exception from one board skips the boards after
-        /// it, and its message goes to strErrMsg.
+        /// Boards are saved in display order. A board that fails skips the boards after it, and
+        /// its message goes to strErrMsg.
         /// </summary>
         public bool SaveToDataSource(ref string strErrMsg)
 {
             try
 {
-                boardPrimary.SaveToDataSource(ref strErrMsg);
-                boardAuxiliary1.SaveToDataSource(ref strErrMsg);
-                boardAuxiliary2.SaveToDataSource(ref strErrMsg);
+                if (!boardPrimary.SaveToDataSource(ref strErrMsg) ||
+                    !boardAuxiliary1.SaveToDataSource(ref strErrMsg) ||
+                    !boardAuxiliary2.SaveToDataSource(ref strErrMsg))
+{
+                    return false;
+                }
             }
             catch (Exception ex)
 {
                 strErrMsg = ex.Message;
+                return false;
             }
 
             return true;
@@ -161,7 +165,11 @@ namespace ACA3700Launcher
 
             // The board controls must write their edits into the list before the duplicate check,
             // or the check would see the old addresses.
-            SaveToDataSource(ref strErrMsg);
+            if (!SaveToDataSource(ref strErrMsg))
+{
+                GenUtil.ShowErrorMessage(LocalizedStrings.GetLocalizedString("MSG_FAIL_SAV_DATA") + strErrMsg);
+                return;
+            }
 
             // On duplicate addresses the dialog stays open so the user can correct them.
             if (PCSettingsConfig.IsValidChassisConfigs(m_lstChassisConfig))
