@@ -39,13 +39,14 @@ namespace ACA3700Launcher
 
             // On first run the PC file is seeded from the advanced database file when possible,
             // and otherwise from defaults.
+            GenConfigFile genConfigFile = new GenConfigFile();
             if (!GenConfigFile.GetPCFileExisted())
             {
                 if (GenConfigFile.CreatNewFileFromAdvDbFile())
                 {
-                    GenConfigFile.ReadFileFromAdvDbFile();
+                    genConfigFile.ReadFileFromAdvDbFile();
                     // Writing the file here means later starts take the ReadFromFile branch.
-                    GenConfigFile.SaveToFile(GenConfigFile.GetPCFileFullPath());
+                    genConfigFile.SaveToFile(GenConfigFile.GetPCFileFullPath());
                 }
                 else
                 {
@@ -54,7 +55,7 @@ namespace ACA3700Launcher
             }
             else
             {
-                GenConfigFile.ReadFromFile(GenConfigFile.GetPCFileFullPath());
+                genConfigFile.ReadFromFile(GenConfigFile.GetPCFileFullPath());
             }            
         }
 
