@@ -99,8 +99,8 @@ namespace TALRARIO.Common
                 if (userControlGridPreviewSample.dataGridViewSamples.Columns[i].Name == "Comment")
                 {
                     // This loop runs to RowCount - 1, one more than the preview rows created in
-                    // CreateGridColumnsAndPopulateValues, so on the last pass Rows[j] may lie past
-                    // the preview grid's end.
+                    // CreateGridColumnsAndPopulateValues, so the last pass fills the preview
+                    // grid's own new-row placeholder, which GetSampleListToImport skips.
                     for (int j = 0; j < (inputGrid.RowCount - 1); j++)
                     {
                         // Comment is the only field filled from every input column titled
@@ -123,12 +123,13 @@ namespace TALRARIO.Common
                     {
                         errorMessage = string.Empty;
                         string value = string.Empty;
-                        // A null cell leaves value empty, so ValidateInputValue returns Default
-                        // and the column default is shown. A null Cup cell therefore never
-                        // advances cupCounter.
-                        if (inputGrid.Rows[j + 1].Cells[inputCoumnIndex].Value != null)
+                        // A null cell outside the Cup column leaves value empty, so
+                        // ValidateInputValue returns Default and the column default is shown.
+                        // A null Cup cell is treated as blank and advances cupCounter.
+                        if (inputGrid.Rows[j + 1].Cells[inputCoumnIndex].Value != null
+                            || userControlGridPreviewSample.dataGridViewSamples.Columns[i].HeaderText == "Cup")
                         {
-                            value = inputGrid.Rows[j + 1].Cells[inputCoumnIndex].Value.ToString();
+                            value = Convert.ToString(inputGrid.Rows[j + 1].Cells[inputCoumnIndex].Value);
                             // Cup numbering carries across rows. An explicit number resets the
                             // counter, and each blank that follows gets the previous number plus
                             // one. For example, 105, blank, blank gives 105, 106, 107.
@@ -326,6 +327,22 @@ namespace TALRARIO.Common
             return false;
         }
 
+        private CupTypes ParseCupTypeValue(string value)
+        {
+            if (value == LocalizedStrings.GetLocalizedString("IDS_CUP1"))
+                return CupTypes.Cup1;
+            if (value == LocalizedStrings.GetLocalizedString("IDS_CUP2"))
+                return CupTypes.Cup2;
+            if (value == LocalizedStrings.GetLocalizedString("IDS_CUP3"))
+                return CupTypes.Cup3;
+            if (value == LocalizedStrings.GetLocalizedString("IDS_CUP4"))
+                return CupTypes.Cup4;
+            if (value == LocalizedStrings.GetLocalizedString("IDS_STOCK"))
+                return CupTypes.STOCK;
+
+            return (CupTypes)Enum.Parse(typeof(CupTypes), value, true);
+        }
+
         private string GetMergedCommentSampleField(DataGridView soureGridView, int rowNumber)
         {
             // Row 0 is the header row and has no comment to merge.
@@ -356,8 +373,8 @@ namespace TALRARIO.Common
 
         /// <summary>
         /// Only rows without an error Tag are turned into SequenceRows. Each cell is converted by
-        /// its column name. Any exception from a conversion ends the loop, and the rows gathered so
-        /// far are returned.
+        /// its column name. Any exception from a conversion ends the loop with an error message, and
+        /// the rows gathered so far are returned.
         /// </summary>
         public List<SequenceRow> GetSampleListToImport()
         {
@@ -367,8 +384,9 @@ namespace TALRARIO.Common
             {
                 for (int i = 0; i < userControlGridPreviewSample.dataGridViewSamples.Rows.Count; i++)
                 {
-                    //ignore error rows
-                    if (userControlGridPreviewSample.dataGridViewSamples.Rows[i].Tag != null)
+                    //ignore error rows and the grid's new-row placeholder
+                    if (userControlGridPreviewSample.dataGridViewSamples.Rows[i].Tag != null
+                        || userControlGridPreviewSample.dataGridViewSamples.Rows[i].IsNewRow)
                         continue;
 
                     sequenceRow = new SequenceRow();
@@ -391,9 +409,9 @@ namespace TALRARIO.Common
                                 sequenceRow.SampleType = Enums.ToSampleType(userControlGridPreviewSample.dataGridViewSamples.Rows[i].Cells[j].Value.ToString());
                                 break;
                             case "CupType":
-                                // Parsing is case-insensitive and uses the cell text. A localized
-                                // display name that does not match a CupTypes member name throws.
-                                sequenceRow.CupType = (CupTypes)Enum.Parse(typeof(CupTypes), userControlGridPreviewSample.dataGridViewSamples.Rows[i].Cells[j].Value.ToString(), true);
+                                // Localized display names map to their CupTypes members; other
+                                // text is parsed case-insensitively as a member name.
+                                sequenceRow.CupType = ParseCupTypeValue(userControlGridPreviewSample.dataGridViewSamples.Rows[i].Cells[j].Value.ToString());
                                 break;
                             case "MDil":
                                 if (userControlGridPreviewSample.dataGridViewSamples.Rows[i].Cells[j].Value == null)
@@ -463,6 +481,7 @@ namespace TALRARIO.Common
             catch (Exception ex)
             {
                 DebugLog.Add("Failed parsing LIMS import file error :" + ex.Message);
+                GenUtil.ShowErrorMessage(LocalizedStrings.GetLocalizedString("IDS_ERROR_FIELD"));
             }
             return Samplelist;
         }
