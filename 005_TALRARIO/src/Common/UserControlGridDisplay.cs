@@ -34,7 +34,7 @@ namespace TALRARIO.Common
 
             // Only row 0's drop-down cells are custom-drawn; every other cell keeps default
             // painting.
-            if (e.RowIndex == 0 && (dataGridViewSamples.Columns[e.ColumnIndex] is DataGridViewComboBoxColumn))
+            if (e.RowIndex == 0 && e.ColumnIndex >= 0 && (dataGridViewSamples.Columns[e.ColumnIndex] is DataGridViewComboBoxColumn))
             {
                 Rectangle rect = e.CellBounds;
 
