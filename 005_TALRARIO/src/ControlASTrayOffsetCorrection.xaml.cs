@@ -67,18 +67,18 @@ namespace TALRARIO
 
         private bool SaveToDataSource()
         {
-            // False only when no source is set, which makes the button show the save-failed
-            // message.
+            // False when no source is set or a tray rejects its input, which makes the button
+            // show the save-failed message.
             if (DataSource == null) return false;
 
             string strErrMsg = " ";
-            ucControlPos6090Tray1.SaveToDataSource(ref strErrMsg);
+            if (ucControlPos6090Tray1.SaveToDataSource(ref strErrMsg) == false) return false;
             strErrMsg = " ";
-            ucControlPos6090Tray3.SaveToDataSource(ref strErrMsg);
+            if (ucControlPos6090Tray3.SaveToDataSource(ref strErrMsg) == false) return false;
             strErrMsg = " ";
-            ucControlPos6090Tray2.SaveToDataSource(ref strErrMsg);
+            if (ucControlPos6090Tray2.SaveToDataSource(ref strErrMsg) == false) return false;
             strErrMsg = " ";
-            ucControlPos6090Tray4.SaveToDataSource(ref strErrMsg);
+            if (ucControlPos6090Tray4.SaveToDataSource(ref strErrMsg) == false) return false;
 
             // Runs after all four trays have written their edits into m_dataSource, so the active
             // configuration gets the updated offsets.
