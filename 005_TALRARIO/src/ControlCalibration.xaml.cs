@@ -68,9 +68,16 @@ namespace TALRARIO
 
         public bool SaveToDataSource(ref string errMsg)
         {
-            // Curve fitting saves before quantitation; both are given the same errMsg reference.
-            this.ucCalibCurveFitting.SaveToDataSource(ref errMsg);
-            this.ucCalibQuantitation.SaveToDataSource(ref errMsg);
+            // Curve fitting saves before quantitation, which runs only if curve fitting succeeds;
+            // both are given the same errMsg reference.
+            if (!this.ucCalibCurveFitting.SaveToDataSource(ref errMsg))
+            {
+                return false;
+            }
+            if (!this.ucCalibQuantitation.SaveToDataSource(ref errMsg))
+            {
+                return false;
+            }
             return true;
         }
     }
