@@ -25,7 +25,7 @@ namespace TALRARIO
         /// </summary>
         private RSTMethodChannel m_dataSource = null;
         /// <summary>
-        /// True while ShowData pushes values into the controls, so SelectionChanged and
+        /// True while ShowData or a method list refresh pushes values into the controls, so SelectionChanged and
         /// TriggerDataChanged ignore the events that this causes.
         /// </summary>
         private bool m_updatingDisplay = false;
@@ -228,7 +228,9 @@ namespace TALRARIO
 
             if (!string.IsNullOrEmpty(curMethod))
             {
+                m_updatingDisplay = true;
                 cbMethodlName.Text = curMethod;
+                m_updatingDisplay = false;
             }
         }
 
