@@ -353,6 +353,11 @@ namespace TALRARIO
                 System.Windows.Controls.CheckBox cb = (System.Windows.Controls.CheckBox)Field;
                 objData = cb.IsChecked;
             }
+            else if (FieldInfo.FieldType == MthFieldEnum.RadioButtonField)
+            {
+                System.Windows.Controls.RadioButton rb = (System.Windows.Controls.RadioButton)Field;
+                objData = rb.IsChecked;
+            }
             else if (FieldInfo.FieldType == MthFieldEnum.None||FieldInfo.FieldType == MthFieldEnum.Label) return objData;
 
             // The text is converted to the type of the loaded value. For example, "12" becomes int
