@@ -112,7 +112,7 @@ namespace TALRARIO
 
         /// <summary>
         /// Rows without a matching channel are skipped because they were never given a DataSource;
-        /// errors from the rows are not passed back.
+        /// the first error from a row is passed back.
         /// </summary>
         public bool SaveToDataSource(ref string strErrMsg)
         {
@@ -122,8 +122,11 @@ namespace TALRARIO
             string strErrMsg2 = " ";
             for (int i = 0; i < m_ctrlDetector.Count; i++)
             {
-                if (i < m_dataSource.MethodChannels.Count)
-                    m_ctrlDetector[i].SaveToDataSource(ref strErrMsg2);
+                if (i < m_dataSource.MethodChannels.Count && !m_ctrlDetector[i].SaveToDataSource(ref strErrMsg2))
+                {
+                    strErrMsg = strErrMsg2;
+                    return false;
+                }
             }
             return true;
         }
