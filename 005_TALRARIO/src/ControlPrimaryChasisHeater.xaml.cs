@@ -99,9 +99,17 @@ namespace TALRARIO
                 return false;
 
             string strErrMsg2 = " "; 
-            ctrlHeater1.SaveToDataSource(ref strErrMsg2);
+            if (!ctrlHeater1.SaveToDataSource(ref strErrMsg2))
+            {
+                strErrMsg = strErrMsg2;
+                return false;
+            }
             strErrMsg2 = "";
-            ctrlHeater2.SaveToDataSource(ref strErrMsg2); 
+            if (!ctrlHeater2.SaveToDataSource(ref strErrMsg2))
+            {
+                strErrMsg = strErrMsg2;
+                return false;
+            }
             return true;
         }
         #endregion
