@@ -76,8 +76,8 @@ namespace TALRARIO
             if (this.DataSource == null)
                 return;
 
-            // Clearing m_lstPumps empties the list, but controls added earlier stay in
-            // gridBody.Children, so setting DataSource twice leaves the old rows in the grid.
+            // Initialize removes the rows added earlier from gridBody.Children before
+            // building the new ones.
             Initialize();
         }
 
@@ -86,6 +86,8 @@ namespace TALRARIO
         /// </summary>
         private void Initialize()
         {
+            foreach (ControlPrimaryChasisPump oldPump in m_lstPumps)
+                gridBody.Children.Remove(oldPump);
             m_lstPumps.Clear();
             for (int i = 0; i < m_datSource.MethodChassises.Count; i++)
             {
