@@ -84,13 +84,13 @@ namespace TALRARIO
             if (m_dataValveSettings == null) return false;
 
             string strPropertyName = " ";
-            // Results and messages from the children are dropped, so this returns true whenever a
-            // list is present.
-            ctrlValve1.SaveToDataSource(ref strPropertyName);
+            // Results and messages from the children are passed back; the first failure's message is kept.
+            bool bResult = true;
+            if (!ctrlValve1.SaveToDataSource(ref strPropertyName)) { strErrMsg = strPropertyName; bResult = false; }
             strPropertyName = "";
-            ctrlValve2.SaveToDataSource(ref strPropertyName);
+            if (!ctrlValve2.SaveToDataSource(ref strPropertyName)) { if (bResult) strErrMsg = strPropertyName; bResult = false; }
 
-            return true;
+            return bResult;
         }
     }
 }
