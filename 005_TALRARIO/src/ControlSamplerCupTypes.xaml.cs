@@ -96,8 +96,16 @@ namespace TALRARIO
 
         public bool SaveToDataSource(ref string strErrMsg)
         {
-            if (SaveToDataSource() == false)
+            try
             {
+                if (SaveToDataSource() == false)
+                {
+                    return false;
+                }
+            }
+            catch (FormatException ex)
+            {
+                strErrMsg = ex.Message;
                 return false;
             }
 
@@ -176,10 +184,10 @@ namespace TALRARIO
 
         private void rbCuptype_Checked(object sender, RoutedEventArgs e)
         {
-            // Passes the stored flag rather than the button state, so the value is whatever
-            // IsChecked was last set to.
+            // Passes the current state of the button that raised the event.
+            RadioButton rb = sender as RadioButton;
             if (OnSelectionChange != null)
-                OnSelectionChange(this, m_bIsChecked);
+                OnSelectionChange(this, rb != null ? rb.IsChecked == true : m_bIsChecked);
         }
 
     }
