@@ -792,6 +792,7 @@ namespace TALRARIO.Controller
         System.Threading.Thread threadDataCollector;
         System.Threading.Thread threadDataDispatcher;
         private object signalDataBufferLock;
+        private volatile int m_runGeneration;
 
         public event _OnStateChanged OnStateChanged;
         public event _OnNewSignalData OnNewSignalData;
@@ -860,12 +861,17 @@ namespace TALRARIO.Controller
             {
                 return true;
             }
-            m_signalDataBuffer.Clear();
+            int generation;
+            lock (signalDataBufferLock)
+            {
+                generation = ++m_runGeneration;
+                m_signalDataBuffer.Clear();
+            }
             State = SignalDataCollectorState.Running;
             threadDataCollector = new System.Threading.Thread(this.DataCollectorThread);
             threadDataDispatcher = new System.Threading.Thread(this.DataDispatcherThread);
-            threadDataCollector.Start();
-            threadDataDispatcher.Start();
+            threadDataCollector.Start(generation);
+            threadDataDispatcher.Start(generation);
             return true;
         }
 
@@ -896,7 +902,8 @@ namespace TALRARIO.Controller
             int maxMillisecondsForFullScans = (int)(fullScanTimeInSeconds * 1000);
             List<double> tempSignalDataList = new List<double>();
             DebugLog.Add("Starting thread to read detector signal for channel = " + m_channelIndex);
-            while (State != SignalDataCollectorState.Idle)
+            int generation = (int)param;
+            while (State != SignalDataCollectorState.Idle && generation == m_runGeneration)
             {
                 System.Diagnostics.Stopwatch scanDuration = System.Diagnostics.Stopwatch.StartNew();
                 if (State == SignalDataCollectorState.Paused)
@@ -916,7 +923,8 @@ namespace TALRARIO.Controller
                 // through this lock.
                 lock (signalDataBufferLock)
                 {
-                    m_signalDataBuffer.AddRange(tempSignalDataList);
+                    if (generation == m_runGeneration)
+                        m_signalDataBuffer.AddRange(tempSignalDataList);
                 }
                 scanDuration.Stop();
                 if (maxMillisecondsForFullScans > scanDuration.ElapsedMilliseconds)
@@ -936,7 +944,8 @@ namespace TALRARIO.Controller
         void DataDispatcherThread(object param)
         {
             double signalData = 0.0;
-            while (State != SignalDataCollectorState.Idle)
+            int generation = (int)param;
+            while (State != SignalDataCollectorState.Idle && generation == m_runGeneration)
             {
                 System.Diagnostics.Stopwatch scanDuration = System.Diagnostics.Stopwatch.StartNew();
                 if (State == SignalDataCollectorState.Paused)
@@ -947,7 +956,7 @@ namespace TALRARIO.Controller
                 signalData = 0.0;
                 lock (signalDataBufferLock)
                 {
-                    if (m_signalDataBuffer.Count <= 0)
+                    if (m_signalDataBuffer.Count <= 0 || generation != m_runGeneration)
                     {
                         System.Threading.Thread.Sleep(500);
                         continue;
