@@ -623,7 +623,7 @@ namespace TALRARIO.Controller.Results
             {
                 double average = 0;
                 // for begin and the end
-                if (i < dataPoints || i >= (input.Count - dataPoints))
+                if (i < dataPoints || i >= (input.Count - (smoothingNumber - 1 - dataPoints)))
                 {
                     output.Add(input[i]);
                     continue;
