@@ -422,7 +422,7 @@ namespace TALRARIO.Controller.Results
 
         /// <summary>
         /// Adds "ND" when the concentration is below the MDL and strips it otherwise. A null
-        /// current flag throws in the empty branch and in the strip branch.
+        /// current flag throws in the strip branch.
         /// </summary>
         private string UpdateNonDetectedFlag(double conc, double mdlValue, string currentFlag)
         {
@@ -441,7 +441,7 @@ namespace TALRARIO.Controller.Results
                 }
                 else
                 {
-                    if (!currentFlag.Contains("ND"))
+                    if (currentFlag == null || !currentFlag.Contains("ND"))
                     {
                         currentFlag = "ND";
                         return currentFlag;
@@ -506,8 +506,9 @@ namespace TALRARIO.Controller.Results
                 MDil = Convert.ToDouble(splResult.SequenceRow.ManualDilution);
             }
 
-            // Height mode compares against the calibrant range minimum and area mode against the
-            // maximum, each in the mode's concentration.
+            // GetCalibrantRange fills minRangeHLC with the highest calibrant concentration by
+            // height and maxRangeHLC with the highest by area, so height mode compares against
+            // minRangeHLC and area mode against maxRangeHLC.
             double maxAcceptableValue = minRangeHLC;
             double actualValue = replResult.ConcByHeight;
             double actualResponse = 0;
@@ -805,7 +806,7 @@ namespace TALRARIO.Controller.Results
                         originalConc *= convFactor;
                         string final = m_activeConfig.ConfigData.MethodChannels[channelIndex].MethodCalibration.FinalUnits;
 
-                        if (string.IsNullOrEmpty(repResult.Flag) || !repResult.Flag.Contains(SyviRix.LocalizedStrings.GetLocalizedString("IDS_ORIG_CONC")))
+                        if (string.IsNullOrEmpty(repResult.Flag))
                         {
                             repResult.Flag = SyviRix.LocalizedStrings.GetLocalizedString("IDS_ORIG_CONC") + ": " + originalConc.ToString("F4") + " " + final;
                             break;
@@ -964,9 +965,8 @@ namespace TALRARIO.Controller.Results
             peakInfo.EndTime = repResult.AnalysisEndTime;
             if (peakInfo.MarkingType == Marking.Manual)
             {
-                // Contains is called before the empty check, so repResult.Flag must not be null
-                // when a peak is manually marked.
-                if (!repResult.Flag.Contains("Manually Edited"))
+                // repResult.Flag may be null or empty when a peak is manually marked.
+                if (repResult.Flag == null || !repResult.Flag.Contains("Manually Edited"))
                 {
                     if (!string.IsNullOrEmpty(repResult.Flag))
                     {
@@ -1016,7 +1016,7 @@ namespace TALRARIO.Controller.Results
                 sResult = m_currentSequenceResult.SampleResults.FirstOrDefault(p => p.SampleType == SampleType.RBC
                 && p.SeqRowId < splResult.SeqRowId);
             else if (splResult.SampleType == SampleType.PLTMS || splResult.SampleType == SampleType.PLTMDil)
-                sResult = m_currentSequenceResult.SampleResults.FirstOrDefault(p => p.SampleType == SampleType.RBC
+                sResult = m_currentSequenceResult.SampleResults.FirstOrDefault(p => p.SampleType == SampleType.PLT
                 && p.SeqRowId < splResult.SeqRowId);
 
             return sResult;
