@@ -46,9 +46,14 @@ namespace TALRARIO.Controller.SelfTest
         private static SelfTestStatus m_SelfTestStatus;
 
         /// <summary>
+        /// Guards the Start decision against the worker's final move to Idle.
+        /// </summary>
+        private static readonly object m_statusLock = new object();
+
+        /// <summary>
         /// Each assignment raises OnStatusChanged with a null sender, even when the value is
         /// unchanged, and on whichever thread does the assigning; the self-test thread sets it to
-        /// Idle at its very end.
+        /// Idle at its very end, unless a Start arrived while it was stopping.
         /// </summary>
         public static SelfTestStatus SelfTestStatus
         {
@@ -116,22 +121,25 @@ namespace TALRARIO.Controller.SelfTest
             // Only Idle launches a new worker thread. Any other status, Stopping included, is just
             // set back to Running, which lets a paused test resume and keeps a second thread from
             // starting.
-            if (SelfTestStatus == SelfTestStatus.Idle)
+            lock (m_statusLock)
             {
-                AddLogMessage("Self Test Start requested.");
-                // Resetting to None makes the first dispatch of the continuous cycle run Pass1
-                // before Pass2.
-                CurrentPass = SelfTestPass.None;
-                SelfTestStatus = SelfTestStatus.Running;
-                threadSelfTestDialogDispatcher = new Thread(new ParameterizedThreadStart(DataDispatcherSelfTestThread));
-                threadSelfTestDialogDispatcher.Start();
-                return result;
-            }
-            else
-            {
-                // Otherwise resume it by changing its status
-                SelfTestStatus = SelfTestStatus.Running;
-                return result;
+                if (SelfTestStatus == SelfTestStatus.Idle)
+                {
+                    AddLogMessage("Self Test Start requested.");
+                    // Resetting to None makes the first dispatch of the continuous cycle run Pass1
+                    // before Pass2.
+                    CurrentPass = SelfTestPass.None;
+                    SelfTestStatus = SelfTestStatus.Running;
+                    threadSelfTestDialogDispatcher = new Thread(new ParameterizedThreadStart(DataDispatcherSelfTestThread));
+                    threadSelfTestDialogDispatcher.Start();
+                    return result;
+                }
+                else
+                {
+                    // Otherwise resume it by changing its status
+                    SelfTestStatus = SelfTestStatus.Running;
+                    return result;
+                }
             }
         }
 
@@ -274,7 +282,21 @@ namespace TALRARIO.Controller.SelfTest
             Wait(1);
 
             OnEndTestItem(SanityCheckSection.AlwaysOn, SanityCheckItems.Detectors, res, SyviRix.LocalizedStrings.GetLocalizedString("IDS_SELFTEST_STOPPED"));
-            SelfTestStatus = SelfTestStatus.Idle;
+            bool restart;
+            lock (m_statusLock)
+            {
+                restart = m_SelfTestStatus == SelfTestStatus.Running;
+                if (!restart)
+                    m_SelfTestStatus = SelfTestStatus.Idle;
+                else
+                {
+                    CurrentPass = SelfTestPass.None;
+                    threadSelfTestDialogDispatcher = new Thread(new ParameterizedThreadStart(DataDispatcherSelfTestThread));
+                    threadSelfTestDialogDispatcher.Start();
+                }
+            }
+            if (!restart && OnStatusChanged != null)
+                OnStatusChanged(null, SelfTestStatus.Idle);
             AddLogMessage("Thread performing Self Test, has stopped.");
         }
 
