@@ -271,6 +271,8 @@ namespace TALRARIO.Controller
             OnlineResultsHandler.Instance.Initialize();
             OnlineResultsHandler.Instance.TotalCycleTime = OnlineActiveConfig.Instance.TotalCycleTime;
 
+            lock (m_signalDataLock)
+            {
             if (m_signalData != null)
             {
                 m_signalData.Clear();
@@ -295,6 +297,7 @@ namespace TALRARIO.Controller
                     m_xValuesForCalculation[index].Clear();
                     m_yValuesForCalculation[index].Clear();
                 }
+            }
             }
 
             // Setting the state raises OnStateChanged, so listeners see Active only after all
@@ -399,9 +402,9 @@ namespace TALRARIO.Controller
                 {
                     ChannelSignalData channelData = m_signalData.SignalDataList[channelNo];
 
-                    // The channel is cleared before it is re-sent, so listeners receive whatever
-                    // the channel holds after Clear.
-                    channelData.Clear();
+                    // The baseline offset is calculated before the channel is re-sent, so listeners
+                    // receive the values adjusted by it.
+                    CalculateBaselineOffset(baseLineTime, ref channelData);
                     OnlineActiveResult.Instance.ClearSignalData(channelNo);
 
                     if (OnDataModified != null)
@@ -558,6 +561,8 @@ namespace TALRARIO.Controller
             // This value is not used. The later checks query the handler again.
             int reps = OnlineResultsHandler.Instance.GetStartedRepCount(channelIndex);
 
+            lock (m_signalDataLock)
+            {
             if (OnlineResultsHandler.Instance.CalculatePeaks(channelIndex,
                 m_xValuesForCalculation[channelIndex],
                 m_yValuesForCalculation[channelIndex],
@@ -634,6 +639,7 @@ namespace TALRARIO.Controller
                         }
                     }
                 }
+            }
             }
         }
 
