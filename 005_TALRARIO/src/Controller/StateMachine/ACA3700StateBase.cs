@@ -132,8 +132,9 @@ namespace TALRARIO.Controller.StateMachine
 
             //We have no method to discover which chassis is the FIA. All chassises have Valves. 
             bool bSet = false;
-            // Chassis indices 0 to 5 are assumed to exist in MethodChannels. The result reflects
-            // only the last enabled valve, so an earlier failure is hidden. If no valve is
+            bool bAllSet = true;
+            // Chassis indices 0 to 5 are assumed to exist in MethodChannels. The result is true
+            // only if every enabled valve was set. If no valve is
             // enabled, the result is false.
             for (int i = 0; i < 6; i++) //to handle all chassis
             {
@@ -142,10 +143,11 @@ namespace TALRARIO.Controller.StateMachine
                 if (emFlowPathSettingAtChannel.IsValveEnabled)
                 {
                     bSet = HardwareController.SetValveState(i, bValeState);
+                    bAllSet &= bSet;
                 }
             }
 
-            return bSet;
+            return bSet && bAllSet;
         }
 
         /// <summary>
