@@ -189,6 +189,7 @@ namespace TALRARIO.Controller.StateMachine
                 case SMStatus.Paused:
                 case SMStatus.Pausing:
                 case SMStatus.Idle:
+                case SMStatus.Ready:
                 case SMStatus.Terminating:
                     return true;
                 default:
