@@ -350,9 +350,12 @@ namespace TALRARIO.Controller.StateMachine
             }
 
             MethodPrimary samplerSettings = OnlineActiveConfig.ConfigData.SamplerSettings;
-            // Always uses the three-position standard layout for lookup, whatever
-            // StandardPosition3360 is set to.
-            TrayStandardPosition standardTrayPosition = TrayStandardPosition.ThreePosition;
+            // An ACA3360 set to the four-position standard tray takes standard vials up to 12 in
+            // CanRunSequence, so its vials are looked up in the 12-position standard rack; the tray
+            // lookup knows only position12 as that rack.
+            TrayStandardPosition standardTrayPosition = (samplerSettings.SamplerType == SamplerTypes.ACA3360
+                && samplerSettings.StandardPosition3360 == TrayStandardPosition.FourPosition)
+                ? TrayStandardPosition.position12 : TrayStandardPosition.ThreePosition;
 
             result = ACA3700AutoSampler.InstancePrimary.TrayDefinitions.GetPosition(samplerSettings.SamplerType,
                 samplerSettings.TraySamplerOption, standardTrayPosition, vialpos);
