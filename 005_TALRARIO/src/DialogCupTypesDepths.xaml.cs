@@ -201,7 +201,7 @@ namespace TALRARIO
             this.ctrlCupType4.SaveToDataSource(ref strErrMsgg);
 
             // Runs after the controls have saved, so the copied entries hold their edits.
-            for (int i = 0; i < m_arrCupTypesnDepthsConfig.Length; i++)
+            for (int i = 0; i < m_arrCupTypesnDepthsConfig.Length && i < m_dataSource1.Length; i++)
             {
                 this.m_dataSource1[i] = this.m_arrCupTypesnDepthsConfig[i];
             }
