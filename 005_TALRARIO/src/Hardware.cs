@@ -328,9 +328,12 @@ namespace TALRARIO
         {
             List<bool> lstValues = new List<bool>();
             ComPort.Result result = ComPort.Result.ReadSuccess;
-            // ReadCoils reads from the current default board, not boardAddress, which is used only
-            // for the register cache lookup.
+            // ReadCoils reads from the current default board, so it is pointed at boardAddress for
+            // this read and then restored.
+            byte bPrevBoardAddress = m_bBoardAddress;
+            m_bBoardAddress = boardAddress;
             bool bSuccess = ReadCoils(eCoil, nCount, ref lstValues, ref result);
+            m_bBoardAddress = bPrevBoardAddress;
 
             Result = result;
 
