@@ -11,6 +11,7 @@ namespace TALRARIO
     {
         private static bool m_keepRunning;
         private static List<HardwareCommand> m_pendingCommands;
+        private static readonly object m_lock = new object();
         private static Thread m_dispatcherThread;
 
         /// <summary>
@@ -24,7 +25,7 @@ namespace TALRARIO
 
         public static bool Initialize()
         {
-            // The list is shared by the caller threads and the dispatcher thread without a lock.
+            // The list is shared by the caller threads and the dispatcher thread under m_lock.
             m_pendingCommands = new List<HardwareCommand>();
             m_dispatcherThread = new Thread(new ThreadStart(DispatcherThread));
             m_dispatcherThread.Priority = ThreadPriority.Highest;
@@ -41,7 +42,7 @@ namespace TALRARIO
             // Stops the loop after its current pass and drops any writes still queued; they are
             // never sent.
             m_keepRunning = false;
-            m_pendingCommands.Clear();
+            lock (m_lock) m_pendingCommands.Clear();
             return true;
         }
 
@@ -51,7 +52,7 @@ namespace TALRARIO
             // Each call queues its own command object, so later calls cannot change a write that
             // is already queued.
             HardwareCommand hwCommand = new HardwareCommand(eRegister, uValue); //need to create new object only in this case.
-            m_pendingCommands.Add(hwCommand);
+            lock (m_lock) m_pendingCommands.Add(hwCommand);
             return true;
         }
 
@@ -66,7 +67,7 @@ namespace TALRARIO
                 // The HardwareCommand constructor empties the caller's list while copying it, so
                 // values is empty after this call.
                 HardwareCommand hwCommand = new HardwareCommand(eRegister, values);
-                m_pendingCommands.Add(hwCommand);
+                lock (m_lock) m_pendingCommands.Add(hwCommand);
             }
             else
             {
@@ -74,7 +75,7 @@ namespace TALRARIO
                 foreach (var value in values)
                 {
                     hwCommand = new HardwareCommand(eRegister, value); // need to create new instance of holder in loop as call is impending.
-                    m_pendingCommands.Add(hwCommand); 
+                    lock (m_lock) m_pendingCommands.Add(hwCommand); 
                     // Advances to the next register for the next value. This loop only runs for
                     // zero or one value, so the increment has no effect here.
                     eRegister++;
@@ -87,7 +88,7 @@ namespace TALRARIO
                                        int nBitPos, bool bValue)
         {
             HardwareCommand hwCommand = new HardwareCommand(eRegister, nBitPos, bValue); //need to create new object only in this case.
-            m_pendingCommands.Add(hwCommand);
+            lock (m_lock) m_pendingCommands.Add(hwCommand);
             return true;
         }
 
@@ -98,7 +99,7 @@ namespace TALRARIO
         public static bool SendCommand(byte boardAddress, HardwareRegister.RegisterEnum eRegister, int nBitPos, bool bValue)
         {
             HardwareCommand hwCommand = new HardwareCommand(boardAddress, eRegister, nBitPos, bValue); //need to create new object only in this case.
-            m_pendingCommands.Add(hwCommand);
+            lock (m_lock) m_pendingCommands.Add(hwCommand);
             return true;
         }
 
@@ -113,11 +114,17 @@ namespace TALRARIO
                     if (m_pendingCommands.Count > 0)
                     {
                         //read the command
-                        HardwareCommand hwCommand = (HardwareCommand)m_pendingCommands[0];
+                        HardwareCommand hwCommand;
+                        lock (m_lock)
+                        {
+                            if (m_pendingCommands.Count == 0)
+                                continue;
+                            hwCommand = (HardwareCommand)m_pendingCommands[0];
+                            // Head of the queue is removed before the write, so a write that fails is
+                            // not retried by this loop.
+                            m_pendingCommands.RemoveAt(0);
+                        }
                         HardwareRegister.RegisterEnum eRegister = hwCommand.Register;
-                        // Head of the queue is removed before the write, so a write that fails is
-                        // not retried by this loop.
-                        m_pendingCommands.RemoveAt(0);
                         switch (hwCommand.CommandType)
                         {
                             case HardwareCommand.HardwareCommandType.WriteCoil:
