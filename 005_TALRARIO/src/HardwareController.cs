@@ -165,9 +165,8 @@ namespace TALRARIO
                         EnableDisableHeater(((ACA3700MethodData)OnlineActiveConfig.ConfigData.MethodChannels[i]).ChannelIndex, heaterSettings.IsHeaterEnable);
                         if (heaterSettings.IsHeaterEnable == true)
                         {
-                            // The set point is indexed by loop position i, but enabling uses
-                            // ChannelIndex, so the two only match when ChannelIndex equals i.
-                            SetHeaterTemperature(i, heaterSettings.HeaterSetPoint);
+                            // The set point uses the same ChannelIndex as the heater enable.
+                            SetHeaterTemperature(((ACA3700MethodData)OnlineActiveConfig.ConfigData.MethodChannels[i]).ChannelIndex, heaterSettings.HeaterSetPoint);
                         }
 
                         //Calculate chassis address and set the status accordingly
