@@ -196,8 +196,12 @@ namespace TALRARIO.Model
 			        {
 				        for (int i = 0; i < m_instances.Length; i++)
 				        {
-					        m_instances[i].Dispose();
+					        ACA3700Pump pump = m_instances[i];
 					        m_instances[i] = null;
+					        if (pump != null && pump != this)
+					        {
+						        pump.Dispose();
+					        }
 				        }
 			        }
 			        #endregion
