@@ -92,11 +92,16 @@ namespace TALRARIO.Model.Calibration
 		//Copy methods
 		public void CopyFrom(Calibration src)
 		{
-			// Only header fields are copied; CalibAnas stays empty in the new object.
+			// Header fields are copied and each channel analysis is copied into a new list.
 			NumChannels = src.NumChannels;
 			MethodName = src.MethodName;
 			AnalysisStartTime = new DateTime(src.AnalysisStartTime.Ticks);
 			AnalysisEndTime = new DateTime(src.AnalysisEndTime.Ticks);
+
+			List<CalibAna> lstCalibAna = new List<CalibAna>();
+			foreach (CalibAna calibAna in src.CalibAnas)
+				lstCalibAna.Add(calibAna != null ? new CalibAna(calibAna) : null);
+			CalibAnas = lstCalibAna;
 		}
 
 		//---------------------------------------------------------------------------
