@@ -272,14 +272,13 @@ namespace TALRARIO.Model
             // zero, and the sample is a standard, all at once.
             if ((DilutionFactor != 0) || (StockCupLocation != 0) || (!DilutionHelper.IsStdSampleType(ParentSequenceRow.SampleType)))
             {
-                if (DilutionFactor < m_dilutorConfig.DilFactorMin)
+                if (DilutionFactor < m_dilutorConfig.DilFactorMin || DilutionFactor > m_dilutorConfig.DilFactorMax)
                 {
                     m_validationErrors.Add(LocalizedStrings.GetLocalizedString("IDS_DIL_HLPR_DIL_FACTOR_OUT_OF_RANGE") + " " + m_dilutorConfig.DilFactorMin.ToString("F1") + " - " + m_dilutorConfig.DilFactorMax.ToString("F1"));
                     m_bValidSequence = false;
                 }
             }
 
-            m_bValidSequence = true;
             IsDilutionPossible();
 
             UpdateSequenceAccuracy();
