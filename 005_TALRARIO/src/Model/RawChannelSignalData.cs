@@ -81,10 +81,9 @@ namespace TALRARIO.Model
             // Source must not be null; its fields are read directly.
             m_channelIndex = src.m_channelIndex;
 
-            // Baseline values are reset to zero instead of copied, so a copy starts with no offset
-            // even when the source has one.
-            m_baseLineOffset = 0.0;
-            m_tempBaselineValue = 0.0;
+            // Baseline values are copied, so a copy keeps the source's offset.
+            m_baseLineOffset = src.m_baseLineOffset;
+            m_tempBaselineValue = src.m_tempBaselineValue;
 
             m_yValues.Clear();
             m_peakInfos.Clear();
