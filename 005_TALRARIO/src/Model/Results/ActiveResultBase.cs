@@ -134,7 +134,7 @@ namespace TALRARIO.Model.Results
 						calCom.ListOfPoint.Add(point);
 					}
 				}
-				calCom.NumPts = calCom.ListOfPoints.Count;
+				calCom.NumPts = calCom.ListOfPoint.Count;
 			}
 		}
 
