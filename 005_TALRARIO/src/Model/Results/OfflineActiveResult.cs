@@ -50,8 +50,10 @@ namespace TALRARIO.Model.Results
                 {
                     if (m_instance != null)
                     {
-                        m_instance.Dispose();
+                        OfflineActiveResult instance = m_instance;
                         m_instance = null;
+                        if (instance != this)
+                            instance.Dispose();
                     }
                 }
             }
