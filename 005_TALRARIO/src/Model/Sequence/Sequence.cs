@@ -299,6 +299,7 @@ namespace TALRARIO.Model.Sequence
             catch (Exception ex)
             {
                 errMsg = ex.Message;
+                ret = false;
             }
 
             if (ret == true && sequence != null)
@@ -907,7 +908,7 @@ namespace TALRARIO.Model.Sequence
                     + sequenceTobeCopied[i].SampleName.ToString() + "," + sequenceTobeCopied[i].ManualDilution.ToString() + ","
                     + sequenceTobeCopied[i].LimsId.ToString() + "," + sequenceTobeCopied[i].BatchId.ToString() + ","
                     + sequenceTobeCopied[i].User1.ToString() + "," + sequenceTobeCopied[i].User2.ToString() + ","
-                    + sequenceTobeCopied[i].User3.ToString() + "," + sequenceTobeCopied[i].Wt.ToString() + ","
+                    + sequenceTobeCopied[i].User3.ToString() + "," + sequenceTobeCopied[i].Wt.ToString(CultureInfo.InvariantCulture) + ","
                     + "\r\n";
             }
             Clipboard.SetText(rowToBeCopied);
@@ -1448,11 +1449,12 @@ namespace TALRARIO.Model.Sequence
 
                     if (!string.IsNullOrEmpty(fieldData))
                     {
-                        // The type is upper-cased before the IsDefined check, so it only matches
-                        // enum names written in capitals. A blank value becomes Sample.
-                        if (Enum.IsDefined(typeof(RSTReader.SampleType), fieldData.ToUpper().Trim()))
+                        // The type is matched to an enum name ignoring case, and the enum's own
+                        // spelling is returned. A blank value becomes Sample.
+                        string typeName = Enum.GetNames(typeof(RSTReader.SampleType)).FirstOrDefault(n => string.Equals(n, fieldData.Trim(), StringComparison.OrdinalIgnoreCase));
+                        if (typeName != null)
                         {
-                            return fieldData.ToUpper().Trim();
+                            return typeName;
                         }
                         else
                         {
