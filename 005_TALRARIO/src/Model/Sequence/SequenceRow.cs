@@ -431,8 +431,7 @@ namespace TALRARIO.Model.Sequence
     public bool IsValid()
     {
       // Only the free-text fields are checked. DilFactor, ManualDilution and LimsId are not
-      // checked. Every field listed must be non-null, because the check calls Contains on each
-      // one.
+      // checked. A null field, as left by rows loaded from older files, passes the check.
       return IsValidText(SampleId, SampleName, BatchId, User1, User2, User3, Comments);
     }
 
@@ -454,7 +453,7 @@ namespace TALRARIO.Model.Sequence
     {
       // A text is rejected if it holds a backquote or an equals sign anywhere. An empty string
       // passes.
-      if (text.Contains('`') || text.Contains('='))
+      if (text != null && (text.Contains('`') || text.Contains('=')))
         return false;
 
       return true;
