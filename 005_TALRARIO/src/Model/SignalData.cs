@@ -317,7 +317,7 @@ namespace TALRARIO.Model
 
             // The samples ahead of the centre have not arrived yet. The cursor is not advanced, so
             // a later call retries the same position once more data is added.
-            if (movingAverageCurrentIndex + 1 + frontLength >= m_yValues.Count)
+            if (movingAverageCurrentIndex + windowSize - frontLength >= m_yValues.Count)
                 return false;
 
             int startIndex = movingAverageCurrentIndex + 1;
