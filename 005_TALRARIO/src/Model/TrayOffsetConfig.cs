@@ -160,7 +160,7 @@ namespace TALRARIO.Model
                 base.CopyFrom(copyFrom);
                 if (copyFrom != null)
                 {
-                    Offset = copyFrom.Offset;
+                    Offset = copyFrom.Offset == null ? null : (Point[])copyFrom.Offset.Clone();
                 }
             }
 
