@@ -95,13 +95,12 @@ namespace TALRARIO
         #region Methods
         public static bool SetExportConfig(ExportResultsConfig exportConfig)
         {
-            // The passed exportConfig is not used; the settings come from the file and are saved
-            // back.
+            // The passed exportConfig is copied into the active settings and saved to the file.
             ExportResultsConfig oldconfig = null;
             GetExportConfig(ref oldconfig);
 
 
-            m_exportConfig.CopyFrom(oldconfig);
+            m_exportConfig.CopyFrom(exportConfig);
 
             return (SaveExportConfigToFile());
         }
@@ -165,7 +164,7 @@ namespace TALRARIO
             GetPrintConfig(ref oldconfig);
 
 
-            m_printResultConfig.CopyFrom(oldconfig);
+            m_printResultConfig.CopyFrom(printConfig);
 
             return (SavePrintConfigToFile());
         }
