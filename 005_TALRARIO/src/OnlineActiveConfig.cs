@@ -284,10 +284,10 @@ namespace TALRARIO
         public static bool SetDetectorGain(DetectorGainConfig detectorGainConfig)
         {
             DetectorGainConfig curDetectorGain = null;
-            // Here the freshly loaded file values, not the argument, are copied into the shared
+            // The loaded copy is discarded; only the argument's values are copied into the shared
             // gains before saving.
             GetDetectorGainData(ref curDetectorGain);
-            DetectorGainsConfig.CopyFrom(curDetectorGain);
+            DetectorGainsConfig.CopyFrom(detectorGainConfig);
             return SaveDetectorGainToFile();
         }
 
