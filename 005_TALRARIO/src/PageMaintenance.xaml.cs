@@ -240,11 +240,12 @@ namespace TALRARIO
             {
                 grdMain.Children.Remove(m_currentMaintScreen);
             }
-            // User mode leaves m_currentMaintScreen unchanged, so the control just removed is
-            // added again and the service view stays on screen.
+            // User mode clears m_currentMaintScreen, so the service control just removed is not
+            // added again.
             switch (m_DisplayMode)
             {
                 case MaintDisplayMode.User:
+                    m_currentMaintScreen = null;
                     break;
 
                 case MaintDisplayMode.OIService:
