@@ -247,8 +247,9 @@ namespace TALRARIO
                     }
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                DebugLog.Add("Exception occurred at Status Poller power-up: " + ex.Message);
             }
 
             KeepStatusPollerRunning = false;
