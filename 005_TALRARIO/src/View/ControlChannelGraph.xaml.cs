@@ -284,7 +284,7 @@ namespace TALRARIO.View
                 // accepted.
                 if (OnAddManualRB(this, ChannelIndex, x))
                 {
-                    RecalculatePeaks(false);
+                    Dispatcher.Invoke(new Action(() => RecalculatePeaks(false)));
                 }
                 FinalizeOperation();
             }
@@ -776,6 +776,10 @@ namespace TALRARIO.View
                         // Rows are looked up by sequence row id and replicate number. This loop
                         // only fills rows that already exist and does not create new ones.
                         GridRowData rowData = GetRowData(sampResult.SeqRowId, repResult.RepNo);
+                        if (rowData == null)
+                        {
+                            continue;
+                        }
                         rowData.ConversionFactor = ConversionFactor;
                         // The per-sample channel result, which feeds the averages and RSD, goes
                         // only on the row of the last replicate.
