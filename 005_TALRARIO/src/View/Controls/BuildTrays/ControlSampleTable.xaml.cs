@@ -33,6 +33,9 @@ namespace TALRARIO.View.Controls.BuildTrays
         private _CanChangeSequenceRow CanChangeSequenceRow;
 
         static List<DropListOption> m_lstVialsOptions = new List<DropListOption>();
+
+        // ManualDilution of the edited row as it was when the cell edit began
+        private string m_mdilBeforeEdit = string.Empty;
         #endregion
 
         #region | Fields |
@@ -260,7 +263,12 @@ namespace TALRARIO.View.Controls.BuildTrays
                     {
                         // The row just turned into a standard, so rows already pointing at its cup
                         // now get a real ratio, computed with newValue as the source type.
-                        changeRow.ManualDilution = GetAutoCalcDilutionFactor(changeRow, methodRef, newValue.ToString());
+                        double rowTarget = ((ACA3700MethodData)methodRef).MethodQualityControl.QCRows.
+                            FirstOrDefault(q => q.SampleType == changeRow.SampleType)?.TargetConcentration ?? 0;
+                        double newTarget = ((ACA3700MethodData)methodRef).MethodQualityControl.QCRows.
+                            FirstOrDefault(q => q.SampleType.ToString().Equals(newValue.ToString()))?.TargetConcentration ?? 0;
+                        changeRow.ManualDilution = (rowTarget > 0 && newTarget / rowTarget > 0) ?
+                            (newTarget / rowTarget).ToString("F1") : "0.0";
                     }
                 }
 
@@ -327,6 +335,14 @@ namespace TALRARIO.View.Controls.BuildTrays
             dgvGrid.CanChangeCellValue += dgvGrid_CanChangeCellValue;
             dgvGrid.OnColumnWidthChanged += dgvGrid_OnColumnWidthChanged;
             dgvGrid.CellEditEnding += new EventHandler<DataGridCellEditEndingEventArgs>(dgvGrid_CellEditEnding);
+            dgvGrid.BeginningEdit += dgvGrid_BeginningEdit;
+        }
+
+        private void dgvGrid_BeginningEdit(object sender, DataGridBeginningEditEventArgs e)
+        {
+            int index = e.Row.GetIndex();
+            if (Sequence != null && index >= 0 && index < Sequence.Rows.Count)
+                m_mdilBeforeEdit = Sequence.Rows[index].ManualDilution;
         }
 
         /// <summary>
@@ -462,7 +478,8 @@ namespace TALRARIO.View.Controls.BuildTrays
                         e.Cancel = true;
                         // Clearing MDIL while ADIL is set is undone: the stored value is written
                         // back instead of being lost.
-                        textbox.Text = editedRow.ManualDilution;
+                        editedRow.ManualDilution = m_mdilBeforeEdit;
+                        textbox.Text = m_mdilBeforeEdit;
                         textbox.Focus();
                     }
                 }
