@@ -373,6 +373,11 @@ namespace TALRARIO.View.Controls.BuildTrays
 
         public Boolean PasteSample(ref String errMsg)
         {
+            if (m_sequence == null)
+            {
+                errMsg = LocalizedStrings.GetLocalizedString("MSG_NO_SMPL_TBL_LOADED");
+                return false;
+            }
             List<Int32> selectedRow = null;
             controlSampleTable.GetSelectedRows(ref selectedRow);
 
@@ -740,7 +745,7 @@ namespace TALRARIO.View.Controls.BuildTrays
                 }
 
                 // CupType shouldnt have Quench Type as Enabled
-                if (sqnRow.CupType == CupTypes.Quench && Enumerable.Range(900, 912).Contains(sqnRow.VialPosition) == false && sqnRow.CupType == CupTypes.Quench && sqnRow.VialPosition != 0)
+                if (sqnRow.CupType == CupTypes.Quench && Enumerable.Range(900, 13).Contains(sqnRow.VialPosition) == false && sqnRow.CupType == CupTypes.Quench && sqnRow.VialPosition != 0)
                 {
                     errMsg = string.Format(LocalizedStrings.GetLocalizedString("MSG_SMPL_TAB_INVALID_CUP_TYPE"), sqnRow.RowId);
                     return false;
