@@ -130,6 +130,7 @@ namespace TALRARIO.View.Controls.BuildTrays
             }
 
             dgvGrid.ItemsSource = m_tableData.DataSet;
+            dgvGrid.Items.Refresh();
             dgvGrid.DataContext = m_tableData;
         }
 
