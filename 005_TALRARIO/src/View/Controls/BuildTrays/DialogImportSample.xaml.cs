@@ -536,7 +536,7 @@ namespace TALRARIO.View.Controls.BuildTrays
                 this.userControlGridDisplay.dataGridViewSamples.AllowUserToResizeRows = false;
 
                 // Adds a new row to the count of lines in the file
-                for (int i = 0; i < fileContentLines.Length; i++)
+                for (int i = 0; i < fileContentLines.Length + 1; i++)
                 {
                     DataGridViewRow row = new DataGridViewRow();
                     row.CreateCells(this.userControlGridDisplay.dataGridViewSamples);
@@ -574,23 +574,23 @@ namespace TALRARIO.View.Controls.BuildTrays
                 {
                     line = lineContent;
 
-                    // Every occurrence of the qualifier character is removed from the whole line
-                    // before splitting. A delimiter inside quotes therefore still splits the
-                    // field. Index 2, none, leaves the line unchanged.
+                    // The qualifier characters are dropped while splitting, and a delimiter
+                    // between them stays part of the field. Index 2, none, splits the line as it is.
+                    char qualifier = '\0';
                     switch (this.comboBoxTextQualifier.SelectedIndex)
                     {
                         case 0:
-                            line = lineContent.Replace("\"", string.Empty);
+                            qualifier = '"';
                             break;
                         case 1:
-                            line = lineContent.Replace("'", string.Empty);
+                            qualifier = '\'';
                             break;
                         default:
                             break;
                     }
 
                     // Splits the line and puts each column field in each respective column
-                    string[] splitValue = line.Split(this.charDelimeters, this.stringSplitOptions);
+                    string[] splitValue = this.SplitWithQualifier(line, qualifier);
 
                     // Empty lines do not advance lineCounter. Their rows stay blank at the end of
                     // the grid instead of leaving gaps between data rows.
@@ -634,6 +634,43 @@ namespace TALRARIO.View.Controls.BuildTrays
             }
 
             return maxCount;
+        }
+
+        private string[] SplitWithQualifier(string text, char qualifier)
+        {
+            if (qualifier == '\0')
+            {
+                return text.Split(this.charDelimeters, this.stringSplitOptions);
+            }
+
+            List<string> fields = new List<string>();
+            StringBuilder field = new StringBuilder();
+            bool inQualifier = false;
+            foreach (char c in text)
+            {
+                bool isDelimiter = this.charDelimeters.Length == 0 ? char.IsWhiteSpace(c) : Array.IndexOf(this.charDelimeters, c) >= 0;
+                if (c == qualifier)
+                {
+                    inQualifier = !inQualifier;
+                }
+                else if (!inQualifier && isDelimiter)
+                {
+                    fields.Add(field.ToString());
+                    field.Clear();
+                }
+                else
+                {
+                    field.Append(c);
+                }
+            }
+
+            fields.Add(field.ToString());
+            if (this.stringSplitOptions == StringSplitOptions.RemoveEmptyEntries)
+            {
+                fields.RemoveAll(x => x.Length == 0);
+            }
+
+            return fields.ToArray();
         }
 
         private void UpdateDelimiterSet()
@@ -745,9 +782,15 @@ namespace TALRARIO.View.Controls.BuildTrays
                     {
                         // The first column marked as sample name decides the result. Every data
                         // row below the mark row must have a non-empty value in that column, or
-                        // both preview and import are refused.
+                        // both preview and import are refused. The grid's new-row line after the
+                        // file's rows is not a data row.
                         for (int j = 1; j < this.userControlGridDisplay.dataGridViewSamples.RowCount; j++)
                         {
+                            if (this.userControlGridDisplay.dataGridViewSamples.Rows[j].IsNewRow)
+                            {
+                                continue;
+                            }
+
                             if(this.userControlGridDisplay.dataGridViewSamples.Rows[j].Cells[i].Value == null || 
                                 string.IsNullOrEmpty(this.userControlGridDisplay.dataGridViewSamples.Rows[j].Cells[i].Value.ToString()))
                             {
