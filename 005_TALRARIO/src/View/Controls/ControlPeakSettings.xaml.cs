@@ -51,10 +51,10 @@ namespace TALRARIO.View.Controls
         };
 
         /// <summary>
-        /// Static, so the most recently constructed control owns these sections; FindField and the
-        /// other instance methods all read this one array.
+        /// Each control owns its own sections; FindField and the other instance methods all read
+        /// this array.
         /// </summary>
-        static UserControlEditorMethodAnaSection[] m_arrSections;
+        UserControlEditorMethodAnaSection[] m_arrSections;
 
         private PeakIntegrater.ChannelPeakSettings m_DataSource;
 
@@ -153,7 +153,7 @@ namespace TALRARIO.View.Controls
         /// Looks only in the first section whose name matches; a field missing from that section
         /// gives null even if another section has it.
         /// </summary>
-        private static ControlEdtMthField FindField(string secName, string fieldName)
+        private ControlEdtMthField FindField(string secName, string fieldName)
         {
             foreach (var section in m_arrSections)
             {
