@@ -54,8 +54,8 @@ namespace TALRARIO.View.Controls.Dilution
             txtHeader.Foreground = new SolidColorBrush(Color.FromRgb(42, 160, 190));
             txtHeader.FontSize = 17;
             ShowDilutionAbortStatusDlg = new TALRARIO.Controller._ShowDilutionAbortStatusDlg(DilutorController_ShowDilutionAbortStatusDlg);
-            // Every instance subscribes, including each per-abort window, so one controller event
-            // runs the handler once per live instance.
+            // Every instance subscribes here; the handler unsubscribes each per-abort window it
+            // creates, so one controller event runs the handler only for the other instances.
             Controller.DilutorController.ShowDilutionAbortStatusDlg += ShowDilutionAbortStatusDlg;
         }
 
@@ -110,6 +110,7 @@ namespace TALRARIO.View.Controls.Dilution
 
             // A fresh window is built for each abort, so a second abort gets its own countdown.
             TALRARIO.View.Controls.Dilution.DilutionAbortMessageWindow m_abortMsgWindow = new View.Controls.Dilution.DilutionAbortMessageWindow();
+            Controller.DilutorController.ShowDilutionAbortStatusDlg -= m_abortMsgWindow.ShowDilutionAbortStatusDlg;
             
             m_abortMsgWindow.Topmost = true;
             m_abortMsgWindow.Owner = Application.Current.MainWindow;
