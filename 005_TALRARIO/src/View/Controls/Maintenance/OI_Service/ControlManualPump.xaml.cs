@@ -75,17 +75,17 @@ namespace TALRARIO.View.Controls.Maintenance.OI_Service
                 }
                 try
                 {
-                    // Non-numeric text or values outside the int range throw and are reported as
+                    // Non-numeric text or values outside the ushort range throw and are reported as
                     // needing an integer.
-                    pumpSpeedValue = System.Convert.ToInt32(txtBoxSpeed.Text);
+                    pumpSpeedValue = System.Convert.ToUInt16(txtBoxSpeed.Text);
                 }
                 catch
                 {
                     GenUtil.ShowErrorMessage(LocalizedStrings.GetLocalizedString("MSG_SPEED_AS_INT")); 
                     return;
                 }
-                // The cast to ushort wraps rather than rejects: -1 becomes 65535 and 70000 becomes
-                // 4464.
+                // The value was parsed within the ushort range, so the cast to ushort does not
+                // wrap.
                 ACA3700Pump.Instances[m_chassisIndex].SetIsmatecSetSpeed((ushort)pumpSpeedValue);
                 // Speed is written first, then the PumpSpeed macro is issued, so the macro acts on
                 // the new value.
