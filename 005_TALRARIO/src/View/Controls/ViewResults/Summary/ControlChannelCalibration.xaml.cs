@@ -194,11 +194,11 @@ namespace TALRARIO.View.Controls.ViewResults.Summary
 
                         string flag = string.Empty;
                         double tolerance = ((RSTReader.ACA3700MethodData)Method).GetQualityControlRow(std.SampleType).Tollerence;
-                        // Relative error compares the converted concentration with the
-                        // height-based average concentration, even when peaks are measured by
-                        // area. A result of NaN means that average was zero, and that standard is
+                        // Relative error compares the converted concentration with the average
+                        // concentration for the current peak mode, scaled into the same unit.
+                        // A result of NaN means that average was zero, and that standard is
                         // skipped.
-                        double relativeError = CalculateRE(std.ConcInFinalUnit, std.AvgConcByHeight, tolerance, out flag);
+                        double relativeError = CalculateRE(std.ConcInFinalUnit, ConversionFactor * measuredConc, tolerance, out flag);
                         if (!double.IsNaN(relativeError))
                         {
                             std.RelativeError = (relativeError * 100.0).ToString("F4", CultureInfo.CurrentCulture);
