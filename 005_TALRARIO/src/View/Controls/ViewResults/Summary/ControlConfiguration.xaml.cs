@@ -138,6 +138,14 @@ namespace TALRARIO.View.Controls.ViewResults.Summary
 
             // The tabs are rebuilt rather than only reselected, so the dilutor tab reflects the
             // file version of the currently loaded result.
+            foreach (object item in tabCtrlConfiguration.Items)
+            {
+                TabItem tab = item as TabItem;
+                if (tab != null)
+                {
+                    tab.Content = null;
+                }
+            }
             tabCtrlConfiguration.Items.Clear();
             InitializeTabControl();
             tabCtrlConfiguration.SelectedIndex = 0;
