@@ -575,7 +575,7 @@ namespace TALRARIO.View
                 dlgExport.optionSelection.ShiftCheckBoxesUp();
                 // The final unit is taken from the method of the selected channel tab. The Summary
                 // tab (index 6) has no single channel, so it is skipped.
-                if(tabCtrlViewResults.SelectedIndex!=6)
+                if(tabCtrlViewResults.SelectedIndex >= 0 && tabCtrlViewResults.SelectedIndex < 6)
                 {
                 dlgExport.FinalUnit = ((ACA3700MethodData)(OfflineActiveResult.Instance.MethodData.MethodChannels[tabCtrlViewResults.SelectedIndex])).MethodCalibration.FinalUnits;
                 }
@@ -604,7 +604,7 @@ namespace TALRARIO.View
             // After any button press, the button for the currently selected tab is shown pressed
             // and the previously pressed one is released. This only works while SelectedIndex is 0
             // to 6, because those are the indexes that line up with tab buttons.
-            BlockButton currTabButton = m_ButtonInfos[tabCtrlViewResults.SelectedIndex].BlockButtonControl;
+            BlockButton currTabButton = (tabCtrlViewResults.SelectedIndex >= 0) ? m_ButtonInfos[tabCtrlViewResults.SelectedIndex].BlockButtonControl : null;
             if (currTabButton != null && currTabButton != m_currTabButton)
             {
                 if (m_currTabButton != null)
@@ -850,7 +850,8 @@ namespace TALRARIO.View
             string fileName = param.ToString();
             LoadRSTFile(fileName); // Load the file in thread
             OnDataLoadedProc(); //Call a delegate to finalize loading on the UI's thread.
-            RecalcultePeaksOnLoad();
+            if (m_bResultsLoaded)
+                RecalcultePeaksOnLoad();
         }
 
         _OnDataLoaded OnDataLoaded;
