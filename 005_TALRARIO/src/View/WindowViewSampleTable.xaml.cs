@@ -508,6 +508,14 @@ namespace TALRARIO.View
 			// otherwise add an empty last value.
 			string[] columnData = System.Windows.Clipboard.GetText().Trim().Split(new string[] { System.Environment.NewLine }, StringSplitOptions.None);
 
+			// Modify for Dilution Sequence:
+			List<int> selectedSequenceRowIds = this.GetSelectedRowIds();
+			int lastSafeRowId = DilutorController.Instance.GetSafeRowIdToModifyDilutionSequence();
+			if (selectedSequenceRowIds.Count > 0 && lastSafeRowId > 0 && selectedSequenceRowIds[0] < lastSafeRowId)
+			{
+				throw new Exception(LocalizedStrings.GetLocalizedString("MSG_FAIL_ADD_SMPL"));
+			}
+
 			int iIndex = 0;
 			string name=string.Empty;
 			int row = this.controlSampleTable.GetSelectedRowNumber();
@@ -928,6 +936,14 @@ namespace TALRARIO.View
 			try
 			{
 				List<int> selectedRows = this.GetSelectedRowIndices();
+				// Modify for Dilution Sequence:
+				List<int> selectedSequenceRowIds = this.GetSelectedRowIds();
+				int lastSafeRowId = DilutorController.Instance.GetSafeRowIdToModifyDilutionSequence();
+				if (selectedSequenceRowIds.Count > 0 && lastSafeRowId > 0 && selectedSequenceRowIds[0] < lastSafeRowId)
+				{
+					GenUtil.ShowErrorMessage(LocalizedStrings.GetLocalizedString("MSG_FAIL_ADD_SMPL"));
+					return;
+				}
 				List<UserPreference.ResultField> sequenceFields = null;
 
 				string specPath = string.Empty;
