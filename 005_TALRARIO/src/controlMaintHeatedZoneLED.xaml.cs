@@ -353,10 +353,9 @@ namespace TALRARIO
                     return false;
                 }
 
-                // Compares the typed set point with the measured temperature, not with the last
-                // value written through the setter; exact double equality, so 120.0 against 119.95
-                // counts as changed.
-                if (this.TemperatureSetValue == this.TemperatureActualValue)
+                // Compares the typed set point with the last value written through the setter;
+                // exact double equality, so 120.0 against 119.95 counts as changed.
+                if (this.TemperatureSetValue == m_dTemperatureSetValue)
                 {
                     return false;
                 }
