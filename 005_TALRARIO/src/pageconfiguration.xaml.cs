@@ -217,7 +217,7 @@ namespace TALRARIO
                 DisplayData();
 
                 // Selects the default button as well as the content frame.
-                ButtonInfo info = m_ButtonInfos[strDefaultSelection];
+                ButtonInfo info = m_ButtonInfos[strDefaultSelection == 1 ? 3 : strDefaultSelection];
                 OnButton_Click(info.BlockButtonControl, info.Caption);
             }
         }
@@ -338,6 +338,7 @@ namespace TALRARIO
                 if (ACA3700StateMachineController.Status == ACA3700StateMachine.SMStatus.Running)
                 {
                     // Cannot save configuration while sequence is running.
+                    wait.Dispose();
                     GenUtil.ShowErrorMessage(LocalizedStrings.GetLocalizedString("Msg_Error_Save_Seq"));
                     return;
                 }
