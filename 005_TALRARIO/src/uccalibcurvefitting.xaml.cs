@@ -80,10 +80,10 @@ namespace TALRARIO
 
         private void OnReadOnlyChanged() 
         {
-            // Hides both checkboxes whenever IsReadOnly is set, whatever the new value is.
-            ckbLogrithmic.Visibility = System.Windows.Visibility.Collapsed;
+            // Hides both checkboxes while IsReadOnly is true and shows them again otherwise.
+            ckbLogrithmic.Visibility = m_isReadOnly ? System.Windows.Visibility.Collapsed : System.Windows.Visibility.Visible;
 
-            ckbExcludeOutlier.Visibility = System.Windows.Visibility.Collapsed;
+            ckbExcludeOutlier.Visibility = m_isReadOnly ? System.Windows.Visibility.Collapsed : System.Windows.Visibility.Visible;
         }
 
         private void Initialize()
@@ -155,10 +155,10 @@ namespace TALRARIO
             catch (Exception e)
             {
                 strErrMsg = e.Message;
+                return false;
             }
 
-            // Returns true even when the catch ran, so Save shows the success message and the
-            // error text is only stored in strErrMsg.
+            // Returns false when the catch ran, so Save shows the error text from strErrMsg.
             return true;
         }
 
