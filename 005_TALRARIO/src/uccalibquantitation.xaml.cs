@@ -66,17 +66,17 @@ namespace TALRARIO
             tbCalibrantUnit.Text = DataSource.CalibrantUnits;
             tbFinalUnits.Text = DataSource.FinalUnits;
             // Shows the factor with three decimals, for example 1.5 is shown as "1.500". Saving
-            // reads the text back, so precision beyond three places is lost after a round trip.
+            // keeps the stored value unless the text was edited.
             tbConversionFactor.Text = DataSource.ConversionFactor.ToString("F3");
 
         }
 
         private void OnReadOnlyChanged() {
-            // Each box's read-only state is the opposite of m_isReadOnly. Setting IsReadOnly to
-            // true makes the boxes editable.
-            tbCalibrantUnit.IsReadOnly = (!m_isReadOnly);
-            tbFinalUnits.IsReadOnly = (!m_isReadOnly);
-            tbConversionFactor.IsReadOnly = (!m_isReadOnly);
+            // Each box's read-only state follows m_isReadOnly. Setting IsReadOnly to
+            // true locks the boxes.
+            tbCalibrantUnit.IsReadOnly = (m_isReadOnly);
+            tbFinalUnits.IsReadOnly = (m_isReadOnly);
+            tbConversionFactor.IsReadOnly = (m_isReadOnly);
         
         }
 
@@ -89,7 +89,8 @@ namespace TALRARIO
         {
             DataSource.CalibrantUnits = tbCalibrantUnit.Text;
             DataSource.FinalUnits = tbFinalUnits.Text;
-            DataSource.ConversionFactor = GenUtil.ToDouble(tbConversionFactor.Text);
+            if (tbConversionFactor.Text != DataSource.ConversionFactor.ToString("F3"))
+                DataSource.ConversionFactor = GenUtil.ToDouble(tbConversionFactor.Text);
 
             return true;
         }
