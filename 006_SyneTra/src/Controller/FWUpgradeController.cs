@@ -225,22 +225,22 @@ namespace SyneTra.Controller
         {
             FileDbHandler.DebugLog.Add($"Attempting to read FW connectivity");
 
-            bool fwConnected = false;
+            bool fwConnected = true;
             for (int i = 0; i < m_picInfos.Length; i++)
             {
+                bool picConnected = false;
                 for (int j = 0; j < 5; j++)
                 {
-                    fwConnected |= CheckFWConnection(ref m_picInfos[i]);
+                    picConnected |= CheckFWConnection(ref m_picInfos[i]);
 
                     NOP(0.5);
 
-                    if (fwConnected)
+                    if (picConnected)
                         break;
                 }
 
-                // The flag is reset after every board, so the return value and the log line below
-                // reflect only whether the last board answered.
-                fwConnected = false;
+                // The return value and the log line below reflect whether every board answered.
+                fwConnected &= picConnected;
             }
 
             if (fwConnected)
@@ -410,7 +410,7 @@ namespace SyneTra.Controller
             PICUpgradeInfo upgradeInfo = ActiveUpgradeInfo.FindPICUpgradeInfo(picInfo.BoardName);
             if (!LoadHexLines(ref upgradeInfo))
             {
-                errMsg = LocalizedStrings.GetLocalizedString("MSG_FAIL_LOAD_HEX_FILE") + GenUtil.GetFileName(upgradeInfo.HexFilePath) + ".";
+                errMsg = LocalizedStrings.GetLocalizedString("MSG_FAIL_LOAD_HEX_FILE") + (upgradeInfo != null ? GenUtil.GetFileName(upgradeInfo.HexFilePath) : picInfo.BoardName) + ".";
                 return false;
             }
 
@@ -459,7 +459,7 @@ namespace SyneTra.Controller
         {
             PICUpgradeInfo picUpgradeInfo = (PICUpgradeInfo)param;
 
-            bool success = true;
+            bool success = false;
             if (picUpgradeInfo == null || picUpgradeInfo.HexLines == null || picUpgradeInfo.HexLines.Count <= 0)
                 return;
 
