@@ -206,8 +206,8 @@ namespace SyneTra
 
             // Init Grid size
             uniGrid.Columns = 1;
-            // One row per PIC; rows are resized on every call, but surplus children from an
-            // earlier, longer list are not removed.
+            // One row per PIC; rows are resized on every call, and surplus children from an
+            // earlier, longer list are removed after the loop.
             uniGrid.Rows = infos.Length;
 
             for (int i = 0; i < infos.Length; i++)
@@ -236,6 +236,11 @@ namespace SyneTra
                 {
                     uniGrid.Children.Add(control);
                 }
+            }
+
+            if (uniGrid.Children.Count > infos.Length)
+            {
+                uniGrid.Children.RemoveRange(infos.Length, uniGrid.Children.Count - infos.Length);
             }
 
             // Refreshed each time the PIC list changes, so a chassis selection can turn the Open
