@@ -109,8 +109,8 @@ namespace SyneTra
             SyneTra.Controller.FWUpgradeController.OnHWConnectionStatusChanged += m_OnHWConnectionStatusChanged;
 
             this.Unloaded += UserControlRightArrow_Unloaded;
-            // Added on every Loaded, so a row that is loaded again gets a further click handler
-            // and starts the upgrade once per handler.
+            // Removed before adding, so a row that is loaded again keeps a single click handler.
+            this.progressiveArrow.OnClick -= progressiveArrow_OnClick;
             this.progressiveArrow.OnClick += progressiveArrow_OnClick;
         }
         private void UserControlRightArrow_Unloaded(object sender, RoutedEventArgs e)
