@@ -82,7 +82,7 @@ namespace Ixmebex.ALogPage
                         case "Scale":
                         {
                             // An empty scale, as in a pin reply with no number, becomes 0.
-                            m_scale = (!String.IsNullOrEmpty(p.Value)) ? Convert.ToDouble(p.Value) : 0;
+                            m_scale = (!String.IsNullOrEmpty(p.Value)) ? Convert.ToDouble(p.Value, System.Globalization.CultureInfo.InvariantCulture) : 0;
                             break;
                         }
                         case "Hdg":
