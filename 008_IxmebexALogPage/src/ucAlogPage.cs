@@ -65,7 +65,7 @@ namespace Ixmebex.ALogPage
                     var leverArm = LeverArmCfg.FindLeverArmFromString(m_cmbRps[i].SelectedItem.ToString());
                     // Only pins whose output, scale or reference point differ from the stored
                     // config get a command. Unchanged pins send nothing.
-                    if(alog.IsModified(m_cmbPins[i].SelectedIndex, Convert.ToDouble(m_tbScales[i].Text), leverArm.Id))
+                    if(alog.IsModified(m_cmbPins[i].SelectedIndex, Convert.ToDouble(m_tbScales[i].Text, CultureInfo.InvariantCulture), leverArm.Id))
                     {
                         // The device numbers pins from 1, so array index 1 is sent as pin 2.
                         Port.SendCmd(string.Format("alog {0} {1} rp {2}", (i+1), Alog.SetCmd(m_cmbPins[i].SelectedIndex, m_tbScales[i].Text), leverArm.Id), false);
@@ -160,7 +160,7 @@ namespace Ixmebex.ALogPage
             for (var i = 0; !needRefresh && i < m_alogCfg.m_alogs.Length; i++)
             {
                 var leverArm = LeverArmCfg.FindLeverArmFromString(m_cmbRps[i].SelectedItem.ToString());
-                needRefresh = m_alogCfg.m_alogs[i].IsModified(m_cmbPins[i].SelectedIndex, Convert.ToDouble(m_tbScales[i].Text), leverArm.Id);
+                needRefresh = m_alogCfg.m_alogs[i].IsModified(m_cmbPins[i].SelectedIndex, Convert.ToDouble(m_tbScales[i].Text, CultureInfo.InvariantCulture), leverArm.Id);
             }
 
             return needRefresh;
