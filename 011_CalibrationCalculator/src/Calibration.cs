@@ -29,15 +29,15 @@ namespace CalibrationCalculator
         public const int MAX_COEFFS = 4;
         /// <summary>
         /// concTmp and htsTmp are flattened from every enabled reading, so 15 standards times 10
-        /// replicates can reach 150 entries, which is past this size.
+        /// replicates can reach 150 entries, which this size covers.
         /// </summary>
-        public const int MAX_NUM_TMP = 100;
+        public const int MAX_NUM_TMP = MAX_STDS * MAX_REPLS;
 
         /// <summary>
         /// Size of the x, y and weight buffers for the polynomial fit; StandardCurveFit copies Hts
         /// values into them.
         /// </summary>
-        private const int N_PTS = 100;
+        private const int N_PTS = MAX_STDS * MAX_REPLS;
         /// <summary>
         /// Sizes the normal-equation matrices; a third-order fit uses 4 unknowns plus one
         /// right-hand-side row.
@@ -590,12 +590,14 @@ namespace CalibrationCalculator
                     // now find mean
                     int start = 0;
 
-                    for (int k = 0; k < numEnabledReps; k++)
+                    for (int k = 0; k < ReplsLoaded[i]; k++)
                     {
-                        // Reads the first numEnabledReps slots whether or not they are enabled, so
-                        // this holds only while disabled replicates come after the enabled ones.
-                        m_tempBuffer[start] = AllCalibPoints[i,k].Height;
-                        start++;
+                        // Collects only the heights of the enabled replicates.
+                        if (AllCalibPoints[i,k].Enabled)
+                        {
+                            m_tempBuffer[start] = AllCalibPoints[i,k].Height;
+                            start++;
+                        }
                     }
 
                     meanHts[i] = MathSup.vMean(m_tempBuffer, numEnabledReps);
@@ -633,10 +635,13 @@ namespace CalibrationCalculator
                     // now find mean
                     int start = 0;
 
-                    for (int k = 0; k < numEnabledReps; k++)
+                    for (int k = 0; k < ReplsLoaded[i]; k++)
                     {
-                        m_tempBuffer[start] = AllCalibPoints[i,k].Height;
-                        start++;
+                        if (AllCalibPoints[i,k].Enabled)
+                        {
+                            m_tempBuffer[start] = AllCalibPoints[i,k].Height;
+                            start++;
+                        }
                     }
 
                     meanHts[i] = MathSup.vMean(m_tempBuffer, numEnabledReps);
@@ -673,10 +678,13 @@ namespace CalibrationCalculator
                     // now find mean
                     int start = 0;
 
-                    for (int k = 0; k < numEnabledReps; k++)
+                    for (int k = 0; k < ReplsLoaded[i]; k++)
                     {
-                        m_tempBuffer[start] = AllCalibPoints[i, k].Height;
-                        start++;
+                        if (AllCalibPoints[i, k].Enabled)
+                        {
+                            m_tempBuffer[start] = AllCalibPoints[i, k].Height;
+                            start++;
+                        }
                     }
 
                     meanHts[i] = MathSup.vMean(m_tempBuffer, numEnabledReps);
@@ -900,7 +908,7 @@ namespace CalibrationCalculator
 
         private void GetCalibName(ref string str)
         {
-            str = calName.ToString();
+            str = new string(calName);
         }
 
         private void SetCalibName(ref string str)
@@ -1311,9 +1319,8 @@ namespace CalibrationCalculator
                     LogMsg("about to compute f1 and top", fName);
                 }
 
-                // Uses StdsLoaded as the count, which matches the count of weighted terms only
-                // when every loaded standard is good.
-                double f1 = (StdsLoaded) * meanWgtX * meanWgtY;
+                // Uses the count of good standards, which matches the count of weighted terms.
+                double f1 = (NumGoodStdsForWtLinear) * meanWgtX * meanWgtY;
                 double top = MathSup.vSum(xyArray, (int)NumGoodStdsForWtLinear) - f1;
 
                 if (EnableLogging == true)
@@ -1321,7 +1328,7 @@ namespace CalibrationCalculator
                     LogMsg("about to compute f2 and bottom", fName);
                 }
 
-                double f2 = (StdsLoaded) * meanWgtX * meanWgtX;
+                double f2 = (NumGoodStdsForWtLinear) * meanWgtX * meanWgtX;
                 double bottom = (MathSup.vSum(x2Array, (int)NumGoodStdsForWtLinear)) - f2;
 
                 double slope = 0.0;
@@ -1750,7 +1757,7 @@ namespace CalibrationCalculator
             }
 
             Poly = fitOrder;
-            // Hts can go past N_PTS (100), which is the size of m_xValues and m_yValues.
+            // Hts is at most N_PTS, which is the size of m_xValues and m_yValues.
             Numofpts = Hts;
 
             bool bFitted = false;
