@@ -102,14 +102,18 @@ namespace ComCommunication
         }
 
         /// <summary>
-        /// Reports success even if fewer than nByteCount bytes arrived, since the count
-        /// SerialPort.Read returns is discarded.
+        /// Reports success only once nByteCount bytes have arrived; a timeout before that
+        /// reports ReadFailed.
         /// </summary>
         public Result Read(byte[] arrDataBytes, int nByteCount)
         {
             try
             {
-                m_serialPort.Read(arrDataBytes, 0, nByteCount);
+                int nTotalRead = 0;
+                while (nTotalRead < nByteCount)
+                {
+                    nTotalRead += m_serialPort.Read(arrDataBytes, nTotalRead, nByteCount - nTotalRead);
+                }
             }
             catch
             {
