@@ -84,7 +84,8 @@ namespace ComCommunication
 
         /// <summary>
         /// Collects a reply one byte at a time until the protocol's end pattern appears or a read
-        /// fails, then drops any bytes before the first ':' so the reply starts at the frame start.
+        /// fails, then drops any bytes before the last ':' so the reply starts at the latest frame
+        /// start.
         /// </summary>
         public ComPort.Result Read(List<byte> lstBytes, Protocol protocol)
         {
@@ -131,7 +132,7 @@ namespace ComCommunication
 
                 List<byte> tempList = new List<byte>();
                 // If no ':' was received, tempList stays empty and the caller gets an empty list.
-                for (int i = 0; i < lstBytes.Count; i++) 
+                for (int i = lstBytes.Count - 1; i >= 0; i--)
                 {
                     if (lstBytes[i] == 0x3a)
                     {
@@ -241,10 +242,10 @@ namespace ComCommunication
                 // Handle Response to the Write request
                 List<byte> lstResponseStream = new List<byte>();
                 // The request is written once; only the reply read is retried. Each attempt
-                // appends to the same response list, so bytes from a failed attempt are still
-                // there on the next pass until the ':' trim. With RetryCount 0 or less no read is
-                // made and the result stays WriteSuccess, which fails the next check as
-                // ReadFailed.
+                // appends to the same response list, so a reply cut by a timeout is completed on
+                // the next pass; a new ':' drops the cut frame before it. With RetryCount 0 or
+                // less no read is made and the result stays WriteSuccess, which fails the next
+                // check as ReadFailed.
                 int retryCount = 0;
                 while (retryCount < this.RetryCount)
                 {
