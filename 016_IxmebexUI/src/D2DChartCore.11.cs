@@ -72,10 +72,9 @@ namespace Ixmebex.UI
                     else
                     {
                         SharpDX.Vector2 fromPoint = ModelMetresToLogicalPixels_NoYFlip(polyRegion.Region[0].Point);
-                        // SharpDX RectangleF takes x, y, width and height, whereas the raw rect
-                        // below takes left, top, right and bottom. The same numbers give different
-                        // boxes.
-                        renderTarget.FillRectangle(new SharpDX.RectangleF(fromPoint.X - squareIndicatorHalfSize, fromPoint.Y - squareIndicatorHalfSize, fromPoint.X + squareIndicatorHalfSize, fromPoint.Y + squareIndicatorHalfSize), brushToUse);
+                        // The raw rect takes left, top, right and bottom, as for the markers
+                        // below.
+                        renderTarget.FillRectangle(new SharpDX.Mathematics.Interop.RawRectangleF(fromPoint.X - squareIndicatorHalfSize, fromPoint.Y - squareIndicatorHalfSize, fromPoint.X + squareIndicatorHalfSize, fromPoint.Y + squareIndicatorHalfSize), brushToUse);
                         SharpDX.Vector2 toPoint = new SharpDX.Vector2(0.0f, 0.0f);
                         if (polyRegion.Region.Count > 1)
                         {
