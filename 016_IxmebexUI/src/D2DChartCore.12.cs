@@ -362,8 +362,8 @@ namespace Ixmebex.UI
                 renderTarget.Transform = Matrix3x2.Identity;
                 renderTarget.TextAntialiasMode = TextAntialiasMode.Cleartype;
 
-                // The X and Y values are negated when shown, so they appear with the opposite sign
-                // to the converted internal values.
+                // The X and Y values are shown with the same sign as the converted internal
+                // values.
                 double e = ConvertInternalToDisplayValue(MouseCoordinateMetres.X);
                 double n = ConvertInternalToDisplayValue(MouseCoordinateMetres.Y);
 
@@ -385,7 +385,7 @@ namespace Ixmebex.UI
                 }
                 else
                 {
-                    formattedCoordinates = "X = " + (-e).ToString("F1") + symbol + "\r\n" + "Y = " + (-n).ToString("F1") + symbol;
+                    formattedCoordinates = "X = " + e.ToString("F1") + symbol + "\r\n" + "Y = " + n.ToString("F1") + symbol;
                 }
 
                 using (SharpDX.DirectWrite.TextLayout textLayout = new SharpDX.DirectWrite.TextLayout(m_DirectWriteFactory, formattedCoordinates, m_MouseCoordTextLabelFormat, Width /*Infinity*/, Height /*Infinity*/))
