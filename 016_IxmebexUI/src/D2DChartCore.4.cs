@@ -342,7 +342,7 @@ namespace Ixmebex.UI
                     {
                         // Without panning, the pinned object is always the view centre, so the fit
                         // uses the largest one-sided distance from it instead of the full span.
-                        Point2D ptCOMPinned = GetPinnedChartObject().PrimaryPositionMetres;
+                        Point2D ptCOMPinned = GetPinnedChartObject()?.PrimaryPositionMetres ?? new Point2D(0.0, 0.0);
 
                         //Pinned object is dead centre so work out how far the extents are from the pinned object and then find the one which is furthest away: call this "the span" (from the pinned object)
                         double distanceXLeft = Math.Abs(ptCoMax.X - ptCOMPinned.X);
@@ -596,7 +596,7 @@ namespace Ixmebex.UI
                 XMLHelper.SaveAttribute(ref doc, ref element, "ShowPulsedAcousticPaths", this.m_bShowPulsedAcousticPaths);
                 XMLHelper.SaveAttribute(ref doc, ref element, "ShowAcousticPaths", this.m_bShowAcousticPaths);
                 XMLHelper.SaveAttribute(ref doc, ref element, "ShowWatchCircles", this.m_bShowWatchCircles);
-                XMLHelper.SaveAttribute(ref doc, ref element, "ShowWayPoints", this.m_bShowFixPoints);
+                XMLHelper.SaveAttribute(ref doc, ref element, "ShowWayPoints", this.m_bShowWayPoints);
                 XMLHelper.SaveAttribute(ref doc, ref element, "ShowFixPoints", this.m_bShowFixPoints);
                 XMLHelper.SaveAttribute(ref doc, ref element, "ShowVehicleReferencePoints", this.m_bShowVehicleReferencePoints);
                 XMLHelper.SaveAttribute(ref doc, ref element, "ShowRunLines", this.m_bShowRunLines);
