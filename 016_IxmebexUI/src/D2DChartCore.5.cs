@@ -139,12 +139,18 @@ namespace Ixmebex.UI
 
             try
             {
-                // Existing static paths, pulsed paths, range lines and run line templates are
-                // dropped, so reloading does not duplicate them.
+                // Existing static paths, pulsed paths, range lines, run line templates and regions
+                // are dropped, so reloading does not duplicate them. Regions give back their
+                // geometries first.
                 m_StaticPaths.Clear();
                 m_PulsedAcousticPaths.Clear();
                 m_RangeBearingLines.Clear();
                 m_RunLineTemplates.Clear();
+                foreach (PolyRegion region in m_Regions)
+                {
+                    region.RemoveGeometries();
+                }
+                m_Regions.Clear();
 
                 // Child elements are matched by exact, case-sensitive name. Unknown names are
                 // skipped silently.
