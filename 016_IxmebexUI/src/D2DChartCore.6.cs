@@ -276,7 +276,6 @@ namespace Ixmebex.UI
                                 // The HDC from GetHdc must be released before GDI+ can use the
                                 // Graphics again.
                                 e.Graphics.ReleaseHdc();
-                                e.Dispose();
                             }
                             else
                             if (m_RenderMode == RenderModes.BitmapRenderTargetOnPaint)
@@ -592,9 +591,10 @@ namespace Ixmebex.UI
                     else
                     if (m_RenderMode == RenderModes.BitmapRenderTargetRealTime)
                     {
-                        // In BitmapRenderTargetRealTime mode, this only begins and ends a draw on
-                        // the window target without drawing content.
+                        // In BitmapRenderTargetRealTime mode, the scene already rendered into
+                        // m_BitmapRenderTarget is copied to the window target.
                         m_HwndRenderTarget.BeginDraw();
+                        if (m_BitmapRenderTarget != null) m_HwndRenderTarget.DrawBitmap(m_BitmapRenderTarget.Bitmap, 1.0f, SharpDX.Direct2D1.BitmapInterpolationMode.NearestNeighbor, new SharpDX.RectangleF(0, 0, this.Width, this.Height));
                         m_HwndRenderTarget.EndDraw();
                     }
                 }
