@@ -14,8 +14,8 @@ namespace Ixmebex.UI
             {
                 var cx = (float)(xOffset + ChartUnits.ConvertDisplayToInternalValue(modelUnits, data.CentreX) * xScale);
                 var cy = (float)(yOffset + ChartUnits.ConvertDisplayToInternalValue(modelUnits, data.CentreY) * yScale);
-                var rx = (float)(ChartUnits.ConvertDisplayToInternalValue(modelUnits, data.Radius) * System.Math.Abs(xScale));
-                var ry = (float)(ChartUnits.ConvertDisplayToInternalValue(modelUnits, data.Radius) * System.Math.Abs(yScale));
+                var rx = (float)(ChartUnits.ConvertDisplayToInternalValue(modelUnits, data.Radius) * xScale);
+                var ry = (float)(ChartUnits.ConvertDisplayToInternalValue(modelUnits, data.Radius) * yScale);
 
 				pathGeometry = new PathGeometry(d2DFactory);
 				using (var sink = pathGeometry.Open())
@@ -35,8 +35,9 @@ namespace Ixmebex.UI
 
 					bool isLargeArc = (ea - sa) > 180;
 					// According to https://docs.microsoft.com/en-us/windows/win32/direct2d/how-to-use-path-geometries#arc-clockwise
-					// We need the SweepDirectionClockwise parameter to be Clockwise even if the arc is counterclockwise.
-					var arcSegment = SharpDXHelpers.NewArcSegment(endPoint, new SharpDX.Size2F(rx, ry), 0.0f, SweepDirection.Clockwise,
+					// We need the SweepDirectionClockwise parameter to be Clockwise even if the arc is counterclockwise, unless the scale mirrors the drawing.
+					var arcSegment = SharpDXHelpers.NewArcSegment(endPoint, new SharpDX.Size2F(System.Math.Abs(rx), System.Math.Abs(ry)), 0.0f,
+						(xScale * yScale) < 0 ? SweepDirection.CounterClockwise : SweepDirection.Clockwise,
 						isLargeArc ? ArcSize.Large : ArcSize.Small);
 					sink.AddArc(arcSegment);
 
