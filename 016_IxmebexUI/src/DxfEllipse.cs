@@ -19,9 +19,9 @@ namespace Ixmebex.UI
 			try
 			{
 				PointF centralAxisPoint = new PointF((float)(ChartUnits.ConvertDisplayToInternalValue(modelUnits,data.MajorAxisVectorX) * xScale), (float)(ChartUnits.ConvertDisplayToInternalValue(modelUnits, data.MajorAxisVectorY) * yScale));
-				// This is the major axis direction in degrees, which is the rotation applied about
+				// This is the major axis direction in radians, which is the rotation applied about
 				// the centre at the end.
-				float rotationRads = (float)(Math.Atan2(centralAxisPoint.Y, centralAxisPoint.X) * 180.0 / Math.PI);
+				float rotationRads = (float)Math.Atan2(centralAxisPoint.Y, centralAxisPoint.X);
 				// The major radius is the length of the major axis vector, for example a vector of
 				// (3,4) gives 5. With a ratio of 0.5 the minor radius is 2.5.
 				double radiusMajor = Math.Sqrt((centralAxisPoint.X * centralAxisPoint.X) + (centralAxisPoint.Y * centralAxisPoint.Y));
@@ -42,7 +42,7 @@ namespace Ixmebex.UI
 				// arc is mysteriously altered between the left/right semi-ellipse with a fixed ellipse center point (a likely error in the SharpDX framework)				
 				// finally we are left with having to manage the ellipse across the two semi-ellipse segments, which explains the series of apparently unnecessary adjustments
 
-				bool largeArc = Math.Abs(data.StartRadians - data.EndRadians) > Math.PI;
+				bool largeArc = (data.EndRadians - data.StartRadians < 0 ? data.EndRadians - data.StartRadians + 2 * Math.PI : data.EndRadians - data.StartRadians) > Math.PI;
 				const double offsetQuarter = Math.PI;
 				const double deltaAngle = Math.PI / 180.0;
 				double start = data.StartRadians;
