@@ -106,9 +106,9 @@ namespace Ixmebex.UI
             DxfModel model = null;
             try
             {
-                // ASCII encoding turns every non-ASCII character into '?', so accented layer names
-                // or text come through changed.
-                var memoryStream = new MemoryStream(Encoding.ASCII.GetBytes(fileContent));
+                // UTF-8 keeps every character of the string, and the reader decodes it as UTF-8
+                // by default.
+                var memoryStream = new MemoryStream(Encoding.UTF8.GetBytes(fileContent));
                 model = this.DecodeStream(memoryStream);
             }
             catch (Exception ex)
