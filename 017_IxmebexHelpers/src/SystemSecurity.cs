@@ -250,7 +250,7 @@ namespace Ixmebex.Helpers
             if (null != ds)
             {
                 // the appData
-                ds.AddAccessRule(new FileSystemAccessRule(iAccount, rights, InheritanceFlags.None, PropagationFlags.InheritOnly, controltype));
+                ds.AddAccessRule(new FileSystemAccessRule(iAccount, rights, InheritanceFlags.None, PropagationFlags.None, controltype));
 
                 // sub file and folder
                 ds.AddAccessRule(new FileSystemAccessRule(iAccount, rights, InheritanceFlags.ContainerInherit, PropagationFlags.InheritOnly, controltype));
