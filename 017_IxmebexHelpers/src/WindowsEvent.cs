@@ -276,8 +276,7 @@ namespace Ixmebex.Helpers
                 try
                 {
                     // FileShare.None makes this open throw while another process holds the control
-                    // file; the outer catch then lets the loop try again straight away, with no
-                    // delay.
+                    // file; the outer catch then waits briefly before the loop tries again.
                     using (FileStream logCtlStream = new FileStream(sControlFile,
                         System.IO.FileMode.Open, FileAccess.ReadWrite, FileShare.None))
                     {
@@ -377,10 +376,16 @@ namespace Ixmebex.Helpers
                         logCtlStream.Close();
                     }
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
                     // open failed
                     bReturn = false;
+                    // Only a control file that another writer holds is worth waiting for; a
+                    // missing one (Initialise not called) fails at once, as before.
+                    if (ex is IOException && !(ex is FileNotFoundException) && !(ex is DirectoryNotFoundException))
+                    {
+                        System.Threading.Thread.Sleep(50);
+                    }
                 }
             }
 
