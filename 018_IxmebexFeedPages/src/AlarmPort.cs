@@ -141,7 +141,7 @@ namespace Ixmebex.FeedPages
         protected override void ReceiveTg(TelegramWrapper tg)
         {
             // Replies are treated as plain ASCII text, unlike the base class, which parses XML.
-            string message = Encoding.ASCII.GetString(tg.m_data).Replace("\r\n", "");
+            string message = Encoding.ASCII.GetString(tg.m_data);
 
             if (string.IsNullOrEmpty(message))
                 return;
