@@ -30,6 +30,7 @@ namespace Ixmebex.FeedPages
 
         protected string m_portName         = "Base";
         protected Queue<InsHub_Command> m_cmdQueue = new Queue<InsHub_Command>();
+        private readonly object m_cmdLock = new object();
         public XmlDocument m_doc;
 
         #region "Interface"
@@ -194,10 +195,15 @@ namespace Ixmebex.FeedPages
             m_tmCmd.Stop();
             if ((m_connection != null) && (m_connection.GetStatus() == ConnectionStatus.Connected))
             {
-                if (m_cmdQueue.Count > 0)
+                InsHub_Command cmd = default(InsHub_Command);
+                bool bHasCmd = false;
+                lock (m_cmdLock)
+                {
+                    if (m_cmdQueue.Count > 0) { cmd = m_cmdQueue.Dequeue(); bHasCmd = true; }
+                }
+                if (bHasCmd)
                 {
                     // The command is removed before sending, so a failed send is not retried.
-                    var cmd = m_cmdQueue.Dequeue();
                     FireCurrentCommandInQueueState(cmd.ToString());
                     if (cmd.IsBinary())
                     {
@@ -217,13 +223,13 @@ namespace Ixmebex.FeedPages
         protected virtual void CheckDisconnect()
         {
             // A pending disconnect waits until every queued command has been sent.
-            if (m_cmdQueue.Count > 0) return;
+            lock (m_cmdLock) { if (m_cmdQueue.Count > 0) return; }
             if (m_bDisconnect)
             {
                 Disconnect();
             }
         }
-        public bool IsBusy() { return (m_cmdQueue.Count > 0); }
+        public bool IsBusy() { lock (m_cmdLock) { return (m_cmdQueue.Count > 0); } }
 
         protected void AddCommand(InsHub_Command cmd, bool bExit = false)
         {
@@ -232,12 +238,17 @@ namespace Ixmebex.FeedPages
             if (bExit && m_tmCmd != null)
             {
                 m_tmCmd.Stop();
-                while (m_cmdQueue.Count > 0) { m_cmdQueue.Dequeue(); }
+                lock (m_cmdLock) { while (m_cmdQueue.Count > 0) { m_cmdQueue.Dequeue(); } }
             }
 
-            m_cmdQueue.Enqueue(cmd);
+            int nCount;
+            lock (m_cmdLock)
+            {
+                m_cmdQueue.Enqueue(cmd);
+                nCount = m_cmdQueue.Count;
+            }
             InitTimer();
-            FireQueueState(m_cmdQueue.Count);
+            FireQueueState(nCount);
         }
 
         public byte CalculateChecksum(List<byte> bList)
