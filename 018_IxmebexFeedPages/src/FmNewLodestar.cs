@@ -24,6 +24,14 @@ namespace Ixmebex.FeedPages
 
         private void btnOK_Click(object sender, EventArgs e)
         {
+            // The OK button's DialogResult has already been set on the form; clearing it keeps
+            // the dialog open until a port type is chosen.
+            if (cmbPort.SelectedItem == null)
+            {
+                this.DialogResult = DialogResult.None;
+                return;
+            }
+
             m_params.m_sName    = "SPRINT";
             // The checkbox is checked by default, which selects "Multiplex2".
             m_params.m_sFormat  = (cbLodeStuffed.Checked ? "Multiplex2" : "Multiplex");
