@@ -17,6 +17,7 @@ namespace Ixmebex.FeedPages
 	{
 		static IPortConfig s_portConfig;
 		private static ILodestarTelegramPort s_port;
+		private static Timer s_timer;
 
 		public void ResetConnection()
 		{
@@ -42,9 +43,12 @@ namespace Ixmebex.FeedPages
 			m_portName = "SprintTelegram";
 			ResetConnection();
 			// The connection is checked every 2 seconds for the life of the process.
-			Timer aTimer = new Timer { AutoReset = true, Interval = 2000 };
-			aTimer.Elapsed += OnTimer;
-			aTimer.Start();
+			if (s_timer == null)
+			{
+				s_timer = new Timer { AutoReset = true, Interval = 2000 };
+				s_timer.Elapsed += OnTimer;
+				s_timer.Start();
+			}
 		}
 
 		~LodestarTelegramPort()
@@ -104,6 +108,11 @@ namespace Ixmebex.FeedPages
 		{
 			s_portConfig = pCfg;
 			// The old instance is discarded so that the next call builds a port on the new config.
+			if (s_port is LodestarTelegramPort old)
+			{
+				old.Disconnect();
+				old.m_connection?.RemoveListener(old.DataHandler);
+			}
 			s_port = null;
 			return GetPort();
 		}
