@@ -133,9 +133,9 @@ namespace Ixmebex.FeedPages
 
                 // When both ports are named SPRINT, both masks are applied, destination last,
                 // before the stored filter is selected.
-                if (cmbInPort.SelectedItem.ToString() == "SPRINT")
+                if (cmbInPort.SelectedItem?.ToString() == "SPRINT")
                     tgSelect.ApplyFilter(TelegramCfg.TelegramFilters.InFilterMask);
-                if (cmbDestPort.SelectedItem.ToString() == "SPRINT")
+                if (cmbDestPort.SelectedItem?.ToString() == "SPRINT")
                     tgSelect.ApplyFilter(TelegramCfg.TelegramFilters.DestFilterMask);
 
                 tgSelect.Uid = m_pipeCfg.Filter;
@@ -148,12 +148,12 @@ namespace Ixmebex.FeedPages
 
         private void Property_Changed(object sender, EventArgs e)
         {
-            if (m_bUpdatingDisplay)
+            if (m_bUpdatingDisplay || m_pipeCfg == null)
                 return;
 
-            if (cmbInPort.SelectedItem.ToString() == "SPRINT")
+            if (cmbInPort.SelectedItem?.ToString() == "SPRINT")
                 tgSelect.ApplyFilter(TelegramCfg.TelegramFilters.InFilterMask);
-            if (cmbDestPort.SelectedItem.ToString() == "SPRINT")
+            if (cmbDestPort.SelectedItem?.ToString() == "SPRINT")
                 tgSelect.ApplyFilter(TelegramCfg.TelegramFilters.DestFilterMask);
 
             tgSelect.Uid = m_pipeCfg.Filter;
