@@ -390,7 +390,7 @@ namespace Ixmebex.Helpers
 					CaptureCollection cc = m.Groups[1].Captures;
 					foreach (Capture c in cc)
 					{
-						double d = Convert.ToDouble(c.ToString());
+						double d = Convert.ToDouble(c.ToString(), System.Globalization.CultureInfo.InvariantCulture);
 						list.Add(d);
 					}
 					return list;
@@ -836,7 +836,7 @@ namespace Ixmebex.Helpers
         private Func<T, bool>										m_EventHandler;
         private BlockingCollection<T>								m_ServiceQueue;
         private string												sMethodName						= string.Empty;
-		private bool												m_bServiceQueue;
+		private volatile bool										m_bServiceQueue;
 
         public ThreadQueue( Func<T, bool> EventHandler, int nMaxQueueDepth=100 )
         {
@@ -846,6 +846,7 @@ namespace Ixmebex.Helpers
             if (EventHandler != null)
             {
                 m_EventHandler									= EventHandler;
+                m_bServiceQueue									= true;
                 SimpleThread.Start(ServiceThreadQueue, EventHandler.Method.Name, ThreadPriority.Normal, true);
                 WindowsEvent.Log("ThreadQueue ServiceThreadQueue thread started", EventLogEntryType.Information);
             }
@@ -895,9 +896,8 @@ namespace Ixmebex.Helpers
         
         /// <summary>
         /// Runs on its own thread until it takes a default(T) item. For a value type T, default(T)
-        /// is never null, so only a reference type T can be stopped this way. QueueItem refuses
-        /// items until this thread has set m_bServiceQueue, so items queued right after
-        /// construction can be dropped.
+        /// is never null, so only a reference type T can be stopped this way. QueueItem accepts
+        /// items once the constructor has set m_bServiceQueue.
         /// </summary>
         private void ServiceThreadQueue()
         {
