@@ -20,6 +20,7 @@ namespace Ixmebex.UIControls
         private string m_Description = "";
         private bool m_bExpanded = true;
         private bool m_bRightAligned = true;
+        private bool m_bPaintErrorShown = false;
 
         public bool Expanded
         {
@@ -171,9 +172,13 @@ namespace Ixmebex.UIControls
             catch (Exception e)
             {
                 Helpers.WindowsEvent.Log(e);
-                // Paint errors are logged and shown, not rethrown, so a failed bar draw does not
-                // take down the paint cycle.
-                MessageBox.Show(e.ToString());
+                // Paint errors are logged, shown only the first time, and not rethrown, so a failed
+                // bar draw does not take down the paint cycle.
+                if (!m_bPaintErrorShown)
+                {
+                    m_bPaintErrorShown = true;
+                    MessageBox.Show(e.ToString());
+                }
             }
         }
 
