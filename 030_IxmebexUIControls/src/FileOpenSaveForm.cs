@@ -533,9 +533,17 @@ namespace Ixmebex.UIControls
                     Row row = m_FileTableModel.Rows[e.Row];
                     m_FileTextBox.Text = row.Cells[0].Text;
                     m_FileSummaryTextBox.Text = row.Cells[2].Text;
-                    // Double-clicking the name column confirms at once. This goes through
-                    // m_OpenButton_Click, which closes only if the name is in the table.
-                    m_OpenButton_Click(null, null);
+                    // Double-clicking the name column confirms at once. Export goes through
+                    // m_SaveButton_Click, which also checks the export file on disk. Other modes go
+                    // through m_OpenButton_Click, which closes only if the name is in the table.
+                    if (m_SelectedOperation == FileOpenSaveEnum.eFileExport)
+                    {
+                        m_SaveButton_Click(null, null);
+                    }
+                    else
+                    {
+                        m_OpenButton_Click(null, null);
+                    }
                 }
             }
         }
