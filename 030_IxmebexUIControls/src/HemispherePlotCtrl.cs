@@ -370,9 +370,9 @@ namespace Ixmebex.UIControls
         /// <returns></returns>
         private RectangleF GetDrawingRectangle()
         {
-            // The test uses "or", so a control that is 30 wide but only 5 high still gets a 5 px
-            // square. Integer halving can shift the square half a pixel.
-            if (Width >= 30 || Height >= 30)
+            // The test uses "and", so both sides must be at least 30 px before a square is made.
+            // Integer halving can shift the square half a pixel.
+            if (Width >= 30 && Height >= 30)
             {
                 Point center = new Point(Width / 2, Height / 2);
 
