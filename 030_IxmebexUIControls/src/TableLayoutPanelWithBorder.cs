@@ -47,11 +47,16 @@ namespace Ixmebex.UIControls
                 if (e.Row == 0)//Paint First Row Cells
                 {
                     e.Graphics.DrawLine(endcapBrush, new Point(r.Left, r.Bottom), new Point(r.Right, r.Bottom));
-                    // A single column gets only the left edge, because column 0 never takes the
-                    // right-edge branch.
+                    // A single column draws its right edge in the column 0 branch, because column 0
+                    // never takes the right-edge branch.
                     if (e.Column == 0)
                     {
                         e.Graphics.DrawLine(axpBrush, new Point(r.Left, r.Top), new Point(r.Left, r.Bottom));
+                        if (e.Column == this.ColumnCount - 1)
+                        {
+                            r.Width = r.Width - 1;
+                            e.Graphics.DrawLine(axpBrush, new Point(r.Right, r.Top), new Point(r.Right, r.Bottom));
+                        }
                     }
                     else if (e.Column < this.ColumnCount - 1)
                     {
@@ -77,6 +82,11 @@ namespace Ixmebex.UIControls
                     if (e.Column == 0)
                     {
                         e.Graphics.DrawLine(axpBrush, new Point(r.Left, r.Top), new Point(r.Left, r.Bottom));
+                        if (e.Column == this.ColumnCount - 1)
+                        {
+                            r.Width = r.Width - 1;
+                            e.Graphics.DrawLine(axpBrush, new Point(r.Right, r.Top), new Point(r.Right, r.Bottom));
+                        }
                     }
                     else if (e.Column < this.ColumnCount - 1)
                     {
@@ -97,6 +107,11 @@ namespace Ixmebex.UIControls
                     if (e.Column == 0)
                     {
                         e.Graphics.DrawLine(axpBrush, new Point(r.Left, r.Top), new Point(r.Left, r.Bottom));
+                        if (e.Column == this.ColumnCount - 1)
+                        {
+                            r.Width = r.Width - 1;
+                            e.Graphics.DrawLine(axpBrush, new Point(r.Right, r.Top), new Point(r.Right, r.Bottom));
+                        }
                     }
                     else if (e.Column < this.ColumnCount - 1)
                     {
