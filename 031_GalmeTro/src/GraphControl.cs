@@ -863,7 +863,6 @@ namespace GalmeTro
             plotGraphControl.Annotations.Add(annotationRectangle);
 
             plotGraphControl.Annotations.Add(annotationLine);
-            plotGraphControl.Annotations.Add(annotationText);
 
             AnnotationDetail annotationDetail = new AnnotationDetail();
             annotationDetail.IsManualRB = isManualRB;
@@ -1197,7 +1196,7 @@ namespace GalmeTro
                     return true;
                 }
             }
-            return true;
+            return false;
         }
         #endregion
 
@@ -2733,7 +2732,8 @@ namespace GalmeTro
                 int intDataViewCount = this.plotGraphControl.DataViews.Count;
                 if (intDataViewCount > 0 && intDataViewCount > intDataViewsIndex)
                 {
-                    inSucess = this.plotGraphControl.DataViews[intDataViewsIndex].Visible = false;
+                    this.plotGraphControl.DataViews[intDataViewsIndex].Visible = false;
+                    inSucess = true;
                 }
             }
             catch { }
@@ -2991,7 +2991,7 @@ namespace GalmeTro
                 int intDataViewsCount = this.plotGraphControl.DataViews.Count;
                 try
                 {
-                    for (int intIndex = 1; intIndex < intDataViewsCount; intIndex++)
+                    for (int intIndex = intDataViewsCount - 1; intIndex > 0; intIndex--)
                     {
                         this.plotGraphControl.DataViews.RemoveAt(intIndex);
                     }
