@@ -39,13 +39,13 @@ namespace Ixmebex.UIControls
             public static extern uint SendInput(uint nInputs, ref INPUT pInputs, int cbSize);
 
             /// <summary>
-            /// The explicit layout puts the keyboard data at offset 4, straight after the type
-            /// field. Marshal.SizeOf of this struct is the 28 bytes declared here, and that is the
-            /// cbSize passed to SendInput.
+            /// The sequential layout places the keyboard data after the type field with the
+            /// platform's alignment, and the trailing padding in KEYBDINPUT matches the size of the
+            /// native input union. Marshal.SizeOf of this struct is the cbSize passed to SendInput.
             /// </summary>
-            [System.Runtime.InteropServices.StructLayout(LayoutKind.Explicit, Size = 28)]
-            public struct INPUT { [FieldOffset(0)] public uint type; [FieldOffset(4)] public KEYBDINPUT ki; }
-            public struct KEYBDINPUT { public ushort m_wVk, m_wScan; public uint m_dwFlags; public Int64 m_time; public uint m_dwExtraInfo; }
+            [System.Runtime.InteropServices.StructLayout(LayoutKind.Sequential)]
+            public struct INPUT { public uint type; public KEYBDINPUT ki; }
+            public struct KEYBDINPUT { public ushort m_wVk, m_wScan; public uint m_dwFlags; public uint m_time; public IntPtr m_dwExtraInfo; public uint m_padding0, m_padding1; }
             public enum VK : ushort { MENU = 0x12, SNAPSHOT = 0x2C }
             public const ushort KEYEVENTF_KEYUP = 0x0002;
 
@@ -1216,7 +1216,7 @@ namespace Ixmebex.UIControls
                 list[0].ki.m_wScan = 0;
                 list[0].ki.m_time = 0;
                 list[0].ki.m_dwFlags = 0;
-                list[0].ki.m_dwExtraInfo = 0;
+                list[0].ki.m_dwExtraInfo = IntPtr.Zero;
 
                 list[0].ki.m_wVk = (ushort)NativePrintSupport.VK.MENU;
                 NativePrintSupport.SendInput(1, ref list[0], Marshal.SizeOf(list[0]));
@@ -1255,11 +1255,10 @@ namespace Ixmebex.UIControls
                     // was requested through the toolbar or Print(). Any other bitmap arriving on
                     // the clipboard is still converted and stored as the print image, but nothing
                     // is printed.
+                    // The notification is passed to the next viewer for every clipboard change.
+                    NativePrintSupport.SendMessage(m_nextClipboardViewer, m.Msg, m.WParam, m.LParam);
                     if (GetImageFromClipboard())
                     {
-                        // The notification is passed to the next viewer only when a bitmap was
-                        // read. Non-bitmap clipboard changes are not forwarded.
-                        NativePrintSupport.SendMessage(m_nextClipboardViewer, m.Msg, m.WParam, m.LParam);
                         if (m_bRequestedScreenDump)
                         {
                             Cursor = Cursors.WaitCursor;
