@@ -29,7 +29,7 @@ namespace Ixmebex.HubCmdParser
             if (IsValid())
             {
                 string value = GetParamValue("Path");
-                // Each setter overwrites m_sRet, so only the reply from the last parameter given
+                // Each setter's reply is appended to m_sRet, so a reply from any parameter given
                 // survives.
                 if (!String.IsNullOrEmpty(value))
                 {
@@ -38,12 +38,12 @@ namespace Ixmebex.HubCmdParser
                 value = GetParamValue("Size");
                 if (!String.IsNullOrEmpty(value))
                 {
-                    m_sRet = m_manager.SetLogSize(value);
+                    m_sRet += m_manager.SetLogSize(value);
                 }
                 value = GetParamValue("Period");
                 if (!String.IsNullOrEmpty(value))
                 {
-                    m_sRet = m_manager.SetLogPeriod(value);
+                    m_sRet += m_manager.SetLogPeriod(value);
                 }
                 // An empty reply from every setter (or no parameters at all) is read as success,
                 // and the reply becomes the settings now in force.
