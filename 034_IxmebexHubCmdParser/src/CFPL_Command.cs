@@ -130,9 +130,13 @@ namespace Ixmebex.HubCmdParser
                 }
                 catch (Exception ex)
                 {
-                    // The exception text goes back in the reply, and the loop keeps going, so a
-                    // later setter can overwrite it.
+                    // The exception text goes back in the reply, and the loop stops there, so no
+                    // later setter runs.
                     m_sRet = String.Format("CFPL: Unable to set {0} to {1}, {2}", param.m_sName, param.m_sValue, ex);
+                }
+                if (m_sRet != "")
+                {
+                    return m_sRet;
                 }
 
             }
