@@ -140,10 +140,14 @@ namespace Ixmebex.HubCmdParser
                         m_sRet = m_manager.ConfigPipeFilter(m_nId, param.m_sValue);
                         break;
                 }
+                if (m_sRet != "")
+                {
+                    return m_sRet;
+                }
             }
 
-            // Only the last setter's reply is returned, so an error from an earlier setter can be
-            // hidden by a later success.
+            // The first setter error is returned at once; otherwise the last setter's reply is
+            // returned.
             return m_sRet;
         }
     }
