@@ -124,11 +124,11 @@ namespace Ixmebex.HubCmdParser
             foreach(CmdParams p in m_paramList)
             {
                 Group temp = parts.Groups[p.m_sName];
-                if (temp != null)
+                if (temp != null && temp.Success)
                 {
                     // Only Terminators is kept when empty, so "TM," can clear the terminators. Any
-                    // other empty value counts as not given. An unmatched Terminators group also
-                    // has an empty value, so Terminators is set even when TM does not appear.
+                    // other empty value counts as not given. A group that did not match is
+                    // skipped, so Terminators is set only when TM appears.
                     if (!String.IsNullOrEmpty(temp.Value) || (string.IsNullOrEmpty(temp.Value) && (p.m_sName == "Terminators")))
                     {
                         p.m_sValue = temp.Value;
@@ -227,6 +227,10 @@ namespace Ixmebex.HubCmdParser
                 catch (Exception ex)
                 {
                     m_sRet = String.Format("CFPT: Unable to set {0} to {1}, {2}", param.m_sName, param.m_sValue, ex);
+                }
+                if (m_sRet != "")
+                {
+                    return m_sRet;
                 }
             }
             return m_sRet;
