@@ -58,8 +58,11 @@ namespace Ixmebex.HubCmdParser
 
             if (nameId.Success)
             {
-                // ID values above 65535 make the constructor throw.
-                m_nId = Convert.ToUInt16(nameId.Value);
+                // ID values above 65535 are rejected as invalid.
+                if (!ushort.TryParse(nameId.Value, out m_nId))
+                {
+                    return false;
+                }
                 result = true;
             }
             else if (name.Success)
