@@ -60,8 +60,7 @@ namespace Ixmebex.HubCmdParser
 
             if (nameId.Success)
             {
-                m_nId = Convert.ToUInt16(nameId.Value);
-                result = true;
+                result = ushort.TryParse(nameId.Value, out m_nId);
             }
             else if (name.Success)
             {
