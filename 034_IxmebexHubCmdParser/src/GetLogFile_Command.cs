@@ -40,9 +40,13 @@ namespace Ixmebex.HubCmdParser
             }
             else
             {
-                // An Id above 65535 throws OverflowException here, during Execute, not during
+                // An Id above 65535 is rejected here, during Execute, not during
                 // parsing.
-                m_nId = Convert.ToUInt16(sParam);
+                if (!ushort.TryParse(sParam, out m_nId))
+                {
+                    m_isValid = false;
+                    return false;
+                }
             }
 
             if (m_nId <= 0)
@@ -54,7 +58,7 @@ namespace Ixmebex.HubCmdParser
 
         override public string CreateReply()
         {
-            return IsValid()? m_sRet : "<ErrorString Error=\"Failed - Flush:&ltfile&gt\" />";
+            return IsValid()? m_sRet : "<ErrorString Error=\"Failed - GetLogFile:&lt;file&gt;\" />";
         }
 
         override public bool DecodeCmd(string sParams)
