@@ -49,9 +49,9 @@ namespace Ixmebex.HubCmdParser
 
             if(m.Groups["Id"].Success)
             {
-                // Convert.ToUInt16 overflows for values above 65535 and throws from the
-                // constructor.
-                m_nId = Convert.ToUInt16(m.Groups["Id"].Value);
+                // Values above 65535 do not fit a port id and leave the command invalid.
+                if (!ushort.TryParse(m.Groups["Id"].Value, out m_nId))
+                    return false;
                 bSet = true;
             }
             else
