@@ -113,7 +113,7 @@ namespace Ixmebex.HubCmdParser
             if (m_sRet != "" || m_params == null || m_params.Id == 0)
                 return true;
 
-            m_manager.ReplacePort(m_params);
+            m_sRet = m_manager.ReplacePort(m_params);
 
             return true;
         }
