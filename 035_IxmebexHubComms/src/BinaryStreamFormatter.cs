@@ -9,6 +9,7 @@ namespace Ixmebex.HubComms {
     public class BinaryStreamFormatter : StreamFormatter {
 
         protected Timer m_tm;
+        private readonly object m_lock = new object();
 
         public BinaryStreamFormatter(Connection p, IBinaryFormat iFormat): base(p) {
             m_iFormat = iFormat;
@@ -27,19 +28,21 @@ namespace Ixmebex.HubComms {
         /// disabled until the next receive rearms it.
         /// </summary>
         protected virtual void CbSendBuffer(object sender) {
-            if(m_data.Count > 0) {
-                Telegram tg = new Telegram { m_packet = m_data.ToArray() };
-                m_data.Clear();
-                CheckFilter(tg);
-                TelegramReceived(tg);
-            }
+            lock(m_lock) {
+                if(m_data.Count > 0) {
+                    Telegram tg = new Telegram { m_packet = m_data.ToArray() };
+                    m_data.Clear();
+                    CheckFilter(tg);
+                    TelegramReceived(tg);
+                }
 
-            m_tm.Change(-1, -1);
+                m_tm.Change(-1, -1);
+            }
         }
         protected override bool DataReceived(ref byte[] bytes) {
             bool retval = base.DataReceived(ref bytes);
 
-            object obj = new object();
+            object obj = m_lock;
 
             if(bytes == null || bytes.Length == 0) {
                 return retval;
@@ -67,7 +70,7 @@ namespace Ixmebex.HubComms {
                     // Rearmed after every received buffer; m_tm is non-null because MaxDelay > 0
                     // here.
                     if(iBinary != null && iBinary.MaxDelay > 0) {
-                        m_tm.Change(0, iBinary.MaxDelay);
+                        m_tm.Change(iBinary.MaxDelay, -1);
                     }
                 } catch(Exception e) {
                     FileWriter.LogMessage(e.ToString());
