@@ -213,7 +213,7 @@ namespace Ixmebex.HubComms {
 
         private void AsyncOpen() {
             try {
-                if(!m_bOpenInProgress && m_connected!=ConnectionStatus.Openning) {
+                if(!m_bOpenInProgress && !m_port.IsOpen) {
                     m_port.Handshake = Handshake.None;
                     m_port.RtsEnable = true;
                     m_port.Open();
