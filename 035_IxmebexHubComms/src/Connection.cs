@@ -205,13 +205,14 @@ namespace Ixmebex.HubComms
             m_bLogOutgoing = sp.CheckFlag(LogFlags.LogOutgoing);
             m_bLogInOut = sp.CheckFlag(LogFlags.LogSingleFile);
             // Unlike the constructor, this also switches the loggers' Logging on or off from the
-            // flags; file types chosen from the sub format are left as they are.
+            // flags; the sub format is then applied again over the flags.
             m_inLogger.Logging = m_bLogIncoming || m_bLogInOut;
             m_inLogger.Prefix = sp.CheckFlag(LogFlags.NumericLogPrefix);
             m_outLogger.Logging = m_bLogOutgoing;
             m_outLogger.Prefix = sp.CheckFlag(LogFlags.NumericLogPrefix);
             m_ascii = sp.CheckFlag(LogFlags.Ascii);
             m_bTimestamp = sp.CheckFlag(LogFlags.AddTimestamp);
+            ApplySubFormat(sp.GetFormat() & StreamFormat.FilterFormat);
         }
         #endregion
         
@@ -410,6 +411,7 @@ namespace Ixmebex.HubComms
             m_outLogger.Logging = m_bLogOutgoing;
             m_ascii = m_pc.CheckFlag(LogFlags.Ascii);
             m_bTimestamp = m_pc.CheckFlag(LogFlags.AddTimestamp);
+            ApplySubFormat(m_pc.GetFormat() & StreamFormat.FilterFormat);
         }
 
         /// <summary>
@@ -683,7 +685,7 @@ namespace Ixmebex.HubComms
         protected virtual byte[] NshDecode(ref byte[] data)
         {
             var bytes = new List<byte>();
-            uint nSeconds = 0;
+            uint nSeconds = m_nSeconds;
             uint nNanos = 0;
 
             foreach (var b in data)
