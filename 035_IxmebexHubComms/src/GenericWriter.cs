@@ -433,6 +433,7 @@ namespace Ixmebex.HubComms
         /// <param name="data"></param>
         private void WriteHex(byte[] data)
         {
+            if (m_tw == null) return;
             // get data broken into lines
             for (var i = 0; i < data.Length; i += 16)
             {
