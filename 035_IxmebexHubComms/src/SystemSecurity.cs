@@ -44,7 +44,7 @@ namespace Ixmebex.HubComms
             }
             catch (ArgumentException)
             {
-                // Mono refuses these rules: the folder keeps the access rights it inherits
+                // a rule the platform refuses leaves the folder with the access rights it inherits
             }
         }
 
@@ -215,7 +215,7 @@ namespace Ixmebex.HubComms
                 return;
 
             // Add the FileSystemAccessRules to the security settings.
-            ds.AddAccessRule(new FileSystemAccessRule(iAccount, rights, InheritanceFlags.None, PropagationFlags.InheritOnly, controltype));
+            ds.AddAccessRule(new FileSystemAccessRule(iAccount, rights, InheritanceFlags.None, PropagationFlags.None, controltype));
             ds.AddAccessRule(new FileSystemAccessRule(iAccount, rights, InheritanceFlags.ContainerInherit, PropagationFlags.InheritOnly, controltype));
             ds.AddAccessRule(new FileSystemAccessRule(iAccount, rights, InheritanceFlags.ObjectInherit, PropagationFlags.InheritOnly, controltype));
         }
