@@ -15,7 +15,7 @@ namespace Ixmebex.HubComms
         public UdpPort(IPAddress ipAddress, int port, int listener) : base(ipAddress,port)
         {
             if (ipAddress.GetAddressBytes()[0] == 0 && port > 0)
-                m_serverAddress = IPAddress.IPv6Loopback;
+                m_serverAddress = IPAddress.Loopback;
             
             m_listenPort = listener;
 
@@ -116,11 +116,18 @@ namespace Ixmebex.HubComms
 
         protected override void OnCompleteWrite(IAsyncResult asyncResult)
         {
-            var endSend = m_client.EndSend(asyncResult);
-            if (endSend <= 0)
-                return;
-            // Keep count of bytes sent.
-            System.Threading.Interlocked.Add(ref m_totalBytesSent, endSend);
+            try
+            {
+                var endSend = m_client.EndSend(asyncResult);
+                if (endSend <= 0)
+                    return;
+                // Keep count of bytes sent.
+                System.Threading.Interlocked.Add(ref m_totalBytesSent, endSend);
+            }
+            catch (Exception e)
+            {
+                Log(string.Format("OnCompleteWrite: {0}", e));
+            }
         }
         #endregion
     }
