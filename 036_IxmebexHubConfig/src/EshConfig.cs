@@ -23,6 +23,7 @@ namespace Ixmebex.HubConfig
     public EshConfig() : base()
     {
       Port = 0;
+      EshIp = IPAddress.Parse("192.168.179.80");
     }
     public EshConfig(IXmlLoad xl) : base(xl)
     {
