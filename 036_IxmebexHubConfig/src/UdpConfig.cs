@@ -53,7 +53,7 @@ public class UdpConfig : PortConfig, IUdpConfig
         CanSend = SendPort > 0;
         if (CanSend)
         {
-            xs.Save("Address", Address.MapToIPv4().ToString());
+            xs.Save("Address", (Address.IsIPv4MappedToIPv6 ? Address.MapToIPv4() : Address).ToString());
             xs.Save("SendPort", SendPort);
         }
 
