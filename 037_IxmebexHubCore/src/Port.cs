@@ -120,6 +120,8 @@ namespace Ixmebex.HubCore
                 // For the moment just close the current stream formatter and create the new one
                 m_streamFormatter.Disconnect();
                 m_streamFormatter = HubConfigMain.CreateFormatter(m_config, m_connection);
+                if (m_bSubscribed)
+                    m_streamFormatter.SubscribeToTelegrams(TelegramReceived);
             }
 
             // The octet count is taken before sending, so it includes telegrams the formatter may
@@ -170,6 +172,7 @@ namespace Ixmebex.HubCore
         {
             // Clearing the flag lets the next Connect subscribe again.
             m_bSubscribed = false;
+            m_tmRetry?.Stop();
             m_streamFormatter.UnsubscribeToTelegrams(TelegramReceived);
             m_connection.Close();
             m_connection.RemoveConnectionStatus(ConnectionUpdated);
@@ -210,6 +213,8 @@ namespace Ixmebex.HubCore
                 {
                     m_streamFormatter.Disconnect();
                     m_streamFormatter = HubConfigMain.CreateFormatter(m_config, m_connection);
+                    if (m_bSubscribed)
+                        m_streamFormatter.SubscribeToTelegrams(TelegramReceived);
                 }
 
                 if (m_streamFormatter.SupportsTelegrams())
