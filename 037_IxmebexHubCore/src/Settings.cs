@@ -115,8 +115,14 @@ namespace Ixmebex.HubCore
         /// </summary>
         ~Settings()
         {
-            SaveXml(null);
-            SetRegistryValue("LastConfigFilePath", m_file);
+            try
+            {
+                SaveXml(null);
+                SetRegistryValue("LastConfigFilePath", m_file);
+            }
+            catch (Exception)
+            {
+            }
         }
 
         
@@ -488,12 +494,14 @@ namespace Ixmebex.HubCore
         {
             PortCreator pc = null;
             PortConfig pCfg = null;
+            if (GetPortCreator(portParams.Id) == null)
+                return null;
             switch (portParams.Type.ToLower())
             {
                 case "serial":
                 case "s":
                     pCfg = new SerialPortConfig(false);
-                    // The existing port must exist; a null creator would throw here. The new
+                    // The existing port must exist; this is checked before the switch. The new
                     // config keeps its name and Uid.
                     pc = GetPortCreator(portParams.Id);
                     pCfg.Name = pc.Name;
