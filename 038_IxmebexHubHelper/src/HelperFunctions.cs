@@ -6,7 +6,7 @@ namespace Ixmebex.HubHelper
 {
    public class HelperFunctions
    {
-      public const string TimeFormat = "yy/MM/dd;HH:mm:ss.dd";
+      public const string TimeFormat = "yy/MM/dd;HH:mm:ss.ff";
 
       /// <summary>
       /// Little-endian, low byte first: 0x1234 gives [0x34, 0x12].
