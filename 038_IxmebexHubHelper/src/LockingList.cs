@@ -48,7 +48,7 @@ namespace Ixmebex.HubHelper
          m_lock.EnterReadLock();
          try
          {
-            return m_list.GetEnumerator();
+            return new List<T>( m_list).GetEnumerator();
          }
          finally
          {
@@ -81,16 +81,16 @@ namespace Ixmebex.HubHelper
       }
 
       /// <summary>
-      /// Set only between HeldWriteLock and ReleaseWriteLock. It lets Add and Clear skip locking
-      /// because the lock is already held.
+      /// Set only between HeldWriteLock and ReleaseWriteLock. With IsWriteLockHeld, it lets Add and
+      /// Clear skip locking on the thread that already holds the lock.
       /// </summary>
       private bool m_bUserWriteLockHeld = false;
 
       public void Add(T item)
       {
-         // The flag is read both before and after the change. It must not change in between, or
-         // the enter and exit calls would not pair.
-         if ( !m_bUserWriteLockHeld)
+         // The lock state is read once, before the change, so the enter and exit calls pair.
+         bool bTakeLock = !( m_bUserWriteLockHeld && m_lock.IsWriteLockHeld);
+         if ( bTakeLock)
             m_lock.EnterWriteLock();
          try
          {
@@ -98,14 +98,15 @@ namespace Ixmebex.HubHelper
          }
          finally
          {
-            if ( !m_bUserWriteLockHeld)
+            if ( bTakeLock)
                m_lock.ExitWriteLock();
          }
       }
 
       public void Clear()
       {
-         if ( !m_bUserWriteLockHeld)
+         bool bTakeLock = !( m_bUserWriteLockHeld && m_lock.IsWriteLockHeld);
+         if ( bTakeLock)
             m_lock.EnterWriteLock();
          try
          {
@@ -113,7 +114,7 @@ namespace Ixmebex.HubHelper
          }
          finally
          {
-            if ( !m_bUserWriteLockHeld)
+            if ( bTakeLock)
                m_lock.ExitWriteLock();
          }
       }
