@@ -51,13 +51,10 @@ namespace Ixmebex.HubHelper
          {
             throw new ArgumentOutOfRangeException();
          }
-         foreach ( var element in original)
+         for ( var i = start; i < end; i++)
          {
-            each( new ElementDetail<T>( element, start++, end, original), element);
-            if ( start == end)
-            {
-               break;
-            }
+            var element = original[i];
+            each( new ElementDetail<T>( element, i, end, original), element);
          }
          return original;
       }
