@@ -18,7 +18,7 @@ namespace Ixmebex.HubHelper
       static public object[] LodestarBaudRatesV3 { get; } = new object[] { 4800, 9600, 19200, 38400, 57600, 115200, 230400, 921600 };
       static public object[] Databits { get; } = new object[] { 5, 6, 7, 8 };
       static public object[] Paritybits { get; } = new object[]{ Parity.Even, Parity.Mark, Parity.None, Parity.Odd, Parity.Space };
-      static public object[] Stopbits { get; } = new object[]{ StopBits.None, StopBits.One, StopBits.OnePointFive, StopBits.Two };
+      static public object[] Stopbits { get; } = new object[]{ StopBits.One, StopBits.OnePointFive, StopBits.Two };
       static public object[] LodestarDatabits { get; } = new object[]{ 7, 8 };
       static public object[] LodestarParitybits { get; } = new object[]{ Parity.Even, Parity.None, Parity.Odd };
       static public object[] LodestarStopbits { get; } = new object[]{ StopBits.One, StopBits.Two };
