@@ -183,7 +183,7 @@ namespace Ixmebex.HubHelper
       /// </returns>
       public override int GetHashCode()
       {
-         return Tag.GetHashCode();
+         return ( Tag & 0x3FFF).GetHashCode();
       }
    }
 }
