@@ -120,8 +120,9 @@ namespace Ixmebex.INSUtilityLib
 
             if (y0 == null || y1 == null) return null;
 
-            // A single bracketing sample is returned as-is with the requested time.
-            if (y0 == y1)
+            // A single bracketing sample, or the earlier of two with equal times, is returned as-is
+            // with the requested time.
+            if (y0 == y1 || y0.TOV == y1.TOV)
             {
                 velo = new NavElement
                 {
