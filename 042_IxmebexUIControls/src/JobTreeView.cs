@@ -649,6 +649,11 @@ namespace Ixmebex.UIControls
 
             foreach (BaseUIDNode childUIDNode in childUIDNodes)
             {
+                if (m_bShowObservationNodes == false && (childUIDNode is ObservationGroupUIDNode || childUIDNode is ObservationUIDNode))
+                {
+                    continue;
+                }
+
                 JobTreeNode childTreeViewNode = CreateTreeViewNode(childUIDNode);
                 parentTreeViewNode.Nodes.Add(childTreeViewNode);
                 AddNodesToTree(childTreeViewNode, childUIDNode.ChildUIDNodes);
