@@ -101,7 +101,7 @@ namespace Ixmebex.MessageParser
             {
                 // Only the low six bytes hold the time tag, so the top two bytes of the eight read
                 // are masked off.
-                Time = LSTime.TimeObj.GetTeleTime((BitConverter.ToInt64(data, 0)) & 0x00FF_FFFF_FFFF);
+                Time = LSTime.TimeObj.GetTeleTime((BitConverter.ToInt64(data, 0)) & 0xFFFF_FFFF_FFFF);
                 FirmwareVersion =new Version(data, 6);
                 Imu = (BistImu)BitConverter.ToUInt64(data, 14);
             }
