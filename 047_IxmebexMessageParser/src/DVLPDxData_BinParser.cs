@@ -108,12 +108,13 @@ namespace Ixmebex.MessageParser
             }
         }
         /// <summary>
-        /// BeginInvoke works only on a single-target delegate; with more than one subscriber it
-        /// throws ArgumentException, and Decode turns that into false.
+        /// BeginInvoke works only on a single-target delegate, so each subscriber is invoked
+        /// asynchronously on its own.
         /// </summary>
         protected void FireDecodeEventHandler(IDvlPdx data)
         {
-            DecodeEventHandler?.BeginInvoke(data, null, null);
+            foreach (Action<IDvlPdx> handler in DecodeEventHandler?.GetInvocationList() ?? new Delegate[0])
+                handler.BeginInvoke(data, null, null);
         }
 
         private class DvlData : IDvlPdx, IDvlData
