@@ -17,15 +17,21 @@ namespace Ixmebex.MessageParser
             if (m_values.Count == 0) return null;
 
             var copy = new List<Tuple<DateTime, T[]>>();
-            m_values.ForEach(x => { copy.Add(x); });
-            m_values.Clear();
+            lock (m_sync)
+            {
+                m_values.ForEach(x => { copy.Add(x); });
+                m_values.Clear();
+            }
 
             return copy;
         }
 
         public void SetValue(DateTime tm, T[] data)
         {
-            m_values.Add(new Tuple<DateTime, T[]>(tm, data));
+            lock (m_sync)
+            {
+                m_values.Add(new Tuple<DateTime, T[]>(tm, data));
+            }
         }
 
         public void Clear()
@@ -34,5 +40,7 @@ namespace Ixmebex.MessageParser
         }
 
         private readonly LockingList<Tuple<DateTime, T[]>> m_values = new LockingList<Tuple<DateTime, T[]>>();
+
+        private readonly object m_sync = new object();
     }
 }
