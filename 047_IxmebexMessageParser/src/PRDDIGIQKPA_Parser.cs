@@ -28,10 +28,10 @@ namespace Ixmebex.MessageParser
                 new CmdParams("MeasurementData"),   // 0
             };
 
-            // The value is whatever follows the first '*' and its four digits. For "$P0006*0040
-            // 101.340" the spaces come before the number, so the spaces would have to be skipped
-            // elsewhere to read 101.340.
-            ConfigureDecoder(@"\*[0-9]{4}(?<MeasurementData>\d*\.?\d*)");
+            // The value is whatever follows the first '*', its four digits and any whitespace. For
+            // "$P0006*0040      101.340" the spaces before the number are skipped, so 101.340
+            // is read.
+            ConfigureDecoder(@"\*[0-9]{4}\s*(?<MeasurementData>\d*\.?\d*)");
         }
 
         /// <summary>
