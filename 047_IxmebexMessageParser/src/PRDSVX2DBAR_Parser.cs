@@ -30,9 +30,9 @@ namespace Ixmebex.MessageParser
                 new CmdParams("Units"),                 //1
             };
 
-            // Fields are separated by tabs. The sample with a space inside "18.092 C" would not
-            // match this pattern.
-            ConfigureDecoder(@"((?<SoundVelocity>[0-9.]*)\t(?<SVUnits>[a-zA-Z/]*)\t(?<Depth>[0-9.]*)\t(?<Units>[a-zA-Z]*)\t(?<Temperature>[0-9.]*)\t(?<TempUnits>[a-zA-Z]*)\t(?<Conductivity>[0-9.]*)\t(?<ConductivityUnits>[a-zA-Z/]*))");
+            // Fields are separated by tabs. Temperature and conductivity values may be separated
+            // from their units by spaces or tabs, as in "18.092 C".
+            ConfigureDecoder(@"((?<SoundVelocity>[0-9.]*)\t(?<SVUnits>[a-zA-Z/]*)\t(?<Depth>[0-9.]*)\t(?<Units>[a-zA-Z]*)\t(?<Temperature>[0-9.]*)\s+(?<TempUnits>[a-zA-Z]*)\t(?<Conductivity>[0-9.]*)\s+(?<ConductivityUnits>[a-zA-Z/]*))");
         }
 
         ///******METHODS******///
