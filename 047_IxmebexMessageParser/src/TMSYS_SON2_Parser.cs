@@ -32,17 +32,26 @@ namespace Ixmebex.MessageParser
         #region Public Access Methods
 
         /// <summary>
-        /// Every numeric field is divided by 1000, including Hours, Minutes and Seconds; for
+        /// Every numeric field except Hours, Minutes, Seconds and Milliseconds is divided by 1000; for
         /// example, 012345 gives 12.345.
         /// </summary>
         public override double DGetParam(string sName)
         {
+            if (IsTimeField(sName))
+                return base.DGetParam(sName);
             return base.DGetParam(sName) / 1000;
         }
 
         public override double DGetParam(string sName, out bool bValid)
         {
+            if (IsTimeField(sName))
+                return base.DGetParam(sName, out bValid);
             return base.DGetParam(sName, out bValid) / 1000;
+        }
+
+        private static bool IsTimeField(string sName)
+        {
+            return new[] { "Hours", "Minutes", "Seconds", "Milliseconds" }.Contains(sName);
         }
 
 
