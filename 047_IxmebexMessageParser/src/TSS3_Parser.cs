@@ -11,7 +11,7 @@ namespace Ixmebex.MessageParser
             ParamList.Add(new CmdParams("Pitch"));
             ParamList.Add(new CmdParams("Heave"));
 
-            ConfigureDecoder(@":R(?<a1>[\s-][0-9][0-9][0-9][0-9]) (?<Heave>[\s-][0-9][0-9][0-9][0-9])(?<a3>[HhFf])(?<Roll>[\s-][0-9][0-9][0-9][0-9]) (?<Pitch>[\s-][0-9][0-9][0-9][0-9])\r\n");
+            ConfigureDecoder(@":R(?<a1>[\s-][0-9][0-9][0-9][0-9])[ ](?<Heave>[\s-][0-9][0-9][0-9][0-9])(?<a3>[HhFf])(?<Roll>[\s-][0-9][0-9][0-9][0-9])[ ](?<Pitch>[\s-][0-9][0-9][0-9][0-9])\r\n");
         }
 
         public override double DGetParam(string sName)
