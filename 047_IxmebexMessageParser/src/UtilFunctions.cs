@@ -239,10 +239,11 @@ namespace Ixmebex.MessageParser
                 var afterform = "{0:F" + afterPointCount + "}";
                 // The cast truncates toward zero, so the whole part keeps its sign while the
                 // fraction is taken from its absolute value.
+                number = Math.Round(number, Math.Min(afterPointCount, 15), MidpointRounding.AwayFromZero);
                 var intpart = (int)number;
                 var numlength = Math.Abs(intpart);
                 var intstring = intpart.ToString(beforeform);
-                var floatpart = number - numlength;
+                var floatpart = Math.Abs(number) - numlength;
                 var floatstring = string.Format(afterform, floatpart);
                 // Drops the leading zero of "0.x" so only the point and the fraction digits
                 // remain.
