@@ -48,6 +48,8 @@ namespace NorleZa.ArrowButtonControls
         /// </summary>
         public ButtonControlBase()
         {
+            InitializeComponent();
+
             m_rotTrans = new RotateTransform();
 
             this.RenderTransform = m_rotTrans;
