@@ -156,6 +156,7 @@ namespace NorleZa.BlockControl
             {
                 m_clrBlockFontColor = value;
                 tblckHeadingRect1.Foreground = new SolidColorBrush(m_clrBlockFontColor);
+                ShowBlockText();
             }
         }
 
