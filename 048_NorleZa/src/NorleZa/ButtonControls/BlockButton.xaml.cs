@@ -48,6 +48,8 @@ namespace NorleZa.ButtonControls
 		private string m_imagePath;
 		private string m_caption;
         private string m_toolTipText;
+        private GridLength m_rowHeightTextOriginal;
+        private GridLength m_rowHeightImageOriginal;
         public View ButtonView
         {
             get { return m_view; }
@@ -122,6 +124,8 @@ namespace NorleZa.ButtonControls
         public BlockButton()
         {
             InitializeComponent();
+            m_rowHeightTextOriginal = grid.RowDefinitions[0].Height;
+            m_rowHeightImageOriginal = grid.RowDefinitions[1].Height;
 
             m_brdrThicknessNormal = new Thickness(1.5, 1.5, 1.5, 1.5);
             m_brdrBrushNormal = new SolidColorBrush(Colors.Transparent);
@@ -148,9 +152,8 @@ namespace NorleZa.ButtonControls
         }
 
         /// <summary>
-        /// A height of -1 means leave the row unchanged. Text view collapses the image row and
-        /// Image view collapses the caption row. Rows are never restored, so switching views in
-        /// turn can hide both.
+        /// A height of -1 means restore the row's original height. Text view collapses the image row and
+        /// Image view collapses the caption row. The other row is restored on every switch.
         /// </summary>
         private void UpdateButtonView()
         {
@@ -168,10 +171,8 @@ namespace NorleZa.ButtonControls
                 default:
                     break;
             }
-            if (rowHeightText != -1)
-                grid.RowDefinitions[0].Height = new System.Windows.GridLength(rowHeightText);
-            if( rowHeightImage!=-1)
-                grid.RowDefinitions[1].Height = new System.Windows.GridLength(rowHeightImage);
+            grid.RowDefinitions[0].Height = rowHeightText != -1 ? new System.Windows.GridLength(rowHeightText) : m_rowHeightTextOriginal;
+            grid.RowDefinitions[1].Height = rowHeightImage != -1 ? new System.Windows.GridLength(rowHeightImage) : m_rowHeightImageOriginal;
             
         }
 
