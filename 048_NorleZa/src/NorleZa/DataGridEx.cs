@@ -107,7 +107,10 @@ namespace NorleZa
             Point pt = e.GetPosition(this);
             // The hit-tested element may be a child inside a cell, so the tree is walked up to the
             // enclosing DataGridCell.
-            DataGridCell dgc = FindVisualParent<DataGridCell>((UIElement)(InputHitTest(pt)));
+            DependencyObject hit = InputHitTest(pt) as DependencyObject;
+            while (hit is ContentElement)
+                hit = LogicalTreeHelper.GetParent(hit);
+            DataGridCell dgc = FindVisualParent<DataGridCell>(hit as UIElement);
             if (dgc != null && dgc.Focusable)
                 dgc.Focus();
 
