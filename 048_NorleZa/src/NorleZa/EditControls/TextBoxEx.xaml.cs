@@ -342,7 +342,7 @@ namespace NorleZa.EditControls
                     case TextBoxEditType.Minute:
                         // The fraction is read as minutes, so "1.60" gives 0.60 * 100 = 60 > 59
                         // and is rejected. This parse uses the current culture implicitly.
-                        double realVal = Convert.ToDouble(currentStr);
+                        decimal realVal = Convert.ToDecimal(Convert.ToDouble(currentStr));
                         if ((realVal - (int)realVal) * 100 > 59)
                         {
                             errorMsg = SyviRix.LocalizedStrings.GetLocalizedString("MSG_INVALID_VALUE");
@@ -413,10 +413,10 @@ namespace NorleZa.EditControls
         {
             if (m_editType == TextBoxEditType.Hexadecimal)
             {
-                // Convert.ToInt32 rounds and throws OverflowException when the limit is outside
-                // the Int32 range, for example the default MaxValue of Double.MaxValue.
-                Int32 Minval = Convert.ToInt32(m_minValue);
-                Int32 Maxval = Convert.ToInt32(m_maxValue);
+                // Convert.ToInt32 rounds; limits outside the Int32 range, for example the default
+                // MaxValue of Double.MaxValue, are clamped to that range first.
+                Int32 Minval = Convert.ToInt32(Math.Min(Math.Max(m_minValue, Int32.MinValue), Int32.MaxValue));
+                Int32 Maxval = Convert.ToInt32(Math.Min(Math.Max(m_maxValue, Int32.MinValue), Int32.MaxValue));
                 var sMin = Minval.ToString("X");
                 var sMax = Maxval.ToString("X");
                 return "The value should be between " + sMin + " and " + sMax;
