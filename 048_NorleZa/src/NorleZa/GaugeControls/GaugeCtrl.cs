@@ -140,11 +140,11 @@ namespace NorleZa.GaugeControls
             Rect rect = new Rect(0, 0, ActualWidth, ActualHeight);
             double x1 = FrameThickness;
             double y1 = FrameThickness;
-            double x2 = ActualWidth - FrameThickness;
-            double y2 = ActualHeight - FrameThickness;
+            double x2 = Math.Max(x1, ActualWidth - FrameThickness);
+            double y2 = Math.Max(y1, ActualHeight - FrameThickness);
 
-            // The face is inset by FrameThickness on every side. The control must be at least
-            // twice FrameThickness wide and high, since Rect rejects a negative size.
+            // The face is inset by FrameThickness on every side. A control less than twice
+            // FrameThickness wide or high gets an empty face, since Rect rejects a negative size.
             rect = new Rect(x1, y1, x2 - x1, y2 - y1);
             drawingContext.DrawRoundedRectangle(m_dialFaceBrush, m_dialPen, rect, 3, 3);
             DrawDial(drawingContext, x1, y1, x2, y2);
