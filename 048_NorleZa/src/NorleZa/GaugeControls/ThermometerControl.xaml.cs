@@ -162,6 +162,7 @@ namespace NorleZa.GaugeControls
 			this.marchary.Background = m_marcuryBrush;
 			this.containerBorder.Background = m_backBrush;
 			this.Loaded += new RoutedEventHandler(ThermometerControl_Loaded);
+			this.marcharyTube.SizeChanged += (s, e) => SetHeight(m_currValDisp);
 			m__SetHeightProc = new __SetHeightProc(this.SetHeightProc);
 
 			// Set through the properties so the scale receives them too. The display value starts
@@ -249,7 +250,7 @@ namespace NorleZa.GaugeControls
 			if (m_maxValue > m_minValue)
 			{
 				double heightPerVal = height / (m_maxValue - m_minValue);
-				newHeight = 5.0 + (value * heightPerVal);
+				newHeight = 5.0 + ((value - m_minValue) * heightPerVal);
 			}
 			if (newHeight < 0.0)
 				newHeight = 0.0;
