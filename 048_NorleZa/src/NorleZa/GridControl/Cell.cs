@@ -479,17 +479,17 @@ namespace NorleZa.GridControl
                     break;
                 case HeaderCell.CellType.MinuteEdit:
                     // The minute value is stored as decimal minutes but shown as minutes.seconds.
-                    // For example, 2.5 becomes 2 minutes and 30 seconds and shows as "2.3".
+                    // For example, 2.5 becomes 2 minutes and 30 seconds and shows as "2.30".
                     double time = (double)data;
                     int minutes = (int)time;
                     double seconds = (time - minutes) * 60;
                     double shownTime = minutes + seconds / 100;
-                    text = string.Format("{0:0.0}", shownTime);
+                    text = string.Format("{0:0.00}", shownTime);
                     break;
                 default:
                     if (data.GetType() == typeof(DateTime))
                     {
-                        text = ((DateTime)data).ToString("yyyy-MMM-dd hh:mm");
+                        text = ((DateTime)data).ToString("yyyy-MMM-dd HH:mm");
                     }
                     else
                     {
@@ -557,13 +557,13 @@ namespace NorleZa.GridControl
                         newData = Convert.ToInt32(dataText);
                         break;
                     case HeaderCell.CellType.DoubleEdit:
-                        newData = Convert.ToDouble(dataText, CultureInfo.InvariantCulture);
+                        newData = Convert.ToDouble(dataText, CultureInfo.CurrentCulture);
                         break;
                     case HeaderCell.CellType.MinuteEdit:
                         // This reverses the display format. "2.3" gives 2 minutes and 30 seconds,
                         // which is stored as 2.5. Seconds of 60 or more are not rejected, so
                         // "2.75" is stored as 3.25.
-                        double shownTime = Convert.ToDouble(dataText, CultureInfo.InvariantCulture);
+                        double shownTime = Convert.ToDouble(dataText, CultureInfo.CurrentCulture);
                         int minutes = (int)shownTime;
                         double seconds = (shownTime - minutes) * 100;
                         newData = minutes + seconds / 60;
