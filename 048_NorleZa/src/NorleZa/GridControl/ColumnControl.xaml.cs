@@ -131,10 +131,16 @@ namespace NorleZa.GridControl
             while (m_cells.Count > 0)
             {
                 Cell cell = m_cells[0];
+                cell.OnHeaderClick -= new Cell._OnHeaderClick(cell_OnHeaderClick);
                 this.Children.Remove(cell);
                 m_cells.Remove(cell);
                 ResourceRepository.UnusedCells.Add(cell);
             }
+            foreach (RowDefinition rowDef in m_rowDefs)
+            {
+                this.RowDefinitions.Remove(rowDef);
+            }
+            m_rowDefs.Clear();
 
 
         }
