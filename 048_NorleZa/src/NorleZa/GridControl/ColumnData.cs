@@ -123,25 +123,37 @@ namespace NorleZa.GridControl
         }
 
         /// <summary>
-        /// Copying stops at the first property that throws, for example a read-only one, and the
-        /// objects are then left partly copied.
+        /// Read-only properties are skipped, and a property that throws is skipped while the rest
+        /// are still copied; false is returned if any such property could not be copied.
         /// </summary>
         public static bool CopyValues(object oldData, ref object newData)
         {
+            bool copied = true;
             try
             {
                 PropertyInfo[] properties = oldData.GetType().GetProperties(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public);
                 foreach (var p in properties)
                 {
-                    object value = p.GetValue(oldData, null);
-                    p.SetValue(newData, value, null);
+                    if (!p.CanRead || !p.CanWrite || p.GetIndexParameters().Length > 0)
+                    {
+                        continue;
+                    }
+                    try
+                    {
+                        object value = p.GetValue(oldData, null);
+                        p.SetValue(newData, value, null);
+                    }
+                    catch
+                    {
+                        copied = false;
+                    }
                 }
             }
             catch
             {
                 return false;
             }
-            return true;
+            return copied;
         }
 
         public bool UpdateIsChanged()
@@ -154,9 +166,8 @@ namespace NorleZa.GridControl
                 {
                     object originalValue = p.GetValue(m_originalData, null);
                     object currentValue = p.GetValue(m_currentData, null);
-                    // A null original value throws here. The catch then returns false and leaves
-                    // Changed as it was.
-                    if (!originalValue.Equals(currentValue))
+                    // Null values are compared safely; two nulls count as equal.
+                    if (!object.Equals(originalValue, currentValue))
                     {
                         changed = true;
                         break;
