@@ -214,7 +214,7 @@ namespace NorleZa.GridControl
             m_columnControls.Insert(insertAt, column);
             if (m_lstData.IndexOf(column.DataSource) < 0)
             {
-                m_lstData.Insert(insertAt, column.DataSource);
+                m_lstData.Insert(m_dataStartIndex + insertAt, column.DataSource);
             }
                 
             OnColumnAdded(column);
@@ -224,7 +224,11 @@ namespace NorleZa.GridControl
 
         public bool DeleteData(ColumnData dataToDelete)
         {
-            int iIndex = m_lstData.IndexOf(dataToDelete);
+            int iIndex = m_columnControls.FindIndex(c => object.Equals(c.DataSource, dataToDelete));
+            if (iIndex < 0)
+            {
+                return false;
+            }
             return DeleteColumn(m_columnControls[iIndex]);
         }
 
