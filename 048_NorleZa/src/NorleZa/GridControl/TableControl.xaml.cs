@@ -260,7 +260,7 @@ namespace NorleZa.GridControl
 
             while (ColumnDefinitions.Count > 2)
             {
-                ColumnDefinitions.RemoveAt(0);
+                ColumnDefinitions.RemoveAt(1);
             }
 
         }
@@ -438,6 +438,10 @@ namespace NorleZa.GridControl
         public bool DeleteData(ColumnData data)
         {
             bool result = slidControl.DeleteData(data);
+            if (result)
+            {
+                m_lstOriginalData.Remove(data);
+            }
             
             return result;
 
