@@ -150,9 +150,12 @@ namespace CydaLor
                 {
                     csvFile.Write(encoding.GetBytes(strBuffer), 0, encoding.GetByteCount(strBuffer));
 
-                    // The bool result is ignored, so a failed section write only leaves its
-                    // message in strErrMsg and the loop continues with the next section.
-                    PrintSection(ref csvFile, Sections[i], ref strErrMsg);
+                    // A failed section write leaves its message in strErrMsg and marks the
+                    // export as failed; the loop continues with the next section.
+                    if (!PrintSection(ref csvFile, Sections[i], ref strErrMsg))
+                    {
+                        printerResult = PrinterResult.Failure;
+                    }
                 }
 
                 // A null FooterText counts as present here and writes two line breaks; with an
