@@ -267,7 +267,7 @@ namespace CydaLor
                     }
                 }
                 // Has more pages only when the section has more line to print or more section to print
-                e.HasMorePages = (m_currRow < section.Lines.Count || m_currSection < Sections.Count);
+                e.HasMorePages = (m_currSection < Sections.Count);
                 break;
             }
 
@@ -448,9 +448,8 @@ namespace CydaLor
                       width = bitmap.Width * RatioHeight;
                   }
 
-                // Centres relative to a zero-based width rather than MarginBounds.Left, so the
-                // image is centred within the margin width measured from the page edge.
-                float x = (e.MarginBounds.Right - e.MarginBounds.Left) / 2 - width / 2;
+                // Centres the image within the margin bounds, starting from MarginBounds.Left.
+                float x = e.MarginBounds.Left + (e.MarginBounds.Right - e.MarginBounds.Left) / 2 - width / 2;
 
                   RectangleF rectImage = new RectangleF(0, 0, bitmap.Width, bitmap.Height);
                   RectangleF rectPrint = new RectangleF(x, (float)m_printY, width, height);
