@@ -129,7 +129,7 @@ namespace SyviRix
             {
                 configData = new List<PCSettingsConfig>();
             }
-            return true;
+            return result;
         }
 
         /// <summary>
@@ -154,7 +154,10 @@ namespace SyviRix
         {
             //Load the instruments config
             List<PCSettingsConfig> lstConfig;
-            LoadFromFile(out lstConfig);
+            if (!LoadFromFile(out lstConfig) && System.IO.File.Exists(m_filePath))
+            {
+                return false;
+            }
 
             //Add the instrument details to the list
             lstConfig.Add(configData);
@@ -173,8 +176,8 @@ namespace SyviRix
         {
             //Load the instruments config
             List<PCSettingsConfig> lstConfig;
-            // LoadFromFile always returns true, so this early return never happens. A failed load
-            // instead continues with an empty list.
+            // LoadFromFile returns false when the file cannot be loaded or holds no data, so
+            // nothing is saved in that case.
             if (!LoadFromFile(out lstConfig))
             {
                 return false;
@@ -205,9 +208,8 @@ namespace SyviRix
         {
             //Load the instruments config
             List<PCSettingsConfig> lstConfig;
-            // When the load gives an empty list because the file is unreadable, saving that list
-            // replaces the file with an empty one. Only the first entry with the matching ID is
-            // removed.
+            // When the file is unreadable the load fails and nothing is saved over it. Only the
+            // first entry with the matching ID is removed.
             if (!LoadFromFile(out lstConfig))
             {
                 return false;
