@@ -634,14 +634,14 @@ namespace SyviRix
         /// <summary>
         /// Returns true only when the exclusive open throws an IOException. A missing file or
         /// denied access throws other exceptions, and those are not caught here, so they reach the
-        /// caller. Opening for read and write also needs write permission on the file.
+        /// caller. Opening for read only needs read permission on the file.
         /// </summary>
         private static bool IsLocalizationFileOpen(FileInfo file)
         {
             FileStream stream = null;
             try
             {
-                stream = file.Open(FileMode.Open, FileAccess.ReadWrite, FileShare.None);
+                stream = file.Open(FileMode.Open, FileAccess.Read, FileShare.None);
             }
             catch (IOException)
             {
@@ -662,6 +662,10 @@ namespace SyviRix
         private static Hashtable ReadLocalizedResourceData(string strSourceCSV, string strLanguage)
         {
             StreamReader reader = null;
+            if (htData == null)
+            {
+                htData = new Hashtable();
+            }
             if (htData.Count > 0)
             {
                 return htData;
