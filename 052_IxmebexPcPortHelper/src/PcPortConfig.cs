@@ -312,8 +312,14 @@ namespace Ixmebex.PcPortHelper
             m_tmCmd.Stop();
             // Nothing is resent when the configuration has not changed since the last successful
             // send, or while a reply is awaited.
-            if (IsUpToDate || m_bBusy)
+            if (IsUpToDate)
                 return;
+            if (m_bBusy)
+            {
+                // Keep retrying until the pending reply clears the busy flag.
+                m_tmCmd.Start();
+                return;
+            }
 
             ConfigurePcPort();
         }
