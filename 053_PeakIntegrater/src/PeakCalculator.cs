@@ -230,8 +230,10 @@ namespace PeakIntegrater
 
             // Resumes from the sample after the last one analysed, so repeated calls with a
             // growing list only process new samples. The last three samples are never analysed
-            // here, which leaves room for the seven-point derivative window.
-            for (int i = m_params.CurrentDataToAnalyze.Index + 1; i < (yValues.Count - 3); i++)
+            // here, which leaves room for the seven-point derivative window. A sync peak end
+            // rewinds the index, and the loop follows it so the rewound samples are analysed too.
+            int nLastRewindIndex = -1;
+            for (int i = m_params.CurrentDataToAnalyze.Index + 1; i < (yValues.Count - 3); i = m_params.CurrentDataToAnalyze.Index + 1)
             {
                 // Index 0 is only reached on the first pass after Initialize, so the baseline
                 // reset and the settings log happen once per run.
@@ -299,25 +301,35 @@ namespace PeakIntegrater
                         // pauseTimeList is keyed by the number of peaks already output. A pause
                         // after the n-th peak shifts the prediction for the next one, and keys
                         // below n add up to the earlier pause time.
-                        if (pauseTimeList != null && pauseTimeList.ContainsKey(peaksOut.Count))
+                        int outputCount = each.PeakIndex + 1;
+                        if (pauseTimeList != null && pauseTimeList.ContainsKey(outputCount))
                         {
                             int pauseTimeOfPreviousPeaks = 0;
                             foreach (var pair in pauseTimeList)
                             {
-                                if (pair.Key < peaksOut.Count)
+                                if (pair.Key < outputCount)
                                 {
                                     // Dictionary order does not matter here because every key
                                     // below the current count is summed.
                                     pauseTimeOfPreviousPeaks += pauseTimeList[pair.Key];
                                 }
                             }
-                            int pauseTime = pauseTimeList[peaksOut.Count];
+                            int pauseTime = pauseTimeList[outputCount];
                             UpdatePeakParams(pauseTime, pauseTimeOfPreviousPeaks);
                             pauseTimeForPeak = pauseTime;
                         }
                     }
                 }
                 m_tempPeakListOut.Clear();
+
+                // A rewind that lands no further than the previous one would analyse the same
+                // samples again and again, so the call stops there.
+                if (m_params.CurrentDataToAnalyze.Index < i)
+                {
+                    if (m_params.CurrentDataToAnalyze.Index <= nLastRewindIndex)
+                        break;
+                    nLastRewindIndex = m_params.CurrentDataToAnalyze.Index;
+                }
             }
 
             return true;
@@ -414,10 +426,13 @@ namespace PeakIntegrater
 
             // The pause length is wall-clock time since the paused peak was reached, truncated to
             // whole seconds.
-            timerEndTime = DateTime.Now;
-            TimeSpan disconnectedDuration = timerEndTime - timerStartTime;
-            pausedTime = (int)disconnectedDuration.TotalSeconds;
-            pauseTimeForPeak = pausedTime;
+            if (this.isPaused)
+            {
+                timerEndTime = DateTime.Now;
+                TimeSpan disconnectedDuration = timerEndTime - timerStartTime;
+                pausedTime = (int)disconnectedDuration.TotalSeconds;
+                pauseTimeForPeak = pausedTime;
+            }
 
             this.isPaused = false;
             this.pauseTriggered = false;
