@@ -54,7 +54,13 @@ namespace Ixmebex.RegistryEntries
                         rkTmp = Registry.CurrentUser.CreateSubKey(sRegKey);
                         break;
                     case RegistryLevel.LocalMachine:
-                        rkTmp = Registry.LocalMachine.CreateSubKey(sRegKey);
+                        // Opened read-only, so a user without admin rights can still read it. A
+                        // missing key holds no value, which reads as null like a missing value.
+                        rkTmp = Registry.LocalMachine.OpenSubKey(sRegKey);
+                        if (rkTmp == null)
+                        {
+                            return null;
+                        }
                         break;
 
                 }
