@@ -396,8 +396,8 @@ namespace RSTReader
             // Channels must be exchanged before the loop because it sets how many channel sections
             // follow.
             ExchangeData(direction, "Channels");            
-            // A failure in any channel stops the rest of the loop; it is only written to the debug
-            // log and not rethrown.
+            // A failure in any channel stops the rest of the loop; it is written to the debug
+            // log and rethrown.
             try
             {
                 for (int i = 0; i < this.Channels; i++)
@@ -417,6 +417,7 @@ namespace RSTReader
             catch (Exception ex)
             {
                 DebugLog.Add("Exception occurred while writing results in RST::" + ex.Message);
+                throw;
             }
         }
 
