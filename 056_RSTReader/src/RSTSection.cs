@@ -133,6 +133,11 @@ namespace RSTReader
                 double dt = (double)value;
                 listValue.Add(dt.ToString(System.Globalization.CultureInfo.InvariantCulture));
             }
+            else if (value.GetType() == typeof(float))
+            {
+                float ft = (float)value;
+                listValue.Add(ft.ToString(System.Globalization.CultureInfo.InvariantCulture));
+            }
             else
             {
                 listValue.Add(value.ToString());
@@ -205,6 +210,11 @@ namespace RSTReader
         /// <param name="src"></param>
         public RSTSection(RSTSection src) : base(src)
         {
+            this.stringSectionName = src.stringSectionName;
+            for (int i = 0; i < src.listRstField.Count; i++)
+            {
+                listRstField.Add(new RSTField(src.listRstField[i]));
+            }
         }
 
         /// <summary>
