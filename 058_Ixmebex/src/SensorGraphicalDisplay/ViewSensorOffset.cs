@@ -300,7 +300,7 @@ namespace Ixmebex.SensorGraphicalDisplay
             m_lSensorPoint.Add(new SensorChartPoint(new PointF(0, 0), Color.Red, "CRP", m_txtTopRight, m_topViewPanel));
             m_lSensorPoint.Add(new SensorChartPoint(new PointF(0, 0), Color.Red, "CRP", m_txtTopRight, m_sideViewPanel));
 
-            GetAllSensorLeverArms();
+            RefreshPage();
         }
 
         /// <summary>
@@ -365,7 +365,8 @@ namespace Ixmebex.SensorGraphicalDisplay
         /// <summary>
         /// On the first call for a sensor, it adds points or zero-list entries, but only if the
         /// sensor is licensed. On later calls, it updates existing points whose offset moved by
-        /// more than m_tolerance. The licence is checked only on the first call.
+        /// more than m_tolerance, and adds the point of a view where the sensor was zero and no
+        /// longer is. The licence is checked only on the first call.
         /// </summary>
         private bool AddSensorToLists(LeverArms name, Ixmebex.PageInterfaces.LeverArmCfg pLever)
         {
@@ -476,6 +477,18 @@ namespace Ixmebex.SensorGraphicalDisplay
                             bRetVal = true;
                             break;
                     }
+                }
+                if (!p1All.Exists(p => p.PanelID == m_topViewPanel) && ((Math.Abs(x) >= m_tolerance) || (Math.Abs(y) >= m_tolerance)))
+                {
+                    m_sTvZeroSensorList.Remove(p1Text);
+                    m_lSensorPoint.Add(new SensorChartPoint(new PointF(x, y), sensorColor, p1Text, txtLocation, m_topViewPanel));
+                    bRetVal = true;
+                }
+                if (!p1All.Exists(p => p.PanelID == m_sideViewPanel) && ((Math.Abs(x) >= m_tolerance) || (Math.Abs(z) >= m_tolerance)))
+                {
+                    m_sSvZeroSensorList.Remove(p1Text);
+                    m_lSensorPoint.Add(new SensorChartPoint(new PointF(x, z), sensorColor, p1Text, txtLocation, m_sideViewPanel));
+                    bRetVal = true;
                 }
             }
             return bRetVal;
