@@ -172,7 +172,8 @@ namespace TALRARIO
         }
 
         /// <summary>
-        /// Returns false only when no source has been loaded. strErrMsg is left as passed.
+        /// Returns false when no source has been loaded or a cup control rejects its input.
+        /// strErrMsg is left as passed.
         /// </summary>
         public bool SaveToDataSource(ref string strErrMsg)
         {
@@ -189,16 +190,16 @@ namespace TALRARIO
             {
                 return false;
             }
-            // Each control gets its own message buffer. The buffers' contents do not affect the
-            // result.
+            // Each control gets its own message buffer. A control that rejects its input, such
+            // as a needle depth that is not a number, stops the save.
             string strErrMsgg = " ";
-            this.ctrlCupType1.SaveToDataSource(ref strErrMsgg);
+            if (!this.ctrlCupType1.SaveToDataSource(ref strErrMsgg)) return false;
             strErrMsgg = " ";
-            this.ctrlCupType2.SaveToDataSource(ref strErrMsgg);
+            if (!this.ctrlCupType2.SaveToDataSource(ref strErrMsgg)) return false;
             strErrMsgg = " ";
-            this.ctrlCupType3.SaveToDataSource(ref strErrMsgg);
+            if (!this.ctrlCupType3.SaveToDataSource(ref strErrMsgg)) return false;
             strErrMsgg = " ";
-            this.ctrlCupType4.SaveToDataSource(ref strErrMsgg);
+            if (!this.ctrlCupType4.SaveToDataSource(ref strErrMsgg)) return false;
 
             // Runs after the controls have saved, so the copied entries hold their edits.
             for (int i = 0; i < m_arrCupTypesnDepthsConfig.Length && i < m_dataSource1.Length; i++)
