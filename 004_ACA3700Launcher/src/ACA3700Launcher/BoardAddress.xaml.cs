@@ -89,8 +89,7 @@ namespace ACA3700Launcher
         }
 
         /// <summary>
-        /// Returns true even when a conversion fails; check strErrMsg, which is set only on an
-        /// exception.
+        /// Returns false when a conversion fails, with its message in strErrMsg.
         /// </summary>
         public bool SaveToDataSource(ref string strErrMsg)
         {
@@ -107,6 +106,7 @@ namespace ACA3700Launcher
             catch (Exception e)
             {
                 strErrMsg = e.Message;
+                return false;
             }
 
             return true;
