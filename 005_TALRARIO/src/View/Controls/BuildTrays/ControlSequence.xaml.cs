@@ -421,9 +421,9 @@ namespace TALRARIO.View.Controls.BuildTrays
                         {
                             throw new Exception(columnName + " " + LocalizedStrings.GetLocalizedString("MSG_INVALID_BLANK_VALUE"));
                         }
-                        // Sample type text is matched upper-cased against the enum names. Cup type
+                        // Sample type text is matched against the enum names ignoring case. Cup type
                         // text below is matched trimmed but with case kept.
-                        if (values.Any(val => !Enum.IsDefined(typeof(SampleType), val.ToUpper().Trim())))
+                        if (values.Any(val => !Enum.GetNames(typeof(SampleType)).Any(n => string.Equals(n, val.Trim(), StringComparison.OrdinalIgnoreCase))))
                         {
                             throw new Exception(LocalizedStrings.GetLocalizedString("MSG_INVALID_VALUE") + " :" + " " + columnName);
                         }
@@ -432,7 +432,7 @@ namespace TALRARIO.View.Controls.BuildTrays
                         // rows 8 and 9 only.
                         for (int i = startRow; i < controlSampleTable.Sequence.Rows.Count; i++)
                         {
-                            Enum.TryParse(values[valueCounter].ToUpper().Trim(), out SampleType sampleType);
+                            Enum.TryParse(values[valueCounter].Trim(), true, out SampleType sampleType);
                             controlSampleTable.Sequence.Rows[i].SampleType = sampleType;
 
                             valueCounter++;
