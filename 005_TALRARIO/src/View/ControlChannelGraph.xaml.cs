@@ -305,7 +305,7 @@ namespace TALRARIO.View
                 }
                 if (OnRemoveManualRB(this, ChannelIndex, x))
                 {
-                    RecalculatePeaks(false);
+                    Dispatcher.Invoke(new Action(() => RecalculatePeaks(false)));
                 }
                 FinalizeOperation();
             }   
