@@ -77,8 +77,11 @@ namespace Ixmebex.UI
 				start += offsetQuarter;
 				end += offsetQuarter;
 
-				Vector2 startCenterOffset = new Vector2((float)(-radiusMajor * Math.Cos(start)), (float)(-radiusMinor * Math.Sin(start)));
-				Vector2 endCenterOffset = new Vector2((float)(-radiusMajor * Math.Cos(end)), (float)(-radiusMinor * Math.Sin(end)));
+				// A negative x or y scale mirrors the drawing, which turns the minor axis, and so the
+				// sweep, the other way round.
+				double minorSign = (xScale * yScale) < 0 ? -1.0 : 1.0;
+				Vector2 startCenterOffset = new Vector2((float)(-radiusMajor * Math.Cos(start)), (float)(-minorSign * radiusMinor * Math.Sin(start)));
+				Vector2 endCenterOffset = new Vector2((float)(-radiusMajor * Math.Cos(end)), (float)(-minorSign * radiusMinor * Math.Sin(end)));
 				Vector2 startPt = new Vector2(ptX + startCenterOffset.X, ptY + startCenterOffset.Y);
 				Vector2 endPt = new Vector2(ptX + endCenterOffset.X, ptY + endCenterOffset.Y);
 
@@ -87,7 +90,7 @@ namespace Ixmebex.UI
 				{
 					gs.BeginFigure(startPt, FigureBegin.Filled);
 
-					ArcSegment arc = SharpDXHelpers.NewArcSegment(endPt, new Size2F((float)semiWidth, (float)semiHeight), 0, SweepDirection.Clockwise, largeArc ? ArcSize.Large : ArcSize.Small);
+					ArcSegment arc = SharpDXHelpers.NewArcSegment(endPt, new Size2F((float)semiWidth, (float)semiHeight), 0, minorSign < 0 ? SweepDirection.CounterClockwise : SweepDirection.Clockwise, largeArc ? ArcSize.Large : ArcSize.Small);
 					gs.AddArc(arc);
 
 					gs.EndFigure(closed ? FigureEnd.Closed : FigureEnd.Open);
