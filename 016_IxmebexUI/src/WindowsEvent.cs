@@ -718,7 +718,7 @@ namespace Ixmebex.UI
                 ds.AddAccessRule(new FileSystemAccessRule(iAccount,
                     rights,
                     InheritanceFlags.None,
-                    PropagationFlags.InheritOnly,
+                    PropagationFlags.None,
                     controltype));
 
                 ds.AddAccessRule(new FileSystemAccessRule(iAccount,
