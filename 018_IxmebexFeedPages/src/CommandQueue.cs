@@ -30,7 +30,7 @@ namespace Ixmebex.FeedPages
 
         protected string m_portName         = "Base";
         protected Queue<InsHub_Command> m_cmdQueue = new Queue<InsHub_Command>();
-        private readonly object m_cmdLock = new object();
+        protected readonly object m_cmdLock = new object();
         public XmlDocument m_doc;
 
         #region "Interface"

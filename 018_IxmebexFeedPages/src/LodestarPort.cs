@@ -353,9 +353,13 @@ namespace Ixmebex.FeedPages
 						}
 					}
 
-					if (m_cmdQueue.Count > 0 && IsCommandAcknowledge == true)
+					InsHub_Command command = null;
+					if (IsCommandAcknowledge == true)
 					{
-						InsHub_Command command = m_cmdQueue.Dequeue();
+						lock (m_cmdLock) { if (m_cmdQueue.Count > 0) command = m_cmdQueue.Dequeue(); }
+					}
+					if (command != null)
+					{
 						FireCurrentCommandInQueueState(command.ToString());
 						bool result;
 						if (command.IsBinary())

@@ -452,9 +452,14 @@ namespace Ixmebex.FeedPages
             {
                 // The next command is sent only when none is waiting for a reply. The timer is
                 // restarted straight away and the disconnect check is skipped for this tick.
-                if (m_cmdQueue.Count > 0 && m_cmd == null)
+                InsHub_Command next = null;
+                if (m_cmd == null)
                 {
-                    m_cmd = m_cmdQueue.Dequeue();
+                    lock (m_cmdLock) { if (m_cmdQueue.Count > 0) next = m_cmdQueue.Dequeue(); }
+                }
+                if (next != null)
+                {
+                    m_cmd = next;
                     SendCommand(m_cmd);
                     m_retryWait = 0;
                     m_tmCmd.Start();
