@@ -42,9 +42,11 @@ namespace Ixmebex.HubCmdParser
                 sVal = GetParamValue("Name");
                 m_nId = m_manager.PortNameToId(sVal);
             }
-            else
+            else if (!ushort.TryParse(sVal, out m_nId))
             {
-                m_nId = Convert.ToUInt16(sVal);
+                // An id above 65535 is rejected.
+                m_isValid = false;
+                return false;
             }
             // An unknown port ends the command with true and an empty reply.
             if (m_nId <= 0)

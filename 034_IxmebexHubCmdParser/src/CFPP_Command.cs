@@ -41,9 +41,11 @@ namespace Ixmebex.HubCmdParser
                 m_nId = m_manager.PipeNameToId(sVal);
 
             }
-            else
+            else if (!ushort.TryParse(sVal, out m_nId))
             {
-                m_nId = Convert.ToUInt16(sVal);
+                // An id above 65535 is rejected.
+                m_isValid = false;
+                return false;
             }
             // Unlike the port commands, an unknown pipe or a setter error returns false here.
             if (m_nId <= 0)

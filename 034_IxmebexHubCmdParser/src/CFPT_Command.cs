@@ -74,9 +74,11 @@ namespace Ixmebex.HubCmdParser
                 sVal = GetParamValue("Name");
                 m_nId = m_manager.PortNameToId(sVal);
             }
-            else
-            {            
-                m_nId = Convert.ToUInt16(sVal);
+            else if (!ushort.TryParse(sVal, out m_nId))
+            {
+                // An id above 65535 is rejected.
+                m_isValid = false;
+                return false;
             }
             // An unknown port returns true with an empty reply, the same as CFPL.
             if (m_nId <= 0)

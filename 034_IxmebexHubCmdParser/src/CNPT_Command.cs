@@ -64,9 +64,8 @@ namespace Ixmebex.HubCmdParser
 
             if (nameId.Success)
             {
-                // Digits beyond the ushort range make Convert.ToUInt16 throw from the constructor.
-                m_nId = Convert.ToUInt16(nameId.Value);
-                result = true;
+                // Digits beyond the ushort range leave the command invalid.
+                result = ushort.TryParse(nameId.Value, out m_nId);
             }
             else if (name.Success)
             {

@@ -59,7 +59,10 @@ namespace Ixmebex.HubCmdParser
             // name gives whatever id the lookup returns, and it is not checked before
             // ConfigPortFilter.
             if (nameId.Success)
-                m_id = Convert.ToUInt16(nameId.Value);
+            {
+                if (!ushort.TryParse(nameId.Value, out m_id))
+                    return false;
+            }
             else
                 m_id = m_manager.PortNameToId(parts.Groups["Name"].Value);
             m_filter = parts.Groups["Filter"].Value;

@@ -52,7 +52,7 @@ namespace Ixmebex.HubCmdParser
             }
             // Usage errors are hand-written XML with entity-escaped angle brackets instead of
             // FormatError.
-            return "<ErrorString Error=\"Failed - DLPP:NM&ltPipe Name&gt|ID&ltPipe Id&gt\" />";
+            return "<ErrorString Error=\"Failed - DLPP:NM&lt;Pipe Name&gt;|ID&lt;Pipe Id&gt;\" />";
         }
 
         public sealed override bool DecodeCmd(string sParams)
@@ -68,9 +68,11 @@ namespace Ixmebex.HubCmdParser
 
             if (nameId.Success)
             {
-                // An ID outside the ushort range throws from the constructor instead of returning
-                // false.
-                m_nId = Convert.ToUInt16(nameId.Value);
+                // An ID outside the ushort range leaves the command invalid.
+                if (!ushort.TryParse(nameId.Value, out m_nId))
+                {
+                    return false;
+                }
                 if (parts.Groups["IdList"].Length > 0)
                 {
                     m_sIdList = nameId.Value + parts.Groups["IdList"].Value;

@@ -39,9 +39,11 @@ namespace Ixmebex.HubCmdParser
                 m_nId = m_manager.PortNameToId(sVal);
 
             }
-            else
+            else if (!ushort.TryParse(sVal, out m_nId))
             {
-                m_nId = Convert.ToUInt16(sVal);
+                // An id above 65535 is rejected.
+                m_isValid = false;
+                return false;
             }
             if (m_nId <= 0)
             {
@@ -59,7 +61,7 @@ namespace Ixmebex.HubCmdParser
             {
                 return m_sRet;
             }
-            return "<ErrorString Error=\"Failed - DLPT:NM&ltPort Name&gt | ID&ltPort Id&gt\" />";
+            return "<ErrorString Error=\"Failed - DLPT:NM&lt;Port Name&gt; | ID&lt;Port Id&gt;\" />";
         }
 
         public sealed override bool DecodeCmd(string sParams)

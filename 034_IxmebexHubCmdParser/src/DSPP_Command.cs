@@ -42,7 +42,7 @@ namespace Ixmebex.HubCmdParser
             {
                 return m_sRet;
             }
-            return "<ErrorString Error=\"Failed - DSPP:NM&ltPipe Name&gt|ID&ltPipe Id&gt\" />";
+            return "<ErrorString Error=\"Failed - DSPP:NM&lt;Pipe Name&gt;|ID&lt;Pipe Id&gt;\" />";
         }
 
         public sealed override bool DecodeCmd(string sParams)

@@ -40,7 +40,7 @@ namespace Ixmebex.HubCmdParser
 
         override public string CreateReply()
         {
-            return IsValid()? m_sRet : "<ErrorString Error=\"Failed - ENPP:NM&ltPipe Name&gt|ID&ltPipe Id&gt\" />";
+            return IsValid()? m_sRet : "<ErrorString Error=\"Failed - ENPP:NM&lt;Pipe Name&gt;|ID&lt;Pipe Id&gt;\" />";
         }
 
         override public bool DecodeCmd(string sParams)
@@ -53,9 +53,9 @@ namespace Ixmebex.HubCmdParser
 
             if(m.Groups["Id"].Success)
             {
-                // Digits above 65535 make Convert.ToUInt16 throw an OverflowException inside the
-                // constructor.
-                m_nId = Convert.ToUInt16(m.Groups["Id"].Value);
+                // Digits above 65535 leave the command invalid.
+                if (!ushort.TryParse(m.Groups["Id"].Value, out m_nId))
+                    return false;
                 bSet = true;
             }
             else

@@ -25,7 +25,7 @@ namespace Ixmebex.HubCmdParser
 
         override public string CreateReply()
         {
-            return IsValid()? m_sRet : "<ErrorString Error=\"Failed - Flush:&ltfile&gt\" />";
+            return IsValid()? m_sRet : "<ErrorString Error=\"Failed - Flush:&lt;file&gt;\" />";
         }
 
         override public bool DecodeCmd(string sParams)

@@ -36,7 +36,7 @@ namespace Ixmebex.HubCmdParser
 
         override public string CreateReply()
         {
-            return IsValid()? m_sRet : "<ErrorString Error=\"Failed - GTPP:NM&ltPipe Name&gt|ID&ltPipe Id&gt\" />";
+            return IsValid()? m_sRet : "<ErrorString Error=\"Failed - GTPP:NM&lt;Pipe Name&gt;|ID&lt;Pipe Id&gt;\" />";
         }
 
         override public bool DecodeCmd(string sParams)
@@ -49,8 +49,9 @@ namespace Ixmebex.HubCmdParser
 
             if(m.Groups["Id"].Success)
             {
-                // An id above 65535 overflows and throws from the constructor.
-                m_nId = Convert.ToUInt16(m.Groups["Id"].Value);
+                // An id above 65535 leaves the command invalid.
+                if (!ushort.TryParse(m.Groups["Id"].Value, out m_nId))
+                    return false;
                 bSet = true;
             }
             else

@@ -51,8 +51,9 @@ namespace Ixmebex.HubCmdParser
 
             if(m.Groups["Id"].Success)
             {
-                // Convert.ToUInt16 throws for digit strings above 65535.
-                m_nId = Convert.ToUInt16(m.Groups["Id"].Value);
+                // Digit strings above 65535 leave the command invalid.
+                if (!ushort.TryParse(m.Groups["Id"].Value, out m_nId))
+                    return false;
                 bSet = true;
             }
             else

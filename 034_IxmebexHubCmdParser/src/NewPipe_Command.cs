@@ -43,9 +43,9 @@ namespace Ixmebex.HubCmdParser
 
             Match m = CommandParser.Match(sParams);
             m_sName     = m.Groups["Name"].Value;
-            // Port ids above 65535 make this throw OverflowException in the constructor.
-            m_nIn       = Convert.ToUInt16(m.Groups["Input"].Value);
-            m_nOut      = Convert.ToUInt16(m.Groups["Output"].Value);
+            // Port ids above 65535 leave the command invalid.
+            if (!ushort.TryParse(m.Groups["Input"].Value, out m_nIn) || !ushort.TryParse(m.Groups["Output"].Value, out m_nOut))
+                return false;
             m_sFilter   = m.Groups["Filter"].Value;
             return true;
         }

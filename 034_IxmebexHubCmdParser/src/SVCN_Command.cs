@@ -28,7 +28,7 @@ namespace Ixmebex.HubCmdParser
 
         override public string CreateReply()
         {
-            return !IsValid()? "<ErrorString Error=\"Failed - SVCN:FL&ltfile&gt\" />" : "";
+            return !IsValid()? "<ErrorString Error=\"Failed - SVCN:FL&lt;file&gt;\" />" : "";
         }
 
         override public bool DecodeCmd(string sParams)
