@@ -52,9 +52,8 @@ namespace Ixmebex.HubConfig
       xs = xs.GetChild(name);
       base.SetConfig(xs);
       xs.Save("SocketId", SocketId);
-      // The address is written in IPv4 form, so an IPv6 address that is not IPv4-mapped may not
-      // survive a round trip.
-      xs.Save("IpAddress", IpAddress.MapToIPv4().ToString());
+      // An IPv4-mapped address is written in IPv4 form; any other address as it is.
+      xs.Save("IpAddress", (IpAddress.IsIPv4MappedToIPv6 ? IpAddress.MapToIPv4() : IpAddress).ToString());
       xs.Save("Retry", Retry);
 
       return xs;

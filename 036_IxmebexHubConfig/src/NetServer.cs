@@ -51,7 +51,7 @@ namespace Ixmebex.HubConfig
     {
       xs = xs.GetChild(name);
       base.SetConfig(xs);
-      xs.Save("IpAddress", IpAddress.MapToIPv4().ToString());
+      xs.Save("IpAddress", (IpAddress.IsIPv4MappedToIPv6 ? IpAddress.MapToIPv4() : IpAddress).ToString());
       xs.Save("SocketId", SocketId);
       xs.Save("MaxConnections", MaxConnections);
 
