@@ -41,12 +41,12 @@ namespace Ixmebex.MessageParser
             {
                 return;
             }
-            // The time tag is the low 40 bits of the first 8 bytes. Byte 19 is the message type,
+            // The time tag is the low 48 bits (six bytes) of the first 8 bytes. Byte 19 is the message type,
             // offset 20 is sound velocity, 24–36 are four beam residuals, offset 6 is the uint16
             // reject word and 40–43 are the per-beam flags. A telegram shorter than 44 bytes
             // throws, and Decode returns false.
             var observation = new Observation(
-                LSTime.TimeObj.GetTeleTime(BitConverter.ToInt64(msg, 0) & 0xFFFFFFFFFF),
+                LSTime.TimeObj.GetTeleTime(BitConverter.ToInt64(msg, 0) & 0xFFFFFFFFFFFF),
                 ConvertMessageTypeFromByte(msg[19]),
                 BitConverter.ToSingle(msg, 20),
                 new[]

@@ -16,12 +16,12 @@ namespace Ixmebex.MessageParser
 
             try
             {
-                // Offsets follow the layout table below. Time tags are the low 40 bits, and TOV is
+                // Offsets follow the layout table below. Time tags are the low 48 bits, and TOV is
                 // read as a uint48 from byte 12. A telegram shorter than 32 bytes throws and
                 // returns false.
                 var obs = new Observation
                 {
-                    TimeTag = LSTime.TimeObj.GetTeleTime(BitConverter.ToInt64(msg,0) & 0xFFFFFFFFFF),
+                    TimeTag = LSTime.TimeObj.GetTeleTime(BitConverter.ToInt64(msg,0) & 0xFFFFFFFFFFFF),
                     TOV = new List<byte>(msg.Skip(12)).GetUInt48(),
                     GroupID = BitConverter.ToUInt32(msg, 18),
                     Address = BitConverter.ToUInt16(msg, 22),
