@@ -27,7 +27,7 @@ namespace Ixmebex.MessageParser
 
             // Same pattern as the kPa parser, but DGetParam applies no unit conversion, so the
             // value is returned as sent.
-            ConfigureDecoder(@"\*[0-9]{4}(?<MeasurementData>\d*\.?\d*)");
+            ConfigureDecoder(@"\*[0-9]{4}\s*(?<MeasurementData>\d*\.?\d*)");
         }
 
         public override Boolean Decode(ref TelegramWrapper tw)

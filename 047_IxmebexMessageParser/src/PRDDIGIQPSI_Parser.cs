@@ -24,9 +24,9 @@ namespace Ixmebex.MessageParser
             {
                 new CmdParams("MeasurementData")      // 0
             };
-            // The value follows "*" and four digits and may be empty. An empty match still counts
-            // as a successful decode.
-            ConfigureDecoder(@"\*[0-9]{4}(?<MeasurementData>[0-9]*\.?[0-9]*)");
+            // The value follows "*", four digits and any whitespace, and may be empty. An empty
+            // match still counts as a successful decode.
+            ConfigureDecoder(@"\*[0-9]{4}\s*(?<MeasurementData>[0-9]*\.?[0-9]*)");
         }
 
         ///******METHODS******///
