@@ -17,7 +17,7 @@ namespace Ixmebex.ThreadSafe_Libraries
 
 		/// <summary>
 		/// Set only while a caller holds the lock through HeldWriteLock. While it is set, Add and
-		/// Clear skip locking so they can run under that lock. No other member checks the flag, so
+		/// Clear skip locking on the thread that holds that lock. No other member checks the flag, so
 		/// calling another write member while the lock is held re-enters a non-recursive
 		/// ReaderWriterLockSlim, and that throws.
 		/// </summary>
@@ -26,15 +26,15 @@ namespace Ixmebex.ThreadSafe_Libraries
 		#region IList<T> Members
 
 		/// <summary>
-		/// The read lock is released before the caller iterates. The enumerator walks the live
-		/// list, so a write during enumeration throws InvalidOperationException.
+		/// The enumerator walks a copy taken under the read lock, so a write during enumeration
+		/// does not disturb it.
 		/// </summary>
 		public IEnumerator<T> GetEnumerator()
 		{
 			m_lock.EnterReadLock();
 			try
 			{
-				return m_list.GetEnumerator();
+				return new List<T>(m_list).GetEnumerator();
 			}
 			finally
 			{
@@ -49,9 +49,9 @@ namespace Ixmebex.ThreadSafe_Libraries
 
 		public void Add(T item)
 		{                        
-			// Add on another thread while the flag is set also skips the lock, so it can run
-			// alongside the lock holder.
-			if (!m_bUserWriteLockHeld)
+			// The lock state is read once, before the change, so the enter and exit calls pair.
+			bool bTakeLock = !(m_bUserWriteLockHeld && m_lock.IsWriteLockHeld);
+			if (bTakeLock)
 			{
 				m_lock.EnterWriteLock();
 			}
@@ -61,7 +61,7 @@ namespace Ixmebex.ThreadSafe_Libraries
 			}
 			finally
 			{
-				if (!m_bUserWriteLockHeld)
+				if (bTakeLock)
 				{
 					m_lock.ExitWriteLock();
 				}
@@ -70,7 +70,8 @@ namespace Ixmebex.ThreadSafe_Libraries
 
 		public void Clear()
 		{            
-			if (!m_bUserWriteLockHeld)
+			bool bTakeLock = !(m_bUserWriteLockHeld && m_lock.IsWriteLockHeld);
+			if (bTakeLock)
 			{
 				m_lock.EnterWriteLock();
 			}
@@ -80,7 +81,7 @@ namespace Ixmebex.ThreadSafe_Libraries
 			}
 			finally
 			{
-				if (!m_bUserWriteLockHeld)
+				if (bTakeLock)
 				{
 					m_lock.ExitWriteLock();
 				}
