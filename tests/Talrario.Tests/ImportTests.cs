@@ -42,5 +42,22 @@ namespace Talrario.Tests
                 sequence.AddNewImportedRow(row);
             Assert.Equal(new[] { 1, 2 }, new[] { sequence.Rows[0].RowId, sequence.Rows[1].RowId });
         }
+
+        [Fact]
+        public void ALineWithoutACupFieldFollowsOnFromTheCupAbove()
+        {
+            // A line shorter than the others leaves its last cells null, not empty text.
+            var input = new DataGridView();
+            input.Columns.Add("c0", "c0");
+            input.Columns.Add("c1", "c1");
+            input.Rows.Add("Sample Name", "Cup");
+            input.Rows.Add("River A", "105");
+            input.Rows.Add("River B");
+            input.Rows.Add("River C", "110");
+
+            List<SequenceRow> rows = new SampleImportHelper(input).GetSampleListToImport();
+
+            Assert.Equal(new[] { 105, 106, 110 }, rows.ConvertAll(r => r.VialPosition).ToArray());
+        }
     }
 }

@@ -1,4 +1,5 @@
 using System.IO;
+using FileDbHandler;
 using RSTReader;
 using TALRARIO;
 using TALRARIO.Controller.Results;
@@ -74,6 +75,19 @@ namespace Talrario.Tests
             {
                 OnlineResultsHandler.Instance.ResultFileName = "";
             }
+        }
+
+        [Fact]
+        public void FileHoldingNoSequenceIsNotLoadedAsOne()
+        {
+            // A tray offset file picked as a sample table.
+            string path = Path.Combine(TestInstrument.Root, "TrayOffsets.seq");
+            string errMsg = "";
+            Assert.True(new BinaryData(path, new TrayOffsetConfig()).Save(ref errMsg), errMsg);
+
+            Sequence sequence;
+            Assert.False(Sequence.Load(path, out sequence, ref errMsg));
+            Assert.Null(sequence);
         }
     }
 }

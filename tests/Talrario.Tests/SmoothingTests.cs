@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using TALRARIO;
 using TALRARIO.Model;
+using TALRARIO.Controller.Results;
 using Xunit;
 
 namespace Talrario.Tests
@@ -34,6 +35,15 @@ namespace Talrario.Tests
             Assert.True(result[5] < 25.0);
             Assert.True(result[4] > 1.0);
             Assert.Equal(trace.Sum(), result.Sum(), 6);
+        }
+
+        [Fact]
+        public void MovingAverageWithAnEvenNumberOfPointsSmoothesTheWholeTrace()
+        {
+            // Four points: each inner value is the mean of the one before it and the two after.
+            var trace = new List<double> { 1, 2, 3, 4, 5, 6 };
+            List<double> result = OfflineResultsHandler.GetSmoothedData(trace, 4);
+            Assert.Equal(new[] { 1.0, 2.5, 3.5, 4.5, 5.0, 6.0 }, result);
         }
     }
 }
