@@ -43,6 +43,15 @@ namespace Analyser.Tests
         }
 
         [Fact]
+        public void UnreadableInstrumentListIsNotOverwritten()
+        {
+            File.WriteAllText(GenConfigFile.m_filePath, "not an instrument list");
+
+            Assert.False(GenConfigFile.AddInstrument(new PCSettingsConfig { InstrumentID = "C3" }));
+            Assert.Equal("not an instrument list", File.ReadAllText(GenConfigFile.m_filePath));
+        }
+
+        [Fact]
         public void ChassisAddressClashMakesTheConfigInvalid()
         {
             var config = new PCSettingsConfig();

@@ -33,11 +33,13 @@ namespace Analyser.Tests
             }
         }
 
-        private static List<PeakInfo> FindPeaks(double scale3)
+        private static List<PeakInfo> FindPeaks(double scale3, int sampleCount = 600)
         {
             var x = new List<double>();
             var y = new List<double>();
             MakeTrace(scale3, x, y);
+            x.RemoveRange(sampleCount, x.Count - sampleCount);
+            y.RemoveRange(sampleCount, y.Count - sampleCount);
             var calculator = new PeakCalculator(0, "P1");
             calculator.Initialize(CycleSec);
             var peaks = new List<PeakInfo>();
@@ -76,6 +78,16 @@ namespace Analyser.Tests
             // The cycle after it is still found in full.
             Assert.Equal(470, peaks[3].PeakMaxAtX);
             Assert.Equal(1500, peaks[3].PeakHeightActual);
+        }
+
+        [Fact]
+        public void LastPeakIsFoundWhenTheTraceEndsSoonAfterIt()
+        {
+            // The trace ends 30 samples after the last peak's end at 510.
+            List<PeakInfo> peaks = FindPeaks(1.0, 540);
+
+            Assert.Equal(4, peaks.Count);
+            Assert.Equal(470, peaks[3].PeakMaxAtX);
         }
     }
 }
