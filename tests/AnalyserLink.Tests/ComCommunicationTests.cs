@@ -161,6 +161,30 @@ namespace AnalyserLink.Tests
         }
 
         [Fact]
+        public void RetryReadTakesTheNewReplyAfterACutOne()
+        {
+            m_handler.PortReadTimeout = 200;
+            m_handler.RetryCount = 3;
+            using (SerialPort device = new SerialPort(m_pty.PortB, 9600))
+            {
+                device.Open();
+                Thread peer = new Thread(() =>
+                {
+                    device.ReadLine();
+                    // a reply cut off after a few bytes, then after the timeout a whole one
+                    device.Write(":1503");
+                    Thread.Sleep(500);
+                    device.Write(":150302423371\r\n");
+                });
+                peer.Start();
+                List<ushort> values = new List<ushort>();
+                Assert.Equal(ComPort.Result.ReadSuccess, m_handler.ReadModusAsciiRegister(m_protocol, Board, 20, 1, ref values));
+                Assert.Equal(new ushort[] { 0x4233 }, values);
+                peer.Join();
+            }
+        }
+
+        [Fact]
         public void SilentDeviceGivesReadFailed()
         {
             m_handler.PortReadTimeout = 200;
