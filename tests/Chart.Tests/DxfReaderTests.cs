@@ -107,5 +107,20 @@ namespace Chart.Tests
             Assert.Equal(new[] { typeof(DL_CircleData), typeof(DL_LineData) }, model.EntityContainer.Select(e => e.GetType()).ToArray());
             Assert.Equal(4.0, ((DL_LineData)model.EntityContainer[1]).Y2);
         }
+
+        [Fact]
+        public void DecodeString_KeepsNonAsciiLayerNames()
+        {
+            string content = string.Join("\n", new[]
+            {
+                "0", "SECTION", "2", "ENTITIES",
+                "0", "LINE", "8", "Épave Nord", "10", "1.0", "20", "2.0", "11", "3.0", "21", "4.0",
+                "0", "ENDSEC", "0", "EOF",
+            });
+
+            DxfModel model = new DxfEngine().DecodeString(content);
+
+            Assert.Equal("Épave Nord", Assert.Single(model.EntityContainer).Attributes.Layer);
+        }
     }
 }
