@@ -42,7 +42,7 @@ namespace Decoding.Tests
                 (Msgs.OtherDepthMeter, "$PRDXDEPTH,101530.5,56.25,0.05,x*4F\r\n", "Depth", "56.25"),
                 (Msgs.Time_2, ":101530250 001234-000567 012345 5A\r\n", "Heading", "012345"),
                 (Msgs.SVSPosition_2, " 1502.25\r\n", "SpeedOfSound", "1502.25"),
-                (Msgs.TSS3, ":R 0010 0012F-0034 0056\r\n", "Roll", "-0034"),
+                (Msgs.TSS3, ":R 0010  0012F-0034  0056\r\n", "Roll", "-0034"),
                 (Msgs.TSS1, ":0A1B2C -0012F-0034  0056\r\n", "Heave", "-0012"),
                 (Msgs.HeadRoll, ":19503 -0012F 0034 -0056M\r\n", "Pitch", "-0056"),
                 (Msgs.IxmebexPressurePPM, "*0001101.340\r\n", "MeasurementData", "101.340"),
@@ -63,6 +63,19 @@ namespace Decoding.Tests
                 Assert.True(parser.ProcessData(ref tw), c.sentence);
                 Assert.Equal(c.value, parser.GetParsedTelegram().GetParam(c.name));
             }
+        }
+
+        [Fact]
+        public void DocumentedSentencesWithSpacesBeforeValuesOrUnitsDecode()
+        {
+            var parser = new ParseBytes();
+            var tw = Telegram(Msgs.IxmebexPressurekPa, "$P0006*0040      101.340\r\n");
+            Assert.True(parser.ProcessData(ref tw));
+            Assert.Equal("101.340", parser.GetParsedTelegram().GetParam("MeasurementData"));
+
+            tw = Telegram(Msgs.DXcd, "$PRDSVX2DBAR 1519.93\tM/S\t213.47\tdbar\t18.092 C\t1.9022136 mS/cm\r\n");
+            Assert.True(parser.ProcessData(ref tw));
+            Assert.Equal("213.47", parser.GetParsedTelegram().GetParam("Depth"));
         }
 
         [Fact]
@@ -223,6 +236,32 @@ namespace Decoding.Tests
             Assert.Equal(-0.8f, got.Velocity[0], 4);
             Assert.Equal(0.12f, got.Velocity[1], 4);
             Assert.Equal(23.45f, got.BottomRange[0], 3);
+        }
+
+        [Fact]
+        public void DvlDecodeReachesEverySubscriber()
+        {
+            var pd4 = new byte[53];
+            BitConverter.GetBytes((short)1500).CopyTo(pd4, 11);
+            using (var first = new ManualResetEventSlim())
+            using (var second = new ManualResetEventSlim())
+            {
+                Action<IDvlPdx> h1 = d => first.Set();
+                Action<IDvlPdx> h2 = d => second.Set();
+                DVLPDxData_BinParser.SubscribeToDecodeData(h1);
+                DVLPDxData_BinParser.SubscribeToDecodeData(h2);
+                try
+                {
+                    var tw = Telegram(Msgs.DvlPDxBinPst, pd4);
+                    Assert.True(new ParseBytes().ProcessData(ref tw));
+                    Assert.True(first.Wait(5000) && second.Wait(5000));
+                }
+                finally
+                {
+                    DVLPDxData_BinParser.UnsubscribeFromDecodeData(h1);
+                    DVLPDxData_BinParser.UnsubscribeFromDecodeData(h2);
+                }
+            }
         }
 
         private static IDvlPdx DecodeDvl(TelegramWrapper tw)
