@@ -136,6 +136,95 @@ namespace Hub.Tests
             }
         }
 
+        // A port whose format was changed swaps in the new format's formatter on the next
+        // telegram and keeps routing what arrives after it.
+        [Fact]
+        public void FormatChange_PortKeepsRoutingAfterFormatterSwap()
+        {
+            var source = new TcpListener(IPAddress.Loopback, 14115);
+            var target = new TcpListener(IPAddress.Loopback, 14116);
+            source.Start();
+            target.Start();
+            try
+            {
+                using (var hub = new HubProcess(14001, HubProcess.InternalPortsXml(14000)))
+                {
+                    hub.Start();
+                    using (var c = hub.Connect())
+                    {
+                        c.Request("NWPT:NMin,FMAscii,TPClient", "Name=\"in\"");
+                        c.Request("NWPT:NMout,FMAscii,TPClient", "Name=\"out\"");
+                        c.Request("CFPT:ID5,IP127.0.0.1,SK14115", "SocketId=\"14115\"");
+                        c.Request("CFPT:ID6,IP127.0.0.1,SK14116", "SocketId=\"14116\"");
+                        c.Request("NWPP:NMinout,IN5,OT6,FL3FFF", "Name=\"inout\"");
+                        c.Request("ENPP:ID1", "Enabled=\"true\"");
+                        // the port keeps its ASCII formatter until the first telegram shows the change
+                        c.Request("CFPT:ID5,FMSfBinary", "SocketId=\"14115\"");
+                        c.Send("CNPT:ID6");
+                        c.Send("CNPT:ID5");
+
+                        using (var outSide = target.AcceptTcpClient())
+                        using (var inSide = source.AcceptTcpClient())
+                        {
+                            System.Threading.Thread.Sleep(300);
+                            outSide.ReceiveTimeout = 5000;
+                            foreach (string piece in new[] { "A\r\n", "XY" })
+                            {
+                                byte[] bytes = Encoding.ASCII.GetBytes(piece);
+                                inSide.GetStream().Write(bytes, 0, bytes.Length);
+                                var buf = new byte[256];
+                                string routed = "";
+                                while (routed.Length < piece.Length)
+                                {
+                                    int n = outSide.GetStream().Read(buf, 0, buf.Length);
+                                    Assert.True(n > 0);
+                                    routed += Encoding.ASCII.GetString(buf, 0, n);
+                                }
+                                Assert.Equal(piece, routed);
+                            }
+                        }
+                    }
+                }
+            }
+            finally
+            {
+                source.Stop();
+                target.Stop();
+            }
+        }
+
+        // CFPT sets the terminators only when TM is given: renaming a byte-stuffed port keeps them.
+        [Fact]
+        public void ConfigPort_WithoutTerminators_KeepsThem()
+        {
+            using (var hub = new HubProcess(14001, HubProcess.InternalPortsXml(14000)))
+            {
+                hub.Start();
+                using (var c = hub.Connect())
+                {
+                    c.Request("NWPT:NMstuffed,FMByteStuffed,TPServer", "Name=\"stuffed\"");
+                    Assert.Contains("Terminator=\"16\"", c.Request("CFPT:ID5,TM16", "Name=\"stuffed\""));
+                    Assert.Contains("Terminator=\"16\"", c.Request("CFPT:ID5,NMrenamed", "Name=\"renamed\""));
+                }
+            }
+        }
+
+        // A command for a port that does not exist, or with an id above 65535, is answered with
+        // an error.
+        [Fact]
+        public void UnknownOrOversizedPortId_IsAnsweredWithError()
+        {
+            using (var hub = new HubProcess(14001, HubProcess.InternalPortsXml(14000)))
+            {
+                hub.Start();
+                using (var c = hub.Connect())
+                {
+                    Assert.NotNull(c.Request("RPPT:ID99,NMghost,FMAscii,TPNetServer", "Port 99 does not exist"));
+                    Assert.NotNull(c.Request("DSPT:ID70000", "Failed - DSPT"));
+                }
+            }
+        }
+
         // The A5 stream formatter joins a telegram split over two TCP writes and skips bytes before
         // the frame start.
         [Fact]
