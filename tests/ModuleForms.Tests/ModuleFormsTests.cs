@@ -294,6 +294,23 @@ namespace ModuleForms.Tests
         }
 
         [Fact]
+        public void SensorOffsets_ListsTheSensorsAtZero_AndDrawsOneInTheViewWhereItsOffsetBecomesNonZero()
+        {
+            // as the program does at start, the lever-arm replies' parser is registered
+            Ixmebex.LeverArmsPage.Parser.GetCfg();
+            // the unit's lever arm is starboard only when the window opens: zero in the side view
+            LeverArmCfg ls = LeverArmCfg.GetSpecificLeverArm(LeverArms.LodestarPort, true);
+            ls.LeverArm[0] = 0; ls.LeverArm[1] = -0.5; ls.LeverArm[2] = 0;
+            var form = Ixmebex.SensorGraphicalDisplay.ViewSensorOffset.GetViewSensorOffsetForm();
+            form.Show();
+            Control sideZero = Find(form, "m_svZeroSensorText");
+            Assert.Contains("LS", sideZero.Text);
+            // the unit's reply (IMU LA 0.25 -0.5 1.75) gives it a forward offset and a depth
+            Assert.True(HubFixture.Pump(() => ls.LeverArm[2] == 1.75 && sideZero.Text == "", 10000), "side view still lists " + sideZero.Text);
+            form.Close();
+        }
+
+        [Fact]
         public void TimeWindow_HostsTimePageThatReadsTheUnitsTimeSettings()
         {
             int asked = m_hub.UnitLines.Count(l => l == "cmd: tsys list");
@@ -350,6 +367,31 @@ namespace ModuleForms.Tests
             public void ExportToFile(string file) { Exported = file; File.WriteAllText(file, "<InsConsole />"); }
             public void ImportSettings(string file, bool sendHubConfiguration = false) { Imported = file; SendHub = sendHubConfiguration; }
             public void SaveXml(string file) { }
+        }
+
+        private class SettingsOnFile : Ixmebex.InsConsole.Settings
+        {
+            public SettingsOnFile(string file) : base(file) { GC.SuppressFinalize(this); }
+            public void Load() => LoadConfig();
+        }
+
+        [Fact]
+        public void Settings_FileThatFailsToLoadIsLeftAsItIs()
+        {
+            if (GenericPage.s_Report == null)
+                GenericPage.s_Report = new Shared.Tests.TestReport(Path.Combine(Path.GetTempPath(), "ModuleFormsCfg.log"));
+            string file = Path.Combine(Path.GetTempPath(), "ModuleFormsCfg_" + Guid.NewGuid().ToString("N") + ".xml");
+            const string saved = "<InsConsole><ManagementPort";
+            File.WriteAllText(file, saved);
+            try
+            {
+                new SettingsOnFile(file).Load();
+                Assert.Equal(saved, File.ReadAllText(file));
+            }
+            finally
+            {
+                File.Delete(file);
+            }
         }
 
         [Fact]
