@@ -330,6 +330,35 @@ namespace UIControls.Tests
             }
         }
 
+        [Fact]
+        public void GraphControl_RelabelsPeaksWithOneLabelEach_IgnoresClicksBesideEveryPeak_AndRemovesDataViews()
+        {
+            GalmeTro.GraphControl graph = new GalmeTro.GraphControl();
+            using (Form form = Host(graph, new Size(840, 420)))
+            {
+                Iocomp.Instrumentation.Plotting.Plot plot = graph.PlotControl;
+                graph.SetYAxisSpan(0.0, 120.0);
+                // the peaks are labelled, then labelled again after a new result
+                graph.AddAnnotation(new[] { "P1" }, new[] { "P1" }, new[] { 5.0 }, 110.0, new[] { Color.Red });
+                graph.AddAnnotation(new[] { "P1" }, new[] { "P1" }, new[] { 5.5 }, 110.0, new[] { Color.Red });
+                Assert.Equal(5.5, Assert.Single(plot.Annotations.OfType<PlotAnnotationText>()).X);
+
+                // a click where no peak lies selects none
+                int selected = -1;
+                graph.OnSelectPeak += index => { selected = index; return true; };
+                graph.HighlightPeaks(9.0);
+                Assert.Equal(-1, selected);
+
+                int views = graph.GetDataViewCount();
+                int second = graph.AddDataView("Second");
+                graph.AddDataView("Third");
+                graph.AddDataView("Fourth");
+                Assert.True(graph.DeleteDataView(second));
+                graph.ClearAnnotations();
+                Assert.Equal(views, graph.GetDataViewCount());
+            }
+        }
+
         private static bool Differs(Bitmap a, Bitmap b)
         {
             for (int x = 0; x < a.Width; x += 2)
