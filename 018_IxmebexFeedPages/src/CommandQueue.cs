@@ -30,7 +30,7 @@ namespace Ixmebex.FeedPages
 
         protected string m_portName         = "Base";
         protected Queue<InsHub_Command> m_cmdQueue = new Queue<InsHub_Command>();
-        protected readonly object m_cmdLock = new object();
+        private readonly object m_cmdLock = new object();
         public XmlDocument m_doc;
 
         #region "Interface"
@@ -195,13 +195,8 @@ namespace Ixmebex.FeedPages
             m_tmCmd.Stop();
             if ((m_connection != null) && (m_connection.GetStatus() == ConnectionStatus.Connected))
             {
-                InsHub_Command cmd = default(InsHub_Command);
-                bool bHasCmd = false;
-                lock (m_cmdLock)
-                {
-                    if (m_cmdQueue.Count > 0) { cmd = m_cmdQueue.Dequeue(); bHasCmd = true; }
-                }
-                if (bHasCmd)
+                InsHub_Command cmd = DequeueCommand();
+                if (cmd != null)
                 {
                     // The command is removed before sending, so a failed send is not retried.
                     FireCurrentCommandInQueueState(cmd.ToString());
@@ -230,6 +225,14 @@ namespace Ixmebex.FeedPages
             }
         }
         public bool IsBusy() { lock (m_cmdLock) { return (m_cmdQueue.Count > 0); } }
+
+        /// <summary>
+        /// Takes the next queued command under the queue lock, or null when none is queued.
+        /// </summary>
+        protected InsHub_Command DequeueCommand()
+        {
+            lock (m_cmdLock) { return m_cmdQueue.Count > 0 ? m_cmdQueue.Dequeue() : null; }
+        }
 
         protected void AddCommand(InsHub_Command cmd, bool bExit = false)
         {

@@ -353,11 +353,7 @@ namespace Ixmebex.FeedPages
 						}
 					}
 
-					InsHub_Command command = null;
-					if (IsCommandAcknowledge == true)
-					{
-						lock (m_cmdLock) { if (m_cmdQueue.Count > 0) command = m_cmdQueue.Dequeue(); }
-					}
+					InsHub_Command command = (IsCommandAcknowledge == true) ? DequeueCommand() : null;
 					if (command != null)
 					{
 						FireCurrentCommandInQueueState(command.ToString());

@@ -452,11 +452,7 @@ namespace Ixmebex.FeedPages
             {
                 // The next command is sent only when none is waiting for a reply. The timer is
                 // restarted straight away and the disconnect check is skipped for this tick.
-                InsHub_Command next = null;
-                if (m_cmd == null)
-                {
-                    lock (m_cmdLock) { if (m_cmdQueue.Count > 0) next = m_cmdQueue.Dequeue(); }
-                }
+                InsHub_Command next = (m_cmd == null) ? DequeueCommand() : null;
                 if (next != null)
                 {
                     m_cmd = next;
