@@ -530,7 +530,7 @@ namespace TALRARIO.View
 						{
 							throw new Exception(name + " " + LocalizedStrings.GetLocalizedString("MSG_INVALID_BLANK_VALUE"));
 						}
-						else if (columnData.Any(val => Enum.GetNames(typeof(SampleType)).Any(n => string.Equals(n, val.Trim(), StringComparison.OrdinalIgnoreCase)) == false))
+						else if (columnData.Any(val => Sequence.FindSampleTypeName(val) == null))
 						{
 							throw new Exception(LocalizedStrings.GetLocalizedString("MSG_INVALID_VALUE") + " : " + name);
 						}

@@ -1369,6 +1369,15 @@ namespace TALRARIO.Model.Sequence
             return newVial++.ToString();
         }
 
+        /// <summary>
+        /// The SampleType name that the text matches ignoring case and surrounding spaces, in the
+        /// enum's own spelling, or null when it matches none.
+        /// </summary>
+        internal static string FindSampleTypeName(string text)
+        {
+            return Enum.GetNames(typeof(RSTReader.SampleType)).FirstOrDefault(n => string.Equals(n, text.Trim(), StringComparison.OrdinalIgnoreCase));
+        }
+
         private string GetFieldSpecificData(ResultFieldEnum resultField, List<ImportSampleModel> rowData, string desiredDefaultData = "")
         {
             string fieldData = string.Empty;
@@ -1451,7 +1460,7 @@ namespace TALRARIO.Model.Sequence
                     {
                         // The type is matched to an enum name ignoring case, and the enum's own
                         // spelling is returned. A blank value becomes Sample.
-                        string typeName = Enum.GetNames(typeof(RSTReader.SampleType)).FirstOrDefault(n => string.Equals(n, fieldData.Trim(), StringComparison.OrdinalIgnoreCase));
+                        string typeName = FindSampleTypeName(fieldData);
                         if (typeName != null)
                         {
                             return typeName;

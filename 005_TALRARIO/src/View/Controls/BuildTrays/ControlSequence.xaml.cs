@@ -423,7 +423,7 @@ namespace TALRARIO.View.Controls.BuildTrays
                         }
                         // Sample type text is matched against the enum names ignoring case. Cup type
                         // text below is matched trimmed but with case kept.
-                        if (values.Any(val => !Enum.GetNames(typeof(SampleType)).Any(n => string.Equals(n, val.Trim(), StringComparison.OrdinalIgnoreCase))))
+                        if (values.Any(val => Sequence.FindSampleTypeName(val) == null))
                         {
                             throw new Exception(LocalizedStrings.GetLocalizedString("MSG_INVALID_VALUE") + " :" + " " + columnName);
                         }
