@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Drawing2D;
+using System.Globalization;
 using System.IO;
 using System.Windows.Forms;
 using System.Xml;
@@ -182,13 +183,13 @@ namespace Ixmebex.UIControls
             hitOffset = new PointF(0, 0);
             // The per-axis factor stretches the shape's extent to the requested size in metres.
             // For example, a width of 2 over an extent of 4 gives 0.5. A zero extent gives
-            // infinity or NaN here, and Draw uses the same factor.
+            // infinity or NaN here, while Draw uses 1 for that axis.
             SizeF shapeSize = new SizeF(sizeMetres.Width / HorizontalExtent,
                                         sizeMetres.Height / VerticalExtent);
-            // The rectangle starts at MinX scaled plus the offset. Draw, however, subtracts MinX
-            // before scaling, so the drawn shape starts exactly at the offset.
-            float pxMinX = (float)MinX * shapeSize.Width * fPixelsPerMetre + offsetPixels.X;
-            float pxMinY = (float)MinY * shapeSize.Height * fPixelsPerMetre + offsetPixels.Y;
+            // The rectangle starts at the offset, because Draw subtracts MinX before scaling,
+            // so the drawn shape starts exactly at the offset.
+            float pxMinX = offsetPixels.X;
+            float pxMinY = offsetPixels.Y;
             float pxWidth = (float)HorizontalExtent * shapeSize.Width * fPixelsPerMetre;
             float pxHeight = (float)VerticalExtent * shapeSize.Height * fPixelsPerMetre;
             RectangleF rect = new RectangleF(pxMinX, pxMinY, pxWidth, pxHeight);
@@ -209,8 +210,8 @@ namespace Ixmebex.UIControls
         public void Draw(Graphics graphics, float  fPixelsPerMetre, SizeF sizeMetres, PointF offsetPixels)
         {
             int nLineCount = LineCount;
-            SizeF shapeSize = new SizeF(sizeMetres.Width / HorizontalExtent,
-                                        sizeMetres.Height / VerticalExtent);
+            SizeF shapeSize = new SizeF(HorizontalExtent == 0 ? 1 : sizeMetres.Width / HorizontalExtent,
+                                        VerticalExtent == 0 ? 1 : sizeMetres.Height / VerticalExtent);
             if(nLineCount> 0)
             {
                 GraphicsContainer gc = graphics.BeginContainer();
@@ -346,8 +347,8 @@ namespace Ixmebex.UIControls
         /// <summary>
         /// Resets the shape before parsing, so a failed load leaves defaults rather than old data.
         /// FileVersion must parse to 1.0 within the tolerance, otherwise loading stops. Every
-        /// Mesh3D element adds its segments to one shared list. This method returns false in every
-        /// path, including a successful load, and both loaders pass that result on.
+        /// Mesh3D element adds its segments to one shared list. This method returns true when
+        /// parsing completes, and both loaders pass that result on.
         /// </summary>
         public bool LoadXmlDoc()
         {
@@ -370,7 +371,7 @@ namespace Ixmebex.UIControls
                 if (!GetNodeValue(rootNode, "FileVersion", XmlNodeType.Text, out sValue))
                     return false;
 
-                if (Math.Abs((Convert.ToDouble(sValue)-1.0)) > m_tolerance)
+                if (Math.Abs((Convert.ToDouble(sValue, CultureInfo.InvariantCulture)-1.0)) > m_tolerance)
                 {
                     return false;
                 }
@@ -401,6 +402,7 @@ namespace Ixmebex.UIControls
                             LoadMesh(meshNode);
                         }
                 }
+                return true;
             }
             catch (Exception)
             {
@@ -437,10 +439,10 @@ namespace Ixmebex.UIControls
                     {
                         return false;
                     }
-                    // Starts at 1 so the first mesh survives and can be rewritten below. The list
-                    // comes from GetElementsByTagName, which is live, so removing a node shifts
-                    // the indices that follow.
-                    for (int i = 1; i < numMeshes; i++)
+                    // Stops at 1 so the first mesh survives and can be rewritten below. The list
+                    // comes from GetElementsByTagName, which is live, so the nodes are removed from
+                    // the last one down, and removing one leaves the indices before it unchanged.
+                    for (int i = numMeshes - 1; i >= 1; i--)
                     {
                         XmlNode meshNode = nodeList.Item(i); 
                         primitives.RemoveChild(meshNode);
@@ -608,7 +610,7 @@ namespace Ixmebex.UIControls
                 {
                     // Any text other than empty or "0" counts as scalable.
                     IsScalable = (strVal != "" && strVal != "0");
-                    LineWidth = Convert.ToSingle(sWidth);
+                    LineWidth = Convert.ToSingle(sWidth, CultureInfo.InvariantCulture);
 
                     // Text from the file is used only when the constructor did not supply one.
                     // When several meshes are loaded, the first mesh that has a Text node wins.
@@ -670,10 +672,10 @@ namespace Ixmebex.UIControls
                     // The file stores channels as fractions from 0 to 1, so 0.5 gives
                     // Math.Round(127.5) = 128. Values outside the range make FromArgb throw, and
                     // the catch leaves the colour black while still returning true.
-                    rColour = Color.FromArgb((int)Math.Round(255.0 * Convert.ToDouble(aStrVal)),
-                                             (int)Math.Round(255.0 * Convert.ToDouble(rStrVal)),
-                                             (int)Math.Round(255.0 * Convert.ToDouble(gStrVal)),
-                                             (int)Math.Round(255.0 * Convert.ToDouble(bStrVal)));
+                    rColour = Color.FromArgb((int)Math.Round(255.0 * Convert.ToDouble(aStrVal, CultureInfo.InvariantCulture)),
+                                             (int)Math.Round(255.0 * Convert.ToDouble(rStrVal, CultureInfo.InvariantCulture)),
+                                             (int)Math.Round(255.0 * Convert.ToDouble(gStrVal, CultureInfo.InvariantCulture)),
+                                             (int)Math.Round(255.0 * Convert.ToDouble(bStrVal, CultureInfo.InvariantCulture)));
                 }
             }
             catch (Exception)
@@ -695,8 +697,8 @@ namespace Ixmebex.UIControls
                 bResult = bResult && GetNodeValue(coord, "Y", XmlNodeType.Text, out strVal);
                 if (bResult) 
                 {
-                    rPoint.X = Convert.ToSingle(val);
-                    rPoint.Y = Convert.ToSingle(strVal);
+                    rPoint.X = Convert.ToSingle(val, CultureInfo.InvariantCulture);
+                    rPoint.Y = Convert.ToSingle(strVal, CultureInfo.InvariantCulture);
                 }
             }
             catch (Exception)
@@ -824,14 +826,14 @@ namespace Ixmebex.UIControls
 
                 XmlElement vertElement = m_xmlDoc.CreateElement("X");
                 coord.AppendChild(vertElement);
-                // G7 keeps the full precision of a float. Convert uses the current culture, so the
-                // decimal separator follows the machine settings on both load and save.
-                vertElement.InnerText = point.X.ToString("G7");
+                // G7 keeps the full precision of a float. The invariant culture is used, so the
+                // decimal separator is a dot on both load and save.
+                vertElement.InnerText = point.X.ToString("G7", CultureInfo.InvariantCulture);
 
                 vertElement = m_xmlDoc.CreateElement("Y");
                 coord.AppendChild(vertElement);
                 float yVal = -point.Y;
-                vertElement.InnerText = yVal.ToString("G7");
+                vertElement.InnerText = yVal.ToString("G7", CultureInfo.InvariantCulture);
 
                 vertElement = m_xmlDoc.CreateElement("Z");
                 coord.AppendChild(vertElement);
@@ -873,7 +875,7 @@ namespace Ixmebex.UIControls
             bool bResult = true;
             try
             {
-                XmlNode nodeRgb = ptrParent.SelectSingleNode("RGBColour");
+                XmlNode nodeRgb = ptrParent?.SelectSingleNode("RGBColour");
 
                 if (nodeRgb != null)
                 {
@@ -884,12 +886,12 @@ namespace Ixmebex.UIControls
                     // This stores each channel as a fraction, the inverse of LoadColour. Missing
                     // channel nodes throw, and the catch turns that into a false result.
                     double r = rColour.R / (double)255.0;
-                    rNode.InnerText = r.ToString("G7");
+                    rNode.InnerText = r.ToString("G7", CultureInfo.InvariantCulture);
                     double g = rColour.G / (double)255.0;
-                    gNode.InnerText = g.ToString("G7");
+                    gNode.InnerText = g.ToString("G7", CultureInfo.InvariantCulture);
                     double b = rColour.B / (double)255.0;
-                    bNode.InnerText = b.ToString("G7");
-                    aNode.InnerText = (rColour.A / (double)255.0).ToString("G7");
+                    bNode.InnerText = b.ToString("G7", CultureInfo.InvariantCulture);
+                    aNode.InnerText = (rColour.A / (double)255.0).ToString("G7", CultureInfo.InvariantCulture);
                 }
             }
             catch (Exception)
