@@ -71,10 +71,8 @@ namespace Ixmebex.TextBoxForTimeSeriesPlot
             get { return m_data; }
             set
             {
-                // When plotting is disabled the setter ignores every value, so neither Text nor
-                // Data changes at all.
-                if (!EnableTimeSeriesPlot)
-                    return;
+                // When plotting is disabled the setter still updates Text and Data, but adds
+                // nothing to the chart.
 
                 if (value != null)
                 {
@@ -84,7 +82,7 @@ namespace Ixmebex.TextBoxForTimeSeriesPlot
                         // here, the catch swallows it, and the text stays unchanged while m_data
                         // still takes the new value.
                         double d = (double)value;
-                        if (m_bAddedToChart)
+                        if (m_bAddedToChart && EnableTimeSeriesPlot)
                         {
                             FmTextBoxTimeSeriesChart fm = FmTextBoxTimeSeriesChart.GetTextBoxTimeSeriesForm();
                             // Each accepted value is stamped with the UTC time it was set, not a
