@@ -27,9 +27,12 @@ namespace Ixmebex.ThreadSafe_Libraries
 		public void Shutdown()
 		{
 			// For reference types, default(T) is null, and that stops the loop. For value types,
-			// default(T) is not null, so it is passed to the handler instead. Add blocks while the
-			// queue is full.
-			m_serviceQueue.Add(default(T));
+			// adding is completed instead, so the loop stops once the queue is drained. Add blocks
+			// while the queue is full.
+			if (default(T) == null)
+				m_serviceQueue.Add(default(T));
+			else
+				m_serviceQueue.CompleteAdding();
 		}
 
 		public void QueueItem(T item)
@@ -46,7 +49,12 @@ namespace Ixmebex.ThreadSafe_Libraries
 				try
 				{					
 					// wait for an entry in the queue to occur
-					T item = m_serviceQueue.Take();
+					T item;
+					if (!m_serviceQueue.TryTake(out item, -1))
+					{
+						m_bServiceQueue = false;
+						continue;
+					}
 					
 					// ignore shutdown item
 					if (item != null)
@@ -69,8 +77,9 @@ namespace Ixmebex.ThreadSafe_Libraries
 		public void Dispose()
 		{			
 			m_bServiceQueue = false;
-			// After Dispose, a worker blocked in Take gets ObjectDisposedException. It is logged,
-			// and the loop exits because the flag is already false.
+			// Completing adding wakes a worker blocked in Take, and the loop exits because the
+			// flag is already false.
+			try { m_serviceQueue.CompleteAdding(); } catch (ObjectDisposedException) { }
 			m_serviceQueue.Dispose();
 		}
 	}
