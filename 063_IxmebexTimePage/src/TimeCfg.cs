@@ -302,9 +302,7 @@ namespace Ixmebex.TimePage
                     case "ZdaYear":
                         m_sYear = cp.Value;
                         // The ZDA params are registered Day, Mon, Year, Hour, Min, Sec. The time
-                        // is therefore built at Year, with the hour, minute and second fields
-                        // still holding their earlier values.
-                        UpdateTime(ref m_dtZdaTime, FireZdaTimeChanged);
+                        // is therefore built at Sec, once all six fields hold this message's values.
                         break;
                     case "ZdaHour":
                         m_sHour = cp.Value;
@@ -314,6 +312,7 @@ namespace Ixmebex.TimePage
                         break;
                     case "ZdaSec":
                         m_sSecond = cp.Value;
+                        UpdateTime(ref m_dtZdaTime, FireZdaTimeChanged);
                         break;
 
                     case "Source":
@@ -406,9 +405,9 @@ namespace Ixmebex.TimePage
                     !int.TryParse(m_sMinute, out nMinute) ||
                     !int.TryParse(m_sSecond, out nSecond)) return;
 
-                // Times whose minute is 0 or less are not applied, so dt keeps its last value for
+                // Times whose minute is negative are not applied, so dt keeps its last value for
                 // that reading.
-                if (nMinute <= 0) return;
+                if (nMinute < 0) return;
 
                 // Out-of-range parts, such as month 13 or day 31 in April, throw here. The catch
                 // below logs the exception, dt stays unchanged and ev is not raised. The kind is
