@@ -698,7 +698,7 @@ namespace Ixmebex.TimeSeriesLibrary
 
                     // The marker goes on the last point, which is the one added in this pass
                     // because NaN values are not added.
-                    if (seriesData.Rejected && !Double.IsNaN(seriesData.YAxis))
+                    if (seriesData.Rejected && !Double.IsNaN(seriesData.YAxis) && series.Points.Count > 0)
                     {
                         series.Points[series.Points.Count - 1].MarkerSize = 8;
                         series.Points[series.Points.Count - 1].MarkerStyle = System.Windows.Forms.DataVisualization.Charting.MarkerStyle.Cross;
