@@ -253,7 +253,7 @@ namespace Ixmebex.ToolsForms
 
                 // A blocked command is neither sent nor shown, and the text box is still cleared
                 // below.
-                if (bSend)
+                if (bSend && Port != null)
                 {
                     Port.SendCmd(sSndCmd, false);
                     AddItem(sSndCmd, false);
@@ -353,7 +353,7 @@ namespace Ixmebex.ToolsForms
         {
             // Only a user click gets here with the flag clear. Unchecking sends escape rather than
             // SetCommandMode(false).
-            if (!m_bSettingCommandMode)
+            if (!m_bSettingCommandMode && Port != null)
             {
                 if (cbCommandMode.Checked)
                 {
