@@ -228,7 +228,7 @@ namespace Ixmebex.UISprintConfiguration
                     || (bReject && !IsEqual(m_oldRejectionDescriptions, m_rejectionDescriptions)))
                 {
                     m_bStatusHasChanged = true;
-                    m_oldRejectionDescriptions = m_rejectionDescriptions;
+                    m_oldRejectionDescriptions = m_rejectionDescriptions?.ToList();
                 }
                 else
                 {
@@ -242,7 +242,7 @@ namespace Ixmebex.UISprintConfiguration
                     || (bReject && !IsEqual(m_oldRejectionDescriptions, m_rejectionDescriptions)))
                 {
                     m_bStatusHasChanged = true;
-                    m_oldRejectionDescriptions = m_rejectionDescriptions;
+                    m_oldRejectionDescriptions = m_rejectionDescriptions?.ToList();
                 }
                 else
                 {
