@@ -144,7 +144,8 @@ namespace Ixmebex.UISprintConfiguration
                 {
                     if (int.TryParse(v[i], out int lv) && int.TryParse(c[i], out int cv))
                     {
-                        if (lv >= cv) continue;
+                        if (lv > cv) return true;
+                        if (lv == cv) continue;
                         return false;
                     }
                     return false;
@@ -207,9 +208,9 @@ namespace Ixmebex.UISprintConfiguration
                     // reports.
                     foreach (XmlElement d in xDoc.DocumentElement.ChildNodes)
                     {
-                        foreach (XmlElement t in d)
+                        foreach (XmlNode n in d)
                         {
-                            if (t.NodeType != XmlNodeType.Element) continue;
+                            if (!(n is XmlElement t)) continue;
                             switch (d.Name)
                             {
                                 case "ComponentStatusDetails":
