@@ -252,7 +252,8 @@ namespace Ixmebex.UISubseaINS
 			if (m_xpChart != null)
 			{
 				// Compares against the non-breached background value written by
-				// SetCompassBkgndColor.
+				// SetCompassBkgndColor, so RaiseUiWatchCircleAlarm, which calls this every half
+				// second, turns the ring red and back again: the watch circle alarm flashes.
 				bResult = m_xpChart.RadarCompassBkgndColour == 5183758;
 			}
 			else
@@ -541,7 +542,7 @@ namespace Ixmebex.UISubseaINS
 			}
 			else
 			{
-				m_w7Chart.CompassRingColor = ((wStatus != WatchStatus.Breached) ? new Color4((Vector4)m_w7Chart_DefaultCompassBkgndColor) : new Color4((Vector4)new Color4(255f, 0f, 0f, 0f)));
+				m_w7Chart.CompassRingColor = ((wStatus != WatchStatus.Breached) ? new Color4((Vector4)m_w7Chart_DefaultCompassBkgndColor) : new Color4((Vector4)new Color4(255f, 0f, 0f, 255f)));
 			}
 		}
 
