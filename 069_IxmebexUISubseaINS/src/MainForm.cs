@@ -427,7 +427,7 @@ namespace Ixmebex.UISubseaINS
             Program.KillSprintServer();
             Thread.Sleep(1000);
 
-            if (!string.IsNullOrEmpty(m_hubPath) && System.IO.Directory.Exists(m_hubPath))
+            if (!string.IsNullOrEmpty(m_hubPath) && System.IO.File.Exists(System.IO.Path.Combine(m_hubPath, "_SN_SprintHub.exe")))
             {
                 var handlerStartInfo = new ProcessStartInfo
                 {
@@ -504,6 +504,7 @@ namespace Ixmebex.UISubseaINS
             if (!wait)
             {
                 m_MainUINavChartContainer.Panel1.MouseMove -= ChartWait;
+                Application.UseWaitCursor = false;
                 m_bDelegateAdded = false;
                 timWait.Enabled = false;
 
