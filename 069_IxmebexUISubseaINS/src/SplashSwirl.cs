@@ -95,7 +95,8 @@ namespace Ixmebex.UISubseaINS
             // reconnect attempt.
             tmr.Stop();
 
-            switch (m_bManagerConnected)
+            ConnectionStatus status = m_bManagerConnected;
+            switch (status)
             {
                 case ConnectionStatus.Connected:
                     EndSplashScreen(tmr.Tag as Splash);
@@ -133,7 +134,7 @@ namespace Ixmebex.UISubseaINS
             else
             {
                 // Otherwise, try again
-                if (m_bManagerConnected != ConnectionStatus.Connected)
+                if (status != ConnectionStatus.Connected)
                 {
                     // The timer is restarted only while unconnected; once connected,
                     // EndSplashScreen has already closed the splash.
