@@ -594,7 +594,7 @@ namespace Ixmebex.ViewWrapper
             foreach (var htr in tagList)
             {
                 var pc = manager.FindPortFromId(htr.m_portId) as PortConfig;
-                if (null != pc && pc.IsHidden())
+                if (null == pc || pc.IsHidden())
                 {
                     continue;
                 }
