@@ -858,9 +858,13 @@ namespace Ixmebex.Helpers
         
         public void											Shutdown()
         {
-            // Shutdown works by enqueuing default(T) as a sentinel. Add blocks while the queue is
-            // at nMaxQueueDepth, so Shutdown can wait until the handler frees a slot.
-            m_ServiceQueue.Add( default(T) );
+            // Shutdown works by enqueuing default(T) as a sentinel, or for a value type T by
+            // completing adding. Add blocks while the queue is at nMaxQueueDepth, so Shutdown can
+            // wait until the handler frees a slot.
+            if( default(T) == null )
+                m_ServiceQueue.Add( default(T) );
+            else
+                m_ServiceQueue.CompleteAdding();
             WindowsEvent.Log("ThreadQueue Shutdown called", EventLogEntryType.Information);
         }
 
@@ -895,9 +899,9 @@ namespace Ixmebex.Helpers
         }
         
         /// <summary>
-        /// Runs on its own thread until it takes a default(T) item. For a value type T, default(T)
-        /// is never null, so only a reference type T can be stopped this way. QueueItem accepts
-        /// items once the constructor has set m_bServiceQueue.
+        /// Runs on its own thread until it takes a null item or, for a value type T, until the
+        /// completed queue is empty. QueueItem accepts items once the constructor has set
+        /// m_bServiceQueue.
         /// </summary>
         private void ServiceThreadQueue()
         {
@@ -905,7 +909,12 @@ namespace Ixmebex.Helpers
 
 			while( m_bServiceQueue )
 			{
-                T												item				= m_ServiceQueue.Take();
+                T												item;
+                if( !m_ServiceQueue.TryTake( out item, -1 ) )
+                {
+                    m_bServiceQueue								= false;
+                    continue;
+                }
 
                 // A null item is read as the shutdown sentinel. Items queued after it stay in the
                 // collection and are never handled.
