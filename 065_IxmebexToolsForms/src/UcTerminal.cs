@@ -294,7 +294,7 @@ namespace Ixmebex.ToolsForms
 
         private void btnLoad_Click(object sender, EventArgs e)
         {
-            if (ofdLoadFile.ShowDialog() == DialogResult.OK)
+            if (Port != null && ofdLoadFile.ShowDialog() == DialogResult.OK)
             {
                 Stream fileLoad = ofdLoadFile.OpenFile();
 
@@ -336,7 +336,7 @@ namespace Ixmebex.ToolsForms
 
         private void btnBinFile_Click(object sender, EventArgs e)
         {
-            if (ofdLoadFile.ShowDialog() == DialogResult.OK)
+            if (Port != null && ofdLoadFile.ShowDialog() == DialogResult.OK)
             {
                 Stream fileLoad = ofdLoadFile.OpenFile();
 
