@@ -204,10 +204,9 @@ namespace Ixmebex.UISprintConfiguration
                 // element-based Load path is used.
                 if (string.IsNullOrEmpty(version))
                 {
-                    // A comment or text node at this level throws an invalid cast, which the catch
-                    // reports.
-                    foreach (XmlElement d in xDoc.DocumentElement.ChildNodes)
+                    foreach (XmlNode s in xDoc.DocumentElement.ChildNodes)
                     {
+                        if (!(s is XmlElement d)) continue;
                         foreach (XmlNode n in d)
                         {
                             if (!(n is XmlElement t)) continue;
