@@ -105,6 +105,12 @@ namespace Decoding.Tests
                     Assert.Equal("3", time.m_sPpsPort);
                     Assert.Equal(2, timeEvents);
                     Assert.Equal(1, ppsEvents);
+
+                    // Each GPZDA line sets the ZDA time from its own fields, in the first minute of
+                    // an hour too.
+                    LodestarCfg.ParseLine(":0123456789AB,{$GPZDA,123045.00,07.03.2021");
+                    LodestarCfg.ParseLine(":0123456789AB,{$GPZDA,130012.00,08.03.2021");
+                    Assert.Equal(new DateTime(2021, 3, 8, 13, 0, 12), time.m_dtZdaTime);
                 }
                 finally
                 {
