@@ -260,6 +260,34 @@ namespace MainUI.Tests
         }
 
         [Fact]
+        public void T8_Status_SettingsFileOfANewerVersionIsKept()
+        {
+            // Reloading the settings empties the chart settings window's shape lists here, so this
+            // runs after that window's test (T6).
+            string file = Path.Combine(MainUiFixture.DataFolder, "Resources", "UISPRINTSettings.xml");
+            string saved = File.ReadAllText(file);
+            try
+            {
+                var doc = new System.Xml.XmlDocument();
+                doc.Load(file);
+                doc.DocumentElement.SetAttribute("Version", "1.6.0");
+                ((System.Xml.XmlElement)doc.SelectSingleNode("//Bundle[@Component='INS']/Detail[@Name='TimeLimit']")).SetAttribute("Detail", "7");
+                doc.Save(file);
+                Assert.Equal("7", m_ui.Ui(() =>
+                {
+                    StatusLoader.GetStatusDetails().Load();
+                    return StatusManager.GetComponentStatusSingleton().GetStatusDetails("INS").GetDetail("TimeLimit");
+                }));
+                Assert.Contains("1.6.0", File.ReadAllText(file));
+            }
+            finally
+            {
+                File.WriteAllText(file, saved);
+                m_ui.Ui(() => { StatusLoader.GetStatusDetails().Load(); return 0; });
+            }
+        }
+
+        [Fact]
         public void T9_Close_ConfirmsThenShutsDownTheHub()
         {
             // Answer the shutdown confirmation with Yes as soon as it is up.
