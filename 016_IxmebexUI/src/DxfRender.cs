@@ -362,38 +362,38 @@ namespace Ixmebex.UI
 
 					if (arcData != null)
 					{
-						offsetX += (double)arcData.CentreX;
-						offsetY += (double)arcData.CentreY;
+						offsetX += arcData.CentreX;
+						offsetY += arcData.CentreY;
 						count += 1;
 					}
 					else if (ellipseData != null)
 					{
-						offsetX += (double)ellipseData.CentreX;
-						offsetY += (double)ellipseData.CentreY;
+						offsetX += ellipseData.CentreX;
+						offsetY += ellipseData.CentreY;
 						count += 1;
 					}
 					else if (circleData != null)
 					{
-						offsetX += (double)circleData.CentreX;
-						offsetY += (double)circleData.CentreY;
+						offsetX += circleData.CentreX;
+						offsetY += circleData.CentreY;
 						count += 1;
 					}
 					else if (polylineData != null)
 					{
 						foreach (DL_VertexData vertex in polylineData.Vertices)
 						{
-							offsetX += (double)vertex.X;
-							offsetY += (double)vertex.Y;
+							offsetX += vertex.X;
+							offsetY += vertex.Y;
 							count += 1;
 						}
 					}
 					else if (lineData != null)
 					{
-						offsetX += (double)lineData.X1;
-						offsetY += (double)lineData.Y1;
+						offsetX += lineData.X1;
+						offsetY += lineData.Y1;
 						count += 1;
-						offsetX += (double)lineData.X2;
-						offsetY += (double)lineData.Y2;
+						offsetX += lineData.X2;
+						offsetY += lineData.Y2;
 						count += 1;
 					}
 				}
