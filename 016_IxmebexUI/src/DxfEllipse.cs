@@ -90,7 +90,7 @@ namespace Ixmebex.UI
 				{
 					gs.BeginFigure(startPt, FigureBegin.Filled);
 
-					ArcSegment arc = SharpDXHelpers.NewArcSegment(endPt, new Size2F((float)semiWidth, (float)semiHeight), 0, minorSign < 0 ? SweepDirection.CounterClockwise : SweepDirection.Clockwise, largeArc ? ArcSize.Large : ArcSize.Small);
+					ArcSegment arc = SharpDXHelpers.NewArcSegment(endPt, new Size2F(semiWidth, semiHeight), 0, minorSign < 0 ? SweepDirection.CounterClockwise : SweepDirection.Clockwise, largeArc ? ArcSize.Large : ArcSize.Small);
 					gs.AddArc(arc);
 
 					gs.EndFigure(closed ? FigureEnd.Closed : FigureEnd.Open);
