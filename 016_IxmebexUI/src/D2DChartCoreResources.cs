@@ -996,9 +996,9 @@ namespace Ixmebex.UI
 				// two base corners 20° either side of the shaft.
 				Matrix3x2 r1 = Matrix3x2RotationDegrees(arrowSharpnessDegrees / 2f);
 				//Calculate Left vector
-				Vector2 directionThisBackLeftUnit = Matrix3x2.TransformPoint(Matrix3x2RotationDegrees(-arrowSharpnessDegrees / 2.0f), (Vector2)directionUnitVectorV);
+				Vector2 directionThisBackLeftUnit = Matrix3x2.TransformPoint(Matrix3x2RotationDegrees(-arrowSharpnessDegrees / 2.0f), directionUnitVectorV);
 				//Calculate Right Unit Vector
-				Vector2 directionThisBackRightUnit = Matrix3x2.TransformPoint(r1, (Vector2)directionUnitVectorV);
+				Vector2 directionThisBackRightUnit = Matrix3x2.TransformPoint(r1, directionUnitVectorV);
 
 				Vector2 pointLeft = arrowPointPixels - (directionThisBackLeftUnit * arrowLengthPixels);
 				Vector2 pointRight = arrowPointPixels - (directionThisBackRightUnit * arrowLengthPixels);
