@@ -237,7 +237,7 @@ namespace Ixmebex.UI
 
 					// Only the first StateCount entries of historyColors are used, so with three
 					// states the last colour is never picked.
-					m_ChartStates[pos].FillColor = Utilities.ToColorF(historyColors[(int)pos]);
+					m_ChartStates[pos].FillColor = Utilities.ToColorF(historyColors[pos]);
 				}
 
 				// Set last, after the states exist, because the setter writes into the primary
