@@ -71,7 +71,7 @@ namespace Ixmebex.UI
         {
             for (int i = m_Region.Count-1; i >= 0; i--)
             {
-                PolyPoint p = (PolyPoint)m_Region[i];
+                PolyPoint p = m_Region[i];
 
                 if (p.IsBeingDragged)
                 {
