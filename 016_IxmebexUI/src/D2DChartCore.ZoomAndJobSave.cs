@@ -376,8 +376,8 @@ namespace Ixmebex.UI
                         }
 
                         //Work out the candidate pixels per unit: given the span from the pinned object (in metres) and half the width and height of the client area in pixels.
-                        double pixelXPerMetresCandidate = (((double)(this.Width / 2.0)) / xSpanMetres);
-                        double pixelYPerMetresCandidate = (((double)(this.Height / 2.0)) / ySpanMetres);
+                        double pixelXPerMetresCandidate = ((this.Width / 2.0) / xSpanMetres);
+                        double pixelYPerMetresCandidate = ((this.Height / 2.0) / ySpanMetres);
 
                         //Use whichever is smaller.
                         if (pixelXPerMetresCandidate < pixelYPerMetresCandidate)
