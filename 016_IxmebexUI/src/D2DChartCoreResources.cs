@@ -528,7 +528,7 @@ namespace Ixmebex.UI
 					double nDist = Math.Sqrt(distVector.X * distVector.X + distVector.Y * distVector.Y);
 					// There is a 12 px pick radius around each primary position, and the closest
 					// object inside it wins.
-					if (nDist < 12.0)
+					if (nDist < HitTestTolerance)
 					{
 						if (nDist < nMinimumDist)
 						{
@@ -660,7 +660,7 @@ namespace Ixmebex.UI
 				double nDist = Math.Sqrt(
 					(pixelsPosition.X - clickPointPixels.X) * (pixelsPosition.X - clickPointPixels.X)
 					+ (pixelsPosition.Y - clickPointPixels.Y) * (pixelsPosition.Y - clickPointPixels.Y));
-				if (nDist < 12)
+				if (nDist < HitTestTolerance)
 				{
 					bHit = true;
 				}
@@ -694,7 +694,7 @@ namespace Ixmebex.UI
 						ModelMetresToLogicalPixels_WithPinnedObjectTransform_NoYFlip(polyRegion.Region[i].Point);
 
 					distance = DistanceFromPointToLine(clickPointPixels, pixelsPosition1, pixelsPosition2);
-					if (distance < 12)
+					if (distance < HitTestTolerance)
 					{
 						bHit = true;
 						break;
@@ -709,7 +709,7 @@ namespace Ixmebex.UI
 								ModelMetresToLogicalPixels_WithPinnedObjectTransform_NoYFlip(polyRegion.Region[0].Point);
 
 					distance = DistanceFromPointToLine(clickPointPixels, pixelsPosition1, pixelsPosition2);
-					if (distance < 12)
+					if (distance < HitTestTolerance)
 					{
 						bHit = true;
 					}
@@ -801,7 +801,7 @@ namespace Ixmebex.UI
 
 						double nDist = DistanceFromPointToLine(clickPointPixels, pixelsPositionSource, pixelsPositionDest);
 
-						if (nDist < 12.0)
+						if (nDist < HitTestTolerance)
 						{
 							rangeBearingLine = rangeBearingLineIter;
 							rangeBearingLine.IsHit = true;
@@ -861,7 +861,7 @@ namespace Ixmebex.UI
 
 								double nDist = DistanceFromPointToLine(clickPointPixels, pixelsFrom, pixelsTo);
 
-								if (nDist < 12.0)
+								if (nDist < HitTestTolerance)
 								{
 									if (nDist < nMinimumDist)
 									{
@@ -896,7 +896,7 @@ namespace Ixmebex.UI
 
 								double nDist = ((Point2D)clickPointPixels - q).Length;
 
-								if (nDist < 12.0)
+								if (nDist < HitTestTolerance)
 								{
 									if (nDist < nMinimumDist)
 									{
