@@ -104,12 +104,12 @@ namespace Ixmebex.UI
 
                 // The mouse coordinate label and object labels use a fixed 16-point size. The
                 // corner info text takes its sizes from fields.
-                m_MouseCoordTextLabelFormat = new TextFormat(m_DirectWriteFactory, "Arial", FontWeight.Normal, FontStyle.Normal, FontStretch.Normal, 16.0f)
+                m_MouseCoordTextLabelFormat = new TextFormat(m_DirectWriteFactory, "Arial", FontWeight.Normal, FontStyle.Normal, FontStretch.Normal, MouseCoordFontHeight)
                 {
                     TextAlignment = TextAlignment.Leading
                 };
 
-                m_ObjectTextFormat = new TextFormat(m_DirectWriteFactory, "Arial", FontWeight.Normal, FontStyle.Normal, FontStretch.Normal, 16.0f)
+                m_ObjectTextFormat = new TextFormat(m_DirectWriteFactory, "Arial", FontWeight.Normal, FontStyle.Normal, FontStretch.Normal, ObjectFontHeight)
                 {
                     TextAlignment = TextAlignment.Leading
                 };
