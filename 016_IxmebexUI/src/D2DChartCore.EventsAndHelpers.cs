@@ -516,7 +516,7 @@ namespace Ixmebex.UI
                 {
                     ++m_CalibrateBeaconAnimationIndex;
                     // The calibrating animation cycles through frames 0 to 3.
-                    if (m_CalibrateBeaconAnimationIndex >= 4) m_CalibrateBeaconAnimationIndex = 0;
+                    if (m_CalibrateBeaconAnimationIndex >= NumberOfBeaconAnimationFrames) m_CalibrateBeaconAnimationIndex = 0;
                     bUpdate = true;
                 }
 
