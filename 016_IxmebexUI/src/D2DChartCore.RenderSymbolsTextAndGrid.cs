@@ -257,7 +257,7 @@ namespace Ixmebex.UI
                         TopLeftDataTextFormatLayoutSize = new Size2F( TopLeftDataTextFormatLayout.Metrics.Width , TopLeftDataTextFormatLayout.Metrics.Height );
                     }
 
-                    RectangleF rectangle = new RectangleF( 3 , 3 , Width , Height );
+                    RectangleF rectangle = new RectangleF( InfoTextMargin , InfoTextMargin , Width , Height );
 
                     renderTarget.DrawText( TopLeftData , m_TopLeftInfoTextDataFormat , rectangle , m_TopLeftInfoTextDataBrush );
                 }
@@ -271,7 +271,7 @@ namespace Ixmebex.UI
 
                     // Right-aligns the text by measuring it first and then placing the rectangle's
                     // left edge its width plus 3 px in from the right side.
-                    RectangleF rectangle = new RectangleF( Width - TopRightDataTextFormatLayoutSize.Width - 3 , 3 , Width , Height );
+                    RectangleF rectangle = new RectangleF( Width - TopRightDataTextFormatLayoutSize.Width - InfoTextMargin , InfoTextMargin , Width , Height );
 
                     renderTarget.DrawText( TopRightData , m_TopRightInfoTextDataFormat , rectangle , m_TopRightInfoTextDataBrush );
                 }
@@ -283,7 +283,7 @@ namespace Ixmebex.UI
                         BottomLeftDataTextFormatLayoutSize = new Size2F( BottomLeftDataTextFormatLayout.Metrics.Width , BottomLeftDataTextFormatLayout.Metrics.Height );
                     }
 
-                    RectangleF rectangle = new RectangleF( 3 , Height - BottomLeftDataTextFormatLayoutSize.Height - 3 , Width , Height );
+                    RectangleF rectangle = new RectangleF( InfoTextMargin , Height - BottomLeftDataTextFormatLayoutSize.Height - InfoTextMargin , Width , Height );
 
                     renderTarget.DrawText( BottomLeftData , m_BottomLeftInfoTextDataFormat , rectangle , m_BottomLeftInfoTextDataBrush );
                 }
@@ -295,7 +295,7 @@ namespace Ixmebex.UI
                         BottomRightDataTextFormatLayoutSize = new Size2F( BottomRightDataTextFormatLayout.Metrics.Width , BottomRightDataTextFormatLayout.Metrics.Height );
                     }
 
-                    RectangleF rectangle = new RectangleF( Width - BottomRightDataTextFormatLayoutSize.Width - 3 , Height - BottomRightDataTextFormatLayoutSize.Height - 3 , Width , Height );
+                    RectangleF rectangle = new RectangleF( Width - BottomRightDataTextFormatLayoutSize.Width - InfoTextMargin , Height - BottomRightDataTextFormatLayoutSize.Height - InfoTextMargin , Width , Height );
 
                     renderTarget.DrawText( BottomRightData , m_BottomRightInfoTextDataFormat , rectangle , m_BottomRightInfoTextDataBrush );
                 }
@@ -305,7 +305,7 @@ namespace Ixmebex.UI
                     // Each label goes below its data text in the top corners and above it in the
                     // bottom corners, so the data lines must be measured before the labels are
                     // placed.
-                    RectangleF rectangle = new RectangleF( 3 , 3 + TopLeftDataTextFormatLayoutSize.Height , Width , Height );
+                    RectangleF rectangle = new RectangleF( InfoTextMargin , InfoTextMargin + TopLeftDataTextFormatLayoutSize.Height , Width , Height );
 
                     renderTarget.DrawText( TopLeftLabel , m_TopLeftInfoTextLabelFormat , rectangle , m_TopLeftInfoTextLabelBrush );
                 }
@@ -317,7 +317,7 @@ namespace Ixmebex.UI
                         TopRightDataTextLabelFormatLayoutSize = new Size2F( TopRightLabelTextFormatLayout.Metrics.Width , TopRightLabelTextFormatLayout.Metrics.Height );
                     }
 
-                    RectangleF rectangle = new RectangleF( Width - TopRightDataTextLabelFormatLayoutSize.Width - 3 , 3 + TopRightDataTextFormatLayoutSize.Height , Width , Height );
+                    RectangleF rectangle = new RectangleF( Width - TopRightDataTextLabelFormatLayoutSize.Width - InfoTextMargin , InfoTextMargin + TopRightDataTextFormatLayoutSize.Height , Width , Height );
 
                     renderTarget.DrawText( TopRightLabel , m_TopRightInfoTextLabelFormat , rectangle , m_TopRightInfoTextLabelBrush );
                 }
@@ -329,7 +329,7 @@ namespace Ixmebex.UI
                         BottomLeftTextLabelFormatLayoutSize = new Size2F( BottomLeftLabelTextFormatLayout.Metrics.Width , BottomLeftLabelTextFormatLayout.Metrics.Height );
                     }
 
-                    RectangleF rectangle = new RectangleF( 3 , Height - BottomLeftDataTextFormatLayoutSize.Height - 3 - BottomLeftTextLabelFormatLayoutSize.Height , Width , Height );
+                    RectangleF rectangle = new RectangleF( InfoTextMargin , Height - BottomLeftDataTextFormatLayoutSize.Height - InfoTextMargin - BottomLeftTextLabelFormatLayoutSize.Height , Width , Height );
 
                     renderTarget.DrawText( BottomLeftLabel , m_BottomLeftInfoTextLabelFormat , rectangle , m_BottomLeftInfoTextLabelBrush );
                 }
@@ -341,7 +341,7 @@ namespace Ixmebex.UI
                         BottomRightTextLabelFormatLayoutSize = new Size2F( BottomRightLabelTextFormatLayout.Metrics.Width , BottomRightLabelTextFormatLayout.Metrics.Height );
                     }
 
-                    RectangleF rectangle = new RectangleF( Width - BottomRightTextLabelFormatLayoutSize.Width - 3 , Height - BottomRightDataTextFormatLayoutSize.Height - 3 - BottomRightTextLabelFormatLayoutSize.Height , Width , Height );
+                    RectangleF rectangle = new RectangleF( Width - BottomRightTextLabelFormatLayoutSize.Width - InfoTextMargin , Height - BottomRightDataTextFormatLayoutSize.Height - InfoTextMargin - BottomRightTextLabelFormatLayoutSize.Height , Width , Height );
 
                     renderTarget.DrawText( BottomRightLabel , m_BottomRightInfoTextLabelFormat , rectangle , m_BottomRightInfoTextLabelBrush );
                 }
