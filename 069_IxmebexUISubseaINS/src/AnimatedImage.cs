@@ -47,7 +47,7 @@ namespace Ixmebex.UIControls
     /// </summary>
     public override object InitializeLifetimeService()
     {
-      return (object) null;
+      return null;
     }
 
     public AnimatedImage()

@@ -425,10 +425,10 @@ namespace Ixmebex.UISubseaINS
             lblXPOS.Text      = "GPS (CRP)";
             tbExtPosLat_East.Text  = "";
             tbExtPosLong_North.Text  = "";
-            tbExtPosDepth.Data    = (object) null;
+            tbExtPosDepth.Data    = null;
             tbExtPosQuality.Text  = null;
             UpdateInsXposBox("INS to GPS Difference");
-            tbENDiff.Data      = (object) null;
+            tbENDiff.Data      = null;
 
             m_obvXPOS.ResetObservationCount();
           }
@@ -440,10 +440,10 @@ namespace Ixmebex.UISubseaINS
             lblXPOS.Text = "External Position (CRP)";
             tbExtPosLat_East.Text = "";
             tbExtPosLong_North.Text = "";
-            tbExtPosDepth.Data = (object) null;
+            tbExtPosDepth.Data = null;
             tbExtPosQuality.Text = null;
             UpdateInsXposBox("INS to Ext Pos Difference");
-            tbENDiff.Data = (object) null;
+            tbENDiff.Data = null;
             m_obvXPOS.ResetObservationCount();
           }
           break;
@@ -454,10 +454,10 @@ namespace Ixmebex.UISubseaINS
             lblXPOS.Text = "USBL (CRP)";
             tbExtPosLat_East.Text = "";
             tbExtPosLong_North.Text = "";
-            tbExtPosDepth.Data = (object) null;
+            tbExtPosDepth.Data = null;
             tbExtPosQuality.Text = null;
             UpdateInsXposBox("INS to USBL Difference");
-            tbENDiff.Data = (object) null;
+            tbENDiff.Data = null;
             m_obvXPOS.ResetObservationCount();
           }
           break;
