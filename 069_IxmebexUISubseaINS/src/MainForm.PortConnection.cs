@@ -136,12 +136,12 @@ namespace Ixmebex.UISubseaINS
                 // Range-history objects take even handles from 300 up to the end handle, each with
                 // its range line on the next odd handle; all are removed and both counters reset
                 // to 300 on every refresh, so an empty history (end already 300) skips the loop.
-                for (int u = 300; u < GlobalUIDs.Chart_LBL_BCN_Hist_End_Handle; u += 2)
+                for (int u = GlobalUIDs.Chart_LBL_BCN_Hist_Start_Handle; u < GlobalUIDs.Chart_LBL_BCN_Hist_End_Handle; u += 2)
                 {
                     m_chart.RemoveAcousticRangeLine(u + 1);
                     m_chart.RemoveObject(u);
                 }
-                GlobalUIDs.Chart_LBL_BCN_Hist_Curr_Handle = GlobalUIDs.Chart_LBL_BCN_Hist_End_Handle = 300;
+                GlobalUIDs.Chart_LBL_BCN_Hist_Curr_Handle = GlobalUIDs.Chart_LBL_BCN_Hist_End_Handle = GlobalUIDs.Chart_LBL_BCN_Hist_Start_Handle;
             }
 
             RefreshTextPanel();
