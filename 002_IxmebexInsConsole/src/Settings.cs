@@ -145,8 +145,8 @@ namespace Ixmebex.InsConsole
                 // The default file is copied from a resource embedded in the PageInterfaces
                 // assembly. If that resource is absent, nothing is written here, and LoadConfig
                 // logs the missing file and then saves a file built from defaults.
-                var bootloader = Assembly.Load("PageInterfaces");
-                System.IO.Stream manifestResourceStream = bootloader.GetManifestResourceStream("Ixmebex.PageInterfaces.DefaultTelegrams.xml");
+                var pageInterfacesAssembly = Assembly.Load("PageInterfaces");
+                System.IO.Stream manifestResourceStream = pageInterfacesAssembly.GetManifestResourceStream("Ixmebex.PageInterfaces.DefaultTelegrams.xml");
                 if (manifestResourceStream != null)
                 {
                     Int64 iFileSize = manifestResourceStream.Length;
