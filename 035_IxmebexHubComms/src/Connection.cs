@@ -621,8 +621,7 @@ namespace Ixmebex.HubComms
                 if (len > 0)
                     databuf.AddRange(bData);
             }
-            var output = databuf.ToArray();
-            return output;
+            return databuf.ToArray();
         }
 
         /// <summary>
