@@ -88,8 +88,7 @@ namespace Ixmebex.HubCmdParser
             sCmd = sCmd.ToUpper();
             // If nothing matches, FirstOrDefault returns default(CommandMnemonics), which is
             // InvalidCmd, the first enum member.
-            CommandMnemonics val =  m_commandList.Cast<CommandMnemonics>().FirstOrDefault(p => sCmd == p.ToString());
-            return val;
+            return m_commandList.Cast<CommandMnemonics>().FirstOrDefault(p => sCmd == p.ToString());
         }
 
         public HubParser_Command ProcessCmd(String sCmd)
