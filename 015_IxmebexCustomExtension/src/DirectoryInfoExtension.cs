@@ -56,8 +56,7 @@ namespace Ixmebex.CustomExtension
 		{
 			if (afterPointCount <= 0 || beforePointCount <= 0)
 			{
-				string str = "";
-				return str;
+				return "";
 			}
 			else
 			{
@@ -72,8 +71,7 @@ namespace Ixmebex.CustomExtension
 				string strAfterPoint = string.Format(formatAfterPoint, dAfterPoint);
 				// Drops the leading "0" of e.g. "0.2500", keeping the separator and digits.
 				strAfterPoint = strAfterPoint.Remove(0, 1);
-				string str = strBeforePoint + strAfterPoint;
-				return str;
+				return strBeforePoint + strAfterPoint;
 			}
 		}
     }
