@@ -384,12 +384,10 @@ namespace Ixmebex.INSUtilityLib
                     var negMLever = ((GeneralMatrix.Identity(3, 3, -1.0) * mLever));
                     var mPosition = (mDataWell * negMLever);
 
-                    var wgs84E2 = m_wgs84E2;
-                    var wgs84A = m_wgs84A;
                     double sin_phi = Math.Sin(m_position.GetElement(0, 0));
                     double sin2_phi = sin_phi * sin_phi;
 
-                    double den1 = 1.0 - (wgs84E2 * sin2_phi);
+                    double den1 = 1.0 - (m_wgs84E2 * sin2_phi);
 
                     // Meridian radius numerator, i.e. a(1 - e2); dividing by den1^1.5 gives the
                     // north-south radius of curvature.
@@ -398,7 +396,7 @@ namespace Ixmebex.INSUtilityLib
                     // Depth is subtracted so the radii are taken at the vehicle's depth below the
                     // ellipsoid.
                     double effWgsMajRadius = re / (den1 * Math.Sqrt(den1)) - dDepth;
-                    double effWgsMinRadius = wgs84A / Math.Sqrt(den1) - dDepth;
+                    double effWgsMinRadius = m_wgs84A / Math.Sqrt(den1) - dDepth;
 
                     // North and east offsets in metres become latitude and longitude changes in
                     // radians; the down offset is added to depth directly.
