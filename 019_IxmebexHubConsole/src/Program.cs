@@ -22,9 +22,9 @@ namespace Ixmebex.HubConsole
                         return;
                     }
 
-                    Manager System = Manager.GetManager();
-                    System.Initialise(null);
-                    System.Run();
+                    Manager manager = Manager.GetManager();
+                    manager.Initialise(null);
+                    manager.Run();
                 }
             }
             catch (Exception ex)
