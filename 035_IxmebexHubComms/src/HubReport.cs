@@ -537,18 +537,18 @@ namespace Ixmebex.HubComms
         IEnumerable<byte> GetLogging()
         {
             var list = new List<byte>();
-            byte mask = (byte)0;
+            byte mask = 0;
             list.Add(mask);
 
             if (null != m_inLog)
             {
-                mask |= (byte)0x01;
+                mask |= 0x01;
                 list.AddRange(BitConverter.GetBytes(m_inLog.GetLength()));
             }
 
             if (null != m_outLog)
             {
-                mask |= (byte)0x02;
+                mask |= 0x02;
                 list.AddRange(BitConverter.GetBytes(m_outLog.GetLength()));
             }
 
