@@ -114,7 +114,7 @@ namespace Ixmebex.INSUtilityLib
         /// </summary>
         public static NavElement InterpolateNav(DateTime tt)
         {
-            NavElement velo;
+            NavElement position;
 
             FindNavForInterpolation(tt, out var y0, out var y1);
 
@@ -124,7 +124,7 @@ namespace Ixmebex.INSUtilityLib
             // with the requested time.
             if (y0 == y1 || y0.TOV == y1.TOV)
             {
-                velo = new NavElement
+                position = new NavElement
                 {
                     TOV = tt,
                     East = y0.East,
@@ -157,7 +157,7 @@ namespace Ixmebex.INSUtilityLib
                     y = y0;
 
                 // TOV is not set on the interpolated result.
-                velo = new NavElement
+                position = new NavElement
                 {
                     North = (y.North + (ww * (y1.North - y0.North))),
                     East = (y.East + (ww * (y1.East - y0.East))),
@@ -165,7 +165,7 @@ namespace Ixmebex.INSUtilityLib
                 };
             }
 
-            return velo;
+            return position;
         }
 
         /// <summary>
