@@ -462,8 +462,8 @@ namespace Ixmebex.HubCore
 
         public string GetPortFromId(ushort id)
         {
-            PortCreator tst = m_portList.Find(p => p.Uid == id);
-            return tst == null ? "" : tst.Name;
+            PortCreator port = m_portList.Find(p => p.Uid == id);
+            return port == null ? "" : port.Name;
         }
 
         public ushort GetPortFromString(string name)
