@@ -168,9 +168,9 @@ namespace Ixmebex.A5Wrapper
 		{
 			TelegramWrapper tw = new TelegramWrapper();
 			// The first two payload bytes form the type id as four hex digits.
-			String uidtset = string.Format("{0:X2}{1:X2}", m_buffer[0], m_buffer[1]);
+			String sUid = string.Format("{0:X2}{1:X2}", m_buffer[0], m_buffer[1]);
 
-			tw.m_tuid = new TelegramUid(uidtset);
+			tw.m_tuid = new TelegramUid(sUid);
 
 			int nIndex = (tw.m_tuid.HasTimestamp()) ? 8 : 2;
 			if (tw.m_tuid.HasTimestamp())
