@@ -226,9 +226,9 @@ namespace Ixmebex.PcPortHelper
                 // exception list, and a null list keeps none through it.
                 if (am.m_port < CommCfg.m_lsPortList.Count && exceptOneOfThesePorts != null)
                 {
-                    bool bAtOPcus = !scfg.IsOurPortSerial();
+                    bool bOurPortNotSerial = !scfg.IsOurPortSerial();
                     // When our port is not serial, port 0 also counts as an excepted port.
-                    if (exceptOneOfThesePorts.Contains(am.m_port) || (bAtOPcus && am.m_port == 0))   // the SPRINT LST (or the IPORT)
+                    if (exceptOneOfThesePorts.Contains(am.m_port) || (bOurPortNotSerial && am.m_port == 0))   // the SPRINT LST (or the IPORT)
                     {
                         if (amToReturn == null)
                         {
