@@ -33,10 +33,8 @@ namespace Ixmebex.HubConfig
     {
       // Freed ids are reused first, most recently freed first; otherwise the counter grows, e.g.
       // 1, 2, 3.
-      var id = (m_usedUids.Count > 0 ? m_usedUids.Pop() :
-        m_maxUidSoFar++);
-
-      return id;
+      return m_usedUids.Count > 0 ? m_usedUids.Pop() :
+        m_maxUidSoFar++;
     }
 
     /// <summary>
