@@ -23,7 +23,7 @@ namespace Ixmebex.HubConfig
     }
 
     ushort m_maxUidSoFar;
-    Stack<ushort> m_usedUids = new Stack<ushort>();
+    Stack<ushort> m_freedUids = new Stack<ushort>();
 
     /// <summary>
     /// Returns a port id, reusing a freed one where available.
@@ -33,7 +33,7 @@ namespace Ixmebex.HubConfig
     {
       // Freed ids are reused first, most recently freed first; otherwise the counter grows, e.g.
       // 1, 2, 3.
-      return m_usedUids.Count > 0 ? m_usedUids.Pop() :
+      return m_freedUids.Count > 0 ? m_freedUids.Pop() :
         m_maxUidSoFar++;
     }
 
@@ -44,10 +44,10 @@ namespace Ixmebex.HubConfig
     public void FreeUid(ushort uid)
     {
       // Sanity check:
-      if (m_usedUids.Contains(uid))
+      if (m_freedUids.Contains(uid))
         return;
 
-      m_usedUids.Push(uid);
+      m_freedUids.Push(uid);
     }
 
     /// <summary>
@@ -62,20 +62,20 @@ namespace Ixmebex.HubConfig
       if (uid >= m_maxUidSoFar)
         m_maxUidSoFar = (ushort)(uid + 1);
 
-      if (!m_usedUids.Contains(uid))
+      if (!m_freedUids.Contains(uid))
         return;
 
       // Removes the reserved id from the free pool. Popping into a new stack reverses the order of
       // the remaining ids.
       Stack<ushort> sa = new Stack<ushort>();
-      while (m_usedUids.Count > 0)
+      while (m_freedUids.Count > 0)
       {
-        var uid2 = m_usedUids.Pop();
+        var uid2 = m_freedUids.Pop();
         if (uid2 != uid) // Ignore this one
           sa.Push(uid2);
       }
 
-      m_usedUids = sa;
+      m_freedUids = sa;
     }
 
     /// <summary>
@@ -86,7 +86,7 @@ namespace Ixmebex.HubConfig
     {
       // Every id below the counter that is not in the list becomes free again; the list's own ids
       // stay taken.
-      m_usedUids.Clear();
+      m_freedUids.Clear();
       for (ushort uid = 1; uid < m_maxUidSoFar; uid++)
         if (ids.All(id => id != uid))
           FreeUid(uid);
@@ -95,7 +95,7 @@ namespace Ixmebex.HubConfig
     public string ReportUidUsage()
     {
       return string.Format("There are {0} used Uids, and Max Uid = {1}",
-        m_usedUids.Count, m_maxUidSoFar);
+        m_freedUids.Count, m_maxUidSoFar);
     }
   }
 }
