@@ -105,7 +105,7 @@ namespace Ixmebex.HubHelper
             // if not a valid character - stop there
             if ( sUid.Length > i && "0123456789ABCDEF".Contains( sUid[i]))
             {
-               Tag = (ushort)( Tag * 16 + Convert.ToInt32( "0123456789ABCDEF".IndexOf( sUid[i])));
+               Tag = (ushort)( Tag * 16 + "0123456789ABCDEF".IndexOf( sUid[i]));
             }
          }
       }
