@@ -62,7 +62,7 @@ namespace Ixmebex.HubHelper
       }
 
       /// <summary>
-      /// This forces a write lock for us to use with AddWithoutLock. This hGeLock will not be released until
+      /// This forces a write lock for us to use with AddWithoutLock. This lock will not be released until
       /// ReleaseWriteLock() is called.
       /// </summary>
       public void HeldWriteLock()
