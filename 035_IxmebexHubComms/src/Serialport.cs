@@ -249,7 +249,6 @@ namespace Ixmebex.HubComms
         public void SubscribeForReception(DataReceivedEvent rxDataHandler)
         {
             ReceiveDataEvent += rxDataHandler;
-            int nNumSubscribers = ReceiveDataEvent?.GetInvocationList().Length ?? 0;
         }
 
         public void UnSubscribeForReception(DataReceivedEvent rxDataHandler)
