@@ -118,11 +118,11 @@ namespace Ixmebex.HubComms
         {
             try
             {
-                var endSend = m_client.EndSend(asyncResult);
-                if (endSend <= 0)
+                var nSent = m_client.EndSend(asyncResult);
+                if (nSent <= 0)
                     return;
                 // Keep count of bytes sent.
-                System.Threading.Interlocked.Add(ref m_totalBytesSent, endSend);
+                System.Threading.Interlocked.Add(ref m_totalBytesSent, nSent);
             }
             catch (Exception e)
             {
