@@ -641,7 +641,7 @@ namespace Ixmebex.TimeSeriesLibrary
                     }
                     else
                     {
-                        pt = new DataPoint((double)Convert.ToDouble(seriesData.XAxis), seriesData.YAxis);
+                        pt = new DataPoint(Convert.ToDouble(seriesData.XAxis), seriesData.YAxis);
                     }
                     // A NaN value is never added to the series. It leaves no point, takes no part
                     // in min/max tracking and gets no rejected marker.
