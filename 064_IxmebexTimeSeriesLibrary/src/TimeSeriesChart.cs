@@ -771,12 +771,10 @@ namespace Ixmebex.TimeSeriesLibrary
             //first identify if the right click was on the legend, if so handle only the series click
             if (theResult.Object is LegendItem theLegend)
             {
-                LegendItem legendItem = theLegend as LegendItem;
-
                 System.Windows.Forms.ContextMenuStrip mnuSeries = new System.Windows.Forms.ContextMenuStrip(); ;
                 var mnuSeriesHide = new System.Windows.Forms.ToolStripMenuItem("Hide");
                 // Stored because the Hide click handler receives only the menu item.
-                m_mouseDownSeries = m_MainChart.Series[legendItem.SeriesName];
+                m_mouseDownSeries = m_MainChart.Series[theLegend.SeriesName];
                 mnuSeriesHide.Click += mnuSeriesHide_Click;
 
                 mnuSeries.Items.AddRange(new System.Windows.Forms.ToolStripItem[] { mnuSeriesHide });
