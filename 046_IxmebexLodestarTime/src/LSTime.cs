@@ -108,7 +108,7 @@ namespace Ixmebex.LodestarTime
             long teletime = ConvertSystoUTC(sysmicroTelegramTime);
             if (teletime <= 0)
                 return DateTime.MinValue;
-            DateTime epochDT = new DateTime((long)0x89F7FF5F7B58000);  // Dotnet
+            DateTime epochDT = new DateTime(0x89F7FF5F7B58000);  // Dotnet
             // One microsecond is ten 100 ns ticks. For example, 1,500,000 µs becomes 15,000,000
             // ticks, which is 1.5 s after the epoch.
             long adjtics = teletime * 10;            // microseconds to 100 nanoseconds;
@@ -167,7 +167,7 @@ namespace Ixmebex.LodestarTime
         /// <returns></returns>
         public static DateTime GetDateTimeFromSeconds(long seconds)
         {
-            DateTime epochDT = new DateTime((long)0x89F7FF5F7B58000);  // Dotnet
+            DateTime epochDT = new DateTime(0x89F7FF5F7B58000);  // Dotnet
             try
             {
                 // Values of int.MaxValue or more return the bare epoch. Negative values are added,
@@ -197,7 +197,7 @@ namespace Ixmebex.LodestarTime
         {
             try
             {
-                DateTime epochDT = new DateTime((long)0x89F7FF5F7B58000);  // Dotnet
+                DateTime epochDT = new DateTime(0x89F7FF5F7B58000);  // Dotnet
                 TimeSpan epochSpan = TimeSpan.MaxValue;
                 // This bound keeps microsecs * 10 within a long. Larger input returns the bare
                 // epoch.
