@@ -30,8 +30,7 @@ namespace Ixmebex.LodestarTime
         private void SetPcutc()
         {
             TimeSpan sinceOrigin = DateTime.UtcNow - DateTime.MinValue;
-            long pctmeSeconds = (long)(sinceOrigin.TotalSeconds * 1e+06);
-            m_pcutcMicroSeconds = pctmeSeconds;
+            m_pcutcMicroSeconds = (long)(sinceOrigin.TotalSeconds * 1e+06);
         }
         /// <summary>
         /// Set the time difference between ixmebex time and pc time
