@@ -171,7 +171,7 @@ namespace Ixmebex.LodestarTime
             {
                 // Values of int.MaxValue or more return the bare epoch. Negative values are added,
                 // so they give dates before the epoch.
-                if (seconds < 2147483647)  // Istore is magic number   ( 1<< 31) - 1
+                if (seconds < int.MaxValue)  // Istore is magic number   ( 1<< 31) - 1
                 {
                     int istore = Convert.ToInt32(seconds);
                     epochDT = epochDT.Add(new TimeSpan(0, 0, istore));
