@@ -80,11 +80,11 @@ namespace Ixmebex.LodestarTime
             // This counts from DateTime.MinValue, the same origin SetPcutc uses, so the stored
             // difference applies unchanged.
             TimeSpan sinceOrigin = DateTime.UtcNow - DateTime.MinValue;
-            long lstmeSeconds = (long)(sinceOrigin.TotalSeconds * 1e+06);
+            long pcMicroSeconds = (long)(sinceOrigin.TotalSeconds * 1e+06);
             if (m_bLodestarAhead)
-                return (lstmeSeconds + m_pc_LSDifferenceMicroSeconds);
+                return (pcMicroSeconds + m_pc_LSDifferenceMicroSeconds);
             else
-                return (lstmeSeconds - m_pc_LSDifferenceMicroSeconds);
+                return (pcMicroSeconds - m_pc_LSDifferenceMicroSeconds);
         }
         /// <summary>
         /// Expects passed in Lodestar sysmicrotime.  No way to check if that
