@@ -184,8 +184,7 @@ namespace Ixmebex.CommsMonitor
 
         private static bool ConfigurationMatches(string current, string intended)
         {
-            bool haveMatch = current.Equals(intended);
-            return haveMatch;
+            return current.Equals(intended);
         }
     }
 }
