@@ -15,18 +15,18 @@ namespace Ixmebex.CommsMonitor
         private readonly IHubAccess m_hubAccess;
         private readonly IManagementPort m_manager;
         private readonly IPortConfig m_pc;
-        private readonly string m_snoopy;
+        private readonly string m_snoopedPortName;
         private readonly byte m_portToSnoop;
         private readonly bool m_isLsPort;
 
-        public SnoopPort(string snoopy, bool isLsPort, ushort portToSnoop, IHubAccess hubAccess, IManagementPort manager)
+        public SnoopPort(string snoopedPortName, bool isLsPort, ushort portToSnoop, IHubAccess hubAccess, IManagementPort manager)
         {
             m_isLsPort = isLsPort;
             // Values 0 to 4 are kept as the port number; anything larger becomes 15. The result is
             // used as the first part of the status telegram filters.
             m_portToSnoop = (byte) (portToSnoop <= 4 ? portToSnoop : 15);
-            m_snoopy = snoopy;
-            ServerName = m_snoopy + "_Monitor";
+            m_snoopedPortName = snoopedPortName;
+            ServerName = m_snoopedPortName + "_Monitor";
             m_hubAccess = hubAccess;
             m_manager = manager;
 
@@ -38,7 +38,7 @@ namespace Ixmebex.CommsMonitor
         public bool CreatePortandPipes(InsHub_Command.ReplyHandler commandResp)
         {
             NetConfigBase oldPc = m_hubAccess.FindPortFromName(ServerName) as NetConfigBase;
-            IPortConfig pc = m_hubAccess.FindPortFromName(m_snoopy);
+            IPortConfig pc = m_hubAccess.FindPortFromName(m_snoopedPortName);
             NetConfigBase newPc = m_pc as NetConfigBase;
 
             if (pc == null)
