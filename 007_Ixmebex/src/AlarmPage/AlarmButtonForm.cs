@@ -72,15 +72,15 @@ namespace Ixmebex.AlarmPage
                 {
                     var appDir = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
                     appDir += "\\136.ALM";
-                    var xilfilepath = Path.Combine(appDir);
+                    var soundFilePath = Path.Combine(appDir);
                     // If the file is missing, the method returns here, leaving any current player
                     // as it is.
-                    if (!File.Exists(xilfilepath)) return;
+                    if (!File.Exists(soundFilePath)) return;
 
                     // Stops the previous player first, so its loop does not keep sounding after it
                     // is replaced.
                     m_soundPlayer?.Stop();
-                    m_soundPlayer = new SoundPlayer(xilfilepath);
+                    m_soundPlayer = new SoundPlayer(soundFilePath);
                     // Reads the file now, so a load error is caught and traced here rather than
                     // when playback starts.
                     m_soundPlayer.Load();
