@@ -17,8 +17,8 @@ namespace Ixmebex.SystemPage
         V2BasedGyroHpt7Element,
         V3_4KHousing,
         V3_6KHousing,
-        V3_4KNavigatorHousing, // FT1027-144 - was V3LnsHousing in XU file.
-        V3_6KNavigatorHousing, // FT1027-144 - was V3NavigatorHousing in XU file.
+        V3_4KNavigatorHousing, // was V3LnsHousing in XU file.
+        V3_6KNavigatorHousing, // was V3NavigatorHousing in XU file.
         V3BasedGyroHpt5Element,
         V3BasedGyroHpt7Element,
         V2BasedGyroUsbl,
