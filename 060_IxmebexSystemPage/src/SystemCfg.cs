@@ -98,10 +98,9 @@ namespace Ixmebex.SystemPage
 
     private static int GetHexVal(char hex)
     {
-      var val = hex;
       // Digits sit below ':' and map by subtracting '0'. Uppercase letters map by subtracting '7',
       // so 'A' (65) minus '7' (55) gives 10.
-      return val - (val < ':' ? '0' : '7');
+      return hex - (hex < ':' ? '0' : '7');
     }
 
     private SystemCfg()
@@ -753,14 +752,13 @@ namespace Ixmebex.SystemPage
 
     private static PerformanceCounter InitPc(String sName)
     {
-      var pc = new PerformanceCounter
+      return new PerformanceCounter
       {
         CategoryName = "SPRINT",
         CounterName = sName,
         MachineName = ".", // use local machine
         ReadOnly = false
       };
-      return pc;
     }
 
     // the real counters seem to be times 10
