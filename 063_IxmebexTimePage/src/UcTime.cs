@@ -198,7 +198,7 @@ namespace Ixmebex.TimePage
         {
             TrigCfg trig = CommCfg.m_trigList[nPort];
 
-            cmbEdge.SelectedIndex = (int)trig.m_active;
+            cmbEdge.SelectedIndex = trig.m_active;
             cmbPpsMode.SelectedIndex = m_timeCfg.GetPpsSequenceIndex();
         }
 
@@ -566,7 +566,7 @@ namespace Ixmebex.TimePage
             // Convert the selected index to the PPS trigger port number
             TrigCfg trig = CommCfg.m_trigList[cmbPpsPort.SelectedIndex];
             if (trig != null)
-                cmbEdge.SelectedIndex = (int)trig.m_active;
+                cmbEdge.SelectedIndex = trig.m_active;
         }
 
         private void btnSet_Click(object sender, EventArgs e)
