@@ -205,8 +205,7 @@ namespace Ixmebex.TimePage
         private static void RefreshPps()
         {
             // This sends "tsys ppsmode" with no argument.
-            ILodestar port = Port;
-            port.SendCmd("tsys ppsmode", false);
+            Port.SendCmd("tsys ppsmode", false);
         }
 
         private void RefreshZda(int nPort)
