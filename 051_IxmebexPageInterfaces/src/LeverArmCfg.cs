@@ -434,8 +434,7 @@ IsDifferent(MountingAngle[0], 0) || IsDifferent(MountingAngle[1], 0) || IsDiffer
         public static LeverArmCfg GetLeverArmInUse(LeverArms arm)
         {
             var (imu, lever) = s_specificLevers[arm];
-            var n = !imu.Computed ? imu : lever;
-            return n;
+            return !imu.Computed ? imu : lever;
         }
         public static LeverArmCfg GetSpecificLeverArm(LeverArms arm, bool imu)
         {
