@@ -248,9 +248,9 @@ namespace Ixmebex.MessageParser
             // Pins the array so the garbage collector cannot move it while the structure is read
             // from its address.
             var handle = GCHandle.Alloc(bytes, GCHandleType.Pinned);
-            var stuff = (T)System.Runtime.InteropServices.Marshal.PtrToStructure(handle.AddrOfPinnedObject(), typeof(T));
+            var structure = (T)System.Runtime.InteropServices.Marshal.PtrToStructure(handle.AddrOfPinnedObject(), typeof(T));
             handle.Free();
-            return stuff;
+            return structure;
         }
         #endregion
     }
