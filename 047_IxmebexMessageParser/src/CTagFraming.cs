@@ -18,7 +18,7 @@ namespace Ixmebex.MessageParser
         private const byte END_OF_FRAME = 0x55;
         private const ushort MAX_BUFFER_SIZE = 252;
 
-        private bool m_sInitialized;
+        private bool m_bInitialized;
 
         /// <summary>
         /// Builds the table entry for one byte by shifting it through the polynomial eight times.
@@ -47,13 +47,13 @@ namespace Ixmebex.MessageParser
             {
                 m_sTable[value] = CRCTableValue(value);
             }
-            m_sInitialized = true;
+            m_bInitialized = true;
         }
 
         private ushort CRCCalc(IReadOnlyList<byte> buffer, ushort length, ushort preset)
         {
             var crc = new CRCValue();
-            if (!m_sInitialized)
+            if (!m_bInitialized)
             {
                 CRCInitializeTable();
             }
