@@ -450,8 +450,7 @@ namespace Ixmebex.MessageParser
             }
             else
             {
-                double d = Convert.ToDouble( sVal );
-                rv.Value = d;
+                rv.Value = Convert.ToDouble( sVal );
             }
         }
 
