@@ -506,9 +506,9 @@ namespace Ixmebex.MessageParser
 
             if( m_buffer.Length == 10 ) // special case for length!
             {
-                if( m_buffer[0] == (byte)0x00 || m_buffer[0] == (byte)0x90 )
+                if( m_buffer[0] == 0x00 || m_buffer[0] == 0x90 )
                 {
-                    if( m_buffer[1] == (byte)0x90 )
+                    if( m_buffer[1] == 0x90 )
                     {
                         m_dRoll.Value = ConvertValue( m_buffer[2], m_buffer[3] );
                         m_dPitch.Value = ConvertValue( m_buffer[4], m_buffer[5] );
