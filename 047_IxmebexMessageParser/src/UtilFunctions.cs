@@ -241,9 +241,9 @@ namespace Ixmebex.MessageParser
                 // fraction is taken from its absolute value.
                 number = Math.Round(number, Math.Min(afterPointCount, 15), MidpointRounding.AwayFromZero);
                 var intpart = (int)number;
-                var numlength = Math.Abs(intpart);
+                var absIntPart = Math.Abs(intpart);
                 var intstring = intpart.ToString(beforeform);
-                var floatpart = Math.Abs(number) - numlength;
+                var floatpart = Math.Abs(number) - absIntPart;
                 var floatstring = string.Format(afterform, floatpart);
                 // Drops the leading zero of "0.x" so only the point and the fraction digits
                 // remain.
