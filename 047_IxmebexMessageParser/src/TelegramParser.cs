@@ -248,8 +248,8 @@ namespace Ixmebex.MessageParser
 			{
 				// Both 0 and 65535 fall outside these bounds and are returned as 0.
 				if (bSuccess == true &&
-					dTemp < 65535 && // Max Value of UInt16
-					dTemp > 0) // Min Value of UInt16
+					dTemp < UInt16.MaxValue &&
+					dTemp > UInt16.MinValue)
 				{
 					uiRet = System.Convert.ToUInt16(dTemp);
 				}
