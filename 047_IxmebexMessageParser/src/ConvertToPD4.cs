@@ -66,7 +66,7 @@ namespace Ixmebex.MessageParser
                 ushort nID = System.Convert.ToUInt16(BitConverterExtension.ToExtUInt64(inBuffer, inBuffer, 2, (uint)nOffset));
 
                 // determine how long this data section is
-                int nLength = (data_type + 1 < header.NDataTypes) ? header.Offset[data_type + 1] - nOffset : (int)inBuffer.Length - nOffset;
+                int nLength = (data_type + 1 < header.NDataTypes) ? header.Offset[data_type + 1] - nOffset : inBuffer.Length - nOffset;
 
                 // keep the section inside the input
                 nLength = Math.Min(nLength, inBuffer.Length - nOffset);
@@ -79,7 +79,7 @@ namespace Ixmebex.MessageParser
 
                 byte[] buffer = new byte[nLength];
                 // We're copying to a new buffer which starts at the data ID
-                Array.Copy(inBuffer, header.Offset[data_type], buffer, 0, (int)nLength);
+                Array.Copy(inBuffer, header.Offset[data_type], buffer, 0, nLength);
 
                 switch (nID)
                 {
