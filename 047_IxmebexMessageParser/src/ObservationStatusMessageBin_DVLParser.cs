@@ -81,14 +81,13 @@ namespace Ixmebex.MessageParser
         {
             // Needs 4 bytes from the offset, otherwise this throws.
             var rejectionFlags = new ArraySegment<byte>(msg, offset, 4);
-            var flags = new[]
+            return new[]
             {
                 ExtractRejectionFlags(0, rejectionFlags),
                 ExtractRejectionFlags(1, rejectionFlags),
                 ExtractRejectionFlags(2, rejectionFlags),
                 ExtractRejectionFlags(3, rejectionFlags),
             };
-            return flags;
         }
 
         /// <summary>
