@@ -91,9 +91,9 @@ namespace Ixmebex.FeedPages
 			{
 				return new ClientStream(client);
 			}
-			if (pc is IUdpConfig sprint)
+			if (pc is IUdpConfig udp)
 			{
-				return new UdpStream(sprint);
+				return new UdpStream(udp);
 			}
 
 			return null;
