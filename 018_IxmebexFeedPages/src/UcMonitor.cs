@@ -388,7 +388,7 @@ namespace Ixmebex.FeedPages
                 // A timestamp of zero means the telegram carries none.
                 if (tg.m_timeStamp != null)
                 {
-                    timeStamp = ((byte[])tg.m_timeStamp).ToExtInt64(tg.m_timeStamp, 6, 0);
+                    timeStamp = tg.m_timeStamp.ToExtInt64(tg.m_timeStamp, 6, 0);
                 }
 
                 string timeString;
