@@ -858,23 +858,23 @@ namespace Ixmebex.TimeSeriesLibrary
         private void mnuItemSaveAll_Click(object sender, EventArgs e)
         {
             // FilterIndex is 1-based, so 2 preselects JPEG.
-            System.Windows.Forms.SaveFileDialog Save1 = new System.Windows.Forms.SaveFileDialog
+            System.Windows.Forms.SaveFileDialog saveFileDialog = new System.Windows.Forms.SaveFileDialog
             {
                 Filter = "Bitmap (*.bmp)|*.bmp|JPEG (*.jpg)|*.jpg|EMF (*.emf)|*.emf|PNG (*.png)|*.png|SVG (*.svg)|*.svg|GIF (*.gif)|*.gif|TIFF (*.tif)|*.tif",
                 FilterIndex = 2,
                 RestoreDirectory = true
             };
-            if (Save1.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+            if (saveFileDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
                 ChartImageFormat imageFormat = ChartImageFormat.Bmp;
                 // The format follows the file name's ending, with Bmp for any ending not listed.
-                if (Save1.FileName.EndsWith("bmp")) { imageFormat = ChartImageFormat.Bmp; }
-                else if (Save1.FileName.EndsWith("jpg")) { imageFormat = ChartImageFormat.Jpeg; }
-                else if (Save1.FileName.EndsWith("emf")) { imageFormat = ChartImageFormat.Emf; }
-                else if (Save1.FileName.EndsWith("gif")) { imageFormat = ChartImageFormat.Gif; }
-                else if (Save1.FileName.EndsWith("png")) { imageFormat = ChartImageFormat.Png; }
-                else if (Save1.FileName.EndsWith("tif")) { imageFormat = ChartImageFormat.Tiff; }
-                m_MainChart.SaveImage(Save1.FileName, imageFormat);
+                if (saveFileDialog.FileName.EndsWith("bmp")) { imageFormat = ChartImageFormat.Bmp; }
+                else if (saveFileDialog.FileName.EndsWith("jpg")) { imageFormat = ChartImageFormat.Jpeg; }
+                else if (saveFileDialog.FileName.EndsWith("emf")) { imageFormat = ChartImageFormat.Emf; }
+                else if (saveFileDialog.FileName.EndsWith("gif")) { imageFormat = ChartImageFormat.Gif; }
+                else if (saveFileDialog.FileName.EndsWith("png")) { imageFormat = ChartImageFormat.Png; }
+                else if (saveFileDialog.FileName.EndsWith("tif")) { imageFormat = ChartImageFormat.Tiff; }
+                m_MainChart.SaveImage(saveFileDialog.FileName, imageFormat);
             }
         }
 
@@ -894,21 +894,21 @@ namespace Ixmebex.TimeSeriesLibrary
 
         private void mnuItemSave_Click(object sender, EventArgs e)
         {
-            System.Windows.Forms.SaveFileDialog Save1 = new System.Windows.Forms.SaveFileDialog
+            System.Windows.Forms.SaveFileDialog saveFileDialog = new System.Windows.Forms.SaveFileDialog
             {
                 Filter = "Bitmap (*.bmp)|*.bmp|JPEG (*.jpg)|*.jpg|EMF (*.emf)|*.emf|PNG (*.png)|*.png|GIF (*.gif)|*.gif|TIFF (*.tif)|*.tif",
                 FilterIndex = 2,
                 RestoreDirectory = true
             };
-            if (Save1.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+            if (saveFileDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
                 System.Drawing.Imaging.ImageFormat imageFormat = System.Drawing.Imaging.ImageFormat.Bmp;
-                if (Save1.FileName.EndsWith("bmp")) { imageFormat = System.Drawing.Imaging.ImageFormat.Bmp; }
-                else if (Save1.FileName.EndsWith("jpg")) { imageFormat = System.Drawing.Imaging.ImageFormat.Jpeg; }
-                else if (Save1.FileName.EndsWith("emf")) { imageFormat = System.Drawing.Imaging.ImageFormat.Emf; }
-                else if (Save1.FileName.EndsWith("gif")) { imageFormat = System.Drawing.Imaging.ImageFormat.Gif; }
-                else if (Save1.FileName.EndsWith("png")) { imageFormat = System.Drawing.Imaging.ImageFormat.Png; }
-                else if (Save1.FileName.EndsWith("tif")) { imageFormat = System.Drawing.Imaging.ImageFormat.Tiff; }
+                if (saveFileDialog.FileName.EndsWith("bmp")) { imageFormat = System.Drawing.Imaging.ImageFormat.Bmp; }
+                else if (saveFileDialog.FileName.EndsWith("jpg")) { imageFormat = System.Drawing.Imaging.ImageFormat.Jpeg; }
+                else if (saveFileDialog.FileName.EndsWith("emf")) { imageFormat = System.Drawing.Imaging.ImageFormat.Emf; }
+                else if (saveFileDialog.FileName.EndsWith("gif")) { imageFormat = System.Drawing.Imaging.ImageFormat.Gif; }
+                else if (saveFileDialog.FileName.EndsWith("png")) { imageFormat = System.Drawing.Imaging.ImageFormat.Png; }
+                else if (saveFileDialog.FileName.EndsWith("tif")) { imageFormat = System.Drawing.Imaging.ImageFormat.Tiff; }
 
                 //Stream the chart
                 MemoryStream ms = new MemoryStream();
@@ -936,7 +936,7 @@ namespace Ixmebex.TimeSeriesLibrary
                         //Draw the image with the new source & target rect
                         g.DrawImage(image, resizedCropped, nX, nY, nWidth, nHeight, GraphicsUnit.Pixel);
                     }
-                    bitmap.Save(Save1.FileName, imageFormat);
+                    bitmap.Save(saveFileDialog.FileName, imageFormat);
                     bitmap.Dispose();
                 }
                 ms.Dispose();
