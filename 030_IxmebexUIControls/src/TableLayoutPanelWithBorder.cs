@@ -27,18 +27,18 @@ namespace Ixmebex.UIControls
         {
             Rectangle r = e.CellBounds;
             // A width of 0 gives a one-pixel line in GDI+, whatever the transform.
-            Pen axpBrush = new Pen(Color.DimGray, 0);
+            Pen borderPen = new Pen(Color.DimGray, 0);
             // A solid one-pixel line separates the first row from the rest.
             Pen endcapBrush = new Pen(Color.DimGray, 1);
             Pen dashBrush = new Pen(Color.DimGray, 0);
             try
             {
                 dashBrush.Alignment = PenAlignment.Center;
-                axpBrush.Alignment = PenAlignment.Center;
+                borderPen.Alignment = PenAlignment.Center;
                 endcapBrush.Alignment = PenAlignment.Center;
 
                 dashBrush.DashStyle = DashStyle.Dot;
-                axpBrush.DashStyle = DashStyle.Solid;
+                borderPen.DashStyle = DashStyle.Solid;
                 endcapBrush.DashStyle = DashStyle.Solid;
 
                 // The first row gets a solid bottom line, the outer left and right edges, and the
@@ -51,11 +51,11 @@ namespace Ixmebex.UIControls
                     // never takes the right-edge branch.
                     if (e.Column == 0)
                     {
-                        e.Graphics.DrawLine(axpBrush, new Point(r.Left, r.Top), new Point(r.Left, r.Bottom));
+                        e.Graphics.DrawLine(borderPen, new Point(r.Left, r.Top), new Point(r.Left, r.Bottom));
                         if (e.Column == this.ColumnCount - 1)
                         {
                             r.Width = r.Width - 1;
-                            e.Graphics.DrawLine(axpBrush, new Point(r.Right, r.Top), new Point(r.Right, r.Bottom));
+                            e.Graphics.DrawLine(borderPen, new Point(r.Right, r.Top), new Point(r.Right, r.Bottom));
                         }
                     }
                     else if (e.Column < this.ColumnCount - 1)
@@ -70,10 +70,10 @@ namespace Ixmebex.UIControls
                         // would fall outside the cell and be clipped.
                         r.Width = r.Width - 1;
                         e.Graphics.DrawLine(endcapBrush, new Point(r.Left - 1, r.Top), new Point(r.Left - 1, r.Bottom));
-                        e.Graphics.DrawLine(axpBrush, new Point(r.Right, r.Top), new Point(r.Right, r.Bottom));
+                        e.Graphics.DrawLine(borderPen, new Point(r.Right, r.Top), new Point(r.Right, r.Bottom));
 
                     }
-                    e.Graphics.DrawLine(axpBrush, new Point(r.Left, r.Top), new Point(r.Right, r.Top));
+                    e.Graphics.DrawLine(borderPen, new Point(r.Left, r.Top), new Point(r.Right, r.Top));
                 }
                 else if (e.Row < this.RowCount - 1)//Paint 2nd to last row Cells
                 {
@@ -81,11 +81,11 @@ namespace Ixmebex.UIControls
                     e.Graphics.DrawLine(dashBrush, new Point(r.Left, r.Bottom), new Point(r.Right, r.Bottom));
                     if (e.Column == 0)
                     {
-                        e.Graphics.DrawLine(axpBrush, new Point(r.Left, r.Top), new Point(r.Left, r.Bottom));
+                        e.Graphics.DrawLine(borderPen, new Point(r.Left, r.Top), new Point(r.Left, r.Bottom));
                         if (e.Column == this.ColumnCount - 1)
                         {
                             r.Width = r.Width - 1;
-                            e.Graphics.DrawLine(axpBrush, new Point(r.Right, r.Top), new Point(r.Right, r.Bottom));
+                            e.Graphics.DrawLine(borderPen, new Point(r.Right, r.Top), new Point(r.Right, r.Bottom));
                         }
                     }
                     else if (e.Column < this.ColumnCount - 1)
@@ -96,7 +96,7 @@ namespace Ixmebex.UIControls
                     {
                         r.Width = r.Width - 1;
                         e.Graphics.DrawLine(dashBrush, new Point(r.Left - 1, r.Top), new Point(r.Left - 1, r.Bottom));
-                        e.Graphics.DrawLine(axpBrush, new Point(r.Right, r.Top), new Point(r.Right, r.Bottom));
+                        e.Graphics.DrawLine(borderPen, new Point(r.Right, r.Top), new Point(r.Right, r.Bottom));
 
                     }
                 }
@@ -106,11 +106,11 @@ namespace Ixmebex.UIControls
                     r.Height = r.Height - 1;
                     if (e.Column == 0)
                     {
-                        e.Graphics.DrawLine(axpBrush, new Point(r.Left, r.Top), new Point(r.Left, r.Bottom));
+                        e.Graphics.DrawLine(borderPen, new Point(r.Left, r.Top), new Point(r.Left, r.Bottom));
                         if (e.Column == this.ColumnCount - 1)
                         {
                             r.Width = r.Width - 1;
-                            e.Graphics.DrawLine(axpBrush, new Point(r.Right, r.Top), new Point(r.Right, r.Bottom));
+                            e.Graphics.DrawLine(borderPen, new Point(r.Right, r.Top), new Point(r.Right, r.Bottom));
                         }
                     }
                     else if (e.Column < this.ColumnCount - 1)
@@ -121,17 +121,17 @@ namespace Ixmebex.UIControls
                     {
                         r.Width = r.Width - 1;
                         e.Graphics.DrawLine(dashBrush, new Point(r.Left - 1, r.Top), new Point(r.Left - 1, r.Bottom));
-                        e.Graphics.DrawLine(axpBrush, new Point(r.Right, r.Top), new Point(r.Right, r.Bottom));
+                        e.Graphics.DrawLine(borderPen, new Point(r.Right, r.Top), new Point(r.Right, r.Bottom));
 
                     }
-                    e.Graphics.DrawLine(axpBrush, new Point(r.Left, r.Bottom), new Point(r.Right, r.Bottom));
+                    e.Graphics.DrawLine(borderPen, new Point(r.Left, r.Bottom), new Point(r.Right, r.Bottom));
                 }
             }
             catch { }
             finally
             {
                 dashBrush.Dispose();
-                axpBrush.Dispose();
+                borderPen.Dispose();
                 endcapBrush.Dispose();
                 // Pens are always disposed, and the base painting always runs, even after a
                 // drawing exception, which the empty catch swallows.
