@@ -297,10 +297,10 @@ namespace Ixmebex.UIControls
         {
             for (int i = 0; i < m_GraphContainer.Controls.Count; i++)
             {
-                Graph gWithPlotList = m_GraphContainer.Controls[i] as Graph;
-                if (gWithPlotList.UID == uid)
+                Graph graph = m_GraphContainer.Controls[i] as Graph;
+                if (graph.UID == uid)
                 {
-                    gWithPlotList.UnSubscribe();
+                    graph.UnSubscribe();
                     m_GraphContainer.Controls.RemoveAt(i);
                     return;
                 }
@@ -314,11 +314,11 @@ namespace Ixmebex.UIControls
         {
             for (int i = 0; i < m_GraphContainer.Controls.Count; i++)
             {
-                Graph gWithPlotList = m_GraphContainer.Controls[i] as Graph;
-                if (gWithPlotList.UID == uid)
+                Graph graph = m_GraphContainer.Controls[i] as Graph;
+                if (graph.UID == uid)
                 {
-                    gWithPlotList.BringToFront();
-                    return gWithPlotList;
+                    graph.BringToFront();
+                    return graph;
                 }
             }
             return null;
