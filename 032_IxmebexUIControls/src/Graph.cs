@@ -212,10 +212,10 @@ namespace Ixmebex.UIControls
         {
             const double dMinX = 0.0;
             const double dMaxX = 1.0;
-            double Deltaminutes = 60480.0; // ratio of maximum to minimum time span
+            double spanRatio = 60480.0; // ratio of maximum to minimum time span
             double dRangeX = dMaxX - dMinX;
-            double temp = m_maxTimeSpan / Math.Pow(Deltaminutes, dMaxX / dRangeX);
-            double dSliderM = Math.Log10(Deltaminutes) / dRangeX;
+            double temp = m_maxTimeSpan / Math.Pow(spanRatio, dMaxX / dRangeX);
+            double dSliderM = Math.Log10(spanRatio) / dRangeX;
             // The base m_minTimeSpan is 10, and it acts as the base of the log10 used in dSliderM.
             // If the minimum changes, this stops being the exact inverse of
             // ConvertTimeSpanSecondsToNormalizedSliderPosition.
@@ -231,10 +231,10 @@ namespace Ixmebex.UIControls
         {
             const double dMinX = 0.0;
             const double dMaxX = 1.0;
-            double Deltaminutes = 60480.0; // ratio of maximum to minimum time span
+            double spanRatio = 60480.0; // ratio of maximum to minimum time span
             double dRangeX = dMaxX - dMinX;
-            double temp = m_maxTimeSpan / Math.Pow(Deltaminutes, dMaxX / dRangeX);
-            double dSliderM = Math.Log10(Deltaminutes) / dRangeX;
+            double temp = m_maxTimeSpan / Math.Pow(spanRatio, dMaxX / dRangeX);
+            double dSliderM = Math.Log10(spanRatio) / dRangeX;
             double result = Math.Log10(dTimeSpanSeconds / temp) / dSliderM;
             if (result < 0.0)
             {
