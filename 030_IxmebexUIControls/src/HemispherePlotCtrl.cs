@@ -310,7 +310,7 @@ namespace Ixmebex.UIControls
                 using (SolidBrush drawBrush = new SolidBrush(m_AcceptedSampleColor))
                 {
                     g.FillEllipse(drawBrush, rectSample);
-                    g.DrawString("Sample", Font, drawBrush, (float)rectSample.Right + 3, (float)rectSample.Top - 2);
+                    g.DrawString("Sample", Font, drawBrush, rectSample.Right + 3, rectSample.Top - 2);
                 }
             }
             base.OnPaint(e);

@@ -1056,7 +1056,7 @@ namespace Ixmebex.UIControls
                 Plot.YAxes[0].DockPercentStop = 1.0;
                 return;
             }
-            double dDockGapPercent = 1.0 / (double)Plot.YAxes.Count;
+            double dDockGapPercent = 1.0 / Plot.YAxes.Count;
             double dDockGapPercentAccumulating = 1.0;
             for (int i = 0; i < Plot.YAxes.Count; ++i)
             {

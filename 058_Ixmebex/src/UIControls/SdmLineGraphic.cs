@@ -190,8 +190,8 @@ namespace Ixmebex.UIControls
             // so the drawn shape starts exactly at the offset.
             float pxMinX = offsetPixels.X;
             float pxMinY = offsetPixels.Y;
-            float pxWidth = (float)HorizontalExtent * shapeSize.Width * fPixelsPerMetre;
-            float pxHeight = (float)VerticalExtent * shapeSize.Height * fPixelsPerMetre;
+            float pxWidth = HorizontalExtent * shapeSize.Width * fPixelsPerMetre;
+            float pxHeight = VerticalExtent * shapeSize.Height * fPixelsPerMetre;
             RectangleF rect = new RectangleF(pxMinX, pxMinY, pxWidth, pxHeight);
 
             bool result= rect.Contains(ptClient);
@@ -234,8 +234,8 @@ namespace Ixmebex.UIControls
                     for (int j = 0; j < nLineCount; j++)
                     {
                         SdmChartLine item = Line(j);
-                        PointF point1 = new PointF(item.P1.X - (float)MinX, item.P1.Y - (float)MinY);
-                        PointF point2 = new PointF(item.P2.X - (float)MinX, item.P2.Y - (float)MinY);
+                        PointF point1 = new PointF(item.P1.X - MinX, item.P1.Y - MinY);
+                        PointF point2 = new PointF(item.P2.X - MinX, item.P2.Y - MinY);
                         point1.X *= fPixelsPerMetre * shapeSize.Width;
                         point1.Y *= fPixelsPerMetre * shapeSize.Height;
                         point1.X += offsetPixels.X;

@@ -199,7 +199,7 @@ public partial class VSliderControl : Canvas
     double pixel = m_maxValue > 0 ? (CurrentValue * (ActualHeight - ActualWidth)) / m_maxValue : 0;
 
     m_line.SetValue(Canvas.TopProperty, 0.0);
-    m_line.SetValue(Canvas.LeftProperty, (double)((ActualWidth - 3) / 2));
+    m_line.SetValue(Canvas.LeftProperty, (ActualWidth - 3) / 2);
     m_line.Width = 3;
     m_line.Height = ActualHeight;
     m_bar.Height = ActualWidth;
