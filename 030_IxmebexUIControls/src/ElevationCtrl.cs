@@ -250,8 +250,7 @@ namespace Ixmebex.UIControls
                     radius = Height;
                 }
 
-                Rectangle drawingRect = new Rectangle(centrePoint.X - (radius / 2), centrePoint.Y - (radius / 2), radius, radius);
-                return drawingRect;
+                return new Rectangle(centrePoint.X - (radius / 2), centrePoint.Y - (radius / 2), radius, radius);
             }
             else
             {

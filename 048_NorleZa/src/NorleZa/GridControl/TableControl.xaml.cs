@@ -318,7 +318,6 @@ namespace NorleZa.GridControl
             double tempWidth = 0;
 
             int colNum = 0;
-            double ActualWidth = this.ActualWidth;
             // Every definition except the last gets a fixed width. The loop leaves colNum at the
             // last index.
             for (colNum = 0; colNum < ColumnDefinitions.Count - 1; colNum++)
@@ -412,8 +411,7 @@ namespace NorleZa.GridControl
             {
                 if (m_lstSlidableData.Count > 0)
                 {
-                    ColumnData columnTemp = (ColumnData)m_lstSlidableData[0];
-                    posToInsert = m_lstOriginalData.IndexOf(columnTemp);
+                    posToInsert = m_lstOriginalData.IndexOf(m_lstSlidableData[0]);
                 }
             }
             else
@@ -430,9 +428,7 @@ namespace NorleZa.GridControl
                 posToInsert--;
             }
                         
-            bool result = slidControl.InsertData(posToInsert, data);
-
-            return result;        
+            return slidControl.InsertData(posToInsert, data);
         }
 
         public bool DeleteData(ColumnData data)
