@@ -737,7 +737,7 @@ namespace Ixmebex.UIControls
             foreach (TreeNode childNode in treeNodes)
             {
                 //  Do not set those images we use coloured data traces on
-                if (childNode.ImageIndex < 45)
+                if (childNode.ImageIndex < ImageProvider.JobImageCount)
                 {
                     childNode.ForeColor = textColor;
                 }
@@ -962,7 +962,7 @@ namespace Ixmebex.UIControls
                 imageIndex = (int)GetImageTypeForReferenceFrameUID(rfUID);
 				if (uidNode.Cloaked)
 				{
-					imageIndex += 45;
+					imageIndex += ImageProvider.JobImageCount;
 					nodeTextColor = Color.Gray;
 				}
             }
@@ -977,7 +977,7 @@ namespace Ixmebex.UIControls
                 imageIndex = groupImageOffset + (int)GetImageTypeForReferenceFrameUID(rfUID);
 				if (uidNode.Cloaked)
 				{
-					imageIndex += 45;
+					imageIndex += ImageProvider.JobImageCount;
 					nodeTextColor = Color.Gray;
 				}
 			}
@@ -1004,7 +1004,7 @@ namespace Ixmebex.UIControls
                 imageIndex = groupImageOffset + (int)GetImageTypeForReferenceFrameUID(rfUID);
 				if (uidNode.Cloaked)
 				{
-					imageIndex += 45;
+					imageIndex += ImageProvider.JobImageCount;
 					nodeTextColor = Color.Gray;
 				}
 			}
@@ -1113,14 +1113,14 @@ namespace Ixmebex.UIControls
             // with false and the next 45 the one built with true. The +90 and +45 offsets in
             // GetImageAndColour rely on this order and on the tiny list holding at least 90
             // images.
-            for (int index = 0; index < 45; index++)
+            for (int index = 0; index < ImageProvider.JobImageCount; index++)
             {
                 Image trackedImage = miniJobImageList.Images[index];
                 Image newImage = ImageProvider.AddImageBToToTopLeftOfImageA(ImageProvider.GetDataTraceImage(m_ImageSize, false), trackedImage, 0.75f);
                 m_TreeView.ImageList.Images.Add(newImage);
             }
 
-            for (int index = 45; index < 90; index++)
+            for (int index = ImageProvider.JobImageCount; index < 90; index++)
             {
                 Image tracedImage = miniJobImageList.Images[index];
                 Image newImage = ImageProvider.AddImageBToToTopLeftOfImageA(ImageProvider.GetDataTraceImage(m_ImageSize, true), tracedImage, 0.75f);
