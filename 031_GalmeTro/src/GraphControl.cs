@@ -13,7 +13,7 @@ namespace GalmeTro
 {
     public partial class GraphControl : UserControl
     {
-        public delegate void DelegateOnSetZoomWindowSize(double intXAxixValue, double intYAxixValue);
+        public delegate void DelegateOnSetZoomWindowSize(double doubleXAxisValue, double doubleYAxisValue);
         public delegate void DelegateOnSetZoomOnClick(double doubleRetentionTime);
         public delegate void DelegateOnSetZoomBox();
         public delegate void DelegateOnSetZoomBoxClick(bool boolZoonBoxPushState);
