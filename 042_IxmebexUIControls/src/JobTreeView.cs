@@ -943,17 +943,17 @@ namespace Ixmebex.UIControls
 
             if (uidNode is MobilesRootUIDNode)
             {
-                imageIndex = 2;
+                imageIndex = (int)ImageProvider.ImageType.Mobiles;
                 return;
             }
             else if (uidNode is ArraysRootUIDNode)
             {
-                imageIndex = 3;
+                imageIndex = (int)ImageProvider.ImageType.Arrays;
                 return;
             }
 			else if (uidNode is TrackerRootUIDNode)
 			{
-				imageIndex = 21;
+				imageIndex = (int)ImageProvider.ImageType.Tracker;
 				return;
 			}
 			else if (uidNode is ReferenceFrameUIDNode)
