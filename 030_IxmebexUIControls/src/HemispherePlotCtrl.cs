@@ -514,9 +514,9 @@ namespace Ixmebex.UIControls
                 {
                     // Dots are cMARGIN pixels across, centred on the point with an integer
                     // half-size.
-                    int iHalfSize = cMARGIN;
-                    g.FillEllipse(bAccept ? accepted : nonAccepted, x - (iHalfSize / 2), y - (iHalfSize / 2), iHalfSize, iHalfSize);
-                    g.DrawEllipse(Pens.Black, x - (iHalfSize/2), y - (iHalfSize/2), iHalfSize, iHalfSize);
+                    int iDotSize = cMARGIN;
+                    g.FillEllipse(bAccept ? accepted : nonAccepted, x - (iDotSize / 2), y - (iDotSize / 2), iDotSize, iDotSize);
+                    g.DrawEllipse(Pens.Black, x - (iDotSize/2), y - (iDotSize/2), iDotSize, iDotSize);
                 }
             }
 
