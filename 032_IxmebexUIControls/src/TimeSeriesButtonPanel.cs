@@ -311,11 +311,11 @@ namespace Ixmebex.UIControls
                 // appears at the bottom.
                 foreach (PlotYAxis yAxis in activeGraph.YAxes)
                 {
-                    TimeSeriesButtonGroup m = new TimeSeriesButtonGroup();
-                    m.YAxisName = yAxis.Name;
-                    m.AddChannelButton.Click += new SimpleButton.SimpleButtonDelegate(AddChannelButton_Click);
-                    m.RemoveChannelButton.Click += new SimpleButton.SimpleButtonDelegate(RemoveChannelButton_Click);
-                    m_DistributePanel.Controls.Add(m);
+                    TimeSeriesButtonGroup buttonGroup = new TimeSeriesButtonGroup();
+                    buttonGroup.YAxisName = yAxis.Name;
+                    buttonGroup.AddChannelButton.Click += new SimpleButton.SimpleButtonDelegate(AddChannelButton_Click);
+                    buttonGroup.RemoveChannelButton.Click += new SimpleButton.SimpleButtonDelegate(RemoveChannelButton_Click);
+                    m_DistributePanel.Controls.Add(buttonGroup);
                 }
             }
         }
