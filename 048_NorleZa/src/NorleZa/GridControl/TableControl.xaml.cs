@@ -22,7 +22,7 @@ namespace NorleZa.GridControl
             set
             {
                 m_HeaderColumnWidth = value;
-                ((ColumnDefinition)ColumnDefinitions[0]).Width = new GridLength(m_HeaderColumnWidth);
+                ColumnDefinitions[0].Width = new GridLength(m_HeaderColumnWidth);
             }
         }
 
