@@ -172,8 +172,8 @@ namespace NorleZa.GaugeControls
             
             // Degrees per major step, then per minor step: 10 major and 5 minor ticks give 18 and
             // 3.6 degrees. Tick counts are expected to be positive.
-            double startAngle = 180.0 / m_majorTickCount;
-            double angle = startAngle / m_minorTickCount;
+            double majorStepAngle = 180.0 / m_majorTickCount;
+            double minorStepAngle = majorStepAngle / m_minorTickCount;
             // Value per major step; the defaults 10 to 110 over 10 ticks give 10.
             double deltaVal = (m_maxVal - m_minVal) / m_majorTickCount;
 
@@ -185,7 +185,7 @@ namespace NorleZa.GaugeControls
             double centerY2 = y1 + radiusY;
             double currVal = m_minVal;
 
-            for (double i = 0; i <= 180.0; i += startAngle)
+            for (double i = 0; i <= 180.0; i += majorStepAngle)
             {
                 double x, y;
 
@@ -214,7 +214,7 @@ namespace NorleZa.GaugeControls
                     drawingContext.DrawText(ft, ptText);
                 }
 
-                for (double j = 0; j< startAngle; j += angle )
+                for (double j = 0; j< majorStepAngle; j += minorStepAngle )
                 {
                     double ai = i + j;
                     if (ai > 180.0)
