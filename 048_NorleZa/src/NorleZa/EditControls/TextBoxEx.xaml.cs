@@ -108,10 +108,10 @@ namespace NorleZa.EditControls
             m_maxValue = Convert.ToDouble(Double.MaxValue, CultureInfo.InvariantCulture);
             m_textValid = true;
 
-            this.PreviewTextInput += new TextCompositionEventHandler(IntegerEditBox_PreviewTextInput);
-            this.TextInput += new TextCompositionEventHandler(IntegerEditBox_TextInput);
-            this.TextChanged += new TextChangedEventHandler(IntegerEditBox_TextChanged);
-            this.PreviewKeyDown += new KeyEventHandler(IntegerEditBox_PreviewKeyDown);
+            this.PreviewTextInput += new TextCompositionEventHandler(TextBoxEx_PreviewTextInput);
+            this.TextInput += new TextCompositionEventHandler(TextBoxEx_TextInput);
+            this.TextChanged += new TextChangedEventHandler(TextBoxEx_TextChanged);
+            this.PreviewKeyDown += new KeyEventHandler(TextBoxEx_PreviewKeyDown);
             
             this.LostFocus += new RoutedEventHandler(TextBoxEx_LostFocus);
             this.GotFocus += new RoutedEventHandler(TextBoxEx_GotFocus);
@@ -164,7 +164,7 @@ namespace NorleZa.EditControls
         /// Every change that fails validation is reverted to m_lastText, so pasted or programmatic
         /// text is checked the same way as typed text.
         /// </summary>
-        void IntegerEditBox_TextChanged(object sender, TextChangedEventArgs e)
+        void TextBoxEx_TextChanged(object sender, TextChangedEventArgs e)
         {
             if (IsValidInput("", false))//here check only max limit, don't check min limit, since it can become valid with subsequent editing
                 m_lastText = Text;
@@ -175,7 +175,7 @@ namespace NorleZa.EditControls
             }
         }
 
-        void IntegerEditBox_TextInput(object sender, TextCompositionEventArgs e)
+        void TextBoxEx_TextInput(object sender, TextCompositionEventArgs e)
         {
             // m_textValid is only ever set to false, in PreviewTextInput, so once one input is
             // rejected, every later TextInput event is marked handled.
@@ -183,7 +183,7 @@ namespace NorleZa.EditControls
                 e.Handled = true;
         }
 
-        void IntegerEditBox_PreviewTextInput(object sender, TextCompositionEventArgs e)
+        void TextBoxEx_PreviewTextInput(object sender, TextCompositionEventArgs e)
         {
             if (e.Text.Length > 0)
             {
@@ -222,7 +222,7 @@ namespace NorleZa.EditControls
             }
             
         }
-        void IntegerEditBox_PreviewKeyDown(object sender, KeyEventArgs e)
+        void TextBoxEx_PreviewKeyDown(object sender, KeyEventArgs e)
         {
             
         }
