@@ -104,8 +104,8 @@ namespace NorleZa.EditControls
         {
             InitializeComponent();
 
-            m_minValue = Convert.ToDouble("0.0", CultureInfo.InvariantCulture);
-            m_maxValue = Convert.ToDouble(Double.MaxValue, CultureInfo.InvariantCulture);
+            m_minValue = 0.0;
+            m_maxValue = Double.MaxValue;
             m_textValid = true;
 
             this.PreviewTextInput += new TextCompositionEventHandler(TextBoxEx_PreviewTextInput);
