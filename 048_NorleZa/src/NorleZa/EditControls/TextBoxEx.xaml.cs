@@ -384,8 +384,7 @@ namespace NorleZa.EditControls
                                 // "FFFFFFFF" becomes -1 and eight-digit values from "80000000" up
                                 // are negative when compared with the limits.
                                 Int32 tVal = currentStr == "" ? 0 : Int32.Parse(currentStr, System.Globalization.NumberStyles.HexNumber);
-                                Int32 result = (currentStr == "") ? 0 : tVal;
-                                if (result > m_maxValue || (result < m_minValue && (m_minValue <= 0 || forceCheckMinlimit)))
+                                if (tVal > m_maxValue || (tVal < m_minValue && (m_minValue <= 0 || forceCheckMinlimit)))
                                 {
                                     error = true;
                                 }
