@@ -54,7 +54,7 @@ namespace NorleZa.ArrowButtonControls
 
             this.RenderTransform = m_rotTrans;
 
-            SizeChanged += new SizeChangedEventHandler(ArrowButton_SizeChanged);
+            SizeChanged += new SizeChangedEventHandler(ButtonControlBase_SizeChanged);
         }
 
         #endregion
@@ -66,7 +66,7 @@ namespace NorleZa.ArrowButtonControls
         /// Rotates about the centre; the centre is recomputed from the current size so the content
         /// turns in place.
         /// </summary>
-        void ArrowButton_SizeChanged(object sender, SizeChangedEventArgs e)
+        void ButtonControlBase_SizeChanged(object sender, SizeChangedEventArgs e)
         {
             m_rotTrans.Angle = m_rotateAngle;
 

@@ -53,7 +53,7 @@ namespace NorleZa.ArrowButtonControls
 
             this.RenderTransform = m_rotTrans;
 
-            SizeChanged += new SizeChangedEventHandler(ArrowButton_SizeChanged);
+            SizeChanged += new SizeChangedEventHandler(DoubleArrow_SizeChanged);
         }
 
         #endregion
@@ -65,7 +65,7 @@ namespace NorleZa.ArrowButtonControls
         /// Rotates about the centre; the centre is recomputed from the current size so the double
         /// arrow turns in place.
         /// </summary>
-        void ArrowButton_SizeChanged(object sender, SizeChangedEventArgs e)
+        void DoubleArrow_SizeChanged(object sender, SizeChangedEventArgs e)
         {
             m_rotTrans.Angle = m_rotateAngle;
 
