@@ -1028,9 +1028,9 @@ namespace GalmeTro
                     // be read, the previous values (initially 200 and 400) stay in use.
                     double max = plotGraphControl.YAxes[0].Max;
                     double min = plotGraphControl.YAxes[0].Min;
-                    double loc = (max - min) * 0.25;
-                    doubleYValueHight = loc + min;
-                    doubleYValueIncreasedHight = (loc * 2) + min;
+                    double quarterSpan = (max - min) * 0.25;
+                    doubleYValueHight = quarterSpan + min;
+                    doubleYValueIncreasedHight = (quarterSpan * 2) + min;
                 }
                 catch 
                 {
