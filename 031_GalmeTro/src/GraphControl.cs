@@ -1465,7 +1465,7 @@ namespace GalmeTro
                     PeakInformation peakInfo;
                     for (int intIndex = 0; intIndex < this.arrayListHilightedPeaks.Count; intIndex++)
                     {
-                        peakInfo = (PeakInformation)arrayListHilightedPeaks[intIndex];
+                        peakInfo = arrayListHilightedPeaks[intIndex];
                         peakInfo.boolIsSelected = false;
                         if (peakInfo.boolIsOutOfRange)
                         {
