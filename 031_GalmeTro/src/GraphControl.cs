@@ -2658,24 +2658,24 @@ namespace GalmeTro
         /// <returns></returns>
         public int AddYAxis(string stringDataViewName, string stringYAxisName, Boolean boolTitleVisible)
         {
-            PlotYAxis plotXAxis = new PlotYAxis();
-            plotXAxis.DockDataViewName = stringDataViewName;
-            plotXAxis.Name = stringYAxisName;
-            plotXAxis.Visible = true;
-            plotXAxis.Color = Color.Red;
-            plotXAxis.Title.TextRotation = PlotAutoRotation.RotateLeft;
-            plotXAxis.Title.Visible = boolTitleVisible;
-            plotXAxis.TitleText = stringYAxisName;
-            plotXAxis.Title.TextLayout.AlignmentHorizontal.Style = StringAlignment.Center;
-            plotXAxis.Title.TextLayout.AlignmentVertical.Style = StringAlignment.Center;
-            plotXAxis.ContextMenuEnabled = false;
-            plotXAxis.DockOrder = 0;
-            plotXAxis.Enabled = true;
-            plotXAxis.ScaleDisplay.TickMajor.Length = 6;
-            plotXAxis.ScaleDisplay.TickMajor.TextMargin = 1;
-            plotXAxis.UserCanEdit = true;
-            plotXAxis.GridLines.Visible = true;
-            return this.plotGraphControl.YAxes.Add(plotXAxis);
+            PlotYAxis plotYAxis = new PlotYAxis();
+            plotYAxis.DockDataViewName = stringDataViewName;
+            plotYAxis.Name = stringYAxisName;
+            plotYAxis.Visible = true;
+            plotYAxis.Color = Color.Red;
+            plotYAxis.Title.TextRotation = PlotAutoRotation.RotateLeft;
+            plotYAxis.Title.Visible = boolTitleVisible;
+            plotYAxis.TitleText = stringYAxisName;
+            plotYAxis.Title.TextLayout.AlignmentHorizontal.Style = StringAlignment.Center;
+            plotYAxis.Title.TextLayout.AlignmentVertical.Style = StringAlignment.Center;
+            plotYAxis.ContextMenuEnabled = false;
+            plotYAxis.DockOrder = 0;
+            plotYAxis.Enabled = true;
+            plotYAxis.ScaleDisplay.TickMajor.Length = 6;
+            plotYAxis.ScaleDisplay.TickMajor.TextMargin = 1;
+            plotYAxis.UserCanEdit = true;
+            plotYAxis.GridLines.Visible = true;
+            return this.plotGraphControl.YAxes.Add(plotYAxis);
         }
 
         /// <summary>
