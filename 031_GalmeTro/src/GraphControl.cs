@@ -2555,10 +2555,10 @@ namespace GalmeTro
                     plotGraphControl.XAxes[intIndex].Title.Text = xAxisTitle;
                     plotGraphControl.YAxes[intIndex].Title.Text = yAxisTitle;
 
-                    plotGraphControl.XAxes[intIndex].Title.MarginSpacing = (Convert.ToDouble(-0.4));
-                    plotGraphControl.XAxes[intIndex].DockMargin = Convert.ToInt32(0);
-                    plotGraphControl.YAxes[intIndex].Title.MarginSpacing = Convert.ToDouble(0.0);
-                    plotGraphControl.YAxes[intIndex].DockMargin = Convert.ToInt32(0);
+                    plotGraphControl.XAxes[intIndex].Title.MarginSpacing = -0.4;
+                    plotGraphControl.XAxes[intIndex].DockMargin = 0;
+                    plotGraphControl.YAxes[intIndex].Title.MarginSpacing = 0.0;
+                    plotGraphControl.YAxes[intIndex].DockMargin = 0;
                 }
             }
             catch { }
