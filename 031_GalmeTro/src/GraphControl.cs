@@ -3065,21 +3065,21 @@ namespace GalmeTro
             // Holds the mode to apply after the click. The two manual RB buttons toggle: pressing
             // the active one returns to the mode implied by the adapter's mouse mode. They do
             // nothing unless EnablePeakEdit is on.
-            GraphControlDisplayMode oldGraphMode = DisplayMode;
+            GraphControlDisplayMode graphMode = DisplayMode;
             try
             {
                 if (e.Button == this.btnInsertMRB)
                 {
                     if (this.EnablePeakEdit)
                     {
-                        oldGraphMode = (oldGraphMode == GraphControlDisplayMode.AddMRB) ? GetGraphControlMode() : GraphControlDisplayMode.AddMRB;
+                        graphMode = (graphMode == GraphControlDisplayMode.AddMRB) ? GetGraphControlMode() : GraphControlDisplayMode.AddMRB;
                     }
                 }
                 else if (e.Button == this.btnRemoveMRB)
                 {
                     if (this.EnablePeakEdit)
                     {
-                        oldGraphMode = (oldGraphMode == GraphControlDisplayMode.RemoveMRB) ? GetGraphControlMode() : GraphControlDisplayMode.RemoveMRB;
+                        graphMode = (graphMode == GraphControlDisplayMode.RemoveMRB) ? GetGraphControlMode() : GraphControlDisplayMode.RemoveMRB;
                     }
                 }
                 else if (e.Button == btnZoomToFit)
@@ -3138,9 +3138,9 @@ namespace GalmeTro
             // While a manual RB mode is active, the plot is held in Navigation with data cursors
             // hidden, so clicks add or remove markers rather than zooming or showing cursor
             // values.
-            this.DisplayMode = oldGraphMode;
-            if (oldGraphMode == GraphControlDisplayMode.AddMRB ||
-                oldGraphMode == GraphControlDisplayMode.RemoveMRB)
+            this.DisplayMode = graphMode;
+            if (graphMode == GraphControlDisplayMode.AddMRB ||
+                graphMode == GraphControlDisplayMode.RemoveMRB)
             {
                 this.plotGraphControl.ToolBarAdapter.DataViewMouseMode = PlotDataViewMouseMode.Navigation;
                 foreach (PlotDataCursorBase item in PlotControl.DataCursors) { item.Visible = false; }
