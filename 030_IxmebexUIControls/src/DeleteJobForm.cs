@@ -169,7 +169,7 @@ namespace Ixmebex.UIControls
             standardCheckboxSelect.Size = new System.Drawing.Size(94, 30);
             standardCheckboxSelect.TabIndex = 4;
             standardCheckboxSelect.UseVisualStyleBackColor = true;
-            standardCheckboxSelect.CheckedChanged += xxxSelectCheckBox_CheckedChanged;
+            standardCheckboxSelect.CheckedChanged += SelectCheckBox_CheckedChanged;
 
             // 
             // standardTextboxName
@@ -325,7 +325,7 @@ namespace Ixmebex.UIControls
             }
         } // End m_DeleteButton_Click method
 
-        private void xxxSelectCheckBox_CheckedChanged(object sender, EventArgs e)
+        private void SelectCheckBox_CheckedChanged(object sender, EventArgs e)
         {
             StandardCheckBox standardSelectCheckBox = sender as StandardCheckBox;
             // Only the current job's check box asks first, matched by the control Name, which is
@@ -351,7 +351,7 @@ namespace Ixmebex.UIControls
                     standardSelectCheckBox.CheckState = CheckState.Unchecked;
                 }
             } // End if
-        } // End xxxSelectCheckBox_CheckedChanged method
+        } // End SelectCheckBox_CheckedChanged method
 
         /// <summary>
         /// Any error on a row is logged and the loop goes on, so a single bad row does not stop the
