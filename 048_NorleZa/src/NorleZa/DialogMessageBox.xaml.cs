@@ -67,7 +67,7 @@ namespace NorleZa
                 lbHeader.Content = m_strMessageBoxHeader;
                 // The icon is chosen by comparing the localised header text, so a header with no
                 // matching text gives a path ending in a separator and no file name.
-                imgMsg.Source = (ImageSource)new BitmapImage(new Uri(UpdateMessageImage()));
+                imgMsg.Source = new BitmapImage(new Uri(UpdateMessageImage()));
             }
             get
             {
