@@ -141,8 +141,6 @@ namespace NorleZa.LogoControl {
         /// Reads the field directly, and TagLine returns the same value.
         /// </summary>
         void ShowTagCaption() {
-            string strTag = TagLine;
-
             tblTag.Inlines.Clear();
             tblTag.Inlines.Add(new Run(m_strTag) {
                 FontSize = TagFontSize,
