@@ -307,28 +307,28 @@ namespace Ixmebex.UIControls
 
                 default:
                     // Allow keys A-Z
-                    if ((e.KeyValue >= 65) && (e.KeyValue <= 90))
+                    if ((e.KeyValue >= (int)Keys.A) && (e.KeyValue <= (int)Keys.Z))
                     {
                         e.SuppressKeyPress = false;
                         return;
                     }
 
                     // Allow Digit keys 0-9 (not numpad keys)
-                    if ((e.KeyValue >= 48) && (e.KeyValue <= 57) && (e.Modifiers == Keys.None))
+                    if ((e.KeyValue >= (int)Keys.D0) && (e.KeyValue <= (int)Keys.D9) && (e.Modifiers == Keys.None))
                     {
                         e.SuppressKeyPress = false;
                         return;
                     }
 
                     // Allow Numpad keys 0-9
-                    if ((e.KeyValue >= 96) && (e.KeyValue <= 105))
+                    if ((e.KeyValue >= (int)Keys.NumPad0) && (e.KeyValue <= (int)Keys.NumPad9))
                     {
                         e.SuppressKeyPress = false;
                         return;
                     }
 
                     // Allow - for date
-                    if (e.KeyValue == 189 /*Keys.OemMinus*/)
+                    if (e.KeyValue == (int)Keys.OemMinus)
                     {
                         e.SuppressKeyPress = false;
                         return;

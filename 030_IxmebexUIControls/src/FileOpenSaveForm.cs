@@ -471,7 +471,7 @@ namespace Ixmebex.UIControls
                 return;
             }
             // Dash
-            if (e.KeyValue == 189)
+            if (e.KeyValue == (int)Keys.OemMinus)
             {
                 e.SuppressKeyPress = false;
             }

@@ -362,22 +362,22 @@ namespace Ixmebex.UIControls
 					e.SuppressKeyPress = false;
 					break;
 				default:
-					if (((int)e.KeyCode >= 65) && ((int)e.KeyCode <= 90))
+					if ((e.KeyCode >= Keys.A) && (e.KeyCode <= Keys.Z))
 					{
 						// alpha numeric
 						e.SuppressKeyPress = false;
 					}
-					else if (((int)e.KeyCode >= 48) && ((int)e.KeyCode <= 57) && (e.Modifiers == 0))
+					else if ((e.KeyCode >= Keys.D0) && (e.KeyCode <= Keys.D9) && (e.Modifiers == 0))
 					{
 						// alpha numeric - 0..9
 						e.SuppressKeyPress = false;
 					}
-					else if (((int)e.KeyCode >= 96) && ((int)e.KeyCode <= 105))
+					else if ((e.KeyCode >= Keys.NumPad0) && (e.KeyCode <= Keys.NumPad9))
 					{
 						// alpha numeric, number pad - 0..9
 						e.SuppressKeyPress = false;
 					}
-                    else if (e.KeyValue == 189)
+                    else if (e.KeyValue == (int)Keys.OemMinus)
                     {
                         e.SuppressKeyPress = false;
                     }
