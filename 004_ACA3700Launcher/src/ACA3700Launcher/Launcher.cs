@@ -379,14 +379,14 @@ namespace ACA3700Launcher
             // DataList is expected to be a List<object> whose first element is the list of result
             // fields. An empty or differently shaped file throws here, and the caller's catch
             // swallows it.
-            TALRARIO.View.UserPreference.ResultField temperatureResuleField = ((List<TALRARIO.View.UserPreference.ResultField>)viewChannelConfigBinaryFile.DataList[0]).
+            TALRARIO.View.UserPreference.ResultField existingTemperatureField = ((List<TALRARIO.View.UserPreference.ResultField>)viewChannelConfigBinaryFile.DataList[0]).
                 FirstOrDefault(o => o.PropertyName == "Temperature");
 
             // The temperature column is added only when the saved layout has exactly 21 fields and
             // none of them has the property name "Temperature". This makes the step run at most
             // once per file; a layout of any other length is left as it is. The new field takes
             // display index 21, the slot just after the existing 21 entries.
-            if (((List<TALRARIO.View.UserPreference.ResultField>)viewChannelConfigBinaryFile.DataList[0]).Count == 21 && temperatureResuleField == null)
+            if (((List<TALRARIO.View.UserPreference.ResultField>)viewChannelConfigBinaryFile.DataList[0]).Count == 21 && existingTemperatureField == null)
             {
                 ((List<TALRARIO.View.UserPreference.ResultField>)viewChannelConfigBinaryFile.DataList[0]).Add(temperatureResultField);
                 viewChannelConfigBinaryFile.Save(ref strError);
@@ -396,13 +396,13 @@ namespace ACA3700Launcher
             strError = String.Empty;
             runSamplesChannelConfigBinaryFile.Load(ref strError);
 
-            temperatureResuleField = null;
+            existingTemperatureField = null;
             // The same check is done for the run-samples layout, independently of the view layout,
             // so either file can be upgraded alone.
-            temperatureResuleField = ((List<TALRARIO.View.UserPreference.ResultField>)runSamplesChannelConfigBinaryFile.DataList[0]).
+            existingTemperatureField = ((List<TALRARIO.View.UserPreference.ResultField>)runSamplesChannelConfigBinaryFile.DataList[0]).
                 FirstOrDefault(o => o.PropertyName == "Temperature");
 
-            if (((List<TALRARIO.View.UserPreference.ResultField>)runSamplesChannelConfigBinaryFile.DataList[0]).Count == 21 && temperatureResuleField == null)
+            if (((List<TALRARIO.View.UserPreference.ResultField>)runSamplesChannelConfigBinaryFile.DataList[0]).Count == 21 && existingTemperatureField == null)
             {
                 ((List<TALRARIO.View.UserPreference.ResultField>)runSamplesChannelConfigBinaryFile.DataList[0]).Add(temperatureResultField);
                 runSamplesChannelConfigBinaryFile.Save(ref strError);
