@@ -1038,8 +1038,8 @@ namespace CalibrationCalculator
                 return false;
             }
 
-            double meanConc = MathSup.vMean(concBuf, (int)Hts);
-            double meanHts = MathSup.vMean(hbuf, (int)Hts);
+            double meanConc = MathSup.vMean(concBuf, Hts);
+            double meanHts = MathSup.vMean(hbuf, Hts);
 
             meanX = meanConc.ToString();
             meanY = meanHts.ToString();
@@ -1061,8 +1061,8 @@ namespace CalibrationCalculator
 
             }
 
-            double ca = MathSup.vSum(cmdc, (int)Hts);
-            double ha = MathSup.vSum(hmdh, (int)Hts);
+            double ca = MathSup.vSum(cmdc, Hts);
+            double ha = MathSup.vSum(hmdh, Hts);
 
             sumXY = ca.ToString();
             sumYX = ha.ToString();
@@ -1278,7 +1278,7 @@ namespace CalibrationCalculator
                 }
 
                 // now compute the mean of those.
-                meanweight = MathSup.vMean(rsdsqw, (int)NumGoodStdsForWtLinear);
+                meanweight = MathSup.vMean(rsdsqw, NumGoodStdsForWtLinear);
 
                 if (EnableLogging == true)
                 {
@@ -1311,8 +1311,8 @@ namespace CalibrationCalculator
                     LogMsg("about to compute meanWgtX and Y", fName);
                 }
 
-                double meanWgtX = MathSup.vMean(xArray, (int)NumGoodStdsForWtLinear);
-                double meanWgtY = MathSup.vMean(yArray, (int)NumGoodStdsForWtLinear);
+                double meanWgtX = MathSup.vMean(xArray, NumGoodStdsForWtLinear);
+                double meanWgtY = MathSup.vMean(yArray, NumGoodStdsForWtLinear);
 
                 if (EnableLogging == true)
                 {
@@ -1321,7 +1321,7 @@ namespace CalibrationCalculator
 
                 // Uses the count of good standards, which matches the count of weighted terms.
                 double f1 = (NumGoodStdsForWtLinear) * meanWgtX * meanWgtY;
-                double top = MathSup.vSum(xyArray, (int)NumGoodStdsForWtLinear) - f1;
+                double top = MathSup.vSum(xyArray, NumGoodStdsForWtLinear) - f1;
 
                 if (EnableLogging == true)
                 {
@@ -1329,7 +1329,7 @@ namespace CalibrationCalculator
                 }
 
                 double f2 = (NumGoodStdsForWtLinear) * meanWgtX * meanWgtX;
-                double bottom = (MathSup.vSum(x2Array, (int)NumGoodStdsForWtLinear)) - f2;
+                double bottom = (MathSup.vSum(x2Array, NumGoodStdsForWtLinear)) - f2;
 
                 double slope = 0.0;
                 double intercept = 0.0;
