@@ -997,7 +997,7 @@ namespace CalibrationCalculator
             string rfStr = "";
             string offSet = "";
 
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < MAX_COEFFS; i++)
             {
                 infoLinear.Coeffs[i] = 0.0;
             }
@@ -1089,7 +1089,7 @@ namespace CalibrationCalculator
             infoLinear.EquationStr = str;
 
             // here we reduce by a degree...
-            for (int i = 2; i < 4; i++)
+            for (int i = 2; i < MAX_COEFFS; i++)
             {
                 infoLinear.Coeffs[i] = 0.0;
             }
@@ -1156,7 +1156,7 @@ namespace CalibrationCalculator
             infoWtLinear.EquationStr = ("** unavailable **");
             infoWtLinear.R2 = 0.0;
 
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < MAX_COEFFS; i++)
             {
                 infoWtLinear.Coeffs[i] = 0.0;
             }
@@ -1358,7 +1358,7 @@ namespace CalibrationCalculator
 
                 infoWtLinear.EquationStr = str;
 
-                for (int i = 2; i < 4; i++)
+                for (int i = 2; i < MAX_COEFFS; i++)
                 {
                     infoWtLinear.Coeffs[i] = 0.0;
                 }
