@@ -386,7 +386,7 @@ namespace CalibrationCalculator
 
             // When every height is the same, SStot is zero, so R² is reported as 1 instead of
             // dividing by zero.
-            if (Math.Abs(SSHeight) > 0.00000001)
+            if (Math.Abs(SSHeight) > MathSup.EPSILON)
             {
                 r2 = 1.0 - (SSResidual / SSHeight);
             }
@@ -507,7 +507,7 @@ namespace CalibrationCalculator
             }
 
             double r2;
-            if (Math.Abs(bottom) > 0.00000001)
+            if (Math.Abs(bottom) > MathSup.EPSILON)
             {
                 r2 = 1.0 - (top / bottom);
             }
@@ -897,7 +897,7 @@ namespace CalibrationCalculator
 
             // The concentration tested here is the one from the last enabled reading seen; a
             // single standard already at zero gets no extra point.
-            if ((numStds == 1) && ((Math.Abs(conc) > 0.00000001) && (addedZero == false)))
+            if ((numStds == 1) && ((Math.Abs(conc) > MathSup.EPSILON) && (addedZero == false)))
             {
                 double[] zeroX = new double[1];
                 this.AddCalibPts(0.0, 1, zeroX);
@@ -1072,7 +1072,7 @@ namespace CalibrationCalculator
 
             // When every concentration is the same, Σdx² is 0, so the slope is left at 0 and
             // CoeffsValid stays false.
-            if (Math.Abs(ha) > 0.00000001)
+            if (Math.Abs(ha) > MathSup.EPSILON)
             {
                 slp = ca / ha;
                 inter = meanHts - (slp * meanConc);
