@@ -145,7 +145,7 @@ namespace ComCommunication
                 }
                 lstBytes.Clear();
                 foreach (var withVar in tempList)
-                    lstBytes.Add((byte)withVar);
+                    lstBytes.Add(withVar);
 
                 DumpDebugMessage("Read Packet", lstBytes);
             }
@@ -475,7 +475,7 @@ namespace ComCommunication
                     case 0x05: // Write Single Coil
                         // The first byte of lstData goes into the word through
                         // CommonUtils.MakeShort with 0 as the second argument.
-                        writePacket.Data.Add((UInt16)CommonUtils.MakeShort(lstData[0], 0));
+                        writePacket.Data.Add(CommonUtils.MakeShort(lstData[0], 0));
                         break;
                 }
 
