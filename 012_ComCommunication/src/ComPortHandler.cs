@@ -144,8 +144,8 @@ namespace ComCommunication
                     }
                 }
                 lstBytes.Clear();
-                foreach (var withVar in tempList)
-                    lstBytes.Add(withVar);
+                foreach (var frameByte in tempList)
+                    lstBytes.Add(frameByte);
 
                 DumpDebugMessage("Read Packet", lstBytes);
             }
