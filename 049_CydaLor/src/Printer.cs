@@ -547,7 +547,7 @@ namespace CydaLor
 
             // Rows stop one line earlier than the bottom margin minus three lines, leaving room
             // for the footer block; m_currRow records where the next page resumes.
-            while (((m_printY + (double)m_normalLineHeight) < (e.MarginBounds.Bottom - 3 * m_normalLineHeight - 3)) &&
+            while (((m_printY + m_normalLineHeight) < (e.MarginBounds.Bottom - 3 * m_normalLineHeight - 3)) &&
          (m_currRow < section.Lines.Count))
             {
                 List<string> values = section.Lines[m_currRow];
