@@ -128,22 +128,22 @@ namespace RSTReader
         /// </summary>
         public int DiluentSyringeAspirateSpeed
         {
-            get { return (int)SyringeSpeedSettings[DiluentSyringe].AspirateSpeed; }
+            get { return SyringeSpeedSettings[DiluentSyringe].AspirateSpeed; }
         }
 
         public int DiluentSyringeDispenseSpeed
         {
-            get { return (int)SyringeSpeedSettings[DiluentSyringe].DispenseSpeed; }
+            get { return SyringeSpeedSettings[DiluentSyringe].DispenseSpeed; }
         }
 
         public int SampleSyringeAspirateSpeed
         {
-            get { return (int)SyringeSpeedSettings[SampleSyringe].AspirateSpeed; }
+            get { return SyringeSpeedSettings[SampleSyringe].AspirateSpeed; }
         }
 
         public int SampleSyringeDispenseSpeed
         {
-            get { return (int)SyringeSpeedSettings[SampleSyringe].DispenseSpeed; }
+            get { return SyringeSpeedSettings[SampleSyringe].DispenseSpeed; }
         }
 
         public int DiluentSyringeDispenseSpeedMax
