@@ -66,12 +66,10 @@ namespace SyneTra.Model
         private static void IniReadValue(string Section, string Key, ref double Value)
         {
             string strValue = "";
-            Double dtmpValue;
             try
             {
                 IniReadValue(Section, Key, ref strValue);
-                dtmpValue = Convert.ToDouble(strValue, System.Globalization.CultureInfo.InvariantCulture);
-                Value = Convert.ToDouble(dtmpValue);
+                Value = Convert.ToDouble(strValue, System.Globalization.CultureInfo.InvariantCulture);
             }
             catch
             {
