@@ -101,7 +101,7 @@ namespace ACA3700ASLauncher
 
         private void PrepareTitleBar()
         {
-            GradientStopCollection strumCol = new GradientStopCollection
+            GradientStopCollection titleGradientStops = new GradientStopCollection
             {
                 new GradientStop(Colors.Silver, 0.0),
                 new GradientStop(Colors.LightGray, .01),
@@ -111,7 +111,7 @@ namespace ACA3700ASLauncher
                 new GradientStop(Colors.Silver, 1)
             };
 
-            this.grdHeader.Background = new LinearGradientBrush(strumCol, 90.0);
+            this.grdHeader.Background = new LinearGradientBrush(titleGradientStops, 90.0);
             this.txtHeader.Foreground = new SolidColorBrush(System.Windows.Media.Color.FromRgb(42, 160, 190));
             this.txtHeader.FontSize = 17;
 
