@@ -374,12 +374,11 @@ namespace CydaLor
             //print the header
             if (section.SectionHeader != "" && !m_colWidthsCalculated)
             {
-                Font fonttum = headerFont;
                 m_stringFormat.Alignment = StringAlignment.Near;
                 string headerStr = section.SectionHeader;
-                var size = e.Graphics.MeasureString(headerStr, fonttum);
+                var size = e.Graphics.MeasureString(headerStr, headerFont);
                 var printRect_SingleItem = new RectangleF(e.MarginBounds.Left, (float)m_printY, e.MarginBounds.Right - e.MarginBounds.Left, size.Height);
-                e.Graphics.DrawString(headerStr, fonttum, m_printBrush, printRect_SingleItem, m_stringFormat);
+                e.Graphics.DrawString(headerStr, headerFont, m_printBrush, printRect_SingleItem, m_stringFormat);
                 m_printY = m_printY + size.Height + 4;
                 if (section.ImageFields.Count > 0 || section.Headers.Count > 0 || section.Lines.Count > 0)
                 {
