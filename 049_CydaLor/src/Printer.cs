@@ -200,27 +200,27 @@ namespace CydaLor
 
             if (Title != "")
             {
-                Font fontTem;
+                Font titleFont;
 
                 // Page 1 shows the title centred in the large font; later pages repeat it
                 // left-aligned in the small footer font as a running header.
                 if (m_pageNo == 1)
                 {
-                    fontTem = reportTitleFont;
+                    titleFont = reportTitleFont;
                     m_stringFormat.Alignment = StringAlignment.Center;
                 }
                 // if not the first page use the small footer font
                 else
                 {
-                    fontTem = m_footerFont;
+                    titleFont = m_footerFont;
                     m_stringFormat.Alignment = StringAlignment.Near;
                 }
 
                 string strTitle = Title;
 
-                size = e.Graphics.MeasureString(strTitle, fontTem);
+                size = e.Graphics.MeasureString(strTitle, titleFont);
                 printRect_SingleItem = new RectangleF(e.MarginBounds.Left, (float)m_printY, e.MarginBounds.Right - e.MarginBounds.Left, size.Height);
-                e.Graphics.DrawString(strTitle, fontTem, m_printBrush, printRect_SingleItem, m_stringFormat);
+                e.Graphics.DrawString(strTitle, titleFont, m_printBrush, printRect_SingleItem, m_stringFormat);
 
                 m_printY = m_printY + size.Height + 4;
                 e.Graphics.DrawLine(new Pen(m_printBrush), e.MarginBounds.Left, (float)m_printY, e.MarginBounds.Right, (float)m_printY);
