@@ -180,12 +180,12 @@ namespace RSTReader
         /// </summary>
         public int LoadTime
         {
-            get { return m_loatTime; }
+            get { return m_loadTime; }
             set
             {
-                if (m_loatTime != value)
+                if (m_loadTime != value)
                 {
-                    m_loatTime = value;
+                    m_loadTime = value;
                     OnPropertyChanged("LoadTime");
                 }
             }
@@ -195,7 +195,7 @@ namespace RSTReader
         
         #region ---------------- Variables -------------
         bool m_bIsValveEnabled;
-        int m_loatTime;
+        int m_loadTime;
         #endregion
 
 
