@@ -621,7 +621,7 @@ namespace RSTReader
 			// only when VersionNumberRead is at least 3; otherwise the field keeps whatever value
 			// it had when construction reached this point, which is not set by Initialize because
 			// this constructor never calls it.
-			if (VersionNumberRead >= 3)
+			if (VersionNumberRead >= DATA_VER_20141007)
 			{
 				SyncPeakStartTollerence = (int)info.GetValue("SyncPeakStartTollerence", typeof(int));
 			}
@@ -635,7 +635,7 @@ namespace RSTReader
 			// DisplaySampleNames only exists from version 12 on; reading it from an older stream
 			// would throw because the name is absent, so the guard must stay in step with the
 			// version that first wrote it.
-			if (VersionNumberRead >= 12)
+			if (VersionNumberRead >= DATA_VER_20231107)
 			{
 				DisplaySampleNames = (bool)info.GetValue("DisplaySampleNames", typeof(bool));
 			}
