@@ -140,7 +140,7 @@ namespace SyviRix
             Language = (string)info.GetValue("English (USA)", typeof(string));
             PortName = (string)info.GetValue("COM1", typeof(string));
             BaudRate = (int)info.GetValue("BaudRate", typeof(int));
-            if (VersionNumberRead >= 10)
+            if (VersionNumberRead >= DATA_VER_20200529)
             {
                 DilutorPortName = (string)info.GetValue("DilutorPortName", typeof(string));
             }
@@ -150,12 +150,12 @@ namespace SyviRix
             }
             // Files older than version 4 carry no mode, so AppMode keeps its field default,
             // Online.
-            if (VersionNumberRead >= 4)
+            if (VersionNumberRead >= DATA_VER_20141030)
             {
                 AppMode = (ApplicationMode)info.GetValue("AppMode", typeof(ApplicationMode));
             }
 
-            if (VersionNumberRead >= 7)
+            if (VersionNumberRead >= DATA_VER_20150330)
             {
                 ChassisConfigs = (List<ChassisConfig>)info.GetValue("ChassisConfigs", typeof(List<ChassisConfig>));
             }
