@@ -43,7 +43,7 @@ namespace SyviRix
             InstrumentID = "";   // default value
             Language = "English (USA)";
             PortName = "COM1";
-            BaudRate = 57600;
+            BaudRate = GenCnfgConstants.nBaudRate;
             AppMode = ApplicationMode.Online;
             DilutorPortName = "DilutorPortName";
             // Factory layout: an enabled primary chassis plus two disabled auxiliaries, each with
@@ -173,9 +173,9 @@ namespace SyviRix
             }
 
             // Whatever baud rate was stored, loading always forces 57600.
-            if ((BaudRate != 57600))
+            if ((BaudRate != GenCnfgConstants.nBaudRate))
             {
-                BaudRate = 57600;
+                BaudRate = GenCnfgConstants.nBaudRate;
             }
         }
         /// <summary>
