@@ -137,12 +137,12 @@ namespace SyneTra.Controller
         private static void NOP(double durationSeconds)
         {
             // Busy-wait for the specified duration.
-            double nanoseconds = Math.Round(durationSeconds * Stopwatch.Frequency);
+            double durationTicks = Math.Round(durationSeconds * Stopwatch.Frequency);
             var sw = Stopwatch.StartNew();
             do
             {
                 // Do nothing.
-            } while (sw.ElapsedTicks < nanoseconds);
+            } while (sw.ElapsedTicks < durationTicks);
         }
 
         /// <summary>
