@@ -437,8 +437,7 @@ namespace ComCommunication
             string strTemp = string.Empty;
             strTemp += (char)lstStream[startingIndex];
             strTemp += (char)lstStream[startingIndex + 1];
-            UInt16 data = (UInt16)Convert.ToInt16(strTemp, 16);
-            return data;
+            return (UInt16)Convert.ToInt16(strTemp, 16);
         }
 
         /// <summary>
