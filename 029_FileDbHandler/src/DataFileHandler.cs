@@ -43,8 +43,7 @@ namespace FileDbHandler
         public static Byte[] StringToByteStream(string strData)
         {
             ASCIIEncoding ae = new ASCIIEncoding();
-            Byte[] ByteStream = ae.GetBytes(strData);
-            return ByteStream;
+            return ae.GetBytes(strData);
         }
 
         public static string ByteStreamToString(Byte[] ByteStream)
