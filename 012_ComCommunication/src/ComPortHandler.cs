@@ -164,7 +164,7 @@ namespace ComCommunication
         /// </summary>
         public ComPort.Result ReadModusAsciiRegister(Protocol protocol, byte bBoardAddress, byte bRegisterAddress, int nCount, ref List<UInt16> lstData, bool bUseByteCount)
         {
-            return ReadWriteRegister(protocol, bBoardAddress, 0x03, bRegisterAddress, nCount, ref lstData, true,bUseByteCount);
+            return ReadWriteRegister(protocol, bBoardAddress, FunctionCode.READ_HOLDING_REGISTERS, bRegisterAddress, nCount, ref lstData, true,bUseByteCount);
         }
 
         public ComPort.Result ReadModusAsciiRegister(Protocol protocol, byte bBoardAddress, byte bRegisterAddress, int nCount, ref List<UInt16> lstData)
@@ -176,12 +176,12 @@ namespace ComCommunication
         {
             // A count of 1 uses function 0x06 (single register); anything larger uses 0x10
             // (multiple registers), which reads nCount entries from lstData.
-            return ReadWriteRegister(protocol, bBoardAddress, (nCount > 1) ? (byte)0x10 : (byte)0x06, bRegisterAddress, nCount, ref lstData, true);
+            return ReadWriteRegister(protocol, bBoardAddress, (nCount > 1) ? FunctionCode.PRESET_MULTIPLE_REGISTERS : FunctionCode.PRESET_SINGLE_REGISTER, bRegisterAddress, nCount, ref lstData, true);
         }
 
         public ComPort.Result WriteModusAsciiRegister(Protocol protocol, byte bBoardAddress, byte bRegisterAddress, int nCount, List<UInt16> lstData, bool bNeedToReadResponse)
         {
-            return ReadWriteRegister(protocol, bBoardAddress, (nCount > 1) ? (byte)0x10 : (byte)0x06, bRegisterAddress, nCount, ref lstData, bNeedToReadResponse);
+            return ReadWriteRegister(protocol, bBoardAddress, (nCount > 1) ? FunctionCode.PRESET_MULTIPLE_REGISTERS : FunctionCode.PRESET_SINGLE_REGISTER, bRegisterAddress, nCount, ref lstData, bNeedToReadResponse);
         }
 
         ComPort.Result ReadWriteRegister(Protocol protocol, byte bBoardAddress, byte bOpCode, UInt16 uRegisterAddress, int nCount, ref List<UInt16> lstData, bool bNeedToReadResponse)
@@ -207,17 +207,17 @@ namespace ComCommunication
                 ModbusAsciiPacket writePacket = new ModbusAsciiPacket(true, bBoardAddress, bOpCode, uRegisterAddress);
                 switch (bOpCode)
                 {
-                    case 0x03: // Read Holding Registers
+                    case FunctionCode.READ_HOLDING_REGISTERS: // Read Holding Registers
                         // Cleared before sending, so on any failure the caller gets an empty list
                         // rather than stale values.
                         lstData.Clear();
                         writePacket.Data.Add((UInt16)nCount);
                         break;
-                    case 0x06: // Write Single Register
+                    case FunctionCode.PRESET_SINGLE_REGISTER: // Write Single Register
                         // Needs at least one element; an empty list throws here.
                         writePacket.Data.Add(lstData[0]);
                         break;
-                    case 0x10: // Multiple Register Write
+                    case FunctionCode.PRESET_MULTIPLE_REGISTERS: // Multiple Register Write
                         // lstData must hold at least nCount values.
                         for (int i = 0; i < nCount; ++i)
                         {
@@ -273,7 +273,7 @@ namespace ComCommunication
                 // The decoded packet is cast to ModbusRTUPacket, so GetPacket must return that
                 // type or a subclass for the protocol passed in.
                 ModbusRTUPacket readPacket = (ModbusRTUPacket)ProtocolHandler.GetPacket(protocol, false, lstResponseStream, bUseByteCount);
-                if (bOpCode == 0x03)
+                if (bOpCode == FunctionCode.READ_HOLDING_REGISTERS)
                 {
                     lstData = readPacket.Data;
                     // 0x83 is 0x03 with the high bit set, a Modbus exception reply; its first data
@@ -284,7 +284,7 @@ namespace ComCommunication
                         return ComPort.Result.UnknownError;
                     }
                 }
-                else if (bOpCode == 0x06)
+                else if (bOpCode == FunctionCode.PRESET_SINGLE_REGISTER)
                 {
                     if (readPacket.OpCode == 0x86)
                     {
@@ -293,7 +293,7 @@ namespace ComCommunication
                         return ComPort.Result.UnknownError;
                     }
                 }
-                else if (bOpCode == 0x10)
+                else if (bOpCode == FunctionCode.PRESET_MULTIPLE_REGISTERS)
                 {
                     if (readPacket.OpCode == 0x90)
                     {
@@ -314,13 +314,13 @@ namespace ComCommunication
             bool bResult = true;
             switch (bOpCode)
             {
-                case 0x03:
+                case FunctionCode.READ_HOLDING_REGISTERS:
                     bResult = IsReadInSync(lstResponseStream, registerCount, bUseByteCount);
                     break;
-                case 0x06:
+                case FunctionCode.PRESET_SINGLE_REGISTER:
                     bResult = IsWriteInSync(lstReqStream, lstResponseStream);
                     break;
-                case 0x10:
+                case FunctionCode.PRESET_MULTIPLE_REGISTERS:
                     bResult = IsWriteMultipleInSync(lstResponseStream, registerCount);
                     break;
                 default:
@@ -395,7 +395,7 @@ namespace ComCommunication
                 UInt16 funcCode = GetWord(lstResponseStream, 3);
                 switch (funcCode)
                 {
-                    case 0x10:
+                    case FunctionCode.PRESET_MULTIPLE_REGISTERS:
                     case 0x90:
                         // An exception reply counts as in sync so the caller can decode it and log
                         // the error code.
@@ -405,7 +405,7 @@ namespace ComCommunication
                             return true;
                         }
                         // 13 bytes reach the end of the register count field at indices 11-12.
-                        if (funcCode == 0x10 && lstResponseStream.Count >= 13)
+                        if (funcCode == FunctionCode.PRESET_MULTIPLE_REGISTERS && lstResponseStream.Count >= 13)
                         { // Sufficient bytes available in the response
                             break;
                         }
@@ -445,12 +445,12 @@ namespace ComCommunication
         /// </summary>
         public ComPort.Result ReadModusAsciiCoil(Protocol protocol, byte bBoardAddress, UInt16 bRegisterAddress, int nCount, ref List<byte> lstData)
         {
-            return ReadWriteCoil(protocol, bBoardAddress, 0x01, bRegisterAddress, nCount, ref lstData);
+            return ReadWriteCoil(protocol, bBoardAddress, FunctionCode.READ_COIL_STATUS, bRegisterAddress, nCount, ref lstData);
         }
 
         public ComPort.Result WriteModusAsciiCoil(Protocol protocol, byte bBoardAddress, UInt16 bCoilAddress, int nCount, List<byte> lstData)
         {
-            return ReadWriteCoil(protocol, bBoardAddress, 0x05, bCoilAddress, nCount, ref lstData);
+            return ReadWriteCoil(protocol, bBoardAddress, FunctionCode.PRESET_SINGLE_COIL, bCoilAddress, nCount, ref lstData);
         }
 
         ComPort.Result ReadWriteCoil(Protocol protocol, byte bBoardAddress, byte bOpCode, UInt16 uCoilAddress, int nCount, ref List<byte> lstData)
@@ -467,11 +467,11 @@ namespace ComCommunication
                 ModbusAsciiPacket writePacket = new ModbusAsciiPacket(true, bBoardAddress, bOpCode, uCoilAddress);
                 switch (bOpCode)
                 {
-                    case 0x01: // Read Coil
+                    case FunctionCode.READ_COIL_STATUS: // Read Coil
                         lstData.Clear();
                         writePacket.Data.Add((UInt16)nCount);
                         break;
-                    case 0x05: // Write Single Coil
+                    case FunctionCode.PRESET_SINGLE_COIL: // Write Single Coil
                         // The first byte of lstData goes into the word through
                         // CommonUtils.MakeShort with 0 as the second argument.
                         writePacket.Data.Add(CommonUtils.MakeShort(lstData[0], 0));
@@ -494,7 +494,7 @@ namespace ComCommunication
                 }
 
                 ModbusRTUPacket readPacket = (ModbusRTUPacket)ProtocolHandler.GetPacket(protocol, false, lstResponseStream, true);
-                if (bOpCode == 0x01)
+                if (bOpCode == FunctionCode.READ_COIL_STATUS)
                 {
                     foreach (UInt16 word in readPacket.Data)
                     {
