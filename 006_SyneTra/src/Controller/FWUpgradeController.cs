@@ -263,16 +263,16 @@ namespace SyneTra.Controller
 
             switch (picInfo.BoardName)
             {
-                case "Main PIC":
+                case PICInfo.PICName_MainBoard:
                     fwRevRegister = 20;
                     pcaRevRegister = 21;
                     break;
-                case "Detector 1":
-                case "Detector 2":
+                case PICInfo.PICName_Detector1:
+                case PICInfo.PICName_Detector2:
                     fwRevRegister = 1;
                     pcaRevRegister = 2;
                     break;
-                case "3700 Comms":
+                case PICInfo.PICName_Comms:
                     fwRevRegister = 20;
                     pcaRevRegister = 21;
                     break;
