@@ -350,14 +350,14 @@ public partial class DialogTraining : Window
 
     private void LoadSelectedVideo(object sender)
     {
-        ListView lst1 = sender as ListView;
-        ControlVideoItemRow bookedRow = lst1.SelectedItem as ControlVideoItemRow;
+        ListView videoList = sender as ListView;
+        ControlVideoItemRow bookedRow = videoList.SelectedItem as ControlVideoItemRow;
         // A double-click on empty space or a header has no selected row and does nothing.
         if (bookedRow == null) return;
         // An unknown list name leaves the folder empty, which builds a path straight under the
         // training folder.
         string strVideoFolder = "";
-        switch (lst1.Name)
+        switch (videoList.Name)
         {
             case "lstGtngStrtd":
                 strVideoFolder = "Getting Started";
