@@ -351,9 +351,9 @@ public partial class DialogTraining : Window
     private void LoadSelectedVideo(object sender)
     {
         ListView videoList = sender as ListView;
-        ControlVideoItemRow bookedRow = videoList.SelectedItem as ControlVideoItemRow;
+        ControlVideoItemRow selectedRow = videoList.SelectedItem as ControlVideoItemRow;
         // A double-click on empty space or a header has no selected row and does nothing.
-        if (bookedRow == null) return;
+        if (selectedRow == null) return;
         // An unknown list name leaves the folder empty, which builds a path straight under the
         // training folder.
         string strVideoFolder = "";
@@ -370,7 +370,7 @@ public partial class DialogTraining : Window
                 break;
         }
 
-        LoadVideo(strVideoFolder, bookedRow.VideoName);
+        LoadVideo(strVideoFolder, selectedRow.VideoName);
     }
 
     private void LoadVideo(string strFolderPath, string strVideoName)
