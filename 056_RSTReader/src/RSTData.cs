@@ -211,7 +211,7 @@ namespace RSTReader
             // When reading, a header version below 110 stops the exchange after the header, so the
             // sample table, method and results keep their initialized values; for example, 100
             // stops here and 110 continues.
-            if (direction == ExchangeDirection.FromRST && this.m_RSTFileHeader.Version < 200 && this.m_RSTFileHeader.Version < 110)
+            if (direction == ExchangeDirection.FromRST && this.m_RSTFileHeader.Version < RSTFileHeader.FILE_VERSION_3 && this.m_RSTFileHeader.Version < 110)
             {
                 return; // not ver 1.1
             }
