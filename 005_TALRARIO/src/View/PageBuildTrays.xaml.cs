@@ -35,21 +35,21 @@ namespace TALRARIO.View
         {
             InitializeComponent();
 
-            btnAddSample.Caption = LocalizedStrings.GetLocalizedString("IDS_TRAY_BTN_ADD_SMPL");    //// CS#5161
-            btnInsertSample.Caption = LocalizedStrings.GetLocalizedString("IDS_TRAY_BTN_INS_SMPL");  //// CS#5162
-            btnCopySample.Caption = LocalizedStrings.GetLocalizedString("IDS_TRAY_BTN_COPY_SMPL");   //// CS#5163
-            btnPasteSample.Caption = LocalizedStrings.GetLocalizedString("IDS_TRAY_BTN_PASTE_SMPL"); //// CS#5164
-            btnMoveSampleUp.Caption = LocalizedStrings.GetLocalizedString("IDS_TRAY_BTN_UP_SMPL");   //// CS#5165
-            btnMoveSampleDown.Caption = LocalizedStrings.GetLocalizedString("IDS_TRAY_BTN_DN_SMPL"); //// CS#5166
-            btnDeleteSample.Caption = LocalizedStrings.GetLocalizedString("IDS_TRAY_BTN_DEL_SMPL");  //// CS#5167
+            btnAddSample.Caption = LocalizedStrings.GetLocalizedString("IDS_TRAY_BTN_ADD_SMPL");
+            btnInsertSample.Caption = LocalizedStrings.GetLocalizedString("IDS_TRAY_BTN_INS_SMPL");
+            btnCopySample.Caption = LocalizedStrings.GetLocalizedString("IDS_TRAY_BTN_COPY_SMPL");
+            btnPasteSample.Caption = LocalizedStrings.GetLocalizedString("IDS_TRAY_BTN_PASTE_SMPL");
+            btnMoveSampleUp.Caption = LocalizedStrings.GetLocalizedString("IDS_TRAY_BTN_UP_SMPL");
+            btnMoveSampleDown.Caption = LocalizedStrings.GetLocalizedString("IDS_TRAY_BTN_DN_SMPL");
+            btnDeleteSample.Caption = LocalizedStrings.GetLocalizedString("IDS_TRAY_BTN_DEL_SMPL");
 
-            btnNewTable.Caption = LocalizedStrings.GetLocalizedString("IDS_TRAY_BTN_NEW_TBL");       //// CS#5177
-            btnOpenTable.Caption = LocalizedStrings.GetLocalizedString("IDS_TRAY_BTN_OPEN_IMPORT_TBL");       //// CS#5174
-            btnSaveTable.Caption = LocalizedStrings.GetLocalizedString("IDS_TRAY_BTN_SAV_TBL");      //// CS#5172
-            btnSaveTableAs.Caption = LocalizedStrings.GetLocalizedString("IDS_TRAY_BTN_SAV_TBL_AS"); //// CS#5173
-            btnDeleteTable.Caption = LocalizedStrings.GetLocalizedString("IDS_TRAY_BTN_DEL_TBL");    //// CS#5175
-            btnPrintTable.Caption = LocalizedStrings.GetLocalizedString("IDS_TRAY_BTN_PRINT_TBL");   //// CS#5176
-            btnStdSummary.Caption = LocalizedStrings.GetLocalizedString("IDS_TRAY_BTN_STD_SUMMERY");  //// CS#5178
+            btnNewTable.Caption = LocalizedStrings.GetLocalizedString("IDS_TRAY_BTN_NEW_TBL");
+            btnOpenTable.Caption = LocalizedStrings.GetLocalizedString("IDS_TRAY_BTN_OPEN_IMPORT_TBL");
+            btnSaveTable.Caption = LocalizedStrings.GetLocalizedString("IDS_TRAY_BTN_SAV_TBL");
+            btnSaveTableAs.Caption = LocalizedStrings.GetLocalizedString("IDS_TRAY_BTN_SAV_TBL_AS");
+            btnDeleteTable.Caption = LocalizedStrings.GetLocalizedString("IDS_TRAY_BTN_DEL_TBL");
+            btnPrintTable.Caption = LocalizedStrings.GetLocalizedString("IDS_TRAY_BTN_PRINT_TBL");
+            btnStdSummary.Caption = LocalizedStrings.GetLocalizedString("IDS_TRAY_BTN_STD_SUMMERY");
 
             labelSampleTable.Content = LocalizedStrings.GetLocalizedString("IDS_NEW_SAMPLE");
             lblNewTable.Content = LocalizedStrings.GetLocalizedString("IDS_NEW_TABLE");
@@ -450,7 +450,7 @@ namespace TALRARIO.View
                 // exception is reported like any other field error.
                 for (int j = 0; j < columnCount; ++j)
                 {
-                    // CS#5793 - Added some missing columns so that old CSV files load into the UI
+                    // Added some missing columns so that old CSV files load into the UI
                     try
                     {                       
                         if (columns[j] == "Cup #")
@@ -647,7 +647,6 @@ namespace TALRARIO.View
                             // box, and the create popup fills it.
                             if (this.tbNewSampleName.Text == "")
                             {
-                                //CS#5736
                                 //Only derive the sample table name from the imported file when no name is set yet
                                 string tempSampleTableName = GenUtil.GetFileName(strFileName);
                                 this.tbNewSampleName.Text = tempSampleTableName;
@@ -1229,7 +1228,7 @@ namespace TALRARIO.View
 
         private void EnableDisableButtons(bool bValue)
         {
-            //CS#5898 - Only permit insertation when rows are selected
+            //Only permit insertation when rows are selected
             //We always show one blank Row in the Grid, but if there is no SampleTable.Rows backing - then this is not selectable
             //so insertation causes an exception.
             this.btnCopySample.IsEnabled = bValue;

@@ -751,7 +751,7 @@ namespace TALRARIO.Controller.Results
 
             // Moving a peak marks it as manual, which means it is locked and kept on later
             // recalculations that use UnlockedPeaksOnly.
-            peak.MarkingType = Marking.Manual; // #614 - positioning peak marker changes its peak height - occurs only in Unlocked Peaks
+            peak.MarkingType = Marking.Manual; // positioning peak marker changes its peak height - occurs only in Unlocked Peaks
             m_peakMarkedManually = true;// for pop-up which prevents going back to run screen if manual peak marking without doing recalculation
 
             return true;
