@@ -104,7 +104,7 @@ namespace TALRARIO
             //Fill channel Indices.
             for (int ch = 0; ch < configData.MethodChannels.Count; ++ch)
             {
-                ((ACA3700MethodData)configData.MethodChannels[ch]).ChannelIndex = ch;
+                configData.MethodChannels[ch].ChannelIndex = ch;
             }
             
             return true;
@@ -204,10 +204,10 @@ namespace TALRARIO
             int time = 0;
             for (int i = 0; i < ConfigData.MethodChannels.Count; ++i)
             {
-                if ( ((ACA3700MethodData)(ConfigData.MethodChannels[i])).Enabled &&
-                    ((ACA3700MethodData)(ConfigData.MethodChannels[i])).CartridgeSettings.CycleDuration > time)
+                if (ConfigData.MethodChannels[i].Enabled &&
+                    ConfigData.MethodChannels[i].CartridgeSettings.CycleDuration > time)
                 {
-                    time = ((ACA3700MethodData)(ConfigData.MethodChannels[i])).CartridgeSettings.CycleDuration;
+                    time = ConfigData.MethodChannels[i].CartridgeSettings.CycleDuration;
                 }
             }
 
@@ -219,10 +219,10 @@ namespace TALRARIO
             int time = 0;
             for (int i = 0; i < ConfigData.MethodChannels.Count; ++i)
             {
-                if (((ACA3700MethodData)(ConfigData.MethodChannels[i])).Enabled &&
-                    ((ACA3700MethodData)(ConfigData.MethodChannels[i])).ValveSettings.LoadTime > time)
+                if (ConfigData.MethodChannels[i].Enabled &&
+                    ConfigData.MethodChannels[i].ValveSettings.LoadTime > time)
                 {
-                    time = ((ACA3700MethodData)(ConfigData.MethodChannels[i])).ValveSettings.LoadTime;
+                    time = ConfigData.MethodChannels[i].ValveSettings.LoadTime;
                 }
             }
 

@@ -113,11 +113,11 @@ namespace TALRARIO
             {
                 // Every channel is cast to ACA3700MethodData, so a channel of any other
                 // RSTMethodChannel type would throw here.
-                if (!((RSTReader.ACA3700MethodData)m_dataSource.MethodChannels[i]).Enabled)
+                if (!m_dataSource.MethodChannels[i].Enabled)
                 {
-                    ((RSTReader.ACA3700MethodData)m_dataSource.MethodChannels[i]).HeaterSettings.IsHeaterEnable = false;
-                    ((RSTReader.ACA3700MethodData)m_dataSource.MethodChannels[i]).UVLampSettings.IsUVLampEnable = false;
-                    ((RSTReader.ACA3700MethodData)m_dataSource.MethodChannels[i]).ValveSettings.IsValveEnabled = false;
+                    m_dataSource.MethodChannels[i].HeaterSettings.IsHeaterEnable = false;
+                    m_dataSource.MethodChannels[i].UVLampSettings.IsUVLampEnable = false;
+                    m_dataSource.MethodChannels[i].ValveSettings.IsValveEnabled = false;
                 }
             }
 

@@ -253,7 +253,7 @@ namespace TALRARIO
             this.DataContext = m_dataSource[ChannelIndex];
             // Assigning through the property redraws the text a second time, now with the
             // channel's real enabled state.
-            this.CatridgeEnabled = ((RSTReader.ACA3700MethodData)m_dataSource[ChannelIndex]).Enabled;
+            this.CatridgeEnabled = m_dataSource[ChannelIndex].Enabled;
 
             return;
         }

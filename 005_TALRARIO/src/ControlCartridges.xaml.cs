@@ -129,11 +129,11 @@ namespace TALRARIO
             this.DataContext = DataSource;
 
             // Channel numbers are shown from 1, so ChannelIndex 0 appears as "1".
-            lblChName.Content = ((DataSource as ACA3700MethodData).ChannelIndex + 1).ToString();
-            lblMode.Content = (DataSource as ACA3700MethodData).ValveSettings.IsValveEnabled ? "FIA" : "SFA";
-            lblUV.Content = (DataSource as ACA3700MethodData).UVLampSettings.IsUVLampEnable ? "ON" : "OFF";
+            lblChName.Content = (DataSource.ChannelIndex + 1).ToString();
+            lblMode.Content = DataSource.ValveSettings.IsValveEnabled ? "FIA" : "SFA";
+            lblUV.Content = DataSource.UVLampSettings.IsUVLampEnable ? "ON" : "OFF";
 
-            EnableFields((DataSource as ACA3700MethodData).Enabled);
+            EnableFields(DataSource.Enabled);
             m_updatingDisplay = false;
 
             //
@@ -141,7 +141,7 @@ namespace TALRARIO
             //
             if (m_Initializing)
             {
-                if ((DataSource as ACA3700MethodData).HeaterSettings.IsHeaterEnable)
+                if (DataSource.HeaterSettings.IsHeaterEnable)
                 {
                     SetVisibility(true);
                 }
@@ -153,7 +153,7 @@ namespace TALRARIO
             }
 
             // Hide header for non-first channel DataSource
-            if ((DataSource as ACA3700MethodData).ChannelIndex != 0)
+            if (DataSource.ChannelIndex != 0)
             {
                 // Only channel 0 shows the column headers. Collapsed rows take no space, so the
                 // stacked rows read as one table.
@@ -253,7 +253,7 @@ namespace TALRARIO
             if (!MethodHandler.UpdateMethodInConfig(ref m_dataSource))
             {
                 CommonUtils.GenUtil.ShowErrorMessage(
-                    LocalizedStrings.GetLocalizedString("IDS_Method") + (m_dataSource as ACA3700MethodData).MethodName +
+                    LocalizedStrings.GetLocalizedString("IDS_Method") + m_dataSource.MethodName +
                     LocalizedStrings.GetLocalizedString("MSG_CANNOT_LOAD"));
             }
 
@@ -262,7 +262,7 @@ namespace TALRARIO
             ShowData();
 
             // Make heater  parm visible once ALL data has been set ( Fixes Load Defaults )
-            if ((DataSource as ACA3700MethodData).HeaterSettings.IsHeaterEnable)
+            if (DataSource.HeaterSettings.IsHeaterEnable)
             {
                 SetVisibility(true);
             }
@@ -283,7 +283,7 @@ namespace TALRARIO
             if (DataSourceUpdated != null)
             {
                 // Listeners get the data source's ChannelIndex, not a position among the controls.
-                DataSourceUpdated(this, (m_dataSource as ACA3700MethodData).ChannelIndex, property);
+                DataSourceUpdated(this, m_dataSource.ChannelIndex, property);
             }
         }
 

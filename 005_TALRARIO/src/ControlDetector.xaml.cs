@@ -235,8 +235,8 @@ namespace TALRARIO
 
             // Each setter calls UpdateContent again, so the content is redrawn with the enabled
             // flag and type of this channel.
-            DetectorEnabled = (m_dataSource[ChannelIndex] as ACA3700MethodData).Enabled;
-            DetectorType = (m_dataSource[ChannelIndex] as ACA3700MethodData).DetectorType;
+            DetectorEnabled = m_dataSource[ChannelIndex].Enabled;
+            DetectorType = m_dataSource[ChannelIndex].DetectorType;
         }
     }
 }

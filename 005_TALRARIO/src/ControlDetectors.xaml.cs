@@ -130,9 +130,9 @@ namespace TALRARIO
 
             RSTMethodChannelDetectorSettings objSettings = DataSource.DetectorSettings;
 
-            lblChName.Content = (((ACA3700MethodData)DataSource).ChannelIndex + 1).ToString();
-            lblMode.Content = RSTReader.Enums.ToString(((ACA3700MethodData)DataSource).DetectorType);
-            cbPolarity.Content = RSTReader.Enums.ToString(((ACA3700MethodData)DataSource).SignalPolarity);
+            lblChName.Content = (DataSource.ChannelIndex + 1).ToString();
+            lblMode.Content = RSTReader.Enums.ToString(DataSource.DetectorType);
+            cbPolarity.Content = RSTReader.Enums.ToString(DataSource.SignalPolarity);
             lblSplGainRO.Content = Enums.ToString(objSettings.SampleGain);
             tbRefGainRO.Content = Enums.ToString(objSettings.ReferenceGain);
             lblSourceIntensity.Text = objSettings.SourceIntensity.ToString();
@@ -140,11 +140,11 @@ namespace TALRARIO
 
             // This runs after the read-only labels are filled, so for an amperometric channel it
             // blanks the reference gain and source intensity just written.
-            EnableAmperometricFields(((ACA3700MethodData)DataSource).DetectorType);
+            EnableAmperometricFields(DataSource.DetectorType);
          
             // Only the dual amperometric type gets its own sample gain list; every other type uses
             // the general one.
-            if (((ACA3700MethodData)DataSource).DetectorType == DetectorTypes.Amperometric_Dual)
+            if (DataSource.DetectorType == DetectorTypes.Amperometric_Dual)
             {
                 lblSplGain.ItemsSource = RSTReader.Enums.DetectorGainSettingAmperometric;
             }
@@ -154,7 +154,7 @@ namespace TALRARIO
             }
             // Rows are stacked under the first channel's row, so only channel index 0 keeps the
             // column headers; index 1 is shown as "2".
-            if (((ACA3700MethodData)DataSource).ChannelIndex != 0)
+            if (DataSource.ChannelIndex != 0)
             {
                 hdrChannel.Visibility = System.Windows.Visibility.Collapsed;
                 hdrMode.Visibility = System.Windows.Visibility.Collapsed;

@@ -59,8 +59,8 @@ namespace TALRARIO
         private void ShowData()
         {
             // DataSource must be an ACA3700MethodData; a null value throws here.
-            this.DataContext = ((ACA3700MethodData)DataSource).HeaterSettings;
-            EnableFields(((ACA3700MethodData)DataSource).HeaterSettings.IsHeaterEnable);
+            this.DataContext = DataSource.HeaterSettings;
+            EnableFields(DataSource.HeaterSettings.IsHeaterEnable);
         }
 
         private void UpdateHeader()
@@ -92,7 +92,7 @@ namespace TALRARIO
         private void cbHeader_Checked(object sender, RoutedEventArgs e)
         {
             bool bEnable = false;
-            if (((ACA3700MethodData)DataSource).Enabled)
+            if (DataSource.Enabled)
             {
                 bEnable = true;
             }
@@ -123,7 +123,7 @@ namespace TALRARIO
         /// </summary>
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
-            if (!((ACA3700MethodData)DataSource).Enabled)
+            if (!DataSource.Enabled)
             {
                 cbHeader.IsChecked = false;
                 EnableFields(false);

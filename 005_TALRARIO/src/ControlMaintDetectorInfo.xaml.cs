@@ -96,7 +96,7 @@ namespace TALRARIO
             // Only an in-range, enabled channel updates the label and the cache. A disabled or
             // missing channel shows the last value loaded instead of going blank.
             if ((channelIndex >= 0) && (channelIndex < channels.Count) &&
-                (((ACA3700MethodData)channels[channelIndex]).Enabled == true))
+                (channels[channelIndex].Enabled == true))
             {
                 label.Content = value;
                 this.LastLoadedFWInfo = value;
@@ -115,7 +115,7 @@ namespace TALRARIO
             List<RSTMethodChannel> channels = OnlineActiveConfig.DetectorSettings;
             // Same rule as SetFWInfo, with a separate cache for the board revision.
             if ((channelIndex >= 0) && (channelIndex < channels.Count) &&
-                (((ACA3700MethodData)channels[channelIndex]).Enabled == true))
+                (channels[channelIndex].Enabled == true))
             {
                 label.Content = value;
                 this.LastLoadedPCAInfo = value;
@@ -131,7 +131,7 @@ namespace TALRARIO
             List<RSTMethodChannel> channels = OnlineActiveConfig.DetectorSettings;
             // Status is not cached. A disabled or out-of-range channel shows "-".
             if ((channelIndex >= 0) && (channelIndex < channels.Count) &&
-                (((ACA3700MethodData)channels[channelIndex]).Enabled == true))
+                (channels[channelIndex].Enabled == true))
             {
                 label.Content = value;
             }

@@ -99,7 +99,7 @@ namespace TALRARIO
                 if (DataSource.MethodChassises[nChannelChassisIndex].Enabled == false) 
                     continue;
 				// Each channel must be an ACA3700MethodData, or the cast throws.
-				ACA3700MethodData method = (ACA3700MethodData)DataSource.MethodChannels[nIndex];
+				ACA3700MethodData method = DataSource.MethodChannels[nIndex];
 				if (method.Enabled == false)
 					continue;
 
@@ -131,15 +131,15 @@ namespace TALRARIO
                 cartridges.IsEnabled = DataSource.MethodChassises[nChannelChassisIndex].Enabled;
 
                 bool bIsMaxCycleTime = cartridges.IsEnabled &&
-                    ((ACA3700MethodData)lstMethodChannels[nChannelIndex]).Enabled &&
-                    nMaxCycleTime == ((ACA3700MethodData)lstMethodChannels[nChannelIndex]).CartridgeSettings.CycleDuration;
+                    lstMethodChannels[nChannelIndex].Enabled &&
+                    nMaxCycleTime == lstMethodChannels[nChannelIndex].CartridgeSettings.CycleDuration;
                 // Only the first row that holds the maximum is marked; later rows with the same
                 // value stay plain.
                 cartridges.HighlightCycleTime(!bMaxCycleTimeShown & bIsMaxCycleTime);
 
                 bool bIsMaxLoadTime = cartridges.IsEnabled &&
-                    ((ACA3700MethodData)lstMethodChannels[nChannelIndex]).Enabled &&
-                    nMaxLoadTime == ((ACA3700MethodData)lstMethodChannels[nChannelIndex]).ValveSettings.LoadTime;
+                    lstMethodChannels[nChannelIndex].Enabled &&
+                    nMaxLoadTime == lstMethodChannels[nChannelIndex].ValveSettings.LoadTime;
                 cartridges.HighlightLoadTime(!bMaxLoadTimeShown & bIsMaxLoadTime);
 
                 if (!bMaxCycleTimeShown & bIsMaxCycleTime)

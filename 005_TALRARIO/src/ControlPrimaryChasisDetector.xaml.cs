@@ -98,7 +98,7 @@ namespace TALRARIO
                     int ind = i / 2;
                     if (ind < m_dataSource.MethodChassises.Count)
                         bEnable = m_dataSource.MethodChassises[ind].Enabled;
-                    if (!(lstChannels[i] as ACA3700MethodData).Enabled)
+                    if (!lstChannels[i].Enabled)
                         bEnable = false;
                 }
                 m_ctrlDetector[i].IsEnabled = bEnable;

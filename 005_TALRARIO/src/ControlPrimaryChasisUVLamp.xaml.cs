@@ -91,10 +91,10 @@ namespace TALRARIO
             // still clear a box for a disabled channel but suppress the message box.
             InitializingDisplay = true;
             // DataSource entries must be ACA3700MethodData, otherwise this cast throws.
-            cbUVLamp1.IsChecked = ((ACA3700MethodData)DataSource[index1]).UVLampSettings.IsUVLampEnable;
-            cbUVLamp2.IsChecked = ((ACA3700MethodData)DataSource[index2]).UVLampSettings.IsUVLampEnable;
-            cbUVLamp1IsOffAtEnd.IsChecked = ((ACA3700MethodData)DataSource[index1]).UVLampSettings.IsUVLampOffAtEnd;
-            cbUVLamp2IsOffAtEnd.IsChecked = ((ACA3700MethodData)DataSource[index2]).UVLampSettings.IsUVLampOffAtEnd;
+            cbUVLamp1.IsChecked = DataSource[index1].UVLampSettings.IsUVLampEnable;
+            cbUVLamp2.IsChecked = DataSource[index2].UVLampSettings.IsUVLampEnable;
+            cbUVLamp1IsOffAtEnd.IsChecked = DataSource[index1].UVLampSettings.IsUVLampOffAtEnd;
+            cbUVLamp2IsOffAtEnd.IsChecked = DataSource[index2].UVLampSettings.IsUVLampOffAtEnd;
             InitializingDisplay = false;
         }
 
@@ -120,10 +120,10 @@ namespace TALRARIO
             {
                 return false;
             }
-            ((ACA3700MethodData)DataSource[index1]).UVLampSettings.IsUVLampEnable = cbUVLamp1.IsChecked.Value;
-            ((ACA3700MethodData)DataSource[index2]).UVLampSettings.IsUVLampEnable = cbUVLamp2.IsChecked.Value;
-            ((ACA3700MethodData)DataSource[index1]).UVLampSettings.IsUVLampOffAtEnd = cbUVLamp1IsOffAtEnd.IsChecked.Value;
-            ((ACA3700MethodData)DataSource[index2]).UVLampSettings.IsUVLampOffAtEnd = cbUVLamp2IsOffAtEnd.IsChecked.Value;
+            DataSource[index1].UVLampSettings.IsUVLampEnable = cbUVLamp1.IsChecked.Value;
+            DataSource[index2].UVLampSettings.IsUVLampEnable = cbUVLamp2.IsChecked.Value;
+            DataSource[index1].UVLampSettings.IsUVLampOffAtEnd = cbUVLamp1IsOffAtEnd.IsChecked.Value;
+            DataSource[index2].UVLampSettings.IsUVLampOffAtEnd = cbUVLamp2IsOffAtEnd.IsChecked.Value;
             return true;
         }
 
@@ -137,7 +137,7 @@ namespace TALRARIO
             cbUVLamp1IsOffAtEnd.IsEnabled = true;
             // These handlers index DataSource without a null check, so DataSource must be set
             // before the XAML-wired events can fire.
-            if (((ACA3700MethodData)DataSource[index1]).Enabled)   //if ACA lamp controller module exist
+            if (DataSource[index1].Enabled)   //if ACA lamp controller module exist
                 cbUVLamp2.IsChecked = true;
             else
             {
@@ -158,7 +158,7 @@ namespace TALRARIO
         private void cbUVLamp2_Checked(object sender, RoutedEventArgs e)
         {
             cbUVLamp2IsOffAtEnd.IsEnabled = true;
-            if (((ACA3700MethodData)DataSource[index2]).Enabled)   //if ACA lamp controller module exist
+            if (DataSource[index2].Enabled)   //if ACA lamp controller module exist
                 cbUVLamp1.IsChecked = true;
             else
             {
@@ -177,12 +177,12 @@ namespace TALRARIO
         /// </summary>
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
-            if (((ACA3700MethodData)DataSource[index1]).Enabled == false)      //if ACA lamp controller module not exist,uncheck the checkbox
+            if (DataSource[index1].Enabled == false)      //if ACA lamp controller module not exist,uncheck the checkbox
             {
                 cbUVLamp1.IsChecked = false;
                 cbUVLamp1IsOffAtEnd.IsChecked = false;
             }
-            if (((ACA3700MethodData)DataSource[index2]).Enabled == false)      //if ACA lamp controller module not exist,uncheck the checkbox
+            if (DataSource[index2].Enabled == false)      //if ACA lamp controller module not exist,uncheck the checkbox
             {
                 cbUVLamp2.IsChecked = false;
                 cbUVLamp2IsOffAtEnd.IsChecked = false;
@@ -196,14 +196,14 @@ namespace TALRARIO
         private void cbUVLamp1_Unchecked(object sender, RoutedEventArgs e)
         {
             cbUVLamp1IsOffAtEnd.IsEnabled = false;
-            if (((ACA3700MethodData)DataSource[index1]).Enabled)   //if ACA lamp controller module exist
+            if (DataSource[index1].Enabled)   //if ACA lamp controller module exist
                 cbUVLamp2.IsChecked = false;
         }
 
         private void cbUVLamp2_Unchecked(object sender, RoutedEventArgs e)
         {
             cbUVLamp2IsOffAtEnd.IsEnabled = false;
-            if (((ACA3700MethodData)DataSource[index2]).Enabled)   //if ACA lamp controller module exist
+            if (DataSource[index2].Enabled)   //if ACA lamp controller module exist
                 cbUVLamp1.IsChecked = false;
         }
 
@@ -213,7 +213,7 @@ namespace TALRARIO
         /// </summary>
         private void cbUVLamp1IsOffAtEnd_Checked(object sender, RoutedEventArgs e)
         {
-            if (((ACA3700MethodData)DataSource[index1]).Enabled)   //if ACA lamp controller module exist
+            if (DataSource[index1].Enabled)   //if ACA lamp controller module exist
                 cbUVLamp2IsOffAtEnd.IsChecked = true;
             else
             {
@@ -231,13 +231,13 @@ namespace TALRARIO
         /// </summary>
         private void cbUVLamp1IsOffAtEnd_Unchecked(object sender, RoutedEventArgs e)
         {
-            if (((ACA3700MethodData)DataSource[index1]).Enabled)   //if ACA lamp controller module exist
+            if (DataSource[index1].Enabled)   //if ACA lamp controller module exist
                 cbUVLamp2IsOffAtEnd.IsChecked = false;
         }
 
         private void cbUVLamp2IsOffAtEnd_Checked(object sender, RoutedEventArgs e)
         {
-            if (((ACA3700MethodData)DataSource[index2]).Enabled)   //if ACA lamp controller module exist
+            if (DataSource[index2].Enabled)   //if ACA lamp controller module exist
                 cbUVLamp1IsOffAtEnd.IsChecked = true;
             else
             {
@@ -252,7 +252,7 @@ namespace TALRARIO
 
         private void cbUVLamp2IsOffAtEnd_Unchecked(object sender, RoutedEventArgs e)
         {
-            if (((ACA3700MethodData)DataSource[index2]).Enabled)   //if ACA lamp controller module exist
+            if (DataSource[index2].Enabled)   //if ACA lamp controller module exist
                 cbUVLamp1IsOffAtEnd.IsChecked = false;
         }
     }

@@ -155,18 +155,18 @@ namespace TALRARIO
 
                 for (int i = 0; i < OnlineActiveConfig.ConfigData.MethodChannels.Count; i++)
                 {
-                    RSTMethodChannelHeaterSettings heaterSettings = ((ACA3700MethodData)OnlineActiveConfig.ConfigData.MethodChannels[i]).HeaterSettings;
-                    RSTMethodChannelUVLampSettings uvLampSettings = ((ACA3700MethodData)OnlineActiveConfig.ConfigData.MethodChannels[i]).UVLampSettings;
+                    RSTMethodChannelHeaterSettings heaterSettings = OnlineActiveConfig.ConfigData.MethodChannels[i].HeaterSettings;
+                    RSTMethodChannelUVLampSettings uvLampSettings = OnlineActiveConfig.ConfigData.MethodChannels[i].UVLampSettings;
 
-                    strDebugLog = String.Format("\nChannel ENABLE: {0}  ---->  Chasis No: {1} Channel No: {2} UVLAmp : {3} Heater: {4}", ((ACA3700MethodData)OnlineActiveConfig.ConfigData.MethodChannels[i]).Enabled, nPreviousChasisNumber, i, uvLampSettings.IsUVLampEnable, heaterSettings.IsHeaterEnable);
+                    strDebugLog = String.Format("\nChannel ENABLE: {0}  ---->  Chasis No: {1} Channel No: {2} UVLAmp : {3} Heater: {4}", OnlineActiveConfig.ConfigData.MethodChannels[i].Enabled, nPreviousChasisNumber, i, uvLampSettings.IsUVLampEnable, heaterSettings.IsHeaterEnable);
                    
-                    if (((ACA3700MethodData)OnlineActiveConfig.ConfigData.MethodChannels[i]).Enabled)
+                    if (OnlineActiveConfig.ConfigData.MethodChannels[i].Enabled)
                     {
-                        EnableDisableHeater(((ACA3700MethodData)OnlineActiveConfig.ConfigData.MethodChannels[i]).ChannelIndex, heaterSettings.IsHeaterEnable);
+                        EnableDisableHeater(OnlineActiveConfig.ConfigData.MethodChannels[i].ChannelIndex, heaterSettings.IsHeaterEnable);
                         if (heaterSettings.IsHeaterEnable == true)
                         {
                             // The set point uses the same ChannelIndex as the heater enable.
-                            SetHeaterTemperature(((ACA3700MethodData)OnlineActiveConfig.ConfigData.MethodChannels[i]).ChannelIndex, heaterSettings.HeaterSetPoint);
+                            SetHeaterTemperature(OnlineActiveConfig.ConfigData.MethodChannels[i].ChannelIndex, heaterSettings.HeaterSetPoint);
                         }
 
                         //Calculate chassis address and set the status accordingly
@@ -191,9 +191,9 @@ namespace TALRARIO
                     }
 
                     /*1. If Channel is not enabled in the method disable the heaters*/
-                    if (((ACA3700MethodData)OnlineActiveConfig.ConfigData.MethodChannels[i]).Enabled == false)
+                    if (OnlineActiveConfig.ConfigData.MethodChannels[i].Enabled == false)
                     {
-                        EnableDisableHeater(((ACA3700MethodData)OnlineActiveConfig.ConfigData.MethodChannels[i]).ChannelIndex, false);
+                        EnableDisableHeater(OnlineActiveConfig.ConfigData.MethodChannels[i].ChannelIndex, false);
                     }
                 }
 
@@ -217,12 +217,12 @@ namespace TALRARIO
                 if (i < OnlineActiveConfig.DetectorSettings.Count)
                 {
                     #region GAIN
-                    DetectorTypes detectorType = ((ACA3700MethodData)OnlineActiveConfig.DetectorSettings[i]).DetectorType;
+                    DetectorTypes detectorType = OnlineActiveConfig.DetectorSettings[i].DetectorType;
                     // ECD, Amp and NDUV detectors use only the amperometric sample gain, and -1 is
                     // sent when the detector is disabled.
                     if (detectorType == DetectorTypes.ECD || detectorType == DetectorTypes.Amperometric || detectorType == DetectorTypes.Photometric)
                     {
-                        if (((ACA3700MethodData)OnlineActiveConfig.DetectorSettings[i]).Enabled)
+                        if (OnlineActiveConfig.DetectorSettings[i].Enabled)
                         {
                             //Set the sample gain
                             LORROLIO3700Detector.SetAmperometricSampleGain(i, (int)(OnlineActiveConfig.DetectorSettings[i].DetectorSettings.SampleGain));
@@ -259,7 +259,7 @@ namespace TALRARIO
                         // Photometric detectors also get -1 on the amperometric gain.
                         LORROLIO3700Detector.SetAmperometricSampleGain(i, -1);
                     }
-                    if (((ACA3700MethodData)OnlineActiveConfig.DetectorSettings[i]).Enabled)
+                    if (OnlineActiveConfig.DetectorSettings[i].Enabled)
                     {
                         //Set the cell potential
                         LORROLIO3700Detector.SetCellPotential(i, (OnlineActiveConfig.DetectorSettings[i].DetectorSettings.CellPotential));
@@ -268,7 +268,7 @@ namespace TALRARIO
                         LORROLIO3700Detector.SetSourceIntensity(i, (OnlineActiveConfig.DetectorSettings[i].DetectorSettings.SourceIntensity));
                     }
                     // The detector mode is sent even when the detector is disabled.
-                    LORROLIO3700Detector.SetDetectorMode(i, ((ACA3700MethodData)OnlineActiveConfig.DetectorSettings[i]).DetectorType);
+                    LORROLIO3700Detector.SetDetectorMode(i, OnlineActiveConfig.DetectorSettings[i].DetectorType);
                     #endregion
                 }
                 #endregion

@@ -95,7 +95,7 @@ namespace TALRARIO
                         int iChannel = iChassis * 2 + i;
                         // The direct cast after "as" throws on the next line if a channel is not
                         // an ACA3700MethodData.
-                        ACA3700MethodData methodData = ConfigData.MethodChannels[iChannel] as ACA3700MethodData;
+                        ACA3700MethodData methodData = ConfigData.MethodChannels[iChannel];
                         methodData.Enabled = false;
                     }
                 }

@@ -126,7 +126,7 @@ namespace TALRARIO
                 // to chassis 2.
                 if (ACA3700StateMachineController.NeedToUseChassis(iDetectorIndex / 2))
                 {
-                    if (((ACA3700MethodData)OnlineActiveConfig.DetectorSettings[iDetectorIndex]).Enabled
+                    if (OnlineActiveConfig.DetectorSettings[iDetectorIndex].Enabled
                         )
                     {
                         TALRARIO.Model.LORROLIO3700Detector.ReadFWRev(iDetectorIndex);

@@ -32,8 +32,8 @@ namespace TALRARIO
         {
             if (DataSource == null)
                 return;
-            this.DataContext = ((ACA3700MethodData)m_valveCnfg).ValveSettings;
-            EnableFields(((ACA3700MethodData)m_valveCnfg).ValveSettings.IsValveEnabled);
+            this.DataContext = m_valveCnfg.ValveSettings;
+            EnableFields(m_valveCnfg.ValveSettings.IsValveEnabled);
         }
 
         public bool IsDataChanged()
@@ -54,7 +54,7 @@ namespace TALRARIO
         private void cbHeaderValve_Checked(object sender, RoutedEventArgs e)
         {
             bool bEnable = false;
-            if (((ACA3700MethodData)m_valveCnfg).Enabled)
+            if (m_valveCnfg.Enabled)
                 bEnable = true;
             else
             {
@@ -81,12 +81,12 @@ namespace TALRARIO
         private void SetCycleTime()
         {
             string strCycle = "";
-            if (((ACA3700MethodData)m_valveCnfg).Enabled)
+            if (m_valveCnfg.Enabled)
             {
                 strCycle = LocalizedStrings.GetLocalizedString("IDS_CYCLE_DURATION_CARTRIGE");
                 // The text is the localized prefix, the duration, then the localized seconds
                 // suffix, e.g. prefix + "30" + suffix.
-                strCycle += (((ACA3700MethodData)m_valveCnfg).CartridgeSettings.CycleDuration).ToString();
+                strCycle += (m_valveCnfg.CartridgeSettings.CycleDuration).ToString();
                 strCycle += LocalizedStrings.GetLocalizedString("IDS_CYCLE_SECOND");
             }
             else
@@ -105,7 +105,7 @@ namespace TALRARIO
             // Runs on Loaded and casts m_valveCnfg, so DataSource must be an ACA3700MethodData set
             // before the control loads.
             SetCycleTime();
-            if(!((ACA3700MethodData)m_valveCnfg).Enabled)
+            if(!m_valveCnfg.Enabled)
             {
                 ucvalve.ValveEnabled = false;
                 cbHeaderValve.IsChecked = false;

@@ -275,7 +275,7 @@ namespace TALRARIO.Controller
             }
             // The cast assumes MethodChannels holds ACA3700MethodData at this channel index.
             if (!zeroStdExists 
-                && ((ACA3700MethodData)ActiveConfig.MethodChannels[channelIndex]).MethodCalibration.IncludeOriginCalibrationPoint)
+                && ActiveConfig.MethodChannels[channelIndex].MethodCalibration.IncludeOriginCalibrationPoint)
             {
                 if (ActiveConfig.PCSettings.EnableDebugLog)
                 {
@@ -291,7 +291,7 @@ namespace TALRARIO.Controller
                 DebugLog.Add("Calib Statistics not found while computing calibration");
                 return;
             }
-            if (((ACA3700MethodData)ActiveConfig.MethodChannels[channelIndex]).MethodCalibration.CurveFittingMethod == CurveFitting.FirstOrder)
+            if (ActiveConfig.MethodChannels[channelIndex].MethodCalibration.CurveFittingMethod == CurveFitting.FirstOrder)
             {
                 // The fit models response = Coeffs[0] + Coeffs[1] * conc, so RF and Offset invert
                 // it to conc = RF * response + Offset. Example: Coeffs {2, 4} give RF 0.25 and
@@ -668,7 +668,7 @@ namespace TALRARIO.Controller
                 var mthdCh = channelMethods[channelIndex];
                 if (mthdCh == null)
                     continue; // Do nothing if the channel method is not valid
-                if (((ACA3700MethodData)mthdCh).MethodCalibration.IncludeOriginCalibrationPoint)
+                if (mthdCh.MethodCalibration.IncludeOriginCalibrationPoint)
                 {
                     // Adds replicates numbered 1 to 3. A repeat call overwrites them instead of
                     // adding more, because replicates are matched by RepNo.

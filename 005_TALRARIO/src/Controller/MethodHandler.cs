@@ -173,7 +173,7 @@ namespace TALRARIO
             bool enabled = channel.Enabled;
             methodData.ChannelIndex = channelIndex;
             methodData.Enabled = enabled;
-            ((ACA3700MethodData)channel).CopyFrom(methodData);
+            channel.CopyFrom(methodData);
             return true;
         }
 

@@ -227,10 +227,10 @@ namespace TALRARIO.Controller
 
             // The method channel must be an ACA3700MethodData. Any other type throws an
             // InvalidCastException at this cast.
-            var measureBy = ((ACA3700MethodData)rstMethodChannel).MethodPeakSettings.MeasurePeak;
-            var curveFit = ((ACA3700MethodData)rstMethodChannel).MethodCalibration.CurveFittingMethod;
-            var calibUnit = ((ACA3700MethodData)rstMethodChannel).MethodCalibration.CalibrantUnits;
-            var finalUnit = ((ACA3700MethodData)rstMethodChannel).MethodCalibration.FinalUnits;
+            var measureBy = rstMethodChannel.MethodPeakSettings.MeasurePeak;
+            var curveFit = rstMethodChannel.MethodCalibration.CurveFittingMethod;
+            var calibUnit = rstMethodChannel.MethodCalibration.CalibrantUnits;
+            var finalUnit = rstMethodChannel.MethodCalibration.FinalUnits;
 
             printer.Sections.Add(new PrinterExporterSection());
             // The header shows the channel 1-based. For example, channelIndex 0 prints as channel
@@ -344,7 +344,7 @@ namespace TALRARIO.Controller
                 {
                     // Guards against methods with fewer channels than the index.
                     if (channelIndex < rstData.m_Method.MethodChannels.Count)
-                        printerReportInfo = printerReportInfo + LocalizedStrings.GetLocalizedString("IDS_PRINT_Methodology") + " " + ((ACA3700MethodData)rstData.m_Method.MethodChannels[channelIndex]).CartridgeSettings.Methodology + "\r\n";
+                        printerReportInfo = printerReportInfo + LocalizedStrings.GetLocalizedString("IDS_PRINT_Methodology") + " " + rstData.m_Method.MethodChannels[channelIndex].CartridgeSettings.Methodology + "\r\n";
                 }
                 printerReportInfo = printerReportInfo + LocalizedStrings.GetLocalizedString("IDS_PRINT_FILE_VERSION") + " " + rstData.m_RSTFileHeader.Version.ToString() + "\r\n" +
                          LocalizedStrings.GetLocalizedString("IDS_TRAY_TXTBOX_CREATE_ON") + " " + rstData.m_RSTFileHeader.CreatedOn + "\r\n" +
@@ -390,14 +390,14 @@ namespace TALRARIO.Controller
                 // numbered by their index, so chassis 1 is labelled 1.
                 string rowData1 = itr == 0 ? LocalizedStrings.GetLocalizedString("IDS_PRINT_Primary") : LocalizedStrings.GetLocalizedString("IDS_PRINT_AUX") + " " + itr.ToString() + ":";
                 // Every chassis entry must be a RSTMethodChannelPumpSettings, or the cast throws.
-                string[] headerData = new string[] { rowData1, LocalizedStrings.GetLocalizedString("IDS_Start_AT") + ((RSTMethodChannelPumpSettings)mthData.MethodChassises[itr]).AtStartPumpSpeed.ToString() + " %" };
+                string[] headerData = new string[] { rowData1, LocalizedStrings.GetLocalizedString("IDS_Start_AT") + mthData.MethodChassises[itr].AtStartPumpSpeed.ToString() + " %" };
                 // Only the primary chassis shows a duration, formatted as HH:mm:ss.
                 if (itr == 0)
-                    headerData[1] += "," + LocalizedStrings.GetLocalizedString("IDS_PRINT_FOR_TIME") + " " + ((RSTMethodChannelPumpSettings)mthData.MethodChassises[itr]).AtStartPumpTime.ToString("HH:mm:ss") + "  (HH:MM:SS)";
+                    headerData[1] += "," + LocalizedStrings.GetLocalizedString("IDS_PRINT_FOR_TIME") + " " + mthData.MethodChassises[itr].AtStartPumpTime.ToString("HH:mm:ss") + "  (HH:MM:SS)";
                 printer.AddLine(headerData); 
-                headerData = new string[] { "", LocalizedStrings.GetLocalizedString("IDS_End_AT") + ((RSTMethodChannelPumpSettings)mthData.MethodChassises[itr]).AtEndPumpSpeed.ToString() + " %" };
+                headerData = new string[] { "", LocalizedStrings.GetLocalizedString("IDS_End_AT") + mthData.MethodChassises[itr].AtEndPumpSpeed.ToString() + " %" };
                 if (itr == 0)
-                    headerData[1] += ", " + LocalizedStrings.GetLocalizedString("IDS_PRINT_FOR_TIME") +  ((RSTMethodChannelPumpSettings)mthData.MethodChassises[itr]).RunPumpAtEndWaitingTime.ToString("HH:mm:ss") + "  (HH:MM:SS)";
+                    headerData[1] += ", " + LocalizedStrings.GetLocalizedString("IDS_PRINT_FOR_TIME") + mthData.MethodChassises[itr].RunPumpAtEndWaitingTime.ToString("HH:mm:ss") + "  (HH:MM:SS)";
                 printer.AddLine(headerData);
                 // The blank row separates chassis blocks.
                 printer.AddLine(new string[] { "", "" });

@@ -158,7 +158,7 @@ namespace TALRARIO.Controller
                         indexCount = m_rawSignalData.AddData(channelIndex, signalValue);
 
                         // Do smoothing
-                        RSTMethodPeakSettings peakIntegrationSettings = ((ACA3700MethodData)(OnlineActiveConfig.DetectorSettings[channelIndex])).MethodPeakSettings;
+                        RSTMethodPeakSettings peakIntegrationSettings = OnlineActiveConfig.DetectorSettings[channelIndex].MethodPeakSettings;
                         switch (peakIntegrationSettings.Smoothing)
                         {
                             case Smoothing.None:
@@ -532,7 +532,7 @@ namespace TALRARIO.Controller
                 return; // Not analyzing
             }
 
-            RSTMethodPeakSettings peakSettings = ((ACA3700MethodData)(OnlineActiveConfig.DetectorSettings[channelIndex])).MethodPeakSettings;
+            RSTMethodPeakSettings peakSettings = OnlineActiveConfig.DetectorSettings[channelIndex].MethodPeakSettings;
 
             m_tempPeakList[channelIndex].Clear();
 

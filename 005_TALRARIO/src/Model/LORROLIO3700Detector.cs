@@ -207,7 +207,7 @@ namespace TALRARIO.Model
 
                 // Enabled state, type and polarity are overwritten straight afterwards by
                 // LoadDetectorSettings, so the value set here only lasts until that call.
-                m_bBoardInfo[i].IsEnabled = ((ACA3700MethodData)OnlineActiveConfig.ConfigData.MethodChannels[i]).Enabled;
+                m_bBoardInfo[i].IsEnabled = OnlineActiveConfig.ConfigData.MethodChannels[i].Enabled;
 
                 m_bBoardInfo[i].ScaleFactor = ACA3700IniConfig.ScaleFactor[i];
 
@@ -231,11 +231,11 @@ namespace TALRARIO.Model
             {
                 if (i < lstChannels.Count)
                 {
-                    m_bBoardInfo[i].IsEnabled = ((ACA3700MethodData)lstChannels[i]).Enabled;
+                    m_bBoardInfo[i].IsEnabled = lstChannels[i].Enabled;
 
-                    m_bBoardInfo[i].DetectorType = ((ACA3700MethodData)lstChannels[i]).DetectorType;
+                    m_bBoardInfo[i].DetectorType = lstChannels[i].DetectorType;
 
-                    m_bBoardInfo[i].Polarity = ((ACA3700MethodData)lstChannels[i]).SignalPolarity;
+                    m_bBoardInfo[i].Polarity = lstChannels[i].SignalPolarity;
                 }
                 else
                 {

@@ -981,7 +981,7 @@ namespace TALRARIO.View
             // configuration. Otherwise they come from the offline result's method data.
             if ((ACA3700StateMachineController.Status != ACA3700StateMachine.SMStatus.Idle))
             {
-                pasdSettings = ((RSTReader.ACA3700MethodData)OnlineActiveConfig.DetectorSettings[channelIndex]).MethodPeakSettings;
+                pasdSettings = OnlineActiveConfig.DetectorSettings[channelIndex].MethodPeakSettings;
             }
             else
             {

@@ -441,10 +441,10 @@ namespace TALRARIO.View
                     for (int i = 0; i < OnlineActiveConfig.ConfigData.MethodChannels.Count; i++)
                     {
                         //tbMthName.Text is being updated
-                        if (((ACA3700MethodData)OnlineActiveConfig.ConfigData.MethodChannels[i]).MethodName.Equals(tbMthName.Text))
+                        if (OnlineActiveConfig.ConfigData.MethodChannels[i].MethodName.Equals(tbMthName.Text))
                         {
                             activeMthMod = true;
-                            ((ACA3700MethodData)OnlineActiveConfig.ConfigData.MethodChannels[i]).CopyFrom(m_dataSource);
+                            OnlineActiveConfig.ConfigData.MethodChannels[i].CopyFrom(m_dataSource);
                         }
                     }
                 }

@@ -220,7 +220,7 @@ namespace TALRARIO.View
                 // Channels without a method data entry show "<not available>" in the title.
                 string title = "Ch " + (i + 1) + ": ";
                 if (i < OnlineActiveConfig.ConfigData.MethodChannels.Count)
-                    title += ((RSTReader.ACA3700MethodData)OnlineActiveConfig.ConfigData.MethodChannels[i]).MethodName;
+                    title += OnlineActiveConfig.ConfigData.MethodChannels[i].MethodName;
                 else
                     title += "<not available>";
                 control.SetTitle(title);
@@ -323,9 +323,9 @@ namespace TALRARIO.View
                 m_channelGraphs[i].ShowFullScreenButton(false);
                 m_channelGraphs[i].ChannelIndex = i;
                 m_channelGraphs[i].SetValue(Grid.RowProperty, i);
-                if (i < OnlineActiveConfig.DetectorSettings.Count && ((ACA3700MethodData)OnlineActiveConfig.DetectorSettings[i]).Enabled)
+                if (i < OnlineActiveConfig.DetectorSettings.Count && OnlineActiveConfig.DetectorSettings[i].Enabled)
                 {
-                    m_channelGraphs[i].SetTitle("Ch " + (m_channelGraphs[i].ChannelIndex + 1) + ": " + ((ACA3700MethodData)OnlineActiveConfig.DetectorSettings[i]).MethodName);
+                    m_channelGraphs[i].SetTitle("Ch " + (m_channelGraphs[i].ChannelIndex + 1) + ": " + OnlineActiveConfig.DetectorSettings[i].MethodName);
                 }
                 m_channelGraphs[i].SetGridType(false);
                 gridPages.Children.Add(m_channelGraphs[i]);
@@ -402,7 +402,7 @@ namespace TALRARIO.View
             int page = m_currentPage;
             for (int i = 0; i < 6; i++)
             {
-                bool enabled = (i < OnlineActiveConfig.DetectorSettings.Count) && ((ACA3700MethodData)OnlineActiveConfig.DetectorSettings[i]).Enabled;
+                bool enabled = (i < OnlineActiveConfig.DetectorSettings.Count) && OnlineActiveConfig.DetectorSettings[i].Enabled;
                 m_LeftButtonInfos[i].BlockButtonControl.IsEnabled = enabled;
                 if (m_currentPage == i && enabled == false)
                     page = -1;
@@ -480,7 +480,7 @@ namespace TALRARIO.View
                 double graphHeight = this.dockPages.ActualHeight / graphCount;
                 for (int i = 0; i < m_channelGraphs.Length && i < 6; i++)
                 {
-                    if (i < OnlineActiveConfig.DetectorSettings.Count && ((ACA3700MethodData)OnlineActiveConfig.DetectorSettings[i]).Enabled)
+                    if (i < OnlineActiveConfig.DetectorSettings.Count && OnlineActiveConfig.DetectorSettings[i].Enabled)
                     {
                         m_LeftButtonInfos[i].BlockButtonControl.BtnState = NorleZa.ButtonControls.BlockButton.State.Normal;
                         m_channelGraphs[i].Visibility = System.Windows.Visibility.Visible;

@@ -577,7 +577,7 @@ namespace TALRARIO.View
                 // tab (index 6) has no single channel, so it is skipped.
                 if(tabCtrlViewResults.SelectedIndex >= 0 && tabCtrlViewResults.SelectedIndex < 6)
                 {
-                dlgExport.FinalUnit = ((ACA3700MethodData)(OfflineActiveResult.Instance.MethodData.MethodChannels[tabCtrlViewResults.SelectedIndex])).MethodCalibration.FinalUnits;
+                dlgExport.FinalUnit = OfflineActiveResult.Instance.MethodData.MethodChannels[tabCtrlViewResults.SelectedIndex].MethodCalibration.FinalUnits;
                 }
                 dlgExport.HeaderTitle = SyviRix.LocalizedStrings.GetLocalizedString("IDS_GBOX_EXPORTOPTION");
                 // Channel-specific export options are shown only when a channel tab (0 to 5) is
@@ -654,7 +654,7 @@ namespace TALRARIO.View
                 DialogPrintSelection dlgPrintSelection = new DialogPrintSelection();
                 if(tabCtrlViewResults.SelectedIndex!=6)
                 {
-                    dlgPrintSelection.FinalUnit = ((ACA3700MethodData)(OfflineActiveResult.Instance.MethodData.MethodChannels[tabCtrlViewResults.SelectedIndex])).MethodCalibration.FinalUnits;
+                    dlgPrintSelection.FinalUnit = OfflineActiveResult.Instance.MethodData.MethodChannels[tabCtrlViewResults.SelectedIndex].MethodCalibration.FinalUnits;
                 }
                 dlgPrintSelection.HeaderTitle = SyviRix.LocalizedStrings.GetLocalizedString("IDS_PRINT_OPTION");
                 dlgPrintSelection.optionSelection.OptionTitle = SyviRix.LocalizedStrings.GetLocalizedString("IDS_OPTION_SELECT");
@@ -936,10 +936,10 @@ namespace TALRARIO.View
         {
             for (int i = 0; i < m_rstData.m_Method.MethodChannels.Count; i++)
             {
-                if(((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[i])).MethodQualityControl.MDLValue == 0.0f)
+                if(m_rstData.m_Method.MethodChannels[i].MethodQualityControl.MDLValue == 0.0f)
                 {
-                    ((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[i])).MethodQualityControl.EnableMDL = false;
-                    ((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[i])).MethodQualityControl.MDLValue = 1.0f;
+                    m_rstData.m_Method.MethodChannels[i].MethodQualityControl.EnableMDL = false;
+                    m_rstData.m_Method.MethodChannels[i].MethodQualityControl.MDLValue = 1.0f;
                 }
             }
         }
@@ -959,8 +959,8 @@ namespace TALRARIO.View
             // same index.
             for (int i = 0; i < m_channelGraphs.Length; i++)
             {
-                m_channelGraphs[i].FinalUnit = ((ACA3700MethodData)(channels[i])).MethodCalibration.FinalUnits;
-                m_channelGraphs[i].ConversionFactor = ((ACA3700MethodData)(channels[i])).MethodCalibration.ConversionFactor;
+                m_channelGraphs[i].FinalUnit = channels[i].MethodCalibration.FinalUnits;
+                m_channelGraphs[i].ConversionFactor = channels[i].MethodCalibration.ConversionFactor;
             }
         }
 
@@ -1018,14 +1018,14 @@ namespace TALRARIO.View
                         nextGraph.Clear();
                         nextGraph.ClearSampleResults();
 
-                        nextGraph.MeasurePeakBy = ((ACA3700MethodData)(GetMethod(channel_id))).MethodPeakSettings.MeasurePeak;
+                        nextGraph.MeasurePeakBy = GetMethod(channel_id).MethodPeakSettings.MeasurePeak;
                         nextGraph.AddChannel(cd.RawData, 0);
                         nextGraph.ZoomToFit();
 
                         PrepareSequenceRow(nextGraph);
 
                         SetPeakInfoToChannels(channel_id, nextGraph);
-                        nextGraph.SetTitle("Ch " + (channel_id + 1).ToString() + ": " + ((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[channel_id])).MethodName);
+                        nextGraph.SetTitle("Ch " + (channel_id + 1).ToString() + ": " + m_rstData.m_Method.MethodChannels[channel_id].MethodName);
 
                     }
                 }
@@ -1077,7 +1077,7 @@ namespace TALRARIO.View
                         {
                             pi = peaksForChannel[ndx];
                         }
-                        nextGraph.SetReplicateInfo(seqRow, replicateIndex + 1, ((ACA3700MethodData)(GetMethod(channelIndex))).MethodPeakSettings.MeasurePeak, false);
+                        nextGraph.SetReplicateInfo(seqRow, replicateIndex + 1, GetMethod(channelIndex).MethodPeakSettings.MeasurePeak, false);
                         nextGraph.SetPeakInfoForReplicate(samleIndex + 1, channelIndex, replicateIndex + 1, pi, sampleChannelResult, replicateResult, dilution, false);
                         ndx++;
                     }
@@ -1245,7 +1245,7 @@ namespace TALRARIO.View
         void PeakByHeight(int channelIndex)
         {
             int activeTab = tabCtrlViewResults.SelectedIndex;
-            ((ACA3700MethodData)(GetMethod(channelIndex))).MethodPeakSettings.MeasurePeak = MeasurePeakBy.Height;
+            GetMethod(channelIndex).MethodPeakSettings.MeasurePeak = MeasurePeakBy.Height;
             DisplayRSTData();
             SetActivePage(activeTab);
         }
@@ -1253,7 +1253,7 @@ namespace TALRARIO.View
         void PeakByArea(int channelIndex)
         {
             int activeTab = tabCtrlViewResults.SelectedIndex;
-            ((ACA3700MethodData)(GetMethod(channelIndex))).MethodPeakSettings.MeasurePeak = MeasurePeakBy.Area;
+            GetMethod(channelIndex).MethodPeakSettings.MeasurePeak = MeasurePeakBy.Area;
             DisplayRSTData();
             SetActivePage(activeTab);
         }
@@ -1401,135 +1401,135 @@ namespace TALRARIO.View
             // first change found are therefore not synced into the snapshot in this call.
             for (int i = 0; ((i < 6) && (OfflineResultsHandler.Instance.ActivateRecalulate == false)); i++)
             {
-                if ((((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).Enabled) &&
+                if ((m_rstDataDirtyCheck.m_Method.MethodChannels[i].Enabled) &&
                     (OfflineResultsHandler.Instance.ActivateRecalulate == false))
                 {
                     // Snapshot QC rows of type "RB" are removed first. The index-by-index
                     // comparison below then pairs the snapshot rows with the live method's rows;
                     // this relies on the two lists lining up at the same index once the RB rows
                     // are removed.
-                    for (int j = 0; (j < ((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodQualityControl.m_lstQCRow.Count); j++)
+                    for (int j = 0; (j < m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodQualityControl.m_lstQCRow.Count); j++)
                     {
-                        if (((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodQualityControl.m_lstQCRow[j].SampleType.ToString() == "RB")
+                        if (m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodQualityControl.m_lstQCRow[j].SampleType.ToString() == "RB")
                         {
-                            ((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodQualityControl.m_lstQCRow.RemoveAt(j);
+                            m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodQualityControl.m_lstQCRow.RemoveAt(j);
                             // Steps back after RemoveAt so the row that moved into slot j is
                             // checked too.
                             j--;
                         }
                     }
-                    for (int j = 0; (j < ((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodQualityControl.m_lstQCRow.Count); j++)
+                    for (int j = 0; (j < m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodQualityControl.m_lstQCRow.Count); j++)
                     {
-                        if ((((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodQualityControl.m_lstQCRow[j].TargetConcentration !=
-                            ((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[i])).MethodQualityControl.m_lstQCRow[j].TargetConcentration) ||
-                            (((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodQualityControl.m_lstQCRow[j].Tollerence !=
-                            ((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[i])).MethodQualityControl.m_lstQCRow[j].Tollerence) ||
-                            (((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodQualityControl.m_lstQCRow[j].Included !=
-                            ((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[i])).MethodQualityControl.m_lstQCRow[j].Included))
+                        if ((m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodQualityControl.m_lstQCRow[j].TargetConcentration !=
+                            m_rstData.m_Method.MethodChannels[i].MethodQualityControl.m_lstQCRow[j].TargetConcentration) ||
+                            (m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodQualityControl.m_lstQCRow[j].Tollerence !=
+                            m_rstData.m_Method.MethodChannels[i].MethodQualityControl.m_lstQCRow[j].Tollerence) ||
+                            (m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodQualityControl.m_lstQCRow[j].Included !=
+                            m_rstData.m_Method.MethodChannels[i].MethodQualityControl.m_lstQCRow[j].Included))
                         {
-                            ((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodQualityControl.m_lstQCRow[j].TargetConcentration = ((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[i])).MethodQualityControl.m_lstQCRow[j].TargetConcentration;
-                            ((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodQualityControl.m_lstQCRow[j].Tollerence = ((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[i])).MethodQualityControl.m_lstQCRow[j].Tollerence;
-                            ((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodQualityControl.m_lstQCRow[j].Included = ((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[i])).MethodQualityControl.m_lstQCRow[j].Included;
+                            m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodQualityControl.m_lstQCRow[j].TargetConcentration = m_rstData.m_Method.MethodChannels[i].MethodQualityControl.m_lstQCRow[j].TargetConcentration;
+                            m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodQualityControl.m_lstQCRow[j].Tollerence = m_rstData.m_Method.MethodChannels[i].MethodQualityControl.m_lstQCRow[j].Tollerence;
+                            m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodQualityControl.m_lstQCRow[j].Included = m_rstData.m_Method.MethodChannels[i].MethodQualityControl.m_lstQCRow[j].Included;
                             OfflineResultsHandler.Instance.ActivateRecalulate = true;
                             OfflineResultsHandler.Instance.CheckDataModified = true;
                         }
                     }
 
-                    if ((((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodCalibration.RecallLatestCalibration !=
-                        ((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[i])).MethodCalibration.RecallLatestCalibration) ||
-                        (((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodCalibration.CurveFittingMethod !=
-                        ((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[i])).MethodCalibration.CurveFittingMethod) ||
-                        (((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodCalibration.IncludeOriginCalibrationPoint !=
-                        ((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[i])).MethodCalibration.IncludeOriginCalibrationPoint) ||
-                        (((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodCalibration.FinalUnits !=
-                        ((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[i])).MethodCalibration.FinalUnits) ||
-                        (((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodCalibration.CalibrantUnits !=
-                        ((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[i])).MethodCalibration.CalibrantUnits) ||
-                        (((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodCalibration.ConversionFactor !=
-                        ((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[i])).MethodCalibration.ConversionFactor))
+                    if ((m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodCalibration.RecallLatestCalibration !=
+                        m_rstData.m_Method.MethodChannels[i].MethodCalibration.RecallLatestCalibration) ||
+                        (m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodCalibration.CurveFittingMethod !=
+                        m_rstData.m_Method.MethodChannels[i].MethodCalibration.CurveFittingMethod) ||
+                        (m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodCalibration.IncludeOriginCalibrationPoint !=
+                        m_rstData.m_Method.MethodChannels[i].MethodCalibration.IncludeOriginCalibrationPoint) ||
+                        (m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodCalibration.FinalUnits !=
+                        m_rstData.m_Method.MethodChannels[i].MethodCalibration.FinalUnits) ||
+                        (m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodCalibration.CalibrantUnits !=
+                        m_rstData.m_Method.MethodChannels[i].MethodCalibration.CalibrantUnits) ||
+                        (m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodCalibration.ConversionFactor !=
+                        m_rstData.m_Method.MethodChannels[i].MethodCalibration.ConversionFactor))
                     {
-                        ((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodCalibration.RecallLatestCalibration = ((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[i])).MethodCalibration.RecallLatestCalibration;
-                        ((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodCalibration.CurveFittingMethod = ((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[i])).MethodCalibration.CurveFittingMethod;
-                        ((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodCalibration.IncludeOriginCalibrationPoint = ((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[i])).MethodCalibration.IncludeOriginCalibrationPoint;
-                        ((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodCalibration.FinalUnits = ((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[i])).MethodCalibration.FinalUnits;
-                        ((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodCalibration.CalibrantUnits = ((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[i])).MethodCalibration.CalibrantUnits;
-                        ((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodCalibration.ConversionFactor = ((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[i])).MethodCalibration.ConversionFactor;
+                        m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodCalibration.RecallLatestCalibration = m_rstData.m_Method.MethodChannels[i].MethodCalibration.RecallLatestCalibration;
+                        m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodCalibration.CurveFittingMethod = m_rstData.m_Method.MethodChannels[i].MethodCalibration.CurveFittingMethod;
+                        m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodCalibration.IncludeOriginCalibrationPoint = m_rstData.m_Method.MethodChannels[i].MethodCalibration.IncludeOriginCalibrationPoint;
+                        m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodCalibration.FinalUnits = m_rstData.m_Method.MethodChannels[i].MethodCalibration.FinalUnits;
+                        m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodCalibration.CalibrantUnits = m_rstData.m_Method.MethodChannels[i].MethodCalibration.CalibrantUnits;
+                        m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodCalibration.ConversionFactor = m_rstData.m_Method.MethodChannels[i].MethodCalibration.ConversionFactor;
                         OfflineResultsHandler.Instance.ActivateRecalulate = true;
                         OfflineResultsHandler.Instance.CheckDataModified = true;
                     }
 
-                    if ((((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodPeakSettings.MeasurePeak !=
-                        ((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[i])).MethodPeakSettings.MeasurePeak) ||
-                        (((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodPeakSettings.BaselineValue !=
-                        ((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[i])).MethodPeakSettings.BaselineValue) ||
-                        (((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodPeakSettings.CarryOverCorrectionToAllSamples !=
-                        ((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[i])).MethodPeakSettings.CarryOverCorrectionToAllSamples) ||
-                        (((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodPeakSettings.RiseSlopCountPerSec !=
-                        ((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[i])).MethodPeakSettings.RiseSlopCountPerSec) ||
-                        (((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodPeakSettings.EnableReturnToBaseline !=
-                        ((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[i])).MethodPeakSettings.EnableReturnToBaseline) ||
-                        (((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodPeakSettings.ReturnToBaselinePCT !=
-                        ((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[i])).MethodPeakSettings.ReturnToBaselinePCT) ||
-                        (((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodPeakSettings.EnableD1V !=
-                        ((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[i])).MethodPeakSettings.EnableD1V) ||
-                        (((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodPeakSettings.MinimumReturnToBaseline !=
-                        ((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[i])).MethodPeakSettings.MinimumReturnToBaseline) ||
-                        (((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodPeakSettings.CutoffCounterForEndOfPeak !=
-                        ((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[i])).MethodPeakSettings.CutoffCounterForEndOfPeak) ||
-                        (((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodPeakSettings.RiseDuration !=
-                        ((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[i])).MethodPeakSettings.RiseDuration) ||
-                        (((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodPeakSettings.IgnoreSYNCPeaksForTime !=
-                        ((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[i])).MethodPeakSettings.IgnoreSYNCPeaksForTime) ||
-                        (((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodPeakSettings.MinimumPeakHeight !=
-                        ((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[i])).MethodPeakSettings.MinimumPeakHeight) ||
-                        (((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodPeakSettings.MinimumPeakWidth !=
-                        ((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[i])).MethodPeakSettings.MinimumPeakWidth) ||
-                        (((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodPeakSettings.AdvancedBaseline !=
-                        ((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[i])).MethodPeakSettings.AdvancedBaseline) ||
-                        (((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodPeakSettings.DisplaySampleNames !=
-                        ((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[i])).MethodPeakSettings.DisplaySampleNames))
+                    if ((m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodPeakSettings.MeasurePeak !=
+                        m_rstData.m_Method.MethodChannels[i].MethodPeakSettings.MeasurePeak) ||
+                        (m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodPeakSettings.BaselineValue !=
+                        m_rstData.m_Method.MethodChannels[i].MethodPeakSettings.BaselineValue) ||
+                        (m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodPeakSettings.CarryOverCorrectionToAllSamples !=
+                        m_rstData.m_Method.MethodChannels[i].MethodPeakSettings.CarryOverCorrectionToAllSamples) ||
+                        (m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodPeakSettings.RiseSlopCountPerSec !=
+                        m_rstData.m_Method.MethodChannels[i].MethodPeakSettings.RiseSlopCountPerSec) ||
+                        (m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodPeakSettings.EnableReturnToBaseline !=
+                        m_rstData.m_Method.MethodChannels[i].MethodPeakSettings.EnableReturnToBaseline) ||
+                        (m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodPeakSettings.ReturnToBaselinePCT !=
+                        m_rstData.m_Method.MethodChannels[i].MethodPeakSettings.ReturnToBaselinePCT) ||
+                        (m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodPeakSettings.EnableD1V !=
+                        m_rstData.m_Method.MethodChannels[i].MethodPeakSettings.EnableD1V) ||
+                        (m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodPeakSettings.MinimumReturnToBaseline !=
+                        m_rstData.m_Method.MethodChannels[i].MethodPeakSettings.MinimumReturnToBaseline) ||
+                        (m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodPeakSettings.CutoffCounterForEndOfPeak !=
+                        m_rstData.m_Method.MethodChannels[i].MethodPeakSettings.CutoffCounterForEndOfPeak) ||
+                        (m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodPeakSettings.RiseDuration !=
+                        m_rstData.m_Method.MethodChannels[i].MethodPeakSettings.RiseDuration) ||
+                        (m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodPeakSettings.IgnoreSYNCPeaksForTime !=
+                        m_rstData.m_Method.MethodChannels[i].MethodPeakSettings.IgnoreSYNCPeaksForTime) ||
+                        (m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodPeakSettings.MinimumPeakHeight !=
+                        m_rstData.m_Method.MethodChannels[i].MethodPeakSettings.MinimumPeakHeight) ||
+                        (m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodPeakSettings.MinimumPeakWidth !=
+                        m_rstData.m_Method.MethodChannels[i].MethodPeakSettings.MinimumPeakWidth) ||
+                        (m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodPeakSettings.AdvancedBaseline !=
+                        m_rstData.m_Method.MethodChannels[i].MethodPeakSettings.AdvancedBaseline) ||
+                        (m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodPeakSettings.DisplaySampleNames !=
+                        m_rstData.m_Method.MethodChannels[i].MethodPeakSettings.DisplaySampleNames))
 
                     {
-                        ((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodPeakSettings.MeasurePeak = ((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[i])).MethodPeakSettings.MeasurePeak;
-                        ((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodPeakSettings.BaselineValue = ((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[i])).MethodPeakSettings.BaselineValue;
-                        ((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodPeakSettings.CarryOverCorrectionToAllSamples = ((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[i])).MethodPeakSettings.CarryOverCorrectionToAllSamples;
-                        ((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodPeakSettings.RiseSlopCountPerSec = ((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[i])).MethodPeakSettings.RiseSlopCountPerSec;
-                        ((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodPeakSettings.EnableReturnToBaseline = ((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[i])).MethodPeakSettings.EnableReturnToBaseline;
-                        ((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodPeakSettings.ReturnToBaselinePCT = ((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[i])).MethodPeakSettings.ReturnToBaselinePCT;
-                        ((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodPeakSettings.EnableD1V = ((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[i])).MethodPeakSettings.EnableD1V;
-                        ((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodPeakSettings.MinimumReturnToBaseline = ((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[i])).MethodPeakSettings.MinimumReturnToBaseline;
-                        ((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodPeakSettings.CutoffCounterForEndOfPeak = ((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[i])).MethodPeakSettings.CutoffCounterForEndOfPeak;
-                        ((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodPeakSettings.RiseDuration = ((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[i])).MethodPeakSettings.RiseDuration;
-                        ((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodPeakSettings.IgnoreSYNCPeaksForTime = ((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[i])).MethodPeakSettings.IgnoreSYNCPeaksForTime;
-                        ((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodPeakSettings.MinimumPeakHeight = ((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[i])).MethodPeakSettings.MinimumPeakHeight;
-                        ((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodPeakSettings.MinimumPeakWidth = ((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[i])).MethodPeakSettings.MinimumPeakWidth;
-                        ((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodPeakSettings.AdvancedBaseline = ((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[i])).MethodPeakSettings.AdvancedBaseline;
-                        ((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodPeakSettings.DisplaySampleNames = ((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[i])).MethodPeakSettings.DisplaySampleNames;
+                        m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodPeakSettings.MeasurePeak = m_rstData.m_Method.MethodChannels[i].MethodPeakSettings.MeasurePeak;
+                        m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodPeakSettings.BaselineValue = m_rstData.m_Method.MethodChannels[i].MethodPeakSettings.BaselineValue;
+                        m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodPeakSettings.CarryOverCorrectionToAllSamples = m_rstData.m_Method.MethodChannels[i].MethodPeakSettings.CarryOverCorrectionToAllSamples;
+                        m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodPeakSettings.RiseSlopCountPerSec = m_rstData.m_Method.MethodChannels[i].MethodPeakSettings.RiseSlopCountPerSec;
+                        m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodPeakSettings.EnableReturnToBaseline = m_rstData.m_Method.MethodChannels[i].MethodPeakSettings.EnableReturnToBaseline;
+                        m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodPeakSettings.ReturnToBaselinePCT = m_rstData.m_Method.MethodChannels[i].MethodPeakSettings.ReturnToBaselinePCT;
+                        m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodPeakSettings.EnableD1V = m_rstData.m_Method.MethodChannels[i].MethodPeakSettings.EnableD1V;
+                        m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodPeakSettings.MinimumReturnToBaseline = m_rstData.m_Method.MethodChannels[i].MethodPeakSettings.MinimumReturnToBaseline;
+                        m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodPeakSettings.CutoffCounterForEndOfPeak = m_rstData.m_Method.MethodChannels[i].MethodPeakSettings.CutoffCounterForEndOfPeak;
+                        m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodPeakSettings.RiseDuration = m_rstData.m_Method.MethodChannels[i].MethodPeakSettings.RiseDuration;
+                        m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodPeakSettings.IgnoreSYNCPeaksForTime = m_rstData.m_Method.MethodChannels[i].MethodPeakSettings.IgnoreSYNCPeaksForTime;
+                        m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodPeakSettings.MinimumPeakHeight = m_rstData.m_Method.MethodChannels[i].MethodPeakSettings.MinimumPeakHeight;
+                        m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodPeakSettings.MinimumPeakWidth = m_rstData.m_Method.MethodChannels[i].MethodPeakSettings.MinimumPeakWidth;
+                        m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodPeakSettings.AdvancedBaseline = m_rstData.m_Method.MethodChannels[i].MethodPeakSettings.AdvancedBaseline;
+                        m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodPeakSettings.DisplaySampleNames = m_rstData.m_Method.MethodChannels[i].MethodPeakSettings.DisplaySampleNames;
                         OfflineResultsHandler.Instance.ActivateRecalulate = true;
                         OfflineResultsHandler.Instance.CheckDataModified = true;
                     }
 
-                    if ((((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodPeakSettings.Smoothing !=
-                        ((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[i])).MethodPeakSettings.Smoothing) ||
-                        (((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodPeakSettings.SmoothingIterations !=
-                        ((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[i])).MethodPeakSettings.SmoothingIterations) ||
-                        (((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodPeakSettings.MovingAverageSmoothingPoints !=
-                        ((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[i])).MethodPeakSettings.MovingAverageSmoothingPoints) ||
-                        (((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodPeakSettings.SavitskyGolaySmoothingPoints !=
-                        ((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[i])).MethodPeakSettings.SavitskyGolaySmoothingPoints))
+                    if ((m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodPeakSettings.Smoothing !=
+                        m_rstData.m_Method.MethodChannels[i].MethodPeakSettings.Smoothing) ||
+                        (m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodPeakSettings.SmoothingIterations !=
+                        m_rstData.m_Method.MethodChannels[i].MethodPeakSettings.SmoothingIterations) ||
+                        (m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodPeakSettings.MovingAverageSmoothingPoints !=
+                        m_rstData.m_Method.MethodChannels[i].MethodPeakSettings.MovingAverageSmoothingPoints) ||
+                        (m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodPeakSettings.SavitskyGolaySmoothingPoints !=
+                        m_rstData.m_Method.MethodChannels[i].MethodPeakSettings.SavitskyGolaySmoothingPoints))
                     {
-                        ((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodPeakSettings.Smoothing = ((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[i])).MethodPeakSettings.Smoothing;
-                        ((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodPeakSettings.SmoothingIterations = ((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[i])).MethodPeakSettings.SmoothingIterations;
-                        ((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodPeakSettings.MovingAverageSmoothingPoints = ((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[i])).MethodPeakSettings.MovingAverageSmoothingPoints;
-                        ((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodPeakSettings.SavitskyGolaySmoothingPoints = ((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[i])).MethodPeakSettings.SavitskyGolaySmoothingPoints;
+                        m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodPeakSettings.Smoothing = m_rstData.m_Method.MethodChannels[i].MethodPeakSettings.Smoothing;
+                        m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodPeakSettings.SmoothingIterations = m_rstData.m_Method.MethodChannels[i].MethodPeakSettings.SmoothingIterations;
+                        m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodPeakSettings.MovingAverageSmoothingPoints = m_rstData.m_Method.MethodChannels[i].MethodPeakSettings.MovingAverageSmoothingPoints;
+                        m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodPeakSettings.SavitskyGolaySmoothingPoints = m_rstData.m_Method.MethodChannels[i].MethodPeakSettings.SavitskyGolaySmoothingPoints;
                         OfflineResultsHandler.Instance.ActivateRecalulate = true;
                         OfflineResultsHandler.Instance.CheckDataModified = true;
                     }
 
-                    if ((((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).CartridgeSettings.Methodology !=
-                        ((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[i])).CartridgeSettings.Methodology))
+                    if ((m_rstDataDirtyCheck.m_Method.MethodChannels[i].CartridgeSettings.Methodology !=
+                        m_rstData.m_Method.MethodChannels[i].CartridgeSettings.Methodology))
                     {
-                        ((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).CartridgeSettings.Methodology = ((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[i])).CartridgeSettings.Methodology;
+                        m_rstDataDirtyCheck.m_Method.MethodChannels[i].CartridgeSettings.Methodology = m_rstData.m_Method.MethodChannels[i].CartridgeSettings.Methodology;
                         OfflineResultsHandler.Instance.ActivateRecalulate = true;
                         OfflineResultsHandler.Instance.CheckDataModified = true;
                     }
@@ -1571,94 +1571,94 @@ namespace TALRARIO.View
         {
             for (int i = 0; ((i < 6) && (OfflineResultsHandler.Instance.CheckDataModified == false)); i++)
             {
-                if ((((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).Enabled) &&
+                if ((m_rstDataDirtyCheck.m_Method.MethodChannels[i].Enabled) &&
                     (OfflineResultsHandler.Instance.CheckDataModified == false))
                 {
-                    for (int j = 0; (j < ((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodQualityControl.m_lstQCRow.Count); j++)
+                    for (int j = 0; (j < m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodQualityControl.m_lstQCRow.Count); j++)
                     {
-                        if (((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodQualityControl.m_lstQCRow[j].SampleType.ToString() == "RB")
+                        if (m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodQualityControl.m_lstQCRow[j].SampleType.ToString() == "RB")
                         {
-                            ((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodQualityControl.m_lstQCRow.RemoveAt(j);
+                            m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodQualityControl.m_lstQCRow.RemoveAt(j);
                             j--;
                         }
                     }
-                    for (int j = 0; (j < ((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodQualityControl.m_lstQCRow.Count); j++)
+                    for (int j = 0; (j < m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodQualityControl.m_lstQCRow.Count); j++)
                     {
-                        if ((((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodQualityControl.m_lstQCRow[j].TargetConcentration !=
-                            ((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[i])).MethodQualityControl.m_lstQCRow[j].TargetConcentration) ||
-                            (((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodQualityControl.m_lstQCRow[j].Tollerence !=
-                            ((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[i])).MethodQualityControl.m_lstQCRow[j].Tollerence) ||
-                            (((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodQualityControl.m_lstQCRow[j].Included !=
-                            ((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[i])).MethodQualityControl.m_lstQCRow[j].Included))
+                        if ((m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodQualityControl.m_lstQCRow[j].TargetConcentration !=
+                            m_rstData.m_Method.MethodChannels[i].MethodQualityControl.m_lstQCRow[j].TargetConcentration) ||
+                            (m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodQualityControl.m_lstQCRow[j].Tollerence !=
+                            m_rstData.m_Method.MethodChannels[i].MethodQualityControl.m_lstQCRow[j].Tollerence) ||
+                            (m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodQualityControl.m_lstQCRow[j].Included !=
+                            m_rstData.m_Method.MethodChannels[i].MethodQualityControl.m_lstQCRow[j].Included))
                         {
                             OfflineResultsHandler.Instance.CheckDataModified = true;
                         }
                     }
 
-                    if ((((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodCalibration.RecallLatestCalibration !=
-                        ((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[i])).MethodCalibration.RecallLatestCalibration) ||
-                        (((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodCalibration.CurveFittingMethod !=
-                        ((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[i])).MethodCalibration.CurveFittingMethod) ||
-                        (((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodCalibration.IncludeOriginCalibrationPoint !=
-                        ((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[i])).MethodCalibration.IncludeOriginCalibrationPoint) ||
-                        (((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodCalibration.FinalUnits !=
-                        ((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[i])).MethodCalibration.FinalUnits) ||
-                        (((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodCalibration.CalibrantUnits !=
-                        ((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[i])).MethodCalibration.CalibrantUnits) ||
-                        (((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodCalibration.ConversionFactor !=
-                        ((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[i])).MethodCalibration.ConversionFactor))
+                    if ((m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodCalibration.RecallLatestCalibration !=
+                        m_rstData.m_Method.MethodChannels[i].MethodCalibration.RecallLatestCalibration) ||
+                        (m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodCalibration.CurveFittingMethod !=
+                        m_rstData.m_Method.MethodChannels[i].MethodCalibration.CurveFittingMethod) ||
+                        (m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodCalibration.IncludeOriginCalibrationPoint !=
+                        m_rstData.m_Method.MethodChannels[i].MethodCalibration.IncludeOriginCalibrationPoint) ||
+                        (m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodCalibration.FinalUnits !=
+                        m_rstData.m_Method.MethodChannels[i].MethodCalibration.FinalUnits) ||
+                        (m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodCalibration.CalibrantUnits !=
+                        m_rstData.m_Method.MethodChannels[i].MethodCalibration.CalibrantUnits) ||
+                        (m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodCalibration.ConversionFactor !=
+                        m_rstData.m_Method.MethodChannels[i].MethodCalibration.ConversionFactor))
                     {
                         OfflineResultsHandler.Instance.CheckDataModified = true;
                     }
 
-                    if ((((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodPeakSettings.MeasurePeak !=
-                        ((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[i])).MethodPeakSettings.MeasurePeak) ||
-                        (((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodPeakSettings.BaselineValue !=
-                        ((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[i])).MethodPeakSettings.BaselineValue) ||
-                        (((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodPeakSettings.CarryOverCorrectionToAllSamples !=
-                        ((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[i])).MethodPeakSettings.CarryOverCorrectionToAllSamples) ||
-                        (((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodPeakSettings.RiseSlopCountPerSec !=
-                        ((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[i])).MethodPeakSettings.RiseSlopCountPerSec) ||
-                        (((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodPeakSettings.EnableReturnToBaseline !=
-                        ((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[i])).MethodPeakSettings.EnableReturnToBaseline) ||
-                        (((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodPeakSettings.ReturnToBaselinePCT !=
-                        ((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[i])).MethodPeakSettings.ReturnToBaselinePCT) ||
-                        (((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodPeakSettings.EnableD1V !=
-                        ((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[i])).MethodPeakSettings.EnableD1V) ||
-                        (((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodPeakSettings.MinimumReturnToBaseline !=
-                        ((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[i])).MethodPeakSettings.MinimumReturnToBaseline) ||
-                        (((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodPeakSettings.CutoffCounterForEndOfPeak !=
-                        ((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[i])).MethodPeakSettings.CutoffCounterForEndOfPeak) ||
-                        (((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodPeakSettings.RiseDuration !=
-                        ((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[i])).MethodPeakSettings.RiseDuration) ||
-                        (((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodPeakSettings.IgnoreSYNCPeaksForTime !=
-                        ((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[i])).MethodPeakSettings.IgnoreSYNCPeaksForTime) ||
-                        (((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodPeakSettings.MinimumPeakHeight !=
-                        ((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[i])).MethodPeakSettings.MinimumPeakHeight) ||
-                        (((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodPeakSettings.MinimumPeakWidth !=
-                        ((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[i])).MethodPeakSettings.MinimumPeakWidth) ||
-                        (((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodPeakSettings.AdvancedBaseline !=
-                        ((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[i])).MethodPeakSettings.AdvancedBaseline) ||
-                        (((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodPeakSettings.DisplaySampleNames !=
-                        ((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[i])).MethodPeakSettings.DisplaySampleNames))
+                    if ((m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodPeakSettings.MeasurePeak !=
+                        m_rstData.m_Method.MethodChannels[i].MethodPeakSettings.MeasurePeak) ||
+                        (m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodPeakSettings.BaselineValue !=
+                        m_rstData.m_Method.MethodChannels[i].MethodPeakSettings.BaselineValue) ||
+                        (m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodPeakSettings.CarryOverCorrectionToAllSamples !=
+                        m_rstData.m_Method.MethodChannels[i].MethodPeakSettings.CarryOverCorrectionToAllSamples) ||
+                        (m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodPeakSettings.RiseSlopCountPerSec !=
+                        m_rstData.m_Method.MethodChannels[i].MethodPeakSettings.RiseSlopCountPerSec) ||
+                        (m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodPeakSettings.EnableReturnToBaseline !=
+                        m_rstData.m_Method.MethodChannels[i].MethodPeakSettings.EnableReturnToBaseline) ||
+                        (m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodPeakSettings.ReturnToBaselinePCT !=
+                        m_rstData.m_Method.MethodChannels[i].MethodPeakSettings.ReturnToBaselinePCT) ||
+                        (m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodPeakSettings.EnableD1V !=
+                        m_rstData.m_Method.MethodChannels[i].MethodPeakSettings.EnableD1V) ||
+                        (m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodPeakSettings.MinimumReturnToBaseline !=
+                        m_rstData.m_Method.MethodChannels[i].MethodPeakSettings.MinimumReturnToBaseline) ||
+                        (m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodPeakSettings.CutoffCounterForEndOfPeak !=
+                        m_rstData.m_Method.MethodChannels[i].MethodPeakSettings.CutoffCounterForEndOfPeak) ||
+                        (m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodPeakSettings.RiseDuration !=
+                        m_rstData.m_Method.MethodChannels[i].MethodPeakSettings.RiseDuration) ||
+                        (m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodPeakSettings.IgnoreSYNCPeaksForTime !=
+                        m_rstData.m_Method.MethodChannels[i].MethodPeakSettings.IgnoreSYNCPeaksForTime) ||
+                        (m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodPeakSettings.MinimumPeakHeight !=
+                        m_rstData.m_Method.MethodChannels[i].MethodPeakSettings.MinimumPeakHeight) ||
+                        (m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodPeakSettings.MinimumPeakWidth !=
+                        m_rstData.m_Method.MethodChannels[i].MethodPeakSettings.MinimumPeakWidth) ||
+                        (m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodPeakSettings.AdvancedBaseline !=
+                        m_rstData.m_Method.MethodChannels[i].MethodPeakSettings.AdvancedBaseline) ||
+                        (m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodPeakSettings.DisplaySampleNames !=
+                        m_rstData.m_Method.MethodChannels[i].MethodPeakSettings.DisplaySampleNames))
                     {
                         OfflineResultsHandler.Instance.CheckDataModified = true;
                     }
 
-                    if ((((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodPeakSettings.Smoothing !=
-                        ((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[i])).MethodPeakSettings.Smoothing) ||
-                        (((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodPeakSettings.SmoothingIterations !=
-                        ((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[i])).MethodPeakSettings.SmoothingIterations) ||
-                        (((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodPeakSettings.MovingAverageSmoothingPoints !=
-                        ((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[i])).MethodPeakSettings.MovingAverageSmoothingPoints) ||
-                        (((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).MethodPeakSettings.SavitskyGolaySmoothingPoints !=
-                        ((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[i])).MethodPeakSettings.SavitskyGolaySmoothingPoints))
+                    if ((m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodPeakSettings.Smoothing !=
+                        m_rstData.m_Method.MethodChannels[i].MethodPeakSettings.Smoothing) ||
+                        (m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodPeakSettings.SmoothingIterations !=
+                        m_rstData.m_Method.MethodChannels[i].MethodPeakSettings.SmoothingIterations) ||
+                        (m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodPeakSettings.MovingAverageSmoothingPoints !=
+                        m_rstData.m_Method.MethodChannels[i].MethodPeakSettings.MovingAverageSmoothingPoints) ||
+                        (m_rstDataDirtyCheck.m_Method.MethodChannels[i].MethodPeakSettings.SavitskyGolaySmoothingPoints !=
+                        m_rstData.m_Method.MethodChannels[i].MethodPeakSettings.SavitskyGolaySmoothingPoints))
                     {
                         OfflineResultsHandler.Instance.CheckDataModified = true;
                     }
 
-                    if ((((ACA3700MethodData)(m_rstDataDirtyCheck.m_Method.MethodChannels[i])).CartridgeSettings.Methodology !=
-                        ((ACA3700MethodData)(m_rstData.m_Method.MethodChannels[i])).CartridgeSettings.Methodology))
+                    if ((m_rstDataDirtyCheck.m_Method.MethodChannels[i].CartridgeSettings.Methodology !=
+                        m_rstData.m_Method.MethodChannels[i].CartridgeSettings.Methodology))
                     {
                         OfflineResultsHandler.Instance.CheckDataModified = true;
                     }
@@ -1778,7 +1778,7 @@ namespace TALRARIO.View
             List<RSTMethodChannel> channels = OfflineActiveResult.Instance.MethodData.MethodChannels;
             for (int i = 0; i < channels.Count; i++)
             {
-                if (((ACA3700MethodData)(channels[i])).Enabled)
+                if (channels[i].Enabled)
                 {
                     int channelIndex = i;
                     ControlChannelGraph ctlChannel = m_channelGraphs[channelIndex];
@@ -1853,7 +1853,7 @@ namespace TALRARIO.View
 
             for (int i = 0; i < channels.Count; i++)
             {
-                if (((ACA3700MethodData)(channels[i])).Enabled && ((ACA3700MethodData)(channels[i])).MethodPeakSettings.Smoothing != 0)
+                if (channels[i].Enabled && channels[i].MethodPeakSettings.Smoothing != 0)
                 {
                     m_channelGraphs[i].RecalculatePeaks(true);
                 }

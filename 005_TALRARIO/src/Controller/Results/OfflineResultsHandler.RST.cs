@@ -155,7 +155,7 @@ namespace TALRARIO.Controller.Results
                         // A channel whose method does not recall the latest calibration throws
                         // away any calibration carried over, so only the file's own history is
                         // used.
-                        if (iChIdx >= 0 && ActiveConfig.MethodChannels.Count > iChIdx && !((ACA3700MethodData)ActiveConfig.MethodChannels[iChIdx]).MethodCalibration.RecallLatestCalibration)
+                        if (iChIdx >= 0 && ActiveConfig.MethodChannels.Count > iChIdx && !ActiveConfig.MethodChannels[iChIdx].MethodCalibration.RecallLatestCalibration)
                         {
                             handler.ActiveCalibration.CalibAnas.Clear();
                             handler.Initialize();
@@ -320,7 +320,7 @@ namespace TALRARIO.Controller.Results
             {
                 // Each channel that recalls the latest calibration clears the whole offline
                 // calibration, not only its own entry.
-                if ((methodChannel != null) && (((ACA3700MethodData)methodChannel).MethodCalibration.RecallLatestCalibration))
+                if ((methodChannel != null) && (methodChannel.MethodCalibration.RecallLatestCalibration))
                 {
                     OfflineCalibrationHandler.Instance.ActiveCalibration.CalibAnas.Clear();
                     OfflineCalibrationHandler.Instance.Initialize();
@@ -329,7 +329,7 @@ namespace TALRARIO.Controller.Results
             
             CurrentSequenceResult.Initialize();
             m_activeResult.RSTData = rstData;
-            ((RSTReader.RSTMethod)this.ActiveConfig).CopyFrom(rstData.m_Method);
+            this.ActiveConfig.CopyFrom(rstData.m_Method);
 
 
             // A failure while loading peak settings is ignored, so the method settings copied
@@ -456,7 +456,7 @@ namespace TALRARIO.Controller.Results
 		/// </summary>
 		public bool CalculatePeaks(int channelIndex, bool bIsFromRSTLoad=false)
         {
-            ((RSTReader.RSTMethod)ActiveConfig).CopyFrom(ActiveResult.MethodData);
+            ActiveConfig.CopyFrom(ActiveResult.MethodData);
 
             PeakMarkingOption peakMarkingOption = PeakMarkingOption.AllPeaks;
             //Need to prompt for LockedPeaks situation only if peaks are to be recalculated at any time except while loading RST

@@ -138,7 +138,7 @@ namespace TALRARIO.Controller.StateMachine
             // enabled, the result is false.
             for (int i = 0; i < 6; i++) //to handle all chassis
             {
-                var emFlowPathSettingAtChannel = ((RSTReader.ACA3700MethodData)methodChannels[i]).ValveSettings;
+                var emFlowPathSettingAtChannel = methodChannels[i].ValveSettings;
                 
                 if (emFlowPathSettingAtChannel.IsValveEnabled)
                 {

@@ -382,7 +382,7 @@ namespace TALRARIO.Controller.StateMachine
                         // For each enabled chassis, the speed register is written and then the
                         // speed, forward and on macros run in that order, so the pump starts at
                         // the configured speed.
-                        Model.ACA3700Pump.Instances[i].SetIsmatecSetSpeed((ushort)((RSTMethodChannelPumpSettings)OnlineActiveConfig.ConfigData.MethodChassises[i]).AtStartPumpSpeed);
+                        Model.ACA3700Pump.Instances[i].SetIsmatecSetSpeed((ushort)OnlineActiveConfig.ConfigData.MethodChassises[i].AtStartPumpSpeed);
                         Model.ACA3700Pump.Instances[i].SetIsmatecMacro(Model.ACA3700AutoSamplerAndPump.RegisterIsmatecMacro.PumpSpeed);
                         Model.ACA3700Pump.Instances[i].SetIsmatecMacro(Model.ACA3700AutoSamplerAndPump.RegisterIsmatecMacro.PumpForward);
                         Model.ACA3700Pump.Instances[i].SetIsmatecMacro(Model.ACA3700AutoSamplerAndPump.RegisterIsmatecMacro.PumpOn);

@@ -534,7 +534,7 @@ namespace TALRARIO.Controller.StateMachine
             // Get chassis-1 timeout
             if (chIndex < OnlineActiveConfig.ConfigData.MethodChassises.Count)
             {
-                DateTime dtAtStartPumpTime = ((RSTMethodChannelPumpSettings)OnlineActiveConfig.ConfigData.MethodChassises[chIndex]).AtStartPumpTime;
+                DateTime dtAtStartPumpTime = OnlineActiveConfig.ConfigData.MethodChassises[chIndex].AtStartPumpTime;
                 // Only the time-of-day part is used. For example, a value of 00:01:30 gives
                 // (0*60+1)*60+30 = 90 s = 90000 ms. Days are ignored. Only the first chassis is
                 // read.
@@ -552,7 +552,7 @@ namespace TALRARIO.Controller.StateMachine
             // Get chassis-1 timeout
             if (chIndex < OnlineActiveConfig.ConfigData.MethodChassises.Count)
             {
-                DateTime dtRunPumpAtEndWaitingTime = ((RSTMethodChannelPumpSettings)OnlineActiveConfig.ConfigData.MethodChassises[chIndex]).RunPumpAtEndWaitingTime;
+                DateTime dtRunPumpAtEndWaitingTime = OnlineActiveConfig.ConfigData.MethodChassises[chIndex].RunPumpAtEndWaitingTime;
                 runPumpAtEndWaitingTime = ((((dtRunPumpAtEndWaitingTime.Hour * 60) + dtRunPumpAtEndWaitingTime.Minute) * 60) + dtRunPumpAtEndWaitingTime.Second) * 1000;
             }
 

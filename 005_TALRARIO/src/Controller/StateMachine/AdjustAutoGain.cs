@@ -145,8 +145,8 @@ namespace TALRARIO.Controller.StateMachine
             var methodChannel = OnlineActiveConfig.ConfigData.MethodChannels[chIndex];
             var gainSettings = methodChannel.DetectorSettings;
             // Adjust the gain values only for enabled channels and when Photometric is the active detector
-            if (!((RSTReader.ACA3700MethodData)OnlineActiveConfig.ConfigData.MethodChannels[chIndex]).Enabled ||
-                ((RSTReader.ACA3700MethodData)methodChannel).DetectorType != RSTReader.DetectorTypes.Photometric)
+            if (!OnlineActiveConfig.ConfigData.MethodChannels[chIndex].Enabled ||
+                methodChannel.DetectorType != RSTReader.DetectorTypes.Photometric)
             {
                 // Disabled channels and non-photometric detectors count as done, so they never
                 // hold up the loop.

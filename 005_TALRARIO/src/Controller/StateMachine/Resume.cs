@@ -36,7 +36,7 @@ namespace TALRARIO.Controller.StateMachine
                 if (ACA3700StateMachineController.NeedToUseChassis(i))
                 {
                     ACA3700Pump.Instances[i].SetIsmatecSetSpeed(
-                        (ushort)(((RSTMethodChannelPumpSettings)(OnlineActiveConfig.ConfigData.MethodChassises[i])).AtStartPumpSpeed));
+                        (ushort)(OnlineActiveConfig.ConfigData.MethodChassises[i].AtStartPumpSpeed));
                     ACA3700Pump.Instances[i].SetIsmatecMacro(
                         ACA3700AutoSamplerAndPump.RegisterIsmatecMacro.PumpSpeed);
                     ACA3700Pump.Instances[i].SetIsmatecMacro(
@@ -50,11 +50,11 @@ namespace TALRARIO.Controller.StateMachine
             {
                 var methodChannel = OnlineActiveConfig.ConfigData.MethodChannels[i];
 
-                if ((((RSTReader.ACA3700MethodData)(methodChannel)).HeaterSettings.IsHeaterEnable))
+                if ((methodChannel.HeaterSettings.IsHeaterEnable))
                 {
                     HardwareController.EnableDisableHeater(i, true);
                 }
-                if ((((RSTReader.ACA3700MethodData)(methodChannel)).UVLampSettings.IsUVLampEnable))
+                if ((methodChannel.UVLampSettings.IsUVLampEnable))
                 {
                     // Any channel with the lamp enabled turns the single UV lamp on, so it may be
                     // switched on more than once.

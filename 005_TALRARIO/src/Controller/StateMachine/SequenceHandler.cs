@@ -120,9 +120,9 @@ namespace TALRARIO.Controller.StateMachine
             {
                 foreach (RSTMethodChannel method in OnlineActiveConfig.ConfigData.MethodChannels)
                 {
-                    if (((ACA3700MethodData)method).Enabled)
+                    if (method.Enabled)
                     {
-                        if (((ACA3700MethodData)method).MethodQualityControl.QCRows.FindAll(
+                        if (method.MethodQualityControl.QCRows.FindAll(
                             p =>
                             {
                                 if ((p.SampleType == SampleType.MassSpectrometrySample && p.Included == true) ||
@@ -145,7 +145,7 @@ namespace TALRARIO.Controller.StateMachine
                             // This message replaces errMsg rather than appending to it, unlike the
                             // other checks.
                             errMsg
-                                = "'" + ((ACA3700MethodData)method).MethodName + "'"
+                                = "'" + method.MethodName + "'"
                                   + LocalizedStrings.GetLocalizedString("MSG_NO_MS_MSD_SMPL_METHOD");
                             return false;
                         }

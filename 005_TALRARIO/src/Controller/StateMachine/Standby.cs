@@ -44,7 +44,7 @@ namespace TALRARIO.Controller.StateMachine
                 {
                     if (NeedToUseChassis(i))
                     {
-                        int speed = ((RSTReader.RSTMethodChannelPumpSettings)(configData.MethodChassises[i])).AtEndPumpSpeed;
+                        int speed = configData.MethodChassises[i].AtEndPumpSpeed;
                         DebugLog.Add("System is attempting to set Pump Speed = " + speed + "% to CH-" + i);
                         ACA3700Pump.Instances[i].SetIsmatecSetSpeed((ushort)speed);
                         ACA3700Pump.Instances[i].SetIsmatecMacro(
@@ -64,13 +64,13 @@ namespace TALRARIO.Controller.StateMachine
             for (int i = 0; i < OnlineActiveConfig.ConfigData.MethodChannels.Count; i++)
             {
                 var methodChannel = OnlineActiveConfig.ConfigData.MethodChannels[i];
-                if ((((RSTReader.ACA3700MethodData)(methodChannel)).HeaterSettings.IsHeaterEnable) && (((RSTReader.ACA3700MethodData)(methodChannel)).HeaterSettings.TurnOFFHeaterAfterRun))
+                if ((methodChannel.HeaterSettings.IsHeaterEnable) && (methodChannel.HeaterSettings.TurnOFFHeaterAfterRun))
                 {
                     HardwareController.EnableDisableHeater(i, false);
                 }
                 // The lamp is shared, so it is switched off at most once, by the first channel
                 // that asks for it.
-                if (isUVClosed && (((RSTReader.ACA3700MethodData)(methodChannel)).UVLampSettings.IsUVLampEnable) && (((RSTReader.ACA3700MethodData)(methodChannel)).UVLampSettings.IsUVLampOffAtEnd))
+                if (isUVClosed && (methodChannel.UVLampSettings.IsUVLampEnable) && (methodChannel.UVLampSettings.IsUVLampOffAtEnd))
                 {
                     HardwareController.SetUVLamp(false);
                     isUVClosed = false;

@@ -73,7 +73,7 @@ namespace TALRARIO.Controller.StateMachine
                         if (pumpSpeed == 0)
                         {
                             //If speed is 0 then use Chassis AtStartPumpSpeed
-                            pumpSpeed = ((RSTMethodChannelPumpSettings)(OnlineActiveConfig.ConfigData.MethodChassises[i])).AtStartPumpSpeed;
+                            pumpSpeed = OnlineActiveConfig.ConfigData.MethodChassises[i].AtStartPumpSpeed;
                         }
 
                         ACA3700Pump.Instances[i].SetIsmatecSetSpeed((ushort)pumpSpeed);
@@ -89,7 +89,7 @@ namespace TALRARIO.Controller.StateMachine
                 for (int i = 0; i < OnlineActiveConfig.ConfigData.MethodChannels.Count; i++)
                 {
                     var methodChannel = OnlineActiveConfig.ConfigData.MethodChannels[i];
-                    if ((((RSTReader.ACA3700MethodData)(methodChannel)).HeaterSettings.IsHeaterEnable))
+                    if ((methodChannel.HeaterSettings.IsHeaterEnable))
                     {
                         // The heater and lamp are set to the configured pause states, and only on
                         // channels where they are enabled.
@@ -97,7 +97,7 @@ namespace TALRARIO.Controller.StateMachine
                             i,
                             ACA3700IniConfig.PauseHeaterState);
                     }
-                    if ((((RSTReader.ACA3700MethodData)(methodChannel)).UVLampSettings.IsUVLampEnable))
+                    if ((methodChannel.UVLampSettings.IsUVLampEnable))
                     {
                         HardwareController.SetUVLamp(
                             ACA3700IniConfig.PauseUvLampState);

@@ -88,7 +88,7 @@ namespace TALRARIO.Model.Results
 		}
 		public virtual void SetConfigToRST(ACA3700Config configData)
 		{
-			RSTData.m_Method.CopyFrom((RSTMethod)configData);
+			RSTData.m_Method.CopyFrom(configData);
 		}
 		private void SetColumnData(int nRowId, int nDeviceNum, string strDevice, string strName, string strState, int nTime, string strBase)
 		{
@@ -399,8 +399,8 @@ namespace TALRARIO.Model.Results
 					// QC rows are matched to standards by position, so the method needs at least
 					// StdCount QC rows. A standard is taken when its stored type differs from the
 					// QC row or the row is Included.
-					bool bIsChannelExcluded = ((ACA3700MethodData)mthData.MethodChannels[channelIndex]).MethodQualityControl.QCRows[i].Included;
-					if (((ACA3700MethodData)mthData.MethodChannels[channelIndex]).MethodQualityControl.QCRows[i].SampleType != Enums.ToSampleType(calCompStd.ListCalibrationComponentStandardRow[i].StdType) || bIsChannelExcluded == true)
+					bool bIsChannelExcluded = mthData.MethodChannels[channelIndex].MethodQualityControl.QCRows[i].Included;
+					if (mthData.MethodChannels[channelIndex].MethodQualityControl.QCRows[i].SampleType != Enums.ToSampleType(calCompStd.ListCalibrationComponentStandardRow[i].StdType) || bIsChannelExcluded == true)
 					{
 						Calibration.CalibAnaStandard calibAnaStd = new Calibration.CalibAnaStandard();
 						calibAnaStd.StdName = calCompStd.ListCalibrationComponentStandardRow[i].StdName;

@@ -166,7 +166,7 @@ namespace TALRARIO.View.Controls.BuildTrays
             {
                 // First throws if no enabled method channel exists. Every ADIL calculation in this
                 // control relies on at least one enabled channel.
-                RSTMethodChannel methodRef = OnlineActiveConfig.ConfigData.MethodChannels.First(m => ((ACA3700MethodData)m).Enabled);
+                RSTMethodChannel methodRef = OnlineActiveConfig.ConfigData.MethodChannels.First(m => m.Enabled);
 
                 // Handle old and new are std no need to reset ADIL and MDIL but update
                 if (oldValue.ToString().StartsWith("STD") && newValue.ToString().StartsWith("STD"))
@@ -218,7 +218,7 @@ namespace TALRARIO.View.Controls.BuildTrays
                         {
                             // FirstOrDefault followed by .TargetConcentration throws if the method
                             // has no QC row for this sample type.
-                            double targetConc = ((ACA3700MethodData)methodRef).MethodQualityControl.QCRows.
+                            double targetConc = methodRef.MethodQualityControl.QCRows.
                                 FirstOrDefault(q => q.SampleType == changeRow.SampleType).TargetConcentration;
                             // The ratio is source target over this row's target. For example, a
                             // 100 source over a 25 target gives "4.0".
@@ -231,13 +231,13 @@ namespace TALRARIO.View.Controls.BuildTrays
                                        && c.RowId != Sequence.Rows[rowIndex].RowId);
                                 if (stdRow != null && Enums.IsSTDSample(stdRow.SampleType))
                                 {
-                                    dilFactor = (((ACA3700MethodData)methodRef).MethodQualityControl.QCRows.
+                                    dilFactor = (methodRef.MethodQualityControl.QCRows.
                                 FirstOrDefault(q => q.SampleType == stdRow.SampleType).TargetConcentration / targetConc).
                                 ToString("F1");
                                 }
                                 else
                                 {
-                                    dilFactor = (((ACA3700MethodData)methodRef).MethodQualityControl.QCRows.
+                                    dilFactor = (methodRef.MethodQualityControl.QCRows.
                                 FirstOrDefault(q => q.SampleType == SampleType.STX1).TargetConcentration / targetConc).
                                 ToString("F1");
                                 }
@@ -263,9 +263,9 @@ namespace TALRARIO.View.Controls.BuildTrays
                     {
                         // The row just turned into a standard, so rows already pointing at its cup
                         // now get a real ratio, computed with newValue as the source type.
-                        double rowTarget = ((ACA3700MethodData)methodRef).MethodQualityControl.QCRows.
+                        double rowTarget = methodRef.MethodQualityControl.QCRows.
                             FirstOrDefault(q => q.SampleType == changeRow.SampleType)?.TargetConcentration ?? 0;
-                        double newTarget = ((ACA3700MethodData)methodRef).MethodQualityControl.QCRows.
+                        double newTarget = methodRef.MethodQualityControl.QCRows.
                             FirstOrDefault(q => q.SampleType.ToString().Equals(newValue.ToString()))?.TargetConcentration ?? 0;
                         changeRow.ManualDilution = (rowTarget > 0 && newTarget / rowTarget > 0) ?
                             (newTarget / rowTarget).ToString("F1") : "0.0";
@@ -576,7 +576,7 @@ namespace TALRARIO.View.Controls.BuildTrays
                     if (!Enums.IsSTDSample(editedRow.SampleType))
                         return;
 
-                    RSTMethodChannel methodRef = OnlineActiveConfig.ConfigData.MethodChannels.First(m => ((ACA3700MethodData)m).Enabled);
+                    RSTMethodChannel methodRef = OnlineActiveConfig.ConfigData.MethodChannels.First(m => m.Enabled);
 
                     foreach (var changeRow in
                         Sequence.Rows.FindAll(r => r.DilFactor != string.Empty && Enums.IsSTDSample(r.SampleType)))
@@ -615,7 +615,7 @@ namespace TALRARIO.View.Controls.BuildTrays
 
                 if (sequenceRow.SampleType != SampleType.SPL)
                 {
-                    RSTMethodChannel methodRef = OnlineActiveConfig.ConfigData.MethodChannels.First(m => ((ACA3700MethodData)m).Enabled);
+                    RSTMethodChannel methodRef = OnlineActiveConfig.ConfigData.MethodChannels.First(m => m.Enabled);
                     // Standards compute MDIL from target concentrations. A result of "0.0" means
                     // no usable ratio, which is only allowed with ADIL 0, and ADIL 0 is only
                     // allowed when the ratio is 0.
@@ -680,19 +680,19 @@ namespace TALRARIO.View.Controls.BuildTrays
             double dilFactor = 0;
             // FirstOrDefault(...).TargetConcentration throws if stdRowType matches no QC row, for
             // example with the empty default.
-            double enetered = ((ACA3700MethodData)methodRef).MethodQualityControl.QCRows.
+            double enetered = methodRef.MethodQualityControl.QCRows.
                 FirstOrDefault(q => q.SampleType.ToString().Equals(stdRowType)).TargetConcentration;
             if (enetered > 0)
             {
                 SequenceRow stdRow = Sequence.Rows.FirstOrDefault(c => c.VialPosition.ToString().Equals(row.DilFactor));
                 if (stdRow != null && Enums.IsSTDSample(stdRow.SampleType))
                 {
-                    dilFactor = (((ACA3700MethodData)methodRef).MethodQualityControl.QCRows.
+                    dilFactor = (methodRef.MethodQualityControl.QCRows.
                                    FirstOrDefault(q => q.SampleType == stdRow.SampleType).TargetConcentration / enetered);
                 }
                 else
                 {
-                    dilFactor = (((ACA3700MethodData)methodRef).MethodQualityControl.QCRows.
+                    dilFactor = (methodRef.MethodQualityControl.QCRows.
                                    FirstOrDefault(q => q.SampleType == SampleType.STX1).TargetConcentration / enetered);
                 }
 
@@ -714,7 +714,7 @@ namespace TALRARIO.View.Controls.BuildTrays
             {
                 // The pattern match covers both a missing QC row and a non-positive target,
                 // leaving dilFactor at 0.
-                if (((ACA3700MethodData)methodRef).MethodQualityControl.QCRows.
+                if (methodRef.MethodQualityControl.QCRows.
                                     FirstOrDefault(q => q.SampleType == row.SampleType)?.TargetConcentration is double enetered 
                     && enetered > 0)
                 {
@@ -727,13 +727,13 @@ namespace TALRARIO.View.Controls.BuildTrays
                         // Otherwise stdRowType overrides it, because that standard's type is being
                         // changed right now.
                         if (string.IsNullOrEmpty(stdRowType) &&
-                            ((ACA3700MethodData)methodRef).MethodQualityControl.QCRows.
+                            methodRef.MethodQualityControl.QCRows.
                                 FirstOrDefault(q => q.SampleType == stdRow.SampleType) is QualityControlRow q1 &&
                                 q1.TargetConcentration is double d1)
                         {
                             dilFactor = (d1 / enetered);
                         }
-                        else if (((ACA3700MethodData)methodRef).MethodQualityControl.QCRows.
+                        else if (methodRef.MethodQualityControl.QCRows.
                                 FirstOrDefault(q => q.SampleType.ToString().Equals(stdRowType)) is QualityControlRow q2 &&
                                  q2.TargetConcentration is double d2)
                         {
@@ -741,7 +741,7 @@ namespace TALRARIO.View.Controls.BuildTrays
                         }
 
                     }
-                    else if (((ACA3700MethodData)methodRef).MethodQualityControl.QCRows.
+                    else if (methodRef.MethodQualityControl.QCRows.
                                    FirstOrDefault(q => q.SampleType == SampleType.STX1) is QualityControlRow q3 &&
                                     q3.TargetConcentration is double d3)
                         dilFactor = (d3 / enetered);

@@ -118,7 +118,7 @@ namespace TALRARIO.View.Controls.ViewResults.Summary
                     ct.ChannelCalibrationAna = CalibChannelResult;
                     // A tab with a calibration result is still disabled when its detector method
                     // is not enabled.
-                    ti.IsEnabled = ((RSTReader.ACA3700MethodData)ct.Method).Enabled;
+                    ti.IsEnabled = ct.Method.Enabled;
                     ct.UpdateValue();
                 }
                 else

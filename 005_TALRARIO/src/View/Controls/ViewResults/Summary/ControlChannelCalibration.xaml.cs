@@ -193,7 +193,7 @@ namespace TALRARIO.View.Controls.ViewResults.Summary
                         std.ConcInFinalUnit = ConversionFactor * CalibrationHandlerBase.GetConc(stats, response, m_currentCurveFitting, measuredConc);
 
                         string flag = string.Empty;
-                        double tolerance = ((RSTReader.ACA3700MethodData)Method).GetQualityControlRow(std.SampleType).Tollerence;
+                        double tolerance = Method.GetQualityControlRow(std.SampleType).Tollerence;
                         // Relative error compares the converted concentration with the average
                         // concentration for the current peak mode, scaled into the same unit.
                         // A result of NaN means that average was zero, and that standard is
@@ -375,7 +375,7 @@ namespace TALRARIO.View.Controls.ViewResults.Summary
                 return;
             }
 
-            RSTReader.ACA3700MethodData methodData = (RSTReader.ACA3700MethodData)Method;
+            RSTReader.ACA3700MethodData methodData = Method;
             // Peak mode, fit and units are taken from the method here, but the displayed data is
             // only rebuilt when ChannelCalibrationAna is set. So the method should be set before
             // the analysis.
@@ -778,7 +778,7 @@ namespace TALRARIO.View.Controls.ViewResults.Summary
             // The number of fitted parameters plus one is subtracted from the point count. RSE
             // therefore needs more than 2, 3 or 4 valid points; with too few points the result is
             // an empty string and no flag is set.
-            switch (((RSTReader.ACA3700MethodData)this.Method).MethodCalibration.CurveFittingMethod)
+            switch (this.Method.MethodCalibration.CurveFittingMethod)
             {
                 case RSTReader.CurveFitting.FirstOrder:
                 case RSTReader.CurveFitting.WeightedLinear:
@@ -797,7 +797,7 @@ namespace TALRARIO.View.Controls.ViewResults.Summary
                 // RSE as a percentage is sqrt(sum of squared REs / (n - dof)) * 100. For example,
                 // a sum of 0.0009 with 5 linear points gives sqrt(0.0003) * 100 ≈ 1.7321.
                 dRSE = Math.Sqrt(sumOfRE2 / (validPoints - degreeFreedom)) * 100.00;
-                RSEFlag = GetRSEResult(dRSE, ((RSTReader.ACA3700MethodData)Method).MethodQualityControl.RSETolValue);
+                RSEFlag = GetRSEResult(dRSE, Method.MethodQualityControl.RSETolValue);
                 return dRSE.ToString("F4", System.Globalization.CultureInfo.CurrentCulture);
             }
             return string.Empty;

@@ -149,17 +149,17 @@ namespace TALRARIO.View.Controls.ViewResults.Summary
             ctrlCalibrationTable.dataGridCalibration.CommitEdit(System.Windows.Controls.DataGridEditingUnit.Row, true);
            
             ctrlCalibrationTable.DataSource                 = m_method.MethodChannels[ChannelIndex];
-            ctrlCalibrationTable.chkbRecallLatestCalibration.IsChecked = ((ACA3700MethodData)m_method.MethodChannels[ChannelIndex]).MethodCalibration.RecallLatestCalibration;
+            ctrlCalibrationTable.chkbRecallLatestCalibration.IsChecked = m_method.MethodChannels[ChannelIndex].MethodCalibration.RecallLatestCalibration;
 
             UCSignalsPeakMarking ctrlSignalPeakMarking      = (UCSignalsPeakMarking)
                                                             (((TabItem)(tabControlMethod.Items[(int)Item.SignalPeakMarking])).Content);
-            ctrlSignalPeakMarking.DataSource = ((ACA3700MethodData)m_method.MethodChannels[ChannelIndex]).MethodPeakSettings;
+            ctrlSignalPeakMarking.DataSource = m_method.MethodChannels[ChannelIndex].MethodPeakSettings;
 
             UCMethodConfig ctrlMethodConfig                 = (UCMethodConfig)
                                                             (((TabItem)(tabControlMethod.Items[(int)Item.Configuration])).Content);
             ctrlMethodConfig.DataSource                     = m_method.MethodChannels[ChannelIndex];
 
-            tbMethodName.Text                               = ((ACA3700MethodData)m_method.MethodChannels[ChannelIndex]).MethodName;
+            tbMethodName.Text                               = m_method.MethodChannels[ChannelIndex].MethodName;
         }
 
         /// <summary>
@@ -174,7 +174,7 @@ namespace TALRARIO.View.Controls.ViewResults.Summary
             {
                 return false;
             }
-            ((ACA3700MethodData)m_method.MethodChannels[ChannelIndex]).MethodCalibration.RecallLatestCalibration = Convert.ToBoolean(ctrlCalibrationTable.chkbRecallLatestCalibration.IsChecked);
+            m_method.MethodChannels[ChannelIndex].MethodCalibration.RecallLatestCalibration = Convert.ToBoolean(ctrlCalibrationTable.chkbRecallLatestCalibration.IsChecked);
 
             UCSignalsPeakMarking ctrlSignalPeakMarking  =  (UCSignalsPeakMarking)
                                                         (((TabItem)(tabControlMethod.Items[(int)Item.SignalPeakMarking])).Content);

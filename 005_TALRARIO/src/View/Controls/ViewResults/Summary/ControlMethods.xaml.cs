@@ -91,7 +91,7 @@ namespace TALRARIO.View.Controls.ViewResults.Summary
                 (tempTabItem.Content as ControlMethodChannel).Method = DataSource;
 
                 // enable the tab according to whether the channel is enabled
-                tempTabItem.IsEnabled = ((ACA3700MethodData)DataSource.MethodChannels[i]).Enabled;
+                tempTabItem.IsEnabled = DataSource.MethodChannels[i].Enabled;
 
                 // The first enabled channel gets selected. If no channel is enabled, the selection
                 // is left as it was, even though that tab is disabled.

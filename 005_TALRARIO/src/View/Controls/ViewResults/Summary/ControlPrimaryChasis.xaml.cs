@@ -39,10 +39,10 @@ namespace TALRARIO.View.Controls.ViewResults.Summary
             #region Pump Settings
             // Each pump field has its own try. A failed cast or a bad chassis index leaves only
             // that box blank, and the other fields are still filled.
-            try { tbDuringAnalysisPump.Text = ((RSTMethodChannelPumpSettings)PrimaryChasis.MethodChassises[(int)ChassisId]).AtStartPumpSpeed.ToString(); } catch { }
-            try { tbRunPumpAtStartForTime.Text = ((RSTMethodChannelPumpSettings)PrimaryChasis.MethodChassises[(int)ChassisId]).AtStartPumpTime.ToString(); } catch { }
-            try { tbAfterAnalysisPump.Text = ((RSTMethodChannelPumpSettings)PrimaryChasis.MethodChassises[(int)ChassisId]).AtEndPumpSpeed.ToString(); } catch { }
-            try { tbRunPumpWaitTime.Text = ((RSTMethodChannelPumpSettings)PrimaryChasis.MethodChassises[(int)ChassisId]).RunPumpAtEndWaitingTime.ToString(); } catch { }
+            try { tbDuringAnalysisPump.Text = PrimaryChasis.MethodChassises[(int)ChassisId].AtStartPumpSpeed.ToString(); } catch { }
+            try { tbRunPumpAtStartForTime.Text = PrimaryChasis.MethodChassises[(int)ChassisId].AtStartPumpTime.ToString(); } catch { }
+            try { tbAfterAnalysisPump.Text = PrimaryChasis.MethodChassises[(int)ChassisId].AtEndPumpSpeed.ToString(); } catch { }
+            try { tbRunPumpWaitTime.Text = PrimaryChasis.MethodChassises[(int)ChassisId].RunPumpAtEndWaitingTime.ToString(); } catch { }
             #endregion
 
             #region Heater, Valve and UV Lamp settings
