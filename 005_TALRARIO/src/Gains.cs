@@ -55,7 +55,7 @@ using System.Runtime.Serialization;
         {
             // The base copy runs before the null check, so a null copyFrom still reaches the base
             // class; only the gain fields are guarded.
-            base.CopyFrom((OIC3700Data) copyFrom);
+            base.CopyFrom(copyFrom);
             if(null != copyFrom) //check if copyFrom is not NULL
             {
                 this.SampleGain = copyFrom.SampleGain;

@@ -183,7 +183,7 @@ namespace TALRARIO
             if (App.AppMode == PCSettingsConfig.ApplicationMode.Offline)
                 return;
 
-            result = m_comPortHandler.ReadModusAsciiRegister(m_protocol, boardAddress, (byte)eRegister, nCount, ref lstValues, bAddCRLF);
+            result = m_comPortHandler.ReadModusAsciiRegister(m_protocol, boardAddress, eRegister, nCount, ref lstValues, bAddCRLF);
         }
 
         public static void ReadRegister(byte boardAddress, byte eRegister, int nCount, ref List<ushort> lstValues, ref ComPort.Result result)
@@ -270,7 +270,7 @@ namespace TALRARIO
             // The coil address packs the register number above a 4-bit bit index, e.g. register
             // 0x12 bit 3 gives 0x123; nBitPosition must be 0 to 15 or it spills into the register
             // bits.
-            int coilAddress = ((((int)eRegister) << 4) | nBitPosition);
+            int coilAddress = ((eRegister << 4) | nBitPosition);
             Result = m_comPortHandler.WriteModusAsciiCoil(m_protocol, boardAddress, (ushort)coilAddress, 1, lstValues);
             return IsSuccess(Result);
         }

@@ -119,7 +119,7 @@ namespace TALRARIO
                         {
                             if (m_pendingCommands.Count == 0)
                                 continue;
-                            hwCommand = (HardwareCommand)m_pendingCommands[0];
+                            hwCommand = m_pendingCommands[0];
                             // Head of the queue is removed before the write, so a write that fails is
                             // not retried by this loop.
                             m_pendingCommands.RemoveAt(0);

@@ -155,12 +155,12 @@ namespace TALRARIO
             foreach (DropListOption option in Enums.DetectorMode)
             {
                 string str = LocalizedStrings.GetLocalizedCoMboBox(option.Text);
-                this.cbDetectorMode.Items.Add((object)str);
+                this.cbDetectorMode.Items.Add(str);
             }
             foreach (DropListOption option in Enums.DetectorSignalPolarity)
             {
                 string str = LocalizedStrings.GetLocalizedCoMboBox(option.Text);
-                this.cbDetectorPolarity.Items.Add((object)str);
+                this.cbDetectorPolarity.Items.Add(str);
             }
 
             // Clearing first means a second call does not add the CCV types twice.
@@ -360,7 +360,7 @@ namespace TALRARIO
                     if (option.Text.ToLower() == normal.ToLower())
                     {
                         string str = LocalizedStrings.GetLocalizedCoMboBox(option.Text);
-                        this.cbDetectorPolarity.Items.Add((object)str);
+                        this.cbDetectorPolarity.Items.Add(str);
                     }
                 }
                 // IndexOf returns the position in the full polarity list, not in the single-item
@@ -378,7 +378,7 @@ namespace TALRARIO
                 foreach (DropListOption option in Enums.DetectorSignalPolarity)
                 {
                     string str = LocalizedStrings.GetLocalizedCoMboBox(option.Text);
-                    this.cbDetectorPolarity.Items.Add((object)str);
+                    this.cbDetectorPolarity.Items.Add(str);
                 }
 
                 cbDetectorPolarity.SelectedIndex = DropListOption.IndexOf(

@@ -83,7 +83,7 @@ namespace TALRARIO.Controller
             {
                 try
                 {
-                    mthData = (Model.Calibration.Calibration)((List<object>)mthFile.DataList)[0];
+                    mthData = (Model.Calibration.Calibration)mthFile.DataList[0];
                 }
                 catch { }
             }

@@ -211,7 +211,7 @@ namespace TALRARIO.Controller
 
             // The cast can truncate a fractional or out-of-range ChannelIndex, so the range check
             // below tests the truncated value, not the one set on the object.
-            int channelIndex = (int)channelPeakSettings.ChannelIndex;
+            int channelIndex = channelPeakSettings.ChannelIndex;
             //check if the ChannelIndex is valid
             if (channelIndex < 0 || channelIndex >= PeakSettings.ChPeakSettings.Length)
             {

@@ -447,7 +447,7 @@ namespace TALRARIO.Model
         /// </summary>
         public XYZPosition GetPosition(SamplerTypes samplerType, TraySamplePositions[] traySplPos, TrayStandardPosition trayStdPos, int vialNum)
         {
-            int trayId = (int)(vialNum / 100);
+            int trayId = vialNum / 100;
             int vialId = vialNum % 100;
             if (vialId == 0)
             {

@@ -48,7 +48,7 @@ namespace TALRARIO.View
                 double baseStart = peakData.BaselineStartValue;
                 double baseEnd = peakData.BaselineEndValue;
 
-                int ipeakMax = (int)ipeakapex;
+                int ipeakMax = ipeakapex;
                 double xValuePeak = (double)channelData.RawData.YValues[ipeakMax];
                 // Baseline height at the apex, linearly interpolated: start 10, end 30, apex 15,
                 // base 100 to 200 gives 125.

@@ -60,7 +60,7 @@ namespace TALRARIO.View
             // Gives each default result column its array position as DisplayIndex: Peak gets 0,
             // Cup 1, Temperature 21. Without this every entry stays at -1, and SortByDisplayIndex
             // could not order them.
-            for (int index = 0; index < ((IEnumerable<UserPreference.ResultField>)UserPreference.ResultFieldArray).Count<UserPreference.ResultField>(); ++index)
+            for (int index = 0; index < UserPreference.ResultFieldArray.Count<UserPreference.ResultField>(); ++index)
                 UserPreference.ResultFieldArray[index].DisplayIndex = index;
             // Indices 0 to 13 are given by hand and must stay unique and contiguous. Inserting a
             // column means renumbering the ones after it and raising the array size of 14.
@@ -147,7 +147,7 @@ namespace TALRARIO.View
             // old style so the new one fits the same element. When there is no style yet, a plain
             // Style is created.
             Style style = column.ElementStyle == null ? new Style() : new Style(column.ElementStyle.TargetType, column.ElementStyle);
-            style.Setters.Add((SetterBase)new Setter(FrameworkElement.HorizontalAlignmentProperty, (object)horizontalAlignment));
+            style.Setters.Add(new Setter(FrameworkElement.HorizontalAlignmentProperty, horizontalAlignment));
             column.ElementStyle = style;
         }
 
@@ -179,7 +179,7 @@ namespace TALRARIO.View
         /// </summary>
         public static int Find(IEnumerable<UserPreference.ResultField> fieldList, string fieldTitle, out UserPreference.ResultField field)
         {
-            field = (UserPreference.ResultField)null;
+            field = null;
             int num = 0;
             foreach (UserPreference.ResultField field1 in fieldList)
             {
@@ -220,7 +220,7 @@ namespace TALRARIO.View
         /// </summary>
         public static bool LoadUserPreference(string fileName, out List<UserPreference.ResultField> fields, ref string errMsg)
         {
-            fields = (List<UserPreference.ResultField>)null;
+            fields = null;
             FileDbHandler.BinaryData binaryData = new FileDbHandler.BinaryData(UserPreference.ToFilePath(fileName));
             bool flag = binaryData.Load(ref errMsg);
             if (flag)
@@ -230,15 +230,15 @@ namespace TALRARIO.View
                 // Sorts a shallow copy so the caller's list keeps the order in which it was saved.
                 // The two lists share the same items, so the index changes below reach both.
                 List<UserPreference.ResultField> fields1 = new List<UserPreference.ResultField>();
-                for (int index = 0; index < ((IEnumerable<UserPreference.ResultField>)fields).Count<UserPreference.ResultField>(); ++index)
-                    fields1.Add((UserPreference.ResultField)fields[index]);
+                for (int index = 0; index < fields.Count<UserPreference.ResultField>(); ++index)
+                    fields1.Add(fields[index]);
                 UserPreference.SortByDisplayIndex(ref fields1);
                 // Turns saved indices that may have gaps or repeats into a dense 0-based sequence,
                 // following the sorted order. Each item is matched by ResultFieldEnum, so if two
                 // entries share an id only the first is renumbered.
-                for (int index1 = 0; index1 < ((IEnumerable<UserPreference.ResultField>)fields1).Count<UserPreference.ResultField>(); ++index1)
+                for (int index1 = 0; index1 < fields1.Count<UserPreference.ResultField>(); ++index1)
                 {
-                    for (int index2 = 0; index2 < ((IEnumerable<UserPreference.ResultField>)fields).Count<UserPreference.ResultField>(); ++index2)
+                    for (int index2 = 0; index2 < fields.Count<UserPreference.ResultField>(); ++index2)
                     {
                         if (fields1[index1].ResultFieldEnum == fields[index2].ResultFieldEnum)
                         {
@@ -263,7 +263,7 @@ namespace TALRARIO.View
         public static bool GetUserPreferenceResultTable(string fileName, out List<UserPreference.ResultField> fields, ref string errMsg)
         {
             bool userPreference = UserPreference.LoadUserPreference(fileName, out fields, ref errMsg);
-            for (int index = 0; fields != null && index < ((IEnumerable<UserPreference.ResultField>)fields).Count<UserPreference.ResultField>(); ++index)
+            for (int index = 0; fields != null && index < fields.Count<UserPreference.ResultField>(); ++index)
             {
                 if (fields[index].ResultFieldEnum == UserPreference.ResultFieldEnum.Peak)
                     fields[index].FieldTitle = LocalizedStrings.GetLocalizedString("IDS_USRPREF_PEAK");
@@ -317,7 +317,7 @@ namespace TALRARIO.View
             if (userPreference)
             {
                 bool flag = false;
-                for (int index = 0; index < ((IEnumerable<UserPreference.ResultField>)fields).Count<UserPreference.ResultField>(); ++index)
+                for (int index = 0; index < fields.Count<UserPreference.ResultField>(); ++index)
                 {
                     // PropertyName must not be null on any loaded entry, or Contains throws.
                     if (fields[index].PropertyName.Contains("Wt"))
@@ -341,7 +341,7 @@ namespace TALRARIO.View
         public static bool GetUserPreferenceSampleTable(string fileName, out List<UserPreference.ResultField> fields, ref string errMsg)
         {
             bool userPreference = UserPreference.LoadUserPreference(fileName, out fields, ref errMsg);
-            for (int index = 0; fields != null && index < ((IEnumerable<UserPreference.ResultField>)fields).Count<UserPreference.ResultField>(); ++index)
+            for (int index = 0; fields != null && index < fields.Count<UserPreference.ResultField>(); ++index)
             {
                 if (fields[index].ResultFieldEnum == UserPreference.ResultFieldEnum.Cup)
                     fields[index].FieldTitle = LocalizedStrings.GetLocalizedString("IDS_USRPREF_CUP");
@@ -377,7 +377,7 @@ namespace TALRARIO.View
             if (userPreference)
             {
                 bool flag = false;
-                for (int index = 0; index < ((IEnumerable<UserPreference.ResultField>)fields).Count<UserPreference.ResultField>(); ++index)
+                for (int index = 0; index < fields.Count<UserPreference.ResultField>(); ++index)
                 {
                     if (fields[index].PropertyName.Contains("Wt"))
                     {
@@ -414,9 +414,9 @@ namespace TALRARIO.View
         /// </summary>
         public static DataGridColumn GetColumn(DataGrid dataGrid, IEnumerable<UserPreference.ResultField> fieldList, UserPreference.ResultFieldEnum fieldId)
         {
-            UserPreference.ResultField field = (UserPreference.ResultField)null;
+            UserPreference.ResultField field = null;
             if (UserPreference.Find(fieldList, fieldId, out field) < 0)
-                return (DataGridColumn)null;
+                return null;
             string fieldTitle = field.FieldTitle;
             foreach (DataGridColumn column in dataGrid.Columns)
             {
@@ -424,7 +424,7 @@ namespace TALRARIO.View
                 if (column.Header.ToString() == fieldTitle)
                     return column;
             }
-            return (DataGridColumn)null;
+            return null;
         }
 
         /// <summary>
@@ -435,10 +435,10 @@ namespace TALRARIO.View
         /// </summary>
         public static void Update(TALRARIO.Model.PrintExportBase config)
         {
-            List<UserPreference.ResultField> fields = (List<UserPreference.ResultField>)null;
+            List<UserPreference.ResultField> fields = null;
             string errMsg = "";
             bool userPreference = UserPreference.LoadUserPreference("ViewResultsChannelTable", out fields, ref errMsg);
-            for (int index = 0; fields != null && index < ((IEnumerable<UserPreference.ResultField>)fields).Count<UserPreference.ResultField>(); ++index)
+            for (int index = 0; fields != null && index < fields.Count<UserPreference.ResultField>(); ++index)
             {
                 if (fields[index].ResultFieldEnum == UserPreference.ResultFieldEnum.Peak)
                     fields[index].FieldTitle = LocalizedStrings.GetLocalizedString("IDS_USRPREF_PEAK");
@@ -487,18 +487,18 @@ namespace TALRARIO.View
             }
             // The relabel loop above runs even when this returns early, but its changes are then
             // dropped.
-            if (!userPreference || fields == null || ((IEnumerable<UserPreference.ResultField>)fields).Count<UserPreference.ResultField>() <= 0)
+            if (!userPreference || fields == null || fields.Count<UserPreference.ResultField>() <= 0)
                 return;
             UserPreference.SortByDisplayIndex(ref fields);
             List<UserPreference.ResultField> resultFieldList = config.ExportPrintResultFieldArray;
-            for (int index = 0; index < ((IEnumerable<UserPreference.ResultField>)fields).Count<UserPreference.ResultField>(); ++index)
+            for (int index = 0; index < fields.Count<UserPreference.ResultField>(); ++index)
             {
                 string fieldTitle = fields[index].FieldTitle;
                 // FieldTitle is rewritten to the localized column header, so the exported titles
                 // differ from the ones stored in the file.
                 fields[index].FieldTitle = LocalizedStrings.GetLocalizedColumnHeader(fieldTitle);
-                UserPreference.ResultField field = (UserPreference.ResultField)null;
-                if (UserPreference.Find((IEnumerable<UserPreference.ResultField>)resultFieldList, fields[index].ResultFieldEnum, out field) < 0)
+                UserPreference.ResultField field = null;
+                if (UserPreference.Find(resultFieldList, fields[index].ResultFieldEnum, out field) < 0)
                     fields[index].Checked = false;
                 else if (field == null)
                     fields[index].Checked = false;
@@ -518,10 +518,10 @@ namespace TALRARIO.View
         {
             if (fields == null || fields.Count <= 0)
                 return;
-            for (int index1 = 0; index1 < ((IEnumerable<UserPreference.ResultField>)fields).Count<UserPreference.ResultField>(); ++index1)
+            for (int index1 = 0; index1 < fields.Count<UserPreference.ResultField>(); ++index1)
             {
                 int index2 = index1;
-                for (int index3 = index1 + 1; index3 < ((IEnumerable<UserPreference.ResultField>)fields).Count<UserPreference.ResultField>(); ++index3)
+                for (int index3 = index1 + 1; index3 < fields.Count<UserPreference.ResultField>(); ++index3)
                 {
                     if (fields[index2].DisplayIndex > fields[index3].DisplayIndex)
                         index2 = index3;
@@ -701,7 +701,7 @@ namespace TALRARIO.View
             /// base.CopyFrom(OIC3700Data) and copies the ResultField members.
             /// </summary>
             public ResultField(UserPreference.ResultField src)
-                : base((UserPreference.ColumnPreference)src)
+                : base(src)
             {
                 this.CopyFrom(src);
             }
@@ -769,7 +769,7 @@ namespace TALRARIO.View
 
             public void CopyFrom(UserPreference.ResultField src)
             {
-                base.CopyFrom((OIC3700Data)src);
+                base.CopyFrom(src);
                 this.Checked = src.Checked;
                 this.FieldTitle = src.FieldTitle;
                 this.ClassId = src.ClassId;
@@ -797,10 +797,10 @@ namespace TALRARIO.View
             {
                 base.GetObjectData(sInfo, SC);
                 sInfo.AddValue("Checked", this.Checked);
-                sInfo.AddValue("FieldTitle", (object)this.FieldTitle);
-                sInfo.AddValue("ClassId", (object)this.ClassId);
-                sInfo.AddValue("PropertyName", (object)this.PropertyName);
-                sInfo.AddValue("DefaultAlignment", (object)this.DefaultAlignment);
+                sInfo.AddValue("FieldTitle", this.FieldTitle);
+                sInfo.AddValue("ClassId", this.ClassId);
+                sInfo.AddValue("PropertyName", this.PropertyName);
+                sInfo.AddValue("DefaultAlignment", this.DefaultAlignment);
                 sInfo.AddValue("DefaultPrecision", this.DefaultPrecision);
             }
 
@@ -879,7 +879,7 @@ namespace TALRARIO.View
             public override void GetObjectData(SerializationInfo sInfo, StreamingContext SC)
             {
                 base.GetObjectData(sInfo, SC);
-                sInfo.AddValue("ResultFieldEnum", (object)this.ResultFieldEnum);
+                sInfo.AddValue("ResultFieldEnum", this.ResultFieldEnum);
                 sInfo.AddValue("DisplayIndex", this.DisplayIndex);
                 sInfo.AddValue("Width", this.Width);
             }

@@ -1329,7 +1329,7 @@ namespace TALRARIO.Controller.Results
                 // Rebinds each sample result to the sequence row at the same position, so the two
                 // lists are assumed to line up index for index and Rows must have at least as many
                 // entries as SampleResults.
-                CurrentSequenceResult.SampleResults[i].SequenceRow = (TALRARIO.Model.Sequence.SequenceRow)this.Sequence.Rows[i];
+                CurrentSequenceResult.SampleResults[i].SequenceRow = this.Sequence.Rows[i];
                 splResult = CurrentSequenceResult.SampleResults[i];
                 if (splResult == null)
                     return false;

@@ -659,7 +659,7 @@ namespace TALRARIO.Controller.SelfTest
             // Wait polls every 500 ms and stops early on Idle or Stopping. It always sleeps at
             // least once, so Wait(1) takes about 1 s and Wait(3) about 3 s. The TickCount
             // subtraction stays correct across the counter's wraparound.
-            int msTimeout = (int)waitTimeSec * 1000;
+            int msTimeout = waitTimeSec * 1000;
             int tickBegin = Environment.TickCount;
             for (int tickNow = tickBegin; tickNow - tickBegin < msTimeout; tickNow = Environment.TickCount)
             {

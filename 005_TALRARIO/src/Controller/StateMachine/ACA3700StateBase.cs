@@ -156,7 +156,7 @@ namespace TALRARIO.Controller.StateMachine
         protected void InitializeSampler()
         {
             // Any other needle position at the end of the sequence leaves the sampler where it is.
-            switch ((RSTReader.NeedlePosAtTheEndOfSequence)OnlineActiveConfig.ConfigData.SamplerSettings.PumpMode)
+            switch (OnlineActiveConfig.ConfigData.SamplerSettings.PumpMode)
             {
                 case RSTReader.NeedlePosAtTheEndOfSequence.GoToHome:
                     Model.ACA3700AutoSampler.InstancePrimary.GotoHome();

@@ -68,7 +68,7 @@ namespace TALRARIO.Controller.StateMachine
                 {
                     if (ACA3700StateMachineController.NeedToUseChassis(i))
                     {
-                        int pumpSpeed = (int)(ACA3700IniConfig.PausePumpSpeed);
+                        int pumpSpeed = ACA3700IniConfig.PausePumpSpeed;
                         // A pause speed of zero means the method's start speed is used instead.
                         if (pumpSpeed == 0)
                         {

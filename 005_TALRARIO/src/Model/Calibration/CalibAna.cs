@@ -158,7 +158,7 @@ namespace TALRARIO.Model.Calibration
 		{
 			for (int i = 0; i < Stds.Count; i++)
             {
-				if ((SampleType)Stds[i].SampleType == stdType)
+				if (Stds[i].SampleType == stdType)
 					return Stds[i];
 			}
 			return null;

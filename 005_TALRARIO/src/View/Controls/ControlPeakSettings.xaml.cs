@@ -176,7 +176,7 @@ namespace TALRARIO.View.Controls
         /// </summary>
         public void Reset()
         {
-            ((OIC3700Data)m_DataSource).Initialize();
+            m_DataSource.Initialize();
             // Re-binds so the sections show the reinitialized values.
             SetDataSource();
         }

@@ -106,7 +106,7 @@ namespace TALRARIO.View.Controls.BuildTrays
             // grid is made editable again. A null sequence leaves the list empty.
             m_lstSequenceRows.Clear();
             this.controlSampleTable.Sequence = m_sequence;
-            ((DataGrid)this.controlSampleTable.dgvGrid).IsReadOnly = false;
+            this.controlSampleTable.dgvGrid.IsReadOnly = false;
 
             if (m_sequence != null)
             {
@@ -266,7 +266,7 @@ namespace TALRARIO.View.Controls.BuildTrays
             Sequence.AddNewRow();
             controlSampleTable.CommitEdit();
             this.controlSampleTable.Sequence = Sequence;
-            ((Selector)controlSampleTable.dgvGrid).SelectedIndex = controlSampleTable.Sequence.Rows.Count - 1;
+            controlSampleTable.dgvGrid.SelectedIndex = controlSampleTable.Sequence.Rows.Count - 1;
             return true;
         }
 
@@ -290,7 +290,7 @@ namespace TALRARIO.View.Controls.BuildTrays
             Sequence.AddNewImportedRow(sampleList);
             controlSampleTable.CommitEdit();
             this.controlSampleTable.Sequence = Sequence;
-            ((Selector)controlSampleTable.dgvGrid).SelectedIndex = controlSampleTable.Sequence.Rows.Count - 1;
+            controlSampleTable.dgvGrid.SelectedIndex = controlSampleTable.Sequence.Rows.Count - 1;
             return true;
         }
 
@@ -323,7 +323,7 @@ namespace TALRARIO.View.Controls.BuildTrays
             controlSampleTable.GetSelectedRows(ref rows);
             // With no selection, insert behaves like AddNewRow and appends a row at the end.
             // Otherwise the new rows go at the selected positions.
-            if (((Selector)controlSampleTable.dgvGrid).SelectedIndex < 0)
+            if (controlSampleTable.dgvGrid.SelectedIndex < 0)
             {
                 // If AddNewRow fails, execution falls through and still commits the edit and
                 // returns true, while errMsg keeps AddNewRow's message.
@@ -355,7 +355,7 @@ namespace TALRARIO.View.Controls.BuildTrays
         /// <param name="errMsg">The error MSG.</param>
         public Boolean CopySample(ref String errMsg)
         {
-            if (((Selector)controlSampleTable.dgvGrid).SelectedIndex < 0)
+            if (controlSampleTable.dgvGrid.SelectedIndex < 0)
             {
                 errMsg = LocalizedStrings.GetLocalizedString("MSG_NO_SMPL_SELECTED_FOR_COPY");
                 return false;
@@ -616,7 +616,7 @@ namespace TALRARIO.View.Controls.BuildTrays
         /// <param name="errMsg">The error MSG.</param>
         public Boolean DeleteSelectedRows(ref String errMsg)
         {
-            if (((Selector)controlSampleTable.dgvGrid).SelectedIndex < 0)
+            if (controlSampleTable.dgvGrid.SelectedIndex < 0)
             {
                 errMsg = LocalizedStrings.GetLocalizedString("MSG_NO_SMPL_SELECTED_FOR_DEL");
                 return false;
@@ -639,7 +639,7 @@ namespace TALRARIO.View.Controls.BuildTrays
         /// <param name="errMsg">The error MSG.</param>
         public Boolean MoveSelectedRowsUpWards(ref String errMsg)
         {
-            if (((Selector)controlSampleTable.dgvGrid).SelectedIndex < 0)
+            if (controlSampleTable.dgvGrid.SelectedIndex < 0)
             {
                 errMsg = LocalizedStrings.GetLocalizedString("MSG_NO_SMPL_SELECTED_FOR_MOV");
                 return false;
@@ -649,7 +649,7 @@ namespace TALRARIO.View.Controls.BuildTrays
             rows.Sort();
             // Moving up is refused when the top selected row is already row 0 or the grid has only
             // one item.
-            if ((((ItemsControl)controlSampleTable.dgvGrid).Items.Count <= 1) || (rows[0] <= 0))
+            if ((controlSampleTable.dgvGrid.Items.Count <= 1) || (rows[0] <= 0))
             {
                 errMsg = LocalizedStrings.GetLocalizedString("MSG_MOVE_NOT_ALLOW");
                 return false;
@@ -669,7 +669,7 @@ namespace TALRARIO.View.Controls.BuildTrays
         /// <param name="errMsg">The error MSG.</param>
         public Boolean MoveSelectedRowsDownWards(ref String errMsg)
         {
-            if (((Selector)controlSampleTable.dgvGrid).SelectedIndex < 0)
+            if (controlSampleTable.dgvGrid.SelectedIndex < 0)
             {
                 errMsg = LocalizedStrings.GetLocalizedString("MSG_NO_SMPL_SELECTED_FOR_MOV");
                 return false;
@@ -678,7 +678,7 @@ namespace TALRARIO.View.Controls.BuildTrays
             controlSampleTable.GetSelectedRows(ref rows);
             rows.Sort();
             // Moving down is refused when the bottom selected row is already the last grid item.
-            if ((((ItemsControl)controlSampleTable.dgvGrid).Items.Count <= 1) || (rows[rows.Count - 1] == ((ItemsControl)controlSampleTable.dgvGrid).Items.Count - 1))
+            if ((controlSampleTable.dgvGrid.Items.Count <= 1) || (rows[rows.Count - 1] == controlSampleTable.dgvGrid.Items.Count - 1))
             {
                 errMsg = LocalizedStrings.GetLocalizedString("MSG_MOVE_NOT_ALLOW");
                 return false;

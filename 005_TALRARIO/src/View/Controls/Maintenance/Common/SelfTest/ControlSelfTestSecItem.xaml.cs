@@ -56,7 +56,7 @@ namespace TALRARIO.View.Controls.Maintenance.Common.SelfTest
             ctlItemName.Text = m_itemInfo.ItemCaption;
             // Links the info back to this control, so code that holds only the info can reach its
             // display.
-            ItemInfo.SecControl = (ControlSelfTestSecItem)this;
+            ItemInfo.SecControl = this;
         }
 
         private void ctlBullet_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
