@@ -391,7 +391,7 @@ namespace TALRARIO
             int valvePositionInChassis = nValveIndex % 2; //3700 - In each board there are two valves which are used for 2 channels,
                                                           //hence for getting the proper bit position after getting the chassis address of a
                                                           //particular board we need to get the position of the bit within the chassis.
-            return Hardware.WriteRegisterBit(chasisAddress, (byte)32, valvePositionInChassis, bOn);
+            return Hardware.WriteRegisterBit(chasisAddress, (byte)HardwareRegister.RegisterEnum.StatusValvesUVLamps, valvePositionInChassis, bOn);
         }
 
         /// <summary>
@@ -457,7 +457,7 @@ namespace TALRARIO
             // 456. Register 34 or 35 is chosen by channel parity, and the write bypasses the
             // queue.
             int nTempValue = (int)(dTemperatureSetValue * 10);
-            int nRegister = 34; 
+            int nRegister = (int)HardwareRegister.RegisterEnum.SetpointTemperatureZone1; 
             nRegister += (channelIndex % 2);  //Each board controls 2 heaters within the chassis.
             return Hardware.WriteRegister(chasisAddress, (byte)nRegister, (ushort)nTempValue);
         }
@@ -466,7 +466,7 @@ namespace TALRARIO
         {
            // Heater enable bits are in register 37, with the bit chosen by channel parity. This
            // write goes straight to Hardware, not through the queue.
-           return Hardware.WriteRegisterBit(Hardware.ChannelToChassisAddress(channelIndex), (byte)37, channelIndex % 2, bEnable);
+           return Hardware.WriteRegisterBit(Hardware.ChannelToChassisAddress(channelIndex), (byte)HardwareRegister.RegisterEnum.HeaterEnableDisableMask, channelIndex % 2, bEnable);
         }
 
         public static bool RunSystemMacroCommand(HardwareRegister.SystemMacroCommand3700Bit macro)
