@@ -976,16 +976,16 @@ namespace TALRARIO.View
             {
                 return;
             }
-            RSTReader.RSTMethodPeakSettings pasdSettings = null;
+            RSTReader.RSTMethodPeakSettings peakSettings = null;
             // While the state machine is active, label settings come from the online detector
             // configuration. Otherwise they come from the offline result's method data.
             if ((ACA3700StateMachineController.Status != ACA3700StateMachine.SMStatus.Idle))
             {
-                pasdSettings = OnlineActiveConfig.DetectorSettings[channelIndex].MethodPeakSettings;
+                peakSettings = OnlineActiveConfig.DetectorSettings[channelIndex].MethodPeakSettings;
             }
             else
             {
-                pasdSettings = Model.Results.OfflineActiveResult.Instance.MethodData.GetPeakSettings(ChannelIndex);
+                peakSettings = Model.Results.OfflineActiveResult.Instance.MethodData.GetPeakSettings(ChannelIndex);
             }
             System.Double x1 = peakInfo.PeakStartX;
             System.Double x2 = peakInfo.PeakEndX;
@@ -1013,7 +1013,7 @@ namespace TALRARIO.View
             // Sample names are appended to peak labels only when the method's peak settings ask
             // for it.
             string annotation="";
-            if (pasdSettings.DisplaySampleNames)
+            if (peakSettings.DisplaySampleNames)
             {              
               annotation = peakInfo.PeakName + " " + Sample_Name;
             }
