@@ -89,7 +89,7 @@ namespace TALRARIO
                 EnableDebugLog = true;
                 DebugLogPath = "3700_Debug.txt";
                 PortName = "COM1";
-                BaudRate = 9600;
+                BaudRate = ModelConstants.BaudRate;
             }
 
             /// <summary>
