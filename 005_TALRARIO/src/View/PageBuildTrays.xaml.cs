@@ -577,8 +577,7 @@ namespace TALRARIO.View
             {
                 foreach (string str in serverFilePaths)
                 {
-                    string temporarySampleFileName = GenUtil.GetFileName(str);
-                    listBox.Items.Add(temporarySampleFileName);
+                    listBox.Items.Add(GenUtil.GetFileName(str));
                 }
             }
         }
@@ -648,8 +647,7 @@ namespace TALRARIO.View
                             if (this.tbNewSampleName.Text == "")
                             {
                                 //Only derive the sample table name from the imported file when no name is set yet
-                                string tempSampleTableName = GenUtil.GetFileName(strFileName);
-                                this.tbNewSampleName.Text = tempSampleTableName;
+                                this.tbNewSampleName.Text = GenUtil.GetFileName(strFileName);
                                 Model.Sequence.Sequence newTable = new Model.Sequence.Sequence();
                                 newTable.SequenceName = this.tbNewSampleName.Text;
                                 ctrlSequence.Sequence = newTable;
