@@ -826,8 +826,7 @@ namespace TALRARIO.View
             OfflineActiveConfig.LastResultDirectoryInfo.OpenResultPath = OpenResultPath;
             OfflineActiveConfig.SaveLastResultDirectoryInfo();
 
-            string resultsDir = dlg.FileName;
-            string fileName = resultsDir;
+            string fileName = dlg.FileName;
             tbFilePath.Text = GenUtil.GetFileName(dlg.FileName);
             // The page stays disabled until OnDataLoadedProc runs on the UI thread.
             this.IsEnabled = false;
