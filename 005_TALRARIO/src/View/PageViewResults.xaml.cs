@@ -1126,10 +1126,10 @@ namespace TALRARIO.View
 
             if (dlg.ShowDialog(Application.Current.MainWindow) == false) return;
 
-            string resultsDir = dlg.FileName;
+            string fileName = dlg.FileName;
 
             m_thSaveDataAs = new Thread(m_tsSaveDataAs);
-            m_thSaveDataAs.Start(resultsDir);
+            m_thSaveDataAs.Start(fileName);
         }
         Thread m_thSaveDataAs;
         ParameterizedThreadStart m_tsSaveDataAs;
