@@ -1240,8 +1240,7 @@ namespace TALRARIO.View
             // Paste stays enabled whether or not rows are selected.
             this.btnPasteSample.IsEnabled = true;
 
-            bool insertation_enable = bValue;
-            this.btnInsertSample.IsEnabled = insertation_enable;
+            this.btnInsertSample.IsEnabled = bValue;
 
         }
 
