@@ -360,10 +360,9 @@ namespace TALRARIO.Controller.Results
 		}
 		public void UpdateResults(int channelIndex)
 		{
-            // This local list hides the field of the same name, and from here on refers only to
-            // the given channel.
-            List<PeakInfo> m_channelPeaks = this.m_channelPeaks[channelIndex];
-            foreach (PeakInfo peak in m_channelPeaks)
+            // channelPeaks holds only the given channel's peaks.
+            List<PeakInfo> channelPeaks = this.m_channelPeaks[channelIndex];
+            foreach (PeakInfo peak in channelPeaks)
             {
                 if ((peak.MarkingType == Marking.Manual) &&
                     (!peak.Flags.Contains("Manually Edited")))
@@ -395,7 +394,7 @@ namespace TALRARIO.Controller.Results
 			{
 				ActiveResult.GetOldCalibrationFromRST(channelIndex, this.ActiveConfig, ref calibAna);
 			}
-			for (int i = 0; i < m_channelPeaks.Count; i++)
+			for (int i = 0; i < channelPeaks.Count; i++)
 			{
 				// While the instrument is running, the thread sleeps 1 ms every tenth peak, so a
 				// long recalculation yields to other work.
@@ -406,7 +405,7 @@ namespace TALRARIO.Controller.Results
 						System.Threading.Thread.Sleep(1);
 					}
 				}
-				PeakInfo peak = m_channelPeaks[i];
+				PeakInfo peak = channelPeaks[i];
 				SetPeakInfoForReplicate(channelIndex, ref peak, false);
 			}
             
@@ -417,12 +416,12 @@ namespace TALRARIO.Controller.Results
 
         private bool IsLockedPeaksExist(int channelIndex)
         {
-            List<PeakInfo> m_channelPeaks = GetPeaks(channelIndex);
+            List<PeakInfo> channelPeaks = GetPeaks(channelIndex);
             // Assumes a file has been loaded. GetPeaks returns null for a bad index or when
             // nothing is loaded.
-            for (int i = 0; i < m_channelPeaks.Count; i++)
+            for (int i = 0; i < channelPeaks.Count; i++)
             {
-                if (m_channelPeaks[i].MarkingType == Marking.Manual) return true;
+                if (channelPeaks[i].MarkingType == Marking.Manual) return true;
             }
             return false;
         }
@@ -758,14 +757,14 @@ namespace TALRARIO.Controller.Results
         }
         public bool UnlockAllPeaks(int channelIndex)
         {
-            List<PeakInfo> m_channelPeaks = this.GetPeaks(channelIndex);
-            if (m_channelPeaks == null)
+            List<PeakInfo> channelPeaks = this.GetPeaks(channelIndex);
+            if (channelPeaks == null)
             {
                 return false;
             }
-            for (int i = 0; i < m_channelPeaks.Count; i++)
+            for (int i = 0; i < channelPeaks.Count; i++)
             {
-                m_channelPeaks[i].MarkingType = Marking.Automatic;
+                channelPeaks[i].MarkingType = Marking.Automatic;
             }
             return true;
         }
@@ -784,18 +783,18 @@ namespace TALRARIO.Controller.Results
         /// <returns></returns>
         private PeakInfo FindPeak(int channelIndex, string peakId)
         {
-            var m_channelPeaks = GetPeaks(channelIndex);
-            if (m_channelPeaks == null)
+            var channelPeaks = GetPeaks(channelIndex);
+            if (channelPeaks == null)
             {
                 return null;
             }
 
             // Returns the first peak whose name matches.
-            for (int i = 0; i < m_channelPeaks.Count; i++)
+            for (int i = 0; i < channelPeaks.Count; i++)
             {
-                if (m_channelPeaks[i].PeakName == peakId)
+                if (channelPeaks[i].PeakName == peakId)
                 {
-                    return m_channelPeaks[i];
+                    return channelPeaks[i];
                 }
             }
             return null;
@@ -803,8 +802,8 @@ namespace TALRARIO.Controller.Results
 
         public bool AddManualRB(int channelIndex, double x)
         {
-            List<PeakInfo> m_channelPeaks = this.GetPeaks(channelIndex);
-            if (m_channelPeaks == null)
+            List<PeakInfo> channelPeaks = this.GetPeaks(channelIndex);
+            if (channelPeaks == null)
             {
                 return false;
             }
