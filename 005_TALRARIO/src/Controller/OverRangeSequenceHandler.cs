@@ -372,8 +372,8 @@ namespace TALRARIO.Controller
                 // The threshold is the highest standard raised by OverRangeThreshold percent. For
                 // example, with a highest standard of 300 and a threshold of 10, peaks above 330
                 // count as over-range.
-                var m_avgOverRangeThreshold = m_highestAreaHeight + m_highestAreaHeight * (adilSettings.OverRangeThreshold / 100);
-                if (AreaHeight > m_avgOverRangeThreshold)
+                var avgOverRangeThreshold = m_highestAreaHeight + m_highestAreaHeight * (adilSettings.OverRangeThreshold / 100);
+                if (AreaHeight > avgOverRangeThreshold)
                 {
                     // Find out dilution factor to be used for the sample.
                     double dilFactor = Math.Round((AreaHeight) / (m_highestAreaHeight / 2));
