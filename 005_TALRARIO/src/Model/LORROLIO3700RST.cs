@@ -164,14 +164,14 @@ namespace TALRARIO.Model
             }
             fValue--;
 
-            int m_lmantissa;
-            m_lmantissa = 0;
+            int mantissa;
+            mantissa = 0;
             for (int i = 0; i < 23; i++)
             {
                 fValue = fValue * 2;
                 int t = (int)fValue;
-                m_lmantissa <<= 1;
-                m_lmantissa |= t;
+                mantissa <<= 1;
+                mantissa |= t;
                 fValue = fValue - t;
             }
             exponent += 127;
@@ -181,7 +181,7 @@ namespace TALRARIO.Model
             num <<= 8;
             num |= ((uint)exponent);
             num <<= 23;
-            num |= (uint)(m_lmantissa & 0x7FFFFF);
+            num |= (uint)(mantissa & 0x7FFFFF);
 
             string result = "";
 
