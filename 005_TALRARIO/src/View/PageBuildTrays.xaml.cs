@@ -405,13 +405,13 @@ namespace TALRARIO.View
             sb.Append(LocalizedStrings.GetLocalizedString("MSG_IMPORT"));
 
             SequenceRow newRow = null;
-            string m_strSampleTableFieldsFile = "SampleTableFields.cnfg";
+            string strSampleTableFieldsFile = "SampleTableFields.cnfg";
 
             sampleList = new List<SequenceRow>(); 
             
             char delimiter = ',';
 
-            string fieldsFilePath = String.Format("{0}\\{1}", ACA3700DatabasePath.UserPreferenceDatabasePath, m_strSampleTableFieldsFile);
+            string fieldsFilePath = String.Format("{0}\\{1}", ACA3700DatabasePath.UserPreferenceDatabasePath, strSampleTableFieldsFile);
 
             if (System.IO.File.Exists(fieldsFilePath) == false)
             {
