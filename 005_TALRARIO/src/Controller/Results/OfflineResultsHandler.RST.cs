@@ -676,20 +676,20 @@ namespace TALRARIO.Controller.Results
             return res;
         }
 
-        public bool LoadRSTFile(string filePath, ref string errMsg, ref RSTData m_rstData)
+        public bool LoadRSTFile(string filePath, ref string errMsg, ref RSTData rstData)
         {
             LoadingRSTFile = true;
 
             // Clear previously loaded rst data
             ActiveResult.Initialize();
 
-            if (!RSTFileReader.Read(filePath, out m_rstData))
+            if (!RSTFileReader.Read(filePath, out rstData))
             {
                 errMsg = LocalizedStrings.GetLocalizedString("MSG_FAIL_LOAD_RST");
                 LoadingRSTFile = false;
                 return false;
             }
-            if (!SoftwareRevision.CheckCompatability(m_rstData.m_RSTFileHeader.Version))
+            if (!SoftwareRevision.CheckCompatability(rstData.m_RSTFileHeader.Version))
             {
                 errMsg = LocalizedStrings.GetLocalizedString("MSG_FLOWVIEW_EARLY_VER_REQD");
                 LoadingRSTFile = false;
@@ -697,12 +697,12 @@ namespace TALRARIO.Controller.Results
             }
 
             // A file without an instrument ID takes the ID of this instrument.
-            if (String.IsNullOrEmpty(m_rstData.m_RSTFileHeader.InstrumentID))
+            if (String.IsNullOrEmpty(rstData.m_RSTFileHeader.InstrumentID))
             {
-                m_rstData.m_RSTFileHeader.InstrumentID = App.InstrumentId;
+                rstData.m_RSTFileHeader.InstrumentID = App.InstrumentId;
             }
 
-            SetRSTData(m_rstData);
+            SetRSTData(rstData);
 
             LoadingRSTFile = false;
 
