@@ -159,15 +159,15 @@ namespace TALRARIO.View
         public static int Find(IEnumerable<UserPreference.ResultField> fieldList, UserPreference.ResultFieldEnum fieldId, out UserPreference.ResultField field)
         {
             field = null;
-            int num = 0;
+            int index = 0;
             foreach (UserPreference.ResultField field1 in fieldList)
             {
                 if (field1.ResultFieldEnum == fieldId)
                 {
                     field = field1;
-                    return num;
+                    return index;
                 }
-                ++num;
+                ++index;
             }
             return -1;
         }
@@ -180,15 +180,15 @@ namespace TALRARIO.View
         public static int Find(IEnumerable<UserPreference.ResultField> fieldList, string fieldTitle, out UserPreference.ResultField field)
         {
             field = null;
-            int num = 0;
+            int index = 0;
             foreach (UserPreference.ResultField field1 in fieldList)
             {
                 if (LocalizedStrings.GetLocalizedColumnHeader(field1.FieldTitle).Trim() == fieldTitle.Trim())
                 {
                     field = field1;
-                    return num;
+                    return index;
                 }
-                ++num;
+                ++index;
             }
             return -1;
         }
