@@ -160,11 +160,11 @@ namespace TALRARIO.View
         {
             field = null;
             int index = 0;
-            foreach (UserPreference.ResultField field1 in fieldList)
+            foreach (UserPreference.ResultField entry in fieldList)
             {
-                if (field1.ResultFieldEnum == fieldId)
+                if (entry.ResultFieldEnum == fieldId)
                 {
-                    field = field1;
+                    field = entry;
                     return index;
                 }
                 ++index;
@@ -181,11 +181,11 @@ namespace TALRARIO.View
         {
             field = null;
             int index = 0;
-            foreach (UserPreference.ResultField field1 in fieldList)
+            foreach (UserPreference.ResultField entry in fieldList)
             {
-                if (LocalizedStrings.GetLocalizedColumnHeader(field1.FieldTitle).Trim() == fieldTitle.Trim())
+                if (LocalizedStrings.GetLocalizedColumnHeader(entry.FieldTitle).Trim() == fieldTitle.Trim())
                 {
-                    field = field1;
+                    field = entry;
                     return index;
                 }
                 ++index;
