@@ -222,8 +222,8 @@ namespace TALRARIO.View
         {
             fields = null;
             FileDbHandler.BinaryData binaryData = new FileDbHandler.BinaryData(UserPreference.ToFilePath(fileName));
-            bool flag = binaryData.Load(ref errMsg);
-            if (flag)
+            bool loaded = binaryData.Load(ref errMsg);
+            if (loaded)
                 fields = (List<UserPreference.ResultField>)binaryData.DataList[0];
             if (fields != null)
             {
@@ -252,7 +252,7 @@ namespace TALRARIO.View
             }
             else
                 FileDbHandler.DebugLog.Add("No user preference available for " + fileName);
-            return flag;
+            return loaded;
         }
 
         /// <summary>
