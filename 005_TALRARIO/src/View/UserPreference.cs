@@ -229,18 +229,18 @@ namespace TALRARIO.View
             {
                 // Sorts a shallow copy so the caller's list keeps the order in which it was saved.
                 // The two lists share the same items, so the index changes below reach both.
-                List<UserPreference.ResultField> fields1 = new List<UserPreference.ResultField>();
+                List<UserPreference.ResultField> sortedFields = new List<UserPreference.ResultField>();
                 for (int index = 0; index < fields.Count<UserPreference.ResultField>(); ++index)
-                    fields1.Add(fields[index]);
-                UserPreference.SortByDisplayIndex(ref fields1);
+                    sortedFields.Add(fields[index]);
+                UserPreference.SortByDisplayIndex(ref sortedFields);
                 // Turns saved indices that may have gaps or repeats into a dense 0-based sequence,
                 // following the sorted order. Each item is matched by ResultFieldEnum, so if two
                 // entries share an id only the first is renumbered.
-                for (int index1 = 0; index1 < fields1.Count<UserPreference.ResultField>(); ++index1)
+                for (int index1 = 0; index1 < sortedFields.Count<UserPreference.ResultField>(); ++index1)
                 {
                     for (int index2 = 0; index2 < fields.Count<UserPreference.ResultField>(); ++index2)
                     {
-                        if (fields1[index1].ResultFieldEnum == fields[index2].ResultFieldEnum)
+                        if (sortedFields[index1].ResultFieldEnum == fields[index2].ResultFieldEnum)
                         {
                             if (fields[index2].DisplayIndex != index1)
                                 FileDbHandler.DebugLog.Add(fields[index2].FieldTitle + " - Old index = " + fields[index2].DisplayIndex.ToString() + ", new index = " + index1.ToString());
