@@ -316,17 +316,17 @@ namespace TALRARIO.View
             // defaults were used.
             if (userPreference)
             {
-                bool flag = false;
+                bool hasWtField = false;
                 for (int index = 0; index < fields.Count<UserPreference.ResultField>(); ++index)
                 {
                     // PropertyName must not be null on any loaded entry, or Contains throws.
                     if (fields[index].PropertyName.Contains("Wt"))
                     {
-                        flag = true;
+                        hasWtField = true;
                         break;
                     }
                 }
-                if (!flag)
+                if (!hasWtField)
                     UserPreference.Copy(UserPreference.ResultFieldArray, out fields);
             }
             else
@@ -376,16 +376,16 @@ namespace TALRARIO.View
             }
             if (userPreference)
             {
-                bool flag = false;
+                bool hasWtField = false;
                 for (int index = 0; index < fields.Count<UserPreference.ResultField>(); ++index)
                 {
                     if (fields[index].PropertyName.Contains("Wt"))
                     {
-                        flag = true;
+                        hasWtField = true;
                         break;
                     }
                 }
-                if (!flag)
+                if (!hasWtField)
                     UserPreference.Copy(UserPreference.SampleFieldArray, out fields);
             }
             else
