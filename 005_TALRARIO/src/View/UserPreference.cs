@@ -520,16 +520,16 @@ namespace TALRARIO.View
                 return;
             for (int index1 = 0; index1 < fields.Count<UserPreference.ResultField>(); ++index1)
             {
-                int index2 = index1;
+                int minIndex = index1;
                 for (int index3 = index1 + 1; index3 < fields.Count<UserPreference.ResultField>(); ++index3)
                 {
-                    if (fields[index2].DisplayIndex > fields[index3].DisplayIndex)
-                        index2 = index3;
+                    if (fields[minIndex].DisplayIndex > fields[index3].DisplayIndex)
+                        minIndex = index3;
                 }
-                if (index1 != index2)
+                if (index1 != minIndex)
                 {
-                    UserPreference.ResultField field = fields[index2];
-                    fields.RemoveAt(index2);
+                    UserPreference.ResultField field = fields[minIndex];
+                    fields.RemoveAt(minIndex);
                     fields.Insert(index1, field);
                 }
             }
