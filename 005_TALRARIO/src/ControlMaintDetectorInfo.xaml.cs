@@ -73,14 +73,10 @@ namespace TALRARIO
         /// </summary>
         private void UpdateRevisionInfo()
         {
-            // Channels 0 and 1 both write to the same labels. The second pass wins when channel 1
-            // is enabled. Otherwise the value cached from the last enabled channel stays on
-            // screen.
-            for (int count = 0; count < 2; count++)
-            {
-                this.SetFWInfo(count, FWRevDetector1, LORROLIO3700Detector.GetFWRev(count));
-                this.SetPCAInfo(count, PCARevDetector1, LORROLIO3700Detector.GetPCARev(count));
-            }
+            // Shows this control's channel. When it is disabled, the value cached from the last
+            // time it was enabled stays on screen.
+            this.SetFWInfo(this.ChannelIndex, FWRevDetector1, LORROLIO3700Detector.GetFWRev(this.ChannelIndex));
+            this.SetPCAInfo(this.ChannelIndex, PCARevDetector1, LORROLIO3700Detector.GetPCARev(this.ChannelIndex));
         }
         public void UpdateDisplay()
         {
