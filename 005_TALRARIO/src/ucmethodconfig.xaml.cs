@@ -363,10 +363,8 @@ namespace TALRARIO
                         this.cbDetectorPolarity.Items.Add(str);
                     }
                 }
-                // IndexOf returns the position in the full polarity list, not in the single-item
-                // list built above.
-                cbDetectorPolarity.SelectedIndex = DropListOption.IndexOf(
-                    DataSource.SignalPolarity, Enums.DetectorSignalPolarity);
+                // The list built above holds only Normal, so that single item is selected.
+                cbDetectorPolarity.SelectedIndex = 0;
                 cbDetectorPolarity.IsEnabled = false;
 
             }
