@@ -111,8 +111,6 @@ namespace TALRARIO
             //Disable Heater, Uv lamp & Valve if channel is not enabled
             for (int i = 0; i < m_dataSource.MethodChannels.Count; i++)
             {
-                // Every channel is cast to ACA3700MethodData, so a channel of any other
-                // RSTMethodChannel type would throw here.
                 if (!m_dataSource.MethodChannels[i].Enabled)
                 {
                     m_dataSource.MethodChannels[i].HeaterSettings.IsHeaterEnable = false;
