@@ -72,8 +72,8 @@ namespace TALRARIO
         }
 
         /// <summary>
-        /// Runs on every refresh and overwrites TemperatureSetValue, so a typed but unsent set
-        /// point is replaced by the controller's value. Error shows yellow, otherwise green.
+        /// Runs on every refresh; TemperatureSetValue replaces a typed but unsent set point only
+        /// when the controller's value has changed. Error shows yellow, otherwise green.
         /// </summary>
         private void UpdateHeater(ControlMaintHeatedZoneLED ctrlHeater, HeaterInfo heaterInfo)
         {
