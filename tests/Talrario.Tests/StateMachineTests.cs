@@ -1,3 +1,6 @@
+using System;
+using SyviRix;
+using TALRARIO;
 using TALRARIO.Controller.Results;
 using TALRARIO.Controller.StateMachine;
 using Xunit;
@@ -21,5 +24,32 @@ namespace Talrario.Tests
             Assert.Equal(ACA3700StateMachine.SMStatus.Idle, ACA3700StateMachineController.Status);
             Assert.False(ACA3700StateMachineController.ThreadToStartRunRunning);
         }
+
+        [Fact]
+        public void AdvanceSamplerKeepsTheCyclePaceForALoadStartedAtANegativeTick()
+        {
+            App.StartInstrument();
+            int advanceTime = ACA3700IniConfig.AdvanceTimeToMoveAutosampler;
+            try
+            {
+                // A load started more than a cycle ago, at a negative tick as after 25 days of
+                // uptime: no wait is left. The fixed advance time would wait, and a wait on the
+                // idle machine fails.
+                ACA3700IniConfig.AdvanceTimeToMoveAutosampler = 5;
+                SequenceHandler.SequenceLookupStatus = SequenceLookupStatus.InvalidVialPositionInSequenceRow;
+                int now = Environment.TickCount;
+                ACA3700StateMachineController.LastLoadStartTick = now - Math.Max(now, OnlineActiveConfig.Instance.TotalCycleTime * 1000) - 1000;
+
+                Assert.True(new AdvanceSampler(new ACA3700StateMachine()).Run());
+            }
+            finally
+            {
+                ACA3700IniConfig.AdvanceTimeToMoveAutosampler = advanceTime;
+                ACA3700StateMachineController.LastLoadStartTick = 0;
+                SequenceHandler.SequenceLookupStatus = SequenceLookupStatus.None;
+                App.StopInstrument();
+            }
+        }
+
     }
 }

@@ -106,7 +106,7 @@ namespace TALRARIO.Controller.StateMachine
 
             int numberOfMillisecondsElapsed = 0;
 
-            if (ACA3700StateMachineController.LastLoadStartTick > 0)
+            if (ACA3700StateMachineController.LastLoadStartTick != 0)
             {
                 // Environment.TickCount is a signed millisecond counter that wraps, so the
                 // subtraction stays correct across a wrap as long as the gap is short.
