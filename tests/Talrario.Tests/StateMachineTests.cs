@@ -51,5 +51,27 @@ namespace Talrario.Tests
             }
         }
 
+        [Fact]
+        public void WaitForDetectEndsTheSequenceWhenPauseIsClickedDuringTheEndWaits()
+        {
+            App.StartInstrument();
+            try
+            {
+                ACA3700StateMachineController.IsFirstPeakDetected = false;
+                ACA3700StateMachineController.IsPauseClicked = false;
+                var state = new WaitForDetect(new ACA3700StateMachine());
+                Assert.True(state.Run());
+
+                ACA3700StateMachineController.IsFirstPeakDetected = true;
+                ACA3700StateMachineController.IsPauseClicked = true;
+                Assert.Equal(State.EndOfSeq, state.Advance());
+            }
+            finally
+            {
+                ACA3700StateMachineController.IsFirstPeakDetected = false;
+                ACA3700StateMachineController.IsPauseClicked = false;
+                App.StopInstrument();
+            }
+        }
     }
 }

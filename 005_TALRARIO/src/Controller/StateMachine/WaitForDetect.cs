@@ -31,6 +31,8 @@ namespace TALRARIO.Controller.StateMachine
         /// </summary>
         public static bool IsFirstPeakDetected { get; set; }
 
+        private bool m_isPauseBranch;
+
         internal override bool Prepare()
         {
             base.Prepare();
@@ -45,7 +47,8 @@ namespace TALRARIO.Controller.StateMachine
 
             // The pause branch is taken only once a first peak has been seen; a pause before that
             // runs the normal end path.
-            if (IsFirstPeakDetected && ACA3700StateMachineController.IsPauseClicked)
+            m_isPauseBranch = IsFirstPeakDetected && ACA3700StateMachineController.IsPauseClicked;
+            if (m_isPauseBranch)
             {
                 // Waits up to SyncPeakStop seconds in 1 s steps, and leaves early once the last
                 // peak is seen or the machine stops running.
@@ -157,8 +160,8 @@ namespace TALRARIO.Controller.StateMachine
         internal override State Advance()
         {
             base.Advance();
-            // Uses the same test as Run so the next state matches the branch that was taken.
-            if (IsFirstPeakDetected && ACA3700StateMachineController.IsPauseClicked)
+            // Uses the branch Run took, so a pause clicked during the end waits still ends the run.
+            if (m_isPauseBranch)
             {
                 return State.Pause;
             }
