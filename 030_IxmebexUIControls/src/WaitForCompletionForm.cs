@@ -38,6 +38,7 @@ namespace Ixmebex.UIControls
             // every other thread must go through BeginInvoke to touch it.
             Thread SplashThread = new Thread(new ThreadStart(s_WaitForCompletionFormThread));
             SplashThread.Priority = ThreadPriority.AboveNormal;
+            s_bWaitForCompletionForm = true;
             SplashThread.Start();
 
             // Sleep for a tiny bit to give some time to launch the form thread
@@ -75,7 +76,6 @@ namespace Ixmebex.UIControls
                     form.AnimationVisible = true;
                     form.Show();
 
-                    s_bWaitForCompletionForm = true;
                     // Note: Could be a Sleep(); but Application.DoEvents() allows the splash controlls to be pre-rendered before call to Start()
 
                     while (s_bWaitForCompletionForm != false)

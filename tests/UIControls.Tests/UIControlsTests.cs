@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using System.Xml;
 using GalmeTro;
@@ -423,6 +424,27 @@ namespace UIControls.Tests
                     File.Delete(file);
                 }
             }
+        }
+
+        [Fact]
+        public void WaitForCompletionForm_ClosedBeforeItsThreadIsUp_Closes_AndOneShownAgainStaysUntilClosed()
+        {
+            // The caller closes the wait form before the form's thread has got to its loop.
+            WaitForCompletionForm.CloseSplashScreenThreaded();
+            var formThread = new System.Threading.Thread(() => typeof(WaitForCompletionForm).GetMethod("s_WaitForCompletionFormThread", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null));
+            formThread.Start();
+            bool ended = formThread.Join(5000);
+            WaitForCompletionForm.CloseSplashScreenThreaded();
+            formThread.Join();
+            Assert.True(ended, "wait form left open");
+
+            WaitForCompletionForm.ShowWaitForCompletionFormThreaded(FormStartPosition.Manual, Point.Empty);
+            Pump(WaitForCompletionForm.IsSplashScreenThreadedVisible);
+            System.Threading.Thread.Sleep(300);
+            Assert.True(WaitForCompletionForm.IsSplashScreenThreadedVisible());
+            WaitForCompletionForm.CloseSplashScreenThreaded();
+            Pump(() => !WaitForCompletionForm.IsSplashScreenThreadedVisible());
+            Assert.False(WaitForCompletionForm.IsSplashScreenThreadedVisible());
         }
     }
 }
