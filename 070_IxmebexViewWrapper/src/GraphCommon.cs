@@ -303,8 +303,11 @@ namespace Ixmebex.ViewWrapper
                 {
                     lock (m_lock)
                     {
-                        m_observationsSubscribedTo =
-                            new Dictionary<ObservationSubscriptionKey, List<ObservationSubscriptionSourceAndItsDelegate>>();
+                        if (m_observationsSubscribedTo == null)
+                        {
+                            m_observationsSubscribedTo =
+                                new Dictionary<ObservationSubscriptionKey, List<ObservationSubscriptionSourceAndItsDelegate>>();
+                        }
                     }
                 }
 

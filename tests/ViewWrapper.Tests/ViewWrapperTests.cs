@@ -249,5 +249,30 @@ namespace ViewWrapper.Tests
                 Assert.Equal(1.75, channel.GetY(1));
             }
         }
+
+        [Fact]
+        public void SubscriptionProxy_KeepsBothFirstSubscriptions_WhenTwoCallersSubscribeAtOnce()
+        {
+            var proxy = new ChartSubscriptionProxy();
+            var em3000 = new TelegramUid(1, 9);
+            var roll = new ObservationSubscriptionSource(new ReferenceFrameUID(9), EObservationType.ROTObservation, EObservationSubType.Roll, null);
+            var pitch = new ObservationSubscriptionSource(new ReferenceFrameUID(9), EObservationType.ROTObservation, EObservationSubType.Pitch, null);
+            var got = new List<double>();
+
+            // The second caller finds no subscriptions yet and waits while the proxy is busy;
+            // meanwhile the first caller subscribes.
+            var second = new System.Threading.Thread(() => proxy.SubscribeTo_Observation((s, e) => got.Add(e.Values[0]), pitch, 0));
+            lock (Reflect.Field<object>(proxy, "m_lock"))
+            {
+                second.Start();
+                HubFixture.Pump(() => (second.ThreadState & System.Threading.ThreadState.WaitSleepJoin) != 0, 5000);
+                proxy.SubscribeTo_Observation((s, e) => got.Add(e.Values[0]), roll, 0);
+            }
+            second.Join();
+
+            proxy.FireObservation(em3000, EObservationSubType.Roll, 1.5);
+            proxy.FireObservation(em3000, EObservationSubType.Pitch, -2.25);
+            Assert.Equal(new[] { 1.5, -2.25 }, got);
+        }
     }
 }
