@@ -94,6 +94,7 @@ namespace NorleZa
                 case GenUtil.MessageType.error:
                     break;
                 case GenUtil.MessageType.warningYesNo:
+                    buttonCount = 2;
                     break;
             }
             // Setting the header also chooses the icon, so the header must be set before the icon
@@ -102,12 +103,11 @@ namespace NorleZa
             switch (m_messageBoxType)
             {
                 case GenUtil.MessageType.error:
-                case GenUtil.MessageType.warningYesNo:
-                    // Error and warningYesNo both show just the OK button.
                     ShowButtons(true, false, false, false);
                     this.btnOk.Focus();
                     break;
                 case GenUtil.MessageType.warning:
+                case GenUtil.MessageType.warningYesNo:
                     ShowButtons(false, true, true, false);
                     this.btnYes.Focus();
                     break;
