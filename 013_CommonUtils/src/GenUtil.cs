@@ -57,6 +57,7 @@ namespace CommonUtils
 					image = MessageBoxImage.Question;
 					break;
 				case MessageType.warningYesNo:
+					buttons = MessageBoxButton.YesNo;
 					image = MessageBoxImage.Warning;
 					break;
 				case MessageType.warningOkCancel:
