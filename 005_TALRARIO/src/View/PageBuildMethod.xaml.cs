@@ -379,7 +379,7 @@ namespace TALRARIO.View
             // The stock must be at least 1.5 times the highest standard's target concentration.
             // With a highest standard of 20, a stock of 30 passes and 29.9 is rejected. Standards
             // are the rows whose SampleType name contains "STD".
-            QualityControlRow stockRow = m_dataSource.MethodQualityControl.QCRows.First(s => s.SampleType == SampleType.STOCK);
+            QualityControlRow stockRow = m_dataSource.MethodQualityControl.QCRows.FirstOrDefault(s => s.SampleType == SampleType.STOCK);
             if (stockRow != null && stockRow.Included)
             {
                 double highestStandardConc = m_dataSource.MethodQualityControl.QCRows.FindAll(s => s.SampleType.ToString().Contains("STD")).Max(x => x.TargetConcentration);
