@@ -535,8 +535,9 @@ namespace TALRARIO.View.Controls.BuildTrays
                 this.userControlGridDisplay.dataGridViewSamples.AutoSizeRowsMode = DataGridViewAutoSizeRowsMode.None;
                 this.userControlGridDisplay.dataGridViewSamples.AllowUserToResizeRows = false;
 
-                // Adds a new row to the count of lines in the file
-                for (int i = 0; i < fileContentLines.Length + 1; i++)
+                // Adds the mark row and a row for each line of the file that is not empty
+                int lineCount = fileContentLines.Count(lineContent => !string.IsNullOrEmpty(lineContent));
+                for (int i = 0; i < lineCount + 1; i++)
                 {
                     DataGridViewRow row = new DataGridViewRow();
                     row.CreateCells(this.userControlGridDisplay.dataGridViewSamples);
@@ -556,7 +557,7 @@ namespace TALRARIO.View.Controls.BuildTrays
                 this.userControlGridDisplay.dataGridViewSamples.Rows[0].Frozen = true;
 
                 // Replaces the data cells below the field row with read-only text cells
-                for (int i = 1; i < fileContentLines.Length + 1; i++)
+                for (int i = 1; i < lineCount + 1; i++)
                 {
                     for (int j = 0; j < this.userControlGridDisplay.dataGridViewSamples.ColumnCount; j++)
                     {
@@ -592,8 +593,8 @@ namespace TALRARIO.View.Controls.BuildTrays
                     // Splits the line and puts each column field in each respective column
                     string[] splitValue = this.SplitWithQualifier(line, qualifier);
 
-                    // Empty lines do not advance lineCounter. Their rows stay blank at the end of
-                    // the grid instead of leaving gaps between data rows.
+                    // Empty lines do not advance lineCounter and have no row, so the data rows
+                    // follow each other without gaps or blank rows.
                     if (!string.IsNullOrEmpty(line))
                     {
                         int removeHeaderFlag = 0;
