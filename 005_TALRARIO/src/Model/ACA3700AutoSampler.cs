@@ -80,7 +80,7 @@ namespace TALRARIO.Model
             // or as an empty buffer.
             List<ushort> buffer = new List<ushort>();
             ComPort.Result uResult = ComPort.Result.ReadSuccess;
-            ReadRegister(Register.StatusMask, 1, ref buffer, ref uResult);
+            ReadRegister(Register.CetacRow, 1, ref buffer, ref uResult);
 
             if (uResult == ComPort.Result.ReadSuccess && buffer.Count > 0)
             {
@@ -99,7 +99,7 @@ namespace TALRARIO.Model
         {
             List<ushort> buffer = new List<ushort>();
             ComPort.Result uResult = ComPort.Result.ReadSuccess;
-            ReadRegister(Register.StatusMask, 1, ref buffer, ref uResult);
+            ReadRegister(Register.CetacColumn, 1, ref buffer, ref uResult);
 
             if (uResult == ComPort.Result.ReadSuccess && buffer.Count > 0)
             {
@@ -118,7 +118,7 @@ namespace TALRARIO.Model
         {
             List<ushort> buffer = new List<ushort>();
             ComPort.Result uResult = ComPort.Result.ReadSuccess;
-            ReadRegister(Register.StatusMask, 1, ref buffer, ref uResult);
+            ReadRegister(Register.CetacDepth, 1, ref buffer, ref uResult);
 
             if (uResult == ComPort.Result.ReadSuccess && buffer.Count > 0)
             {
@@ -137,7 +137,7 @@ namespace TALRARIO.Model
         {
             List<ushort> buffer = new List<ushort>();
             ComPort.Result uResult = ComPort.Result.ReadSuccess;
-            ReadRegister(Register.StatusMask, 1, ref buffer, ref uResult);
+            ReadRegister(Register.CetacTraySize, 1, ref buffer, ref uResult);
 
             if (uResult == ComPort.Result.ReadSuccess && buffer.Count > 0)
             {
