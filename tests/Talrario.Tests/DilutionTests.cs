@@ -1,7 +1,11 @@
 using System.Collections.Generic;
+using System.IO.Ports;
+using System.Threading;
+using AnalyserLink.Tests;
 using RSTReader;
 using TALRARIO;
 using TALRARIO.Controller;
+using TALRARIO.Model;
 using TALRARIO.Model.Sequence;
 using Xunit;
 
@@ -62,6 +66,41 @@ namespace Talrario.Tests
             // The last job done is the first row: rows after it may still be changed.
             Assert.Equal(diluted.RowId + 1, DilutorController.Instance.GetSafeRowIdToModifyDilutionSequence());
             DilutorController.Instance.Cleanup();
+        }
+
+        [Fact]
+        public void FirmwareVersionIsTheReplyToTheVersionQuery()
+        {
+            using (var pty = new PtyPair())
+            using (var device = new SerialPort(pty.PortB, 9600, Parity.Odd, 7, StopBits.One))
+            {
+                var dilutor = new ACA3700AutoDilutor(pty.PortA);
+                // The dilutor answers each command with ACK and its reply: the busy flag for
+                // the timer busy query, its version text for the version query.
+                var replies = new Dictionary<string, string> { { "aT2R", "\x06`\r" }, { "aUR", "\x06XL3000 V12" } };
+                device.ReadTimeout = 2000;
+                device.Open();
+                var thread = new Thread(() =>
+                {
+                    try
+                    {
+                        string command = device.ReadTo("\r");
+                        device.Write(replies.ContainsKey(command) ? replies[command] : "\x15");
+                    }
+                    catch (System.TimeoutException) { }
+                });
+                thread.Start();
+                Assert.True(dilutor.Start());
+                try
+                {
+                    Assert.Equal("XL3000 V12", dilutor.GetFirmwareVer());
+                }
+                finally
+                {
+                    dilutor.Stop();
+                    thread.Join();
+                }
+            }
         }
     }
 }

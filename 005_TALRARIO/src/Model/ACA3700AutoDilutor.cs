@@ -1330,7 +1330,7 @@ namespace TALRARIO.Model
         public string GetFirmwareVer()
         {
             string receiveBuffer = string.Empty;
-            if (ExecuteCommand(AutoDilutorCommand.GET_BUSY_STATUS_TIMER, ref receiveBuffer))
+            if (ExecuteCommand(AutoDilutorCommand.GET_FIRMWARE_VERSION, ref receiveBuffer))
             {
                 if (receiveBuffer.Length >= 1)
                 {
