@@ -70,12 +70,18 @@ namespace TALRARIO.View.Controls.ViewResults.Summary
                 // Each channel control is told its position so it can read its own entry in the
                 // method's channel list.
                 tempMethodChannel.ChannelIndex = i;
+                tempMethodChannel.OnMeasurePeakByChange += MethodChannel_OnMeasurePeakByChange;
                 this.Items.Add(tempTabItem);
             }
         }
         #endregion Constructor
 
         #region Private Methods
+
+        private void MethodChannel_OnMeasurePeakByChange(object sender, int channelIndex, MeasurePeakBy peakMethod)
+        {
+            OnMeasurePeakByChange?.Invoke(sender, channelIndex, peakMethod);
+        }
 
         private void OnUpdateDataSource()
         {
