@@ -928,8 +928,6 @@ namespace Ixmebex.HubCore
             Stream stream = new MemoryStream();
             XmlDocument doc = new XmlDocument();
             IXmlSave xs = XmlSupport.XmlSaveRoot(doc, "HubStatus");
-            XmlElement root = doc.CreateElement("HubStatus");
-            doc.AppendChild(root);
             m_portList.ForEach(port => port.GetStatus(xs));
             doc.Save(stream);
             PipeSend(CopyStream(stream));
