@@ -447,10 +447,9 @@ namespace Ixmebex.HubHelper
         protected decimal GetXmlVal(XmlElement xEl, string sName, decimal nDefault)
         {
             var tmp = nDefault;
-            // The default is written with invariant culture but parsed with the current culture.
-            // Where the decimal separator is a comma, "1.5" may parse as 15 instead of failing, so
-            // a missing attribute can return a different value than nDefault.
-            if (decimal.TryParse(GetXmlString(xEl, sName, nDefault.ToString(CultureInfo.InvariantCulture)), out tmp))
+            // The default is written and parsed with the current culture, as in the integer
+            // overloads, so a missing attribute returns nDefault.
+            if (decimal.TryParse(GetXmlString(xEl, sName, nDefault.ToString()), out tmp))
             {
                 nDefault = tmp;
             }
@@ -474,10 +473,9 @@ namespace Ixmebex.HubHelper
         protected double GetXmlVal(XmlElement xEl, string sName, double nDefault)
         {
             var tmp = nDefault;
-            // Same culture pairing as the decimal overload: invariant default text parsed with the
-            // current culture, so results can differ from nDefault on cultures that use a comma
-            // separator.
-            if (double.TryParse(GetXmlString(xEl, sName, nDefault.ToString(CultureInfo.InvariantCulture)), out tmp))
+            // Same culture pairing as the decimal overload: the default text is written and parsed
+            // with the current culture.
+            if (double.TryParse(GetXmlString(xEl, sName, nDefault.ToString()), out tmp))
             {
                 nDefault = tmp;
             }
@@ -488,9 +486,8 @@ namespace Ixmebex.HubHelper
         protected float GetXmlVal(XmlElement xEl, string sName, float nDefault)
         {
             var tmp = nDefault;
-            // Same culture pairing as the double overload; a float default with a fraction may not
-            // come back unchanged under a comma-separator culture.
-            if (float.TryParse(GetXmlString(xEl, sName, nDefault.ToString(CultureInfo.InvariantCulture)), out tmp))
+            // Same culture pairing as the double overload.
+            if (float.TryParse(GetXmlString(xEl, sName, nDefault.ToString()), out tmp))
             {
                 nDefault = tmp;
             }
