@@ -99,8 +99,8 @@ namespace Ixmebex.FeedPages
             if (m_parser == null)
             {
                 m_parser = new ParseByteStream();
+                m_parser.SubscribeToTelegramReceived(AddLine);
             }
-            m_parser.SubscribeToTelegramReceived(AddLine);
 
             Disposed += ucMonitor_Disposed;
         }

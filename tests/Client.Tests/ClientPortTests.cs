@@ -199,6 +199,23 @@ namespace Client.Tests
             Assert.Equal(0, report.m_data[0]);
             Assert.Equal(m_config.m_portList.Count, report.m_data[2] << 8 | report.m_data[1]);
         }
+
+        [Fact]
+        public void UcMonitor_ConnectedTwice_ShowsEachTelegramOnce()
+        {
+            using (var uc = new UcMonitor())
+            {
+                var cfg = new MonitorPortCfg("127.0.0.1", (uint)m_hub.BasePort + 2);
+                var shown = new List<TelegramWrapper>();
+                uc.SubscribeToSelectedLine(tw => { lock (shown) shown.Add(tw); });
+                uc.Connect(cfg, null);
+                uc.Connect(cfg, null);
+
+                Assert.True(HubFixture.Pump(() => { lock (shown) return shown.Count > 0; }, 10000));
+                HubFixture.Pump(() => false, 500);
+                lock (shown) Assert.Equal(shown.Count, shown.Distinct().Count());
+            }
+        }
     
         [Fact]
         public void PortPassThrough_SendsPortPassBothWays()
