@@ -604,9 +604,6 @@ namespace Ixmebex.LeverArmsPage
                             if (specificLa != null)
                             {
                                 specificLa.SetParams(cmd);
-                                // Only the first match that parses and resolves to a lever arm is
-                                // applied. Any further matches on the same line are ignored.
-                                break;
                             }
                         }
                     }

@@ -134,6 +134,14 @@ namespace Decoding.Tests
         }
 
         [Fact]
+        public void LeverArmReplyWithSeveralEntriesStoresEachOne()
+        {
+            Assert.True(Parser.GetCfg().ParseMsg("SYS LA 5 1 2 3 SYS LA 6 4 5 6"));
+            Assert.Equal(new[] { 1.0, 2.0, 3.0 }, LeverArmCfg.FindLeverArmFromId(5).LeverArm);
+            Assert.Equal(new[] { 4.0, 5.0, 6.0 }, LeverArmCfg.FindLeverArmFromId(6)?.LeverArm);
+        }
+
+        [Fact]
         public void DongleReplySetsLicenceDetailsAndRaisesEvent()
         {
             LicenseDetails got = null;
