@@ -129,6 +129,7 @@ namespace FileDbHandler
                         System.Runtime.Serialization.Formatters.Binary.BinaryFormatter b = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
                         if (b != null)
                         {
+                            b.Binder = new DataFileBinder();
                             fs.Position = 0;
                             DataList = (List<Object>)b.Deserialize(fs);
                         }

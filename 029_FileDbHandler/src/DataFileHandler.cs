@@ -80,6 +80,7 @@ namespace FileDbHandler
 
             MemoryStream memStream = new MemoryStream(m);
             BinaryFormatter binaryForm = new BinaryFormatter();
+            binaryForm.Binder = new DataFileBinder();
 
             memStream.Position = 0;
             Object obj = null;
