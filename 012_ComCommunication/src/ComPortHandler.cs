@@ -271,8 +271,12 @@ namespace ComCommunication
                 }
 
                 // The decoded packet is cast to ModbusRTUPacket, so GetPacket must return that
-                // type or a subclass for the protocol passed in.
+                // type or a subclass for the protocol passed in; null means the reply did not parse.
                 ModbusRTUPacket readPacket = (ModbusRTUPacket)ProtocolHandler.GetPacket(protocol, false, lstResponseStream, bUseByteCount);
+                if (readPacket == null)
+                {
+                    return ComPort.Result.InvalidResponse;
+                }
                 if (bOpCode == FunctionCode.READ_HOLDING_REGISTERS)
                 {
                     lstData = readPacket.Data;
@@ -494,6 +498,10 @@ namespace ComCommunication
                 }
 
                 ModbusRTUPacket readPacket = (ModbusRTUPacket)ProtocolHandler.GetPacket(protocol, false, lstResponseStream, true);
+                if (readPacket == null)
+                {
+                    return ComPort.Result.InvalidResponse;
+                }
                 if (bOpCode == FunctionCode.READ_COIL_STATUS)
                 {
                     foreach (UInt16 word in readPacket.Data)

@@ -33,7 +33,8 @@ namespace ComCommunication
 
         /// <summary>
         /// Returns null for protocol types without a packet class, so callers that cast or
-        /// dereference the result will fail for those types.
+        /// dereference the result will fail for those types. Returns null as well for bytes that
+        /// do not parse as a packet.
         /// </summary>
         public static RequestResponsePacketBase GetPacket(Protocol protocol, bool bIsRequest, List<byte> lstBytes, bool bUseByteCount)
         {
@@ -50,9 +51,9 @@ namespace ComCommunication
                     packet = new GenericASCIIPacket();
                     break;
             }
-            if (packet != null)
+            if (packet != null && !packet.FromByteStream(lstBytes ,bUseByteCount))
             {
-                packet.FromByteStream(lstBytes ,bUseByteCount);
+                packet = null;
             }
             return packet;
         }

@@ -161,6 +161,25 @@ namespace AnalyserLink.Tests
         }
 
         [Fact]
+        public void ReadReplyCutInItsDataIsInvalidResponse()
+        {
+            using (SerialPort device = new SerialPort(m_pty.PortB, 9600))
+            {
+                device.Open();
+                Thread peer = new Thread(() =>
+                {
+                    device.ReadLine();
+                    // the right byte count, but the register value is cut short
+                    device.Write(":15030242\r\n");
+                });
+                peer.Start();
+                List<ushort> values = new List<ushort>();
+                Assert.Equal(ComPort.Result.InvalidResponse, m_handler.ReadModusAsciiRegister(m_protocol, Board, 20, 1, ref values));
+                peer.Join();
+            }
+        }
+
+        [Fact]
         public void RetryReadTakesTheNewReplyAfterACutOne()
         {
             m_handler.PortReadTimeout = 200;
