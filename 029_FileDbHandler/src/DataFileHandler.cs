@@ -25,6 +25,8 @@ namespace FileDbHandler
                 return Result.ERROR;
 
             objData = ByteArrayToObject(byte_array, 0, byte_array.Length);
+            if (objData == null)
+                return Result.ERROR;
 
             return Result.SUCCESS;
         }

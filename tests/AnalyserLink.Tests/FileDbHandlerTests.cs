@@ -55,5 +55,17 @@ namespace AnalyserLink.Tests
             Assert.Equal(Result.SUCCESS, DataFileHandler.Write(path, new Hashtable { { "key", "value" } }));
             Assert.Null(DataFileHandler.ByteArrayToObject(File.ReadAllBytes(path), 0, (int)new FileInfo(path).Length));
         }
+
+        [Fact]
+        public void CutDataFileIsReadAsError()
+        {
+            string path = Path.Combine(m_dir, "cut.cnfg");
+            Assert.Equal(Result.SUCCESS, DataFileHandler.Write(path, Settings()));
+            byte[] bytes = File.ReadAllBytes(path);
+            Array.Resize(ref bytes, bytes.Length / 2);
+            File.WriteAllBytes(path, bytes);
+            object data;
+            Assert.Equal(Result.ERROR, DataFileHandler.Read(path, out data));
+        }
     }
 }
