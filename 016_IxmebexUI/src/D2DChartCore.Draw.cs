@@ -564,8 +564,10 @@ namespace Ixmebex.UI
                 long tag1, tag2;
                 { 
                     // TryEndDraw returns its result instead of throwing, and the tags are not
-                    // used.
-                    renderTarget.TryEndDraw(out tag1, out tag2);
+                    // used. A lost device reports RecreateTarget, so the targets and their
+                    // resources are built again for the current mode.
+                    if (renderTarget.TryEndDraw(out tag1, out tag2) == SharpDX.Direct2D1.ResultCode.RecreateTarget)
+                        SetRenderMode(m_RenderMode);
                     DumpMembers();
                 }
             }
