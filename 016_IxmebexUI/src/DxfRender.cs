@@ -490,8 +490,8 @@ namespace Ixmebex.UI
 					{
 						int numColumns = insertData.NumberOfColumns;
 						int numRows = insertData.NumberOfRows;
-						double rowSpacing = insertData.RowSpacing;
-						double colSpacing = insertData.ColumnSpacing;
+						double rowSpacing = ChartUnits.ConvertDisplayToInternalValue(modelUnits, insertData.RowSpacing);
+						double colSpacing = ChartUnits.ConvertDisplayToInternalValue(modelUnits, insertData.ColumnSpacing);
 
 						// An insert is a rows × columns array of copies. A count of zero or less
 						// in either direction draws no copies, while one row and one column draws
@@ -500,16 +500,17 @@ namespace Ixmebex.UI
 						{
 							for (int col = 0; col < numColumns; col++)
 							{
-								// The insert location goes through unit conversion, but the column
-								// and row spacing are added to it as stored. Example: location X
-								// 5, col 2, spacing 10 → offset + converted 5 + 20.
-								PointF blockOffsetPt = new PointF((float)(xOffset + ChartUnits.ConvertDisplayToInternalValue(modelUnits, insertData.InsertLocationX) + col * colSpacing), (float)(yOffset + ChartUnits.ConvertDisplayToInternalValue(modelUnits, insertData.InsertLocationY) + row * rowSpacing));
+								// The insert location and the column and row spacing go through
+								// unit conversion and this level's scale, like any other point.
+								// Example: location X 5, col 2, spacing 10, scale 1 → offset +
+								// converted (5 + 20).
+								PointF blockOffsetPt = new PointF((float)(xOffset + (ChartUnits.ConvertDisplayToInternalValue(modelUnits, insertData.InsertLocationX) + col * colSpacing) * xScale), (float)(yOffset + (ChartUnits.ConvertDisplayToInternalValue(modelUnits, insertData.InsertLocationY) + row * rowSpacing) * yScale));
 								// Each copy is turned about its own insertion point, so rotation
 								// does not move the copy's anchor.
 								Matrix3x2 tfmd = Matrix3x2.Rotation((float)(insertData.AngleDegrees * Math.PI / 180.0), new Vector2(blockOffsetPt.X, blockOffsetPt.Y));
-								// The nested call gets the insert's own scale in place of this
+								// The nested call gets the insert's own scale multiplied by this
 								// level's scale.
-								Geometry geo = CreateGeometry(d2DFactory, insertData.Block.EntityContainer, blockOffsetPt.X, blockOffsetPt.Y, insertData.ScaleX, insertData.ScaleY, modelUnits);
+								Geometry geo = CreateGeometry(d2DFactory, insertData.Block.EntityContainer, blockOffsetPt.X, blockOffsetPt.Y, xScale * insertData.ScaleX, yScale * insertData.ScaleY, modelUnits);
 								if (geo != null)
 								{
 									TransformedGeometry newChildGeo = new TransformedGeometry(d2DFactory, geo, tfmd);
