@@ -509,8 +509,9 @@ namespace Ixmebex.UI
 								// does not move the copy's anchor.
 								Matrix3x2 tfmd = Matrix3x2.Rotation((float)(insertData.AngleDegrees * Math.PI / 180.0), new Vector2(blockOffsetPt.X, blockOffsetPt.Y));
 								// The nested call gets the insert's own scale multiplied by this
-								// level's scale.
-								Geometry geo = CreateGeometry(d2DFactory, insertData.Block.EntityContainer, blockOffsetPt.X, blockOffsetPt.Y, xScale * insertData.ScaleX, yScale * insertData.ScaleY, modelUnits);
+								// level's scale, and an offset that puts the block's base point on
+								// the insertion point.
+								Geometry geo = CreateGeometry(d2DFactory, insertData.Block.EntityContainer, blockOffsetPt.X - ChartUnits.ConvertDisplayToInternalValue(modelUnits, insertData.Block.Bpx) * xScale * insertData.ScaleX, blockOffsetPt.Y - ChartUnits.ConvertDisplayToInternalValue(modelUnits, insertData.Block.Bpy) * yScale * insertData.ScaleY, xScale * insertData.ScaleX, yScale * insertData.ScaleY, modelUnits);
 								if (geo != null)
 								{
 									TransformedGeometry newChildGeo = new TransformedGeometry(d2DFactory, geo, tfmd);
