@@ -249,6 +249,16 @@ namespace TALRARIO
 
         public bool SaveToDataSource(ref string strErrMsg)
         {
+            // The count boxes are parsed before any field is written, so text that is not a whole
+            // number fails the save and leaves the data source untouched.
+            int insCCVCount = 0, reRunDilCount = 0, overRangeThreshold = 0;
+            if (DataSource.AutoDilSettings != null && (!int.TryParse(tbInsCCV.Text, out insCCVCount) ||
+                !int.TryParse(tbReRunDil.Text, out reRunDilCount) || !int.TryParse(tbOverRangeThreshold.Text, out overRangeThreshold)))
+            {
+                strErrMsg = LocalizedStrings.GetLocalizedString("MSG_INVALID_VALUE");
+                return false;
+            }
+
             // SelectedItem is compared by value with the localized string, so both sides must come
             // from the same GetLocalizedCoMboBox lookup.
             DataSource.ValveSettings.IsValveEnabled = this.cbMode.SelectedItem.Equals(LocalizedStrings.GetLocalizedCoMboBox("FIA"));
@@ -281,16 +291,18 @@ namespace TALRARIO
 
             DataSource.SignalPolarity = (SignalPolarity)DropListOption.ValueOf(polStr, Enums.DetectorSignalPolarity);
 
-            // Convert.ToInt32 throws on text that is not a whole number. Fields written before the
-            // throwing line keep their new values.
-            DataSource.AutoDilSettings.EnableAutoDil = chkEnabledAutoDil.IsChecked.Value;
-            DataSource.AutoDilSettings.AutoCalcDilFactor = chkEnabledAutoCalcDilFactor.IsChecked.Value;
-            DataSource.AutoDilSettings.InsertCCVDilSmplCount = Convert.ToInt32(tbInsCCV.Text);
-            DataSource.AutoDilSettings.ReRunFollowersPeakCount = Convert.ToInt32(tbReRunDil.Text);
-            DataSource.AutoDilSettings.OverRangeThreshold = Convert.ToInt32(tbOverRangeThreshold.Text);
-            // The displayed text is saved, which is the SampleType name added in
-            // PopulateComboBoxItem.
-            DataSource.AutoDilSettings.InsertCCVType = cbInsCCV.Text; 
+            // Without auto-dilution settings, as on load, these controls are not saved.
+            if (DataSource.AutoDilSettings != null)
+            {
+                DataSource.AutoDilSettings.EnableAutoDil = chkEnabledAutoDil.IsChecked.Value;
+                DataSource.AutoDilSettings.AutoCalcDilFactor = chkEnabledAutoCalcDilFactor.IsChecked.Value;
+                DataSource.AutoDilSettings.InsertCCVDilSmplCount = insCCVCount;
+                DataSource.AutoDilSettings.ReRunFollowersPeakCount = reRunDilCount;
+                DataSource.AutoDilSettings.OverRangeThreshold = overRangeThreshold;
+                // The displayed text is saved, which is the SampleType name added in
+                // PopulateComboBoxItem.
+                DataSource.AutoDilSettings.InsertCCVType = cbInsCCV.Text; 
+            }
             return true;
         }
 
