@@ -190,7 +190,8 @@ namespace TALRARIO
             this.cbDetectorMode.IsHitTestVisible = !m_isReadonly;
             this.cbDetectorPolarity.IsHitTestVisible = !m_isReadonly;
             this.tbHeaterDisabled.IsReadOnly = m_isReadonly;
-            this.tbReRunDil.IsReadOnly = this.tbInsCCV.IsReadOnly = m_isReadonly;
+            this.tbReRunDil.IsReadOnly = this.tbInsCCV.IsReadOnly = this.tbOverRangeThreshold.IsReadOnly = m_isReadonly;
+            this.chkEnabledAutoCalcDilFactor.IsHitTestVisible = this.cbInsCCV.IsHitTestVisible = !m_isReadonly;
             // Unlike the other check boxes, this one is disabled outright, so it appears greyed
             // while read-only.
             this.chkEnabledAutoDil.IsEnabled = !m_isReadonly;
