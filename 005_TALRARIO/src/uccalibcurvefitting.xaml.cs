@@ -105,7 +105,13 @@ namespace TALRARIO
         }
 
         public bool IsDataChanged() {
-            // Reports false until CreateFields has built the sections.
+            // Compares the controls with the data source, as SetDataSource loads them.
+            if (DataSource != null && (ckbLogrithmic.IsChecked != DataSource.CurveFittingLogrithmic ||
+                ckbIncludeCalibPoint.IsChecked != DataSource.IncludeOriginCalibrationPoint ||
+                ckbExcludeOutlier.IsChecked != DataSource.ExcludeOutliersCalculations ||
+                cbFittingMethod.SelectedIndex != DropListOption.IndexOf(DataSource.CurveFittingMethod, ACA3700MethodData.CurveFittingOptions)))
+                return true;
+            // The sections exist only once CreateFields has built them.
             if (m_arrSections == null) return false;
             foreach (UserControlEditorMethodAnaSection sec in m_arrSections) {
                 if (sec.IsDataChanged())
