@@ -741,10 +741,9 @@ namespace TALRARIO.View
             else
             {
                 GenUtil.ShowInformation(LocalizedStrings.GetLocalizedString("MSG_SMPL_TBL_SAVED"));
+                // The changed flag is cleared only when the save succeeded.
+                ctrlSequence.Sequence.IsSequenceChanged = false;
             }
-
-            // The changed flag is cleared after either outcome of the save.
-            ctrlSequence.Sequence.IsSequenceChanged = false;
         }
 
         /// <summary>
@@ -811,13 +810,12 @@ namespace TALRARIO.View
             if (bDone)
             {
                 GenUtil.ShowInformation(LocalizedStrings.GetLocalizedString("MSG_SMPL_TBL_SAVED"));
+                ctrlSequence.Sequence.IsSequenceChanged = false;
             }
             else
             {
                 GenUtil.ShowErrorMessage(LocalizedStrings.GetLocalizedString("MSG_FAILED_SAV_SMPL_TBL") + errMsg);
             }
-
-            ctrlSequence.Sequence.IsSequenceChanged = false;
         }
 
         /// <summary>
