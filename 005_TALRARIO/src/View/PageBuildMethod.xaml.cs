@@ -425,7 +425,7 @@ namespace TALRARIO.View
 
             // Over-range dilution can only be saved when the auto dilutor is enabled in the active
             // configuration.
-            if (!OnlineActiveConfig.ConfigData.MethodAutoDilutor.IsEnabled && m_dataSource.AutoDilSettings.EnableAutoDil)
+            if (!OnlineActiveConfig.ConfigData.MethodAutoDilutor.IsEnabled && m_dataSource.AutoDilSettings?.EnableAutoDil == true)
             {
                 GenUtil.ShowErrorMessage("Auto Dilutor should be enabled when Over-Range Dilution is enabled");
                 return false;
