@@ -966,6 +966,7 @@ namespace Ixmebex.HubCore
 
         public string MonitorHub(bool bOn)
         {
+            m_bHubReports = bOn;
             if (bOn)
             {
                 m_tmHubReport.Start();

@@ -1,3 +1,5 @@
+using System.Reflection;
+using System.Threading;
 using Ixmebex.HubCore;
 using Xunit;
 
@@ -14,6 +16,21 @@ namespace Hub.Tests
         public void GetStatus_AllPorts_BuildsOneRoot()
         {
             Assert.Equal("", Manager.GetManager().GetStatus());
+        }
+
+        // MNHB switches the one-second hub reports: on keeps reporting after the first tick, off
+        // stays off.
+        [Fact]
+        public void MonitorHub_OnKeepsReporting_OffStaysOff()
+        {
+            Manager manager = Manager.GetManager();
+            var timer = (System.Timers.Timer)typeof(Manager).GetField("m_tmHubReport", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(manager);
+            Assert.Equal("<HubMonitoring Status=\"True\" />", manager.MonitorHub(true));
+            Thread.Sleep(2500);
+            Assert.True(timer.Enabled);
+            Assert.Equal("<HubMonitoring Status=\"False\" />", manager.MonitorHub(false));
+            Thread.Sleep(1500);
+            Assert.False(timer.Enabled);
         }
     }
 }
