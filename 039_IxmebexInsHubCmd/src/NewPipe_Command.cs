@@ -33,8 +33,7 @@ namespace Ixmebex.InsHubCmd
 
         public override bool DecodeReply(string sReply)
         {
-            // CRLF pairs are removed before parsing, and a parse failure leaves m_oResp as it was
-            // while the method still returns true.
+            // CRLF pairs are removed before parsing, and a reply that does not parse returns false.
             try
             {
                 var s = sReply.Replace("\r\n", "");
@@ -44,7 +43,7 @@ namespace Ixmebex.InsHubCmd
             }
             catch (Exception)
             {
-
+                return false;
             }
             return true;
         }

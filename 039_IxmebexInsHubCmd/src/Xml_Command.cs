@@ -22,8 +22,7 @@ namespace Ixmebex.InsHubCmd
         }
         public override bool DecodeReply(string sReply)
         {
-            // A reply that fails to parse leaves m_oResp unchanged, and the method still returns
-            // true.
+            // A reply that fails to parse leaves m_oResp unchanged, and the method returns false.
             try
             {
                 var s = sReply.Replace("\r\n", "");
@@ -33,7 +32,7 @@ namespace Ixmebex.InsHubCmd
             }
             catch (Exception)
             {
-                
+                return false;
             }
             return true;
         }

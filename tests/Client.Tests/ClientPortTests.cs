@@ -62,6 +62,15 @@ namespace Client.Tests
             Assert.Equal(uid, m_config.FindPipeFromName("TestPipe").OutPort);
         }
 
+        // A reply that is not XML, such as an error text, is not decoded: NWPP and the XML
+        // command give false, so no reply is fired with a missing or stale document.
+        [Fact]
+        public void NewPipeAndXmlCommand_NonXmlReply_NotDecoded()
+        {
+            Assert.False(new NewPipe_Command(null, null).DecodeReply("Failed - NWPP"));
+            Assert.False(new Xml_Command(null, "<InsHub />").DecodeReply("Failed - AllInOne"));
+        }
+
         [Fact]
         public void SaveConfigAs_FileList_SerialList_LoggingSettings()
         {
