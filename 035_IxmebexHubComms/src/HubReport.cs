@@ -1031,6 +1031,7 @@ namespace Ixmebex.HubComms
         }
         protected virtual void ConvertToTelegram()
         {
+            if (m_telegramData.Count < 3) return; //too short for the tag and checksum: the frame is dropped
             Telegram tg = new Telegram();
             string sT = $"{m_telegramData[0]:X2}{m_telegramData[1]:X2}";
             tg.MsgTag = new TelegramUid(sT);
@@ -1039,6 +1040,7 @@ namespace Ixmebex.HubComms
             int nDataIndex = 2;
             if (tg.MsgTag.HasTimestamp())
             {
+                if (m_telegramData.Count < 9) return; //too short for the timestamp and checksum: the frame is dropped
                 tg.SprintSystemTime = m_telegramData.GetRange(nDataIndex, 6).ToArray();
                 nDataIndex += 6;
             }
