@@ -134,6 +134,8 @@ namespace Ixmebex.HubConfig
         m_lsTerminators.Add(b);
       }
       StripEmptyTelegrams = xl.Load("StripEmptyTelegrams", true);
+      // The saved flags, when present, replace the ones above; a cleared strip bit stays cleared.
+      m_flags = ConvertLogFlags(xl.Load("FormatFlags", m_flags.ToString()));
     }
     public virtual void SetConfig(IXmlSave xs)
     {
@@ -147,6 +149,7 @@ namespace Ixmebex.HubConfig
     {
       xs = xs.GetChild(m_cName);
       xs.Save(m_cName, m_sf.ToString());
+      xs.Save("FormatFlags", m_flags.ToString());
 
       foreach (byte b in m_lsTerminators)
       {
