@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Threading;
 using SyviRix;
 using TALRARIO;
 using TALRARIO.Controller.Results;
@@ -23,6 +25,33 @@ namespace Talrario.Tests
             Assert.False(ACA3700StateMachineController.Start(ref errMsg));
             Assert.Equal(ACA3700StateMachine.SMStatus.Idle, ACA3700StateMachineController.Status);
             Assert.False(ACA3700StateMachineController.ThreadToStartRunRunning);
+        }
+
+        [Fact]
+        public void StandbyRunsOnceWhenAStopMakesAStateFail()
+        {
+            App.StartInstrument();
+            int zeroTime = ACA3700IniConfig.ZeroBaselineTime;
+            var machine = new ACA3700StateMachine();
+            var states = new List<State>();
+            machine.OnStateChanged += (sender, state) => { lock (states) states.Add(state); };
+            try
+            {
+                // The stop comes during StartUp's zero-baseline wait, so StartUp's Run fails.
+                ACA3700IniConfig.ZeroBaselineTime = 30;
+                machine.Status = ACA3700StateMachine.SMStatus.Ready;
+                string errMsg = "";
+                Assert.True(machine.Start(ref errMsg), errMsg);
+                Thread.Sleep(500);
+                machine.Stop(true);
+
+                lock (states) Assert.Equal(new[] { State.StartUp, State.Standby, State.None }, states.ToArray());
+            }
+            finally
+            {
+                ACA3700IniConfig.ZeroBaselineTime = zeroTime;
+                App.StopInstrument();
+            }
         }
 
         [Fact]

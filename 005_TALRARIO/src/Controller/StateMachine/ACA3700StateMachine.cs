@@ -292,7 +292,7 @@ namespace TALRARIO.Controller.StateMachine
                         m_currentState = State.Standby;
                     }
                 }
-            } while (m_currentState != State.Standby);
+            } while (m_currentState != State.None);
 
             // These clean-up steps run after Standby finishes. Clearing m_smThread lets a later
             // Start create a new thread.
