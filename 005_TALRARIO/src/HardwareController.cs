@@ -123,10 +123,12 @@ namespace TALRARIO
             }
 
             //Write the oic specific config parameters to hardware
-            RunSystemMacroCommand(HardwareRegister.SystemMacroCommand3700Bit.ClearResetOccurred);
-            RunSystemMacroCommand(HardwareRegister.SystemMacroCommand3700Bit.InitializeSystemGoToStandby);
+            // The macros are written straight to the first chassis, where the queue would send
+            // them, because the heater writes of the configuration below bypass the queue.
+            Hardware.WriteRegister(Hardware.ChassisAddresses[0], HardwareRegister.RegisterEnum.SystemMacroCommand3700, (ushort)HardwareRegister.SystemMacroCommand3700Bit.ClearResetOccurred);
+            Hardware.WriteRegister(Hardware.ChassisAddresses[0], HardwareRegister.RegisterEnum.SystemMacroCommand3700, (ushort)HardwareRegister.SystemMacroCommand3700Bit.InitializeSystemGoToStandby);
 
-            // Configuration is sent after the standby macro, so it is queued after the macro.
+            // Configuration is sent after the standby macro has been written.
             SendConfigToHardware();
         }
 
