@@ -391,7 +391,8 @@ namespace Ixmebex.TimePage
                 int nPort = System.Convert.ToInt32(m_timeCfg.m_sPpsPort);
 
                 // Get the trigger list (PPS) associated with the current PPS index, subtract 1 as the list is zero based, and PPS starts at 1
-                TrigCfg trig = CommCfg.m_trigList[nPort-1];
+                // A PPS port of zero (none set) has no trigger
+                TrigCfg trig = nPort > 0 ? CommCfg.m_trigList[nPort-1] : null;
 
                 // Only allow changing the pps port if the gps data is also changing
                 // Otherwise we won't know which port what is changing
@@ -409,7 +410,7 @@ namespace Ixmebex.TimePage
                         Port.SendCmd(string.Format("tsys ppsmode {0}", m_timeCfg.ConvertPpsSeq(cmbPpsMode.SelectedIndex)));
                     }
 
-                    if (trig.m_active != cmbEdge.SelectedIndex)
+                    if (trig != null && trig.m_active != cmbEdge.SelectedIndex)
                     {
                         // The trigger is addressed by the current one-based PPS port. For example,
                         // m_sPpsPort "2" uses m_trigList[1] and sends "trig 2 active ...".
@@ -462,12 +463,13 @@ namespace Ixmebex.TimePage
             int nPort = System.Convert.ToInt32(m_timeCfg.m_sPpsPort);
 
             // Get the trigger list (PPS) associated with the current PPS index, subtract 1 as the list is zero based, and PPS starts at 1
-            TrigCfg trig = CommCfg.m_trigList[nPort-1];
+            // A PPS port of zero (none set) has no trigger, so there is no edge to compare
+            TrigCfg trig = nPort > 0 ? CommCfg.m_trigList[nPort-1] : null;
 
             // The port is compared against the config value minus one, so a PPS port of "3"
             // matches combo index 2 ("T1"). All three PPS fields matter only in mode 2.
             return cmbMode.SelectedIndex == 2 && (cmbPpsPort.SelectedIndex != (nPort - 1) ||
-                    cmbEdge.SelectedIndex != trig.m_active ||
+                    (trig != null && cmbEdge.SelectedIndex != trig.m_active) ||
                     cmbPpsMode.SelectedIndex != m_timeCfg.GetPpsSequenceIndex());
         }
 

@@ -332,6 +332,15 @@ namespace ModuleForms.Tests
             ((Button)apply).PerformClick();
             Assert.True(UnitGot("tsys source GPZDA"), "mode not sent");
             Assert.DoesNotContain(m_hub.UnitLines, l => l.StartsWith("cmd: OP "));
+
+            // The unit has no PPS port (0): Apply with nothing changed is fine, and GPZDA_1PPS on
+            // trigger port T1 sends the PPS port.
+            Click(form, "btnCancel");
+            Click(form, "btnApply");
+            ((ComboBox)Find(page, "cmbMode")).SelectedIndex = 2;
+            ((ComboBox)Find(page, "cmbPpsPort")).SelectedIndex = 2;
+            Click(form, "btnApply");
+            Assert.True(UnitGot("tsys pps 3"), "PPS port not sent");
             form.Close();
         }
 
