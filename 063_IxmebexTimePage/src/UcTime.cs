@@ -358,8 +358,9 @@ namespace Ixmebex.TimePage
             // The order is: point the time system at the new port, remove the ZDA input log from
             // the old port, then add it on the new one.
             Port.SendCmd("tsys zda " + ConvertPortToString(cmbPort.SelectedIndex));
-            // Remove the current setting, if we are logging
-            Port.SendCmd("in " + ConvertPortToString(currentPort) + " msg - zda rp 0");
+            // Remove the current setting, if we are logging. A current net port is held as its socket
+            // number, not as a combo index
+            Port.SendCmd("in " + (currentPort < CommCfg.m_lsPortList.Count ? ConvertPortToString(currentPort) : string.Format("{0} net tcp", currentPort)) + " msg - zda rp 0");
             // Enable the new port logging with 'RP' for log of Receive ZDA from Port
             Port.SendCmd("in " + ConvertPortToString(cmbPort.SelectedIndex) + " msg + zda rp 0");
         }

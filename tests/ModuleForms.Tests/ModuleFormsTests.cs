@@ -341,6 +341,13 @@ namespace ModuleForms.Tests
             ((ComboBox)Find(page, "cmbPpsPort")).SelectedIndex = 2;
             Click(form, "btnApply");
             Assert.True(UnitGot("tsys pps 3"), "PPS port not sent");
+
+            // A ZDA port on a net input (its socket number) moved to T1: the input log leaves the socket.
+            LodestarCfg.ParseLine("IN 6001 NET TCP");
+            LodestarCfg.ParseLine("TSYS ZDA 6001");
+            ((ComboBox)Find(page, "cmbPort")).SelectedIndex = 1;
+            Click(form, "btnApply");
+            Assert.True(UnitGot("in 6001 net tcp msg - zda rp 0") && UnitGot("in 1 msg + zda rp 0"), "ZDA port not moved");
             form.Close();
         }
 
