@@ -381,14 +381,19 @@ namespace Ixmebex.TimeSeriesLibrary
             {
                 //Add only when the max number of series in the chart area has not been reached.
                 List<Series> lstSeriesByChartArea = FindAllSeriesByChartArea(chart.Name);
+                // Series names must be unique across the whole chart, so a name already used in
+                // another area is refused.
+                if (series == null && m_MainChart.Series.FindByName(sSeriesName) != null)
+                {
+                    err = TimeSeriesError.SeriesNameAlreadyPresent;
+                }
                 // A series of the same name already in this area counts toward the limit, even
                 // though it is reconfigured rather than added.
-                if (lstSeriesByChartArea.Count < MaxNumberOfSeriesPerChartArea)
+                else if (lstSeriesByChartArea.Count < MaxNumberOfSeriesPerChartArea)
                 {
                     if (series == null)
                     {
-                        // Series are found by name across the whole chart. GetNewSeriesName gives
-                        // a name that is free in every area.
+                        // The name is free in every area, as GetNewSeriesName gives.
                         series = m_MainChart.Series.Add(sSeriesName);
                     }
                     series.ChartArea = chart.Name;
