@@ -317,9 +317,8 @@ namespace Ixmebex.UISubseaINS
 										Owner.Location.Y + Owner.Height / 2 - Height / 2);
 			}
 
-			cbAutoStart.Checked = SprintRegistry.GetRegistryValue(RegistryLevel.LocalMachine,
-												"SPRINT_Launcher",
-												"SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Run") != null;
+			// Read through the same current-user Run key that Apply writes to.
+			cbAutoStart.Checked = m_rkWinStartup?.GetValue("SPRINT_Launcher") != null;
 			// Setting Checked from the registry above may raise CheckedChanged and flip Tag.
 			// Resetting Tag here makes the loaded state count as unchanged.
 			cbAutoStart.Tag = false;

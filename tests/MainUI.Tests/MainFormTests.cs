@@ -242,6 +242,29 @@ namespace MainUI.Tests
             m_ui.Ui(() => { yes.Dispose(); return 0; });
         }
 
+        [Fact]
+        public void T6b_ChartSettings_ShowsTheSavedAutoStart()
+        {
+            // Ticking auto start and applying writes the user's Run value; the window opened
+            // again shows the box ticked, and unticking removes the value again. The window
+            // needs the chart settings, read once the unit's configuration is in.
+            Assert.True(MainUiFixture.Wait(() => m_ui.Field<object>("m_state").ToString() == "Listening", 60000), "unit configuration not received");
+            Func<bool, bool> applyAutoStart = on => m_ui.Ui(() =>
+            {
+                m_ui.Call("OptionsToolStripMenuItem_Click", null, EventArgs.Empty);
+                var settings = Application.OpenForms.OfType<NavChartSettings>().Single();
+                var box = (CheckBox)typeof(NavChartSettings).GetField("cbAutoStart", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(settings);
+                bool shown = box.Checked;
+                box.Checked = on;
+                typeof(NavChartSettings).GetMethod("btnApply_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(settings, new object[] { null, null });
+                settings.Close();
+                return shown;
+            });
+            applyAutoStart(true);
+            Assert.True(applyAutoStart(false), "saved auto start shown unticked");
+            Assert.False(applyAutoStart(false));
+        }
+
         /// <summary>Answers every modal box with the given result while it is in use.</summary>
         private Timer AnswerModal(DialogResult result)
         {
