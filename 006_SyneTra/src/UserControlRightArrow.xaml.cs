@@ -100,8 +100,12 @@ namespace SyneTra
         private void UserControlRightArrow_Loaded(object sender, RoutedEventArgs e)
         {
             // Starts grey with the arrow disabled and status None until an upgrade package reports
-            // a direction for this board.
+            // a direction for this board; an upgrade already active is applied here as its event
+            // would have been.
             SetItemState(UpgradeType.NA);
+            if (FWUpgradeController.ActiveUpgradeInfo != null){
+                FWUpgradeController_OnActiveUpgradeLoaded(this, FWUpgradeController.ActiveUpgradeInfo, UpgradeStatus.Success, null);
+            }
 
             SyneTra.Controller.FWUpgradeController.OnUpdateData += m_OnUpdateData;
             SyneTra.Controller.FWUpgradeController.OnUpgradeStatus += m_OnUpgradeStatus;
