@@ -604,7 +604,8 @@ namespace Ixmebex.HubCore
 
         public void SendAlarm(Telegram tg)
         {
-            m_alarmPort.Send(tg);
+            // Alarms are dropped while no "_SprintAlarms" port is configured.
+            m_alarmPort?.Send(tg);
         }
 
         public string SetLogPath(string sPath)

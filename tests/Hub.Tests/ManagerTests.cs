@@ -1,6 +1,7 @@
 using System.Reflection;
 using System.Threading;
 using Ixmebex.HubCore;
+using Ixmebex.HubHelper;
 using Xunit;
 
 namespace Hub.Tests
@@ -16,6 +17,14 @@ namespace Hub.Tests
         public void GetStatus_AllPorts_BuildsOneRoot()
         {
             Assert.Equal("", Manager.GetManager().GetStatus());
+        }
+
+        // An alarm raised while no "_SprintAlarms" port is configured is dropped, not thrown at
+        // the caller.
+        [Fact]
+        public void SendAlarm_WithoutAlarmPort_IsDropped()
+        {
+            Assert.Null(Record.Exception(() => Manager.GetManager().SendAlarm(new Telegram())));
         }
 
         // MNHB switches the one-second hub reports: on keeps reporting after the first tick, off
