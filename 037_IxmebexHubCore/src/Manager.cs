@@ -1726,7 +1726,8 @@ namespace Ixmebex.HubCore
             {
                 return sRet;
             }
-            FindInPort(pipe.InPort).DisablePipe(nId);
+            // A port number of 0 stands for the manager itself; a missing port has nothing to disable.
+            (pipe.InPort != 0 ? FindInPort(pipe.InPort) : this)?.DisablePipe(nId);
             Stream stream = new MemoryStream();
             pipe.CvtCfgToStream(ref stream);
             PipeSend(CopyStream(stream));
@@ -1746,7 +1747,7 @@ namespace Ixmebex.HubCore
             if (pipe != null)
             {
                 // Enabling with bSend false changes state without sending the pipe config back.
-                FindInPort(pipe.InPort)?.EnablePipe(nId);
+                (pipe.InPort != 0 ? FindInPort(pipe.InPort) : this)?.EnablePipe(nId);
                 if (bSend)
                 {
                     Stream stream = new MemoryStream();
@@ -1805,11 +1806,11 @@ namespace Ixmebex.HubCore
             {
                 return sRet;
             }
-            IPort source = FindInPort(pipe.InPort);
-            source.RemovePipe(pipe.Uid);
+            IPort source = pipe.InPort != 0 ? FindInPort(pipe.InPort) : this;
+            source?.RemovePipe(pipe.Uid);
             pipe.OutPort = outport;
             IPlughole target = FindOutPort(pipe.OutPort);
-            sRet = source.AddPipe(target, pipe, pipe.Uid) ? "" : ReturnString("The source port does not produce this message type");
+            sRet = source != null && source.AddPipe(target, pipe, pipe.Uid) ? "" : ReturnString("The source port does not produce this message type");
             return sRet;
         }
 
@@ -1821,11 +1822,11 @@ namespace Ixmebex.HubCore
             {
                 return sRet;
             }
-            IPort source = FindInPort(pipe.InPort);
-            source.RemovePipe(pipe.Uid);
+            IPort source = pipe.InPort != 0 ? FindInPort(pipe.InPort) : this;
+            source?.RemovePipe(pipe.Uid);
             pipe.Filter = new TelegramUid(sFilter);
             IPlughole target = FindOutPort(pipe.OutPort);
-            sRet = source.AddPipe(target, pipe, pipe.Uid) ? "" : ReturnString("The source port does not produce this message type");
+            sRet = source != null && source.AddPipe(target, pipe, pipe.Uid) ? "" : ReturnString("The source port does not produce this message type");
             return sRet;
         }
 

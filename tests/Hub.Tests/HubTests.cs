@@ -209,6 +209,31 @@ namespace Hub.Tests
             }
         }
 
+        // A pipe whose source is the manager (InPort 0) is switched and moved on the manager; one
+        // whose source port is gone is answered with an error instead of failing the command.
+        [Fact]
+        public void PipeFromManagerOrMissingPort_DisablesAndReconfigures()
+        {
+            string xml = HubProcess.InternalPortsXml(14000).Replace("<Ports>", "<Routing>" +
+                "<Pipe Name=\"fromManager\" InPort=\"0\" OutPort=\"2\" />" +
+                "<Pipe Name=\"fromGone\" InPort=\"7\" OutPort=\"2\" /></Routing><Ports>");
+            using (var hub = new HubProcess(14001, xml))
+            {
+                hub.Start();
+                using (var c = hub.Connect())
+                {
+                    // loaded pipes get new uids in file order: 1 from the manager, 2 from port 7
+                    Assert.Contains("Enabled=\"false\"", c.Request("DSPP:ID1", "UID=\"1\""));
+                    Assert.Contains("Enabled=\"true\"", c.Request("ENPP:ID1", "UID=\"1\""));
+                    Assert.NotNull(c.Request("DSPP:ID2", "UID=\"2\""));
+                    Assert.Matches("UID=\"1\"[^>]*OutPort=\"3\"", c.Request("CFPP:ID1,OT3", "<InsHub"));
+                    Assert.NotNull(c.Request("CFPP:ID1,FL3FFF", "<InsHub"));
+                    Assert.NotNull(c.Request("CFPP:ID2,OT3", "does not produce"));
+                    Assert.NotNull(c.Request("CFPP:ID2,FL3FFF", "does not produce"));
+                }
+            }
+        }
+
         // A command for a port that does not exist, or with an id above 65535, is answered with
         // an error.
         [Fact]
