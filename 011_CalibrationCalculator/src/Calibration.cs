@@ -1529,9 +1529,9 @@ namespace CalibrationCalculator
         }
 
         /// <summary>
-        /// calPt is passed by value, so this assignment does not reach the caller.
+        /// Hands the caller the stored point of a standard and replicate.
         /// </summary>
-        private void GetCalibPoint(CalibPoint calPt, int whichStd, int whichRepl)
+        private void GetCalibPoint(out CalibPoint calPt, int whichStd, int whichRepl)
         {
             // on out, calPt->... contains conc, ht, etc.
             // on out, all of the existing values are counted, even if disabled
